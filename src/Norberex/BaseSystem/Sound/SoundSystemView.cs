@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Norberex.BaseSystem.Sound
+{
+    /// <summary>
+    /// Has no members and adds no behaviour of its own.
+    /// </summary>
+    public class SoundSystemView : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using Norberex.BaseSystem.Http;
+using Norberex.BaseSystem.Oauth2;
+using System;
+using ApiType;
+using Scramble.Game.Master;
+using Scramble.Lib.Api;
+using UnityEngine;
+
+namespace Scramble.Game.Api
+{
+	[Serializable]
+	public class BirthdayGetRequestjob : AbstractApiRequestJob<BirthdayGetResponse>
+	{
+		public BirthdayGetRequestjob() : base(URL, AbstractHttpJob.eRequestType.JSON_POST)
+		{
+		}
+		
+		private static string URL
+		{
+			get{ return ServerURL.CreateApiURL("api/users/get_birthday");}
+		}	
+	}
+}

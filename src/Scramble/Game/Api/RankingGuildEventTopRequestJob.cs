@@ -1,0 +1,34 @@
+using System;
+using Norberex.BaseSystem.Http;
+using Scramble.Lib.Api;
+using UnityEngine;
+
+namespace Scramble.Game.Api
+{
+
+    [Serializable]
+    public class RankingGuildEventTopRequestJob : AbstractApiRequestJob<RankingGuildEventTopResponse>
+    {
+        /// <summary>
+        /// Requests the guild-level ranking for a guild event.
+        /// </summary>
+        public RankingGuildEventTopRequestJob(ReqParam param) : base(URL, eRequestType.JSON_POST, null, param)
+        {
+        }
+
+        [Serializable] public class ReqParam : AbstractHttpJsonRequestParam
+        {
+			[SerializeField] private int event_id;
+            /// <summary>
+            /// event_id defaults to 0 when it is omitted.
+            /// </summary>
+            public ReqParam(int id = 0)
+			{
+				event_id = id;
+			}
+		}
+
+        private static string URL { get { return ServerURL.CreateApiURL("api/rankings/get_guild_event_guild_ranking"); } }
+    }
+}
+//EOF

@@ -1,0 +1,23 @@
+using Norberex.BaseSystem.Http;
+using Scramble.Lib.Api;
+using Scramble.Game.Scene;
+
+namespace Scramble.Game.Api
+{
+	[System.Serializable]
+	public class UserTrophyCompletedCountRequestJob : AbstractApiRequestJob<UserTrophyCompletedCountResponse>
+	{
+		/// <summary>
+		/// Posts with no parameters; the server works out the counts for the current user.
+		/// </summary>
+		public UserTrophyCompletedCountRequestJob() : base(URL, AbstractHttpJob.eRequestType.JSON_POST, null, null)
+		{
+		}
+
+		private static string URL
+		{
+			get { return ServerURL.CreateApiURL("api/user_trophies/completed_count"); }
+		}
+
+	}
+}

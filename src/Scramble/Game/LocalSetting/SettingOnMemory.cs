@@ -1,0 +1,33 @@
+using Norberex.BaseSystem.GameData;
+using CommonLib.Helper;
+using Scramble.Game.Common;
+using Norberex.BaseSystem.Exceptions;
+using Norberex.BaseSystem.NetworkAccount;
+using CommonLib.FilterAll;
+
+
+namespace Scramble.Game.LocalSetting
+{
+    /// <summary>
+    /// ローカル設定管理クラス
+    /// (シングルトン)
+    /// </summary>
+    public static class SettingOnMemory
+    {
+        /// <summary>
+        /// Kept only in static memory, so it resets to 0 when the app restarts and is never written
+        /// to storage.
+        /// </summary>
+        private static int m_lastUSIndex = 0;
+
+        /// <summary>
+        /// ローカルキャラクリエイトで「次へ」ボタンを押した回数
+        /// </summary>
+        public static int lastUSIndex
+        {
+            get { return m_lastUSIndex; }
+            set { m_lastUSIndex = value; }
+        }
+
+    }
+}

@@ -1,0 +1,142 @@
+using Scramble.Lib.Api;
+using System;
+using System.Collections.Generic;
+namespace Scramble.Game.Master
+{
+	/// <summary>
+	/// List of ChapterMasterAllData rows keyed by id string.
+	/// </summary>
+	public class ChapterMasterAllList : AbstractList
+	{
+		public override void SetData(AbstractData[] datas)
+		{
+			base.SetData(datas);
+		}
+
+		/// <summary>
+		/// "key" indexes the dictionary directly, so a missing id throws instead of returning null.
+		/// </summary>
+		public override AbstractData Search(string searchOption, object searchObject)
+		{
+			ChapterMasterAllData chapterMasterAllData = new ChapterMasterAllData();
+			switch (searchOption)
+			{
+			case "key":
+				chapterMasterAllData = this.GetDataAtKey((int)searchObject);
+				break;
+			case "id":
+			case "area_id":
+				// When nothing matches, the last row scanned is returned rather than null.
+				chapterMasterAllData = this.GetData(searchOption, searchObject);
+				break;
+			default:
+				chapterMasterAllData = null;
+				break;
+			}
+			return chapterMasterAllData;
+		}
+
+		/// <summary>
+		/// Only "id" and "area_id" are searchable. Any other option returns null.
+		/// </summary>
+		public override AbstractData[] SearchAll(string searchOption, object searchObject)
+		{
+			ChapterMasterAllData[] result;
+            switch (searchOption)
+            {
+                case "id":
+                case "area_id":
+				{
+					ChapterMasterAllData[] datas = this.GetDatas(searchOption, searchObject);
+					result = datas;
+                    return result;
+				}
+                default:
+                result = null;
+                break;
+            }
+            return result;
+		}
+
+		/// <summary>
+		/// The sort is applied to a local copy of the entries.
+		/// </summary>
+		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
+		{
+			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
+			string key;
+			switch (key = sortOption)
+			{
+			case "id":
+				if (sortType == ServerDataPool.eSortType.DescendingOrder)
+				{
+					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdDescCompare));
+				}
+				else
+				{
+					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdAsceCompare));
+				}
+				break;
+			}
+		}
+
+		private ChapterMasterAllData GetDataAtKey(int key)
+		{
+			return this.dictionary[key.ToString()] as ChapterMasterAllData;
+		}
+
+		private ChapterMasterAllData GetData(string searchOption, object searchObject)
+		{
+			ChapterMasterAllData chapterMasterAllData = new ChapterMasterAllData();
+            foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
+            {
+                chapterMasterAllData = (current.Value as ChapterMasterAllData);
+				bool flag = chapterMasterAllData.IsMatch(searchOption, searchObject);
+				if (flag)
+				{
+					return chapterMasterAllData;
+				}
+            }
+			return chapterMasterAllData;
+		}
+
+		/// <summary>
+		/// Never returns null. With no match, the result is a one-element array holding null, which
+		/// is why callers skip null entries.
+		/// </summary>
+		private ChapterMasterAllData[] GetDatas(string searchOption, object searchObject)
+		{
+			ChapterMasterAllData[] array = new ChapterMasterAllData[1];
+			int num = 0;
+            foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
+            {
+                bool flag = (current.Value as ChapterMasterAllData).IsMatch(searchOption, searchObject);
+                bool flag2 = flag;
+                if (flag2)
+                {
+                    bool flag3 = array.Length <= num + 1;
+                    bool flag4 = flag3;
+                    if (flag4)
+                    {
+                        Array.Resize<ChapterMasterAllData>(ref array, num + 1);
+                    }
+                    array[num] = (current.Value as ChapterMasterAllData);
+                    num++;
+                }
+            }
+			return array;
+		}
+
+		private int IdDescCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
+		{
+			// The comparison subtracts ids, which assumes they are far enough from the int limits
+			// not to overflow.
+			return ((ChapterMasterAllData)arg2.Value).id - ((ChapterMasterAllData)arg1.Value).id;
+		}
+
+		private int IdAsceCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
+		{
+			return ((ChapterMasterAllData)arg1.Value).id - ((ChapterMasterAllData)arg2.Value).id;
+		}
+	}
+}

@@ -1,0 +1,141 @@
+using Scramble.Lib.Api;
+using System;
+using System.Collections.Generic;
+namespace Scramble.Game.Master
+{
+	/// <summary>
+	/// List of ChapterMasterData rows keyed by id string. It is searched the same way as
+	/// ChapterMasterAllList.
+	/// </summary>
+	public class ChapterMasterList : AbstractList
+	{
+		public override void SetData(AbstractData[] datas)
+		{
+			base.SetData(datas);
+		}
+
+		/// <summary>
+		/// "key" throws for a missing id. The "id" and "area_id" options return the last row
+		/// scanned when nothing matches.
+		/// </summary>
+		public override AbstractData Search(string searchOption, object searchObject)
+		{
+			ChapterMasterData chapterMasterData = new ChapterMasterData();
+			switch (searchOption)
+			{
+			case "key":
+				chapterMasterData = this.GetDataAtKey((int)searchObject);
+				break;
+			case "id":
+			case "area_id":
+				chapterMasterData = this.GetData(searchOption, searchObject);
+				break;
+			default:
+				chapterMasterData = null;
+				break;
+			}
+			return chapterMasterData;
+		}
+
+		/// <summary>
+		/// Only "id" and "area_id" are supported. Any other option returns null.
+		/// </summary>
+		public override AbstractData[] SearchAll(string searchOption, object searchObject)
+		{
+			ChapterMasterData[] result;
+            switch (searchOption)
+            {
+                case "id":
+                case "area_id":
+                {
+                    ChapterMasterData[] datas = this.GetDatas(searchOption, searchObject);
+                    result = datas;
+                    return result;
+                }
+                default:
+                result = null;
+                    break;
+            }
+            return result;
+		}
+
+		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
+		{
+			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
+			string key;
+			switch (key = sortOption)
+			{
+			case "id":
+				if (sortType == ServerDataPool.eSortType.DescendingOrder)
+				{
+					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdDescCompare));
+				}
+				else
+				{
+					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdAsceCompare));
+				}
+				break;
+			}
+		}
+
+		private ChapterMasterData GetDataAtKey(int key)
+		{
+			return this.dictionary[key.ToString()] as ChapterMasterData;
+		}
+
+		private ChapterMasterData GetData(string searchOption, object searchObject)
+		{
+			ChapterMasterData chapterMasterData = new ChapterMasterData();
+            foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
+            {
+                chapterMasterData = (current.Value as ChapterMasterData);
+				bool flag = chapterMasterData.IsMatch(searchOption, searchObject);
+				if (flag)
+				{
+					return chapterMasterData;
+				}
+            }
+			return chapterMasterData;
+		}
+
+		/// <summary>
+		/// With no match, the result is a one-element array holding null, not an empty array or
+		/// null.
+		/// </summary>
+		private ChapterMasterData[] GetDatas(string searchOption, object searchObject)
+		{
+			ChapterMasterData[] array = new ChapterMasterData[1];
+			int num = 0;
+            foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
+            {
+                bool flag = (current.Value as ChapterMasterData).IsMatch(searchOption, searchObject);
+                bool flag2 = flag;
+                if (flag2)
+                {
+                    bool flag3 = array.Length <= num + 1;
+                    bool flag4 = flag3;
+                    if (flag4)
+                    {
+                        Array.Resize<ChapterMasterData>(ref array, num + 1);
+                    }
+                    array[num] = (current.Value as ChapterMasterData);
+                    num++;
+                }
+            }
+			return array;
+		}
+
+		/// <summary>
+		/// Id subtraction assumes the ids stay clear of int overflow.
+		/// </summary>
+		private int IdDescCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
+		{
+			return ((ChapterMasterData)arg2.Value).id - ((ChapterMasterData)arg1.Value).id;
+		}
+
+		private int IdAsceCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
+		{
+			return ((ChapterMasterData)arg1.Value).id - ((ChapterMasterData)arg2.Value).id;
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using Scramble.Lib.Api;
+using System;
+using System.Collections.Generic;
+
+namespace Scramble.Game.Master
+{
+	/// <summary>
+	/// List of constants keyed by the key string.
+	/// </summary>
+	public class ConstantMasterList : AbstractList
+	{
+		public override void SetData(AbstractData[] datas)
+		{
+			base.SetData(datas);
+		}
+
+		/// <summary>
+		/// Only "key" is handled. It casts searchObject to int and looks up its string form, so a
+		/// non-int argument throws on the cast.
+		/// </summary>
+		public override AbstractData Search(string searchOption, object searchObject)
+		{
+			ConstantMasterData constantMasterData = new ConstantMasterData();
+			switch (searchOption)
+			{
+			case "key":
+				// A missing key throws KeyNotFoundException rather than returning null.
+				constantMasterData = this.GetDataAtKey((int)searchObject);
+				break;
+			default:
+				constantMasterData = null;
+				break;
+			}
+			return constantMasterData;
+		}
+
+		/// <summary>
+		/// Searching many constants is unsupported here and always returns null.
+		/// </summary>
+		public override AbstractData[] SearchAll(string searchOption, object searchObject)
+		{
+            return null;
+		}
+
+		/// <summary>
+		/// Sorts a local copy by key string, even though the option is named "id".
+		/// </summary>
+		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
+		{
+			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
+			string key;
+			switch (key = sortOption)
+			{
+			case "id":
+				if (sortType == ServerDataPool.eSortType.DescendingOrder)
+				{
+					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdDescCompare));
+				}
+				else
+				{
+					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdAsceCompare));
+				}
+				break;
+			}
+		}
+
+		private ConstantMasterData GetDataAtKey(int key)
+		{
+			return this.dictionary[key.ToString()] as ConstantMasterData;
+		}
+
+		/// <summary>
+		/// With no match, this returns the last row scanned.
+		/// </summary>
+		private ConstantMasterData GetData(string searchOption, object searchObject)
+		{
+			ConstantMasterData result = new ConstantMasterData();
+			foreach (var current in this.dictionary)
+			{
+				result = (current.Value as ConstantMasterData);
+				bool flag = result.IsMatch(searchOption, searchObject);
+				if (flag)
+				{
+					break;
+				}
+			}
+			return result;
+		}
+
+		private ConstantMasterData[] GetDatas(string searchOption, object searchObject)
+		{
+			ConstantMasterData[] array = new ConstantMasterData[1];
+			int num = 0;
+            foreach (var current in this.dictionary)
+            {
+				bool flag = (current.Value as ConstantMasterData).IsMatch(searchOption, searchObject);
+				bool flag2 = flag;
+				if (flag2)
+				{
+					bool flag3 = array.Length <= num + 1;
+					bool flag4 = flag3;
+					if (flag4)
+					{
+						Array.Resize<ConstantMasterData>(ref array, num + 1);
+					}
+					array[num] = (current.Value as ConstantMasterData);
+					num++;
+				}
+			}
+			return array;
+		}
+
+		private int IdDescCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
+		{
+			return ((ConstantMasterData)arg2.Value).key.CompareTo(((ConstantMasterData)arg1.Value).key);
+		}
+
+		private int IdAsceCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
+		{
+			return ((ConstantMasterData)arg1.Value).key.CompareTo(((ConstantMasterData)arg2.Value).key);
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+namespace Scramble.InGame.Controller
+{
+	/// <summary>
+	/// Waits 2 seconds in fixed point time, then restarts from setup.
+	/// </summary>
+	public class InGameStateFadeOut : InGameStateBase
+	{
+		private PRIVAVO.Unity.FixedPoint.FFloat32 m_waitTimer;
+		private PRIVAVO.Unity.FixedPoint.FFloat32 m_stateFinishTime = new PRIVAVO.Unity.FixedPoint.FFloat32(2.0f);
+
+		/// @brief コンストラクタ
+		public InGameStateFadeOut()
+		{
+
+		}
+
+		public override void StateInitialize(InGameController igc)
+		{
+
+		}
+
+		public override void StateUpdate(InGameController igc)
+		{
+			// Fixed point accumulation keeps the timer in the same number type as the rest of the
+			// game time.
+			m_waitTimer += new PRIVAVO.Unity.FixedPoint.FFloat32(Time.deltaTime);
+			if (m_waitTimer < m_stateFinishTime)
+			{
+				return;
+			}
+
+			m_stateFinish = true;
+		}
+
+		public override void StateTerminate(InGameController igc)
+		{
+
+		}
+
+		public override InGameStateBase GetNextState(InGameController igc)
+		{
+			return new InGameStateSetup();
+		}
+
+		
+	}
+} // ns Scramble.InGame.Controller
