@@ -1,5 +1,4 @@
 using Scramble;
-using Scramble.Lib.Task;
 using UnityEngine;
 
 using UnityEngine.UI;

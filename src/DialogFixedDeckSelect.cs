@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using CommonLib.UI.UGUILibrary;
-using Scramble.Lib.UI;
-using Scramble.Game.Scene;
 using Scramble.Game.Master;
 using Scramble.Game.Battle.Deck;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Norberex.BaseSystem.Sound;
 using CommonLib.UI.UGUILibrary;
-using CommonLib.Util;
 using Scramble.Game.Sound;
 using Scramble.Game.Common;
 using Scramble.Lib.Util;

@@ -3,7 +3,6 @@ using CommonLib.UI.UGUILibrary;
 using Scramble.Lib.Api;
 using Scramble.Lib.Device;
 using Scramble.Lib.Util;
-using Scramble.Lib.Asset;
 using Scramble.Game.Master;
 using Scramble.Game.Common;
 using UnityEngine.UI;

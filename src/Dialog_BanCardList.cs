@@ -1,5 +1,4 @@
 using CommonLib.UI.UGUILibrary;
-using Scramble.Game.Common.Participant.DetailInfo;
 using UnityEngine.UI;
 using UnityEngine;
 using Scramble.Game.Master;

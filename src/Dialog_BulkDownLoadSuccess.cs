@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib;
 using Norberex.BaseSystem.Sound;
-using Norberex.BaseSystem.Log;
 
 /// <summary>一括ダウンロード(成功)</summary>
 public class Dialog_BulkDownLoadSuccess : DialogBase

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Game.Api;
-using Scramble.Game.Chat;
 using Scramble.Game.Master;
 
 /// <summary>

@@ -9,9 +9,6 @@ using System;
 using System.Collections.Generic;
 using Scramble.Lib.Api;
 using Scramble.Lib;
-using Scramble.Sequence;
-using Scramble.Lib.Scene;
-using Scramble.Lib.View;
 
 /// <summary>
 /// Guild details dialog: header fields, the member list that opens member profiles, and join, leave

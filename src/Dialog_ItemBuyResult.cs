@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Scramble.Lib.Server;
 using Scramble.Lib.Api;
 using Norberex.BaseSystem.Scene;
 using System;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Scramble.Lib.Server;
 using Scramble.Lib.Api;
 using Norberex.BaseSystem.Scene;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using Scramble.Lib.Server;
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
 using Scramble.Game.Common;

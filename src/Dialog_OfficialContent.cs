@@ -3,7 +3,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib.Api;
-using Norberex.BaseSystem.Log;
 
 /// <summary>公式情報ダイアログ</summary>
 public class Dialog_OfficialContent : DialogBase

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Scramble.Lib.Server;
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
 using Scramble.Game.Common;

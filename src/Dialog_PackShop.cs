@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CommonLib.UI.UGUILibrary;
-using Scramble.Game.Event.Selector;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
 using Scramble.Lib.Device;

@@ -1,11 +1,8 @@
 using CommonLib.UI.UGUILibrary;
-using Scramble.Game.Event.Selector;
 using Scramble.Game.Master;
-using Scramble.Game.QuickEvent;
 using Scramble.Lib.Api;
 using Scramble.Lib.Device;
 using Scramble.Lib.UGUI;
-using Scramble.Lib.UGUI.Visual.RankReward;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

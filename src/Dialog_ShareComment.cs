@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using CommonLib.UI.UGUILibrary;
-using Scramble.Lib.Network;
 using Scramble.Lib.Api;
 using MsgPack;
 using Scramble.Game.Master;

@@ -12,7 +12,6 @@ using CommonLib.UI.UGUILibrary;
 using Scramble.Game.Common.UI;
 using Scramble.Game.Event;
 using Scramble.Game.Sound;
-using Scramble.Game.Common.OutGame.Advise;
 
 
 public class Dialog_UserCardSelect : CommonLib.UI.UGUILibrary.DialogBase

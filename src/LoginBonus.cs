@@ -5,11 +5,8 @@ using System.Linq;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Scramble.Game.Sound;
-using Scramble.Lib.System;
 using Norberex.BaseSystem.Sound;
 using Norberex.BaseSystem.AB;
-using CommonLib.Helper;
-using Norberex.BaseSystem.Exceptions;
 using CommonLib.UI.UGUILibrary;
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Norberex.BaseSystem.AB;
-using CommonLib.Helper;
 using Scramble.Game.Master;
 using Scramble.Game.Common;
 

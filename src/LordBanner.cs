@@ -2,7 +2,6 @@ using UnityEngine;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using UnityEngine.UI;
-using Scramble.Game.Types;
 
 /// <summary>
 /// Banner for one lord: a selectable picture button, plus a power-up button and level labels that

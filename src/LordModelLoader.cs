@@ -1,6 +1,5 @@
 using UnityEngine;
 using Scramble.Game.Master;
-using Scramble.Game.Types;
 
 public class LordModelLoader : MonoBehaviour
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Norberex.BaseSystem.Scene;
-using Norberex.BaseSystem.Debugger;
-using Norberex.Sound;
 using Norberex.BaseSystem.Http;
 using Scramble.Lib.Api;
 using Scramble.Game.Api;
@@ -14,12 +12,9 @@ using System.Threading;
 using Scramble.InGame;
 using UnityEngine.SceneManagement;
 using Norberex.BaseSystem.AB;
-using Scramble.Game.Scenario;
 using Scramble.Game.Event;
 using Scramble.Game;
 using Scramble.Lib.Device;
-using Scramble.Game.Types;
-using Scramble.InGame.Battle;
 
 public class Main : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Norberex.BaseSystem.Scene;
-using Scramble.Lib.Task;
 using Scramble.Game.Master;
 using Norberex.BaseSystem.Sound;
 using System;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Common;
-using Scramble.Game.Common.Dialog;
 using Scramble.Game.Common.Performance;
 using Scramble.Game.Master;
 using Scramble.Game.Sound;

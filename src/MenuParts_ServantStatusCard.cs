@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Scramble.Game.Common;
 using Scramble.Game.Common.Card;
-using Scramble.Game.Common.Buddy;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
 

@@ -1,8 +1,5 @@
 using PRIVAVO;
-using Scramble.Game.Common.Dialog;
-using Scramble.Game.Common.Effect;
 using Scramble.Game.Master;
-using Scramble.Game.Master.DropData;
 using Scramble.Game.Servant.UI;
 using Scramble.Game.Sound;
 using Scramble.Lib.Api;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
-using Scramble.Lib.Data.Code;
 using UnityEngine;
 
 /// <summary>

@@ -6,10 +6,8 @@ using System.Collections.Generic;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Scramble.Game.Common.OutGame;
-using Scramble.Game.Common.IconView;
 using Scramble.Game.Common.Performance;
 using Scramble.Game.Sound;
-using Scramble.Game.Common.Raid;
 
 using Scramble.Game.Result;
 using Norberex.BaseSystem.Sound;

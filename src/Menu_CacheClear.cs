@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Master;
 using Scramble.Game.Common;
-using Scramble.Game.Download;
 using Scramble.Game.Sound;
 
 public class Menu_CacheClear : Menu_HomeMenu_Child {

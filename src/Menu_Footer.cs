@@ -3,14 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.Scene;
-using Scramble.Api.Constant;
-using Scramble.Api.Logic;
 using Scramble.Game;
 using Scramble.Game.LocalSetting;
 using Scramble.Game.MasterData;
 using Scramble.Lib.Api;
-using Scramble.Lib.Graphic;
-using UI.CommonLib.UIWidthHeightResizer;
 using UnityEngine;
 using UnityEngine.UI;
 

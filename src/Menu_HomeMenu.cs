@@ -1,4 +1,3 @@
-using CommandPost;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Game.Common;
 using Scramble.Game.Home.StoryView;

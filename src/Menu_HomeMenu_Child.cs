@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using Scramble.Game.Http;
 
 using TickerArea = TickerNameList.TickerArea;
 

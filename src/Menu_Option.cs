@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Norberex.BaseSystem.Sound;
 
 using Scramble.Game.Common;
-using Scramble.Game.SaveData.OnStrage;
 using Scramble.Game.LocalSetting;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Scramble.Game.Common;
-using CommonLib.Processes;
 using Scramble.Lib;
 using Scramble.Lib.Device;
 using Scramble.Game.Master;

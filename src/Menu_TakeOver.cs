@@ -1,4 +1,3 @@
-using CommonLib.Processes;
 using Scramble.Lib.Device;
 using System;
 using System.Collections;

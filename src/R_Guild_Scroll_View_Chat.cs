@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using Scramble.SaveData;
 
 using Scramble.Lib.Api;
-using Scramble.Sequence;
-using Scramble.Sequence.Mypage;
 using Scramble.Game.Master;
 /// <summary>
 /// Infinity scroll list for the guild chat board: each board post becomes one

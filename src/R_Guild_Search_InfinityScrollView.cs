@@ -4,8 +4,6 @@ using UnityEngine.UI.CommonUI;
 using UnityEngine.Events;
 
 using Scramble.Lib.Api;
-using Scramble.Sequence;
-using Scramble.Sequence.Mypage;
 using Scramble.Game.Master;
 /// <summary>
 /// Guild list for recommended or searched guilds, chosen by the owning search view's mode.

@@ -5,9 +5,6 @@ using Scramble.Lib.Util.ThreadUtil;
 using PRIVAVO;
 using UnityEngine.Networking;
 using Scramble.Game;
-using Scramble.Game.Menu;
-using Scramble.Lib.Util.Error;
-using Scramble.Lib.Config;
 
 /// <summary>
 /// Runs before default-order scripts so the time they read in Update is already advanced this

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using Scramble.InGame.Replay;
 using Norberex.BaseSystem.Scene;
 using Norberex.BaseSystem.AB;
-using Scramble.Game.Definition;
 using Scramble.Lib.Device;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using Scramble.Game.Master;
 using Scramble.Game.Common.Card.Parts;
-using Scramble.Game.Application.ResultClasses;
 using Scramble.Lib.Device;
 
 public class ReplayPickUpScrollItem : ReplayBaseNode

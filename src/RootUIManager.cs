@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Norberex.BaseSystem.Scene;
 using Scramble.Game;
 using Norberex.BaseSystem.AB;
-using Scramble.Game.MasterType;
 using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.Http;
 using Scramble.Lib;

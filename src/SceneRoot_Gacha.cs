@@ -1,10 +1,8 @@
 using Norberex.BaseSystem.Scene;
 using Norberex.BaseSystem.Sound;
-using Norberex.Framework.Pool;
 using Scramble.Game.Common;
 using Scramble.Game.Gacha;
 using Scramble.Game.Master;
-using Scramble.Game.Scene;
 using Scramble.Game.Sound;
 using System.Collections;
 using System.Collections.Generic;

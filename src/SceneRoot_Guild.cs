@@ -1,6 +1,4 @@
 using DG.Tweening;
-using MasterDataTable;
-using Scramble.Game.EventSystem;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,8 +18,6 @@ using Scramble.Game.Battle.Top;
 using Scramble.Game.Master;
 using Scramble.Game.Sound;
 using Scramble.Lib.Api;
-using Scramble.Game.Battle.Structure;
-using Scramble.Game.Comparison;
 
 public class SceneRoot_Guild : AbstractSceneRoot
 {

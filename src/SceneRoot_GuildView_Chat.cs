@@ -2,7 +2,6 @@ using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.AB;
 using Scramble.Game.Common;
 using Scramble.Game.Common.Card;
-using Scramble.Game.DataStore;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
 using Scramble.Lib.Util;

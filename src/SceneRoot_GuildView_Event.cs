@@ -5,7 +5,6 @@ using Scramble.Game.Common;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Sound;
 using Scramble.Game.Battle.Matching;
-using Scramble.Game.Master.Construct;
 using Scramble.Game.Battle;
 using Scramble.Lib.Api;
 using UnityEngine;
@@ -14,7 +13,6 @@ using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib.Util;
 using Norberex.BaseSystem.AB;
-using Scramble.Lib.EX.Extension;
 using Norberex.BaseSystem.Scene;
 
 public class SceneRoot_GuildView_Event : GuildTabPanel {

@@ -4,7 +4,6 @@ using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Scramble.Game.Sound;
 using Scramble.Lib.Api;
-using Scramble.Resource;
 using System.Collections;
 using System.Linq;
 using UnityEngine;

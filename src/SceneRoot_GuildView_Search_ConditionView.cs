@@ -3,7 +3,6 @@ using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Scramble.Game.Sound;
 using Scramble.Lib.Api;
-using Scramble.Resource;
 using System.Linq;
 using CommonLib.UI.UGUILibrary;
 using UnityEngine;

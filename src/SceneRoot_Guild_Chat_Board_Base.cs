@@ -1,7 +1,6 @@
 using CommonLib.Data;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Resource;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

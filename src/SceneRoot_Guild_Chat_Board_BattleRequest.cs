@@ -2,7 +2,6 @@ using Scramble.Game.Common;
 using Scramble.Game.Master;
 using UnityEngine;
 using UnityEngine.UI;
-using Scramble.Game.SingletonSystem;
 using Scramble.Lib.Api;
 
 /// <summary>

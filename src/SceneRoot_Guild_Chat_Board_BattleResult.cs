@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Scramble.Game.Master;
-using Scramble.Game.SingletonSystem;
 
 /// <summary>
 /// List entry for a finished practice battle: score line, win/draw/lose badges and both players'

@@ -1,6 +1,5 @@
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.SingletonSystem;
 using Scramble.Lib.Util;
 using System;
 using System.Collections.Generic;

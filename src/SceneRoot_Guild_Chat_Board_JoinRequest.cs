@@ -8,7 +8,6 @@ using Scramble.Game.Master;
 using Scramble.Lib.Util;
 using Scramble.Lib.Api;
 using Scramble.Lib.Debug;
-using Scramble.Game.SingletonSystem;
 
 /// <summary>
 /// ギルドへの加入リクエストを承認・拒否する

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.UI.CommonUI;
 using UnityEngine.Events;
 
-using Scramble.Extensions;
 using UnityEngine.EventSystems;
 using Scramble.Game.Master;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Norberex.BaseSystem.Scene;
 using Norberex.BaseSystem.Device;
-using Norberex.ap.crypt;
 
 using Scramble.Game.Home;
 using Scramble.Game.Master;
@@ -12,7 +11,6 @@ using Scramble.Game.Master;
 using Scramble.Lib.Api;
 using Scramble.Lib.Device;
 
-using Scramble.Game.Network;
 using Scramble.Game.Home.Gift;
 using Scramble.Game.Home.Trophy;
 using Scramble.Lib;

@@ -3,7 +3,6 @@ using Scramble.Game.Master;
 using Scramble.Game.Sound;
 using Scramble.InGame.Replay;
 using Scramble.InGame.Util;
-using Scramble.Norberex;
 using Scramble.Lib.Sound;
 using Scramble.Stub.MasterAccessor;
 using System.Collections;

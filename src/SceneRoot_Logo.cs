@@ -5,12 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.AI;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.Quest;
-using Scramble.Game.Character;
-using Scramble.Game.Character.Screen;
-using Scramble.Game.Character.Performance;
 using Norberex.BaseSystem.Scene;
-using CommonLib.Helper;
 
 
 /// <summary>

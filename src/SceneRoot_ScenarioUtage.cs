@@ -5,9 +5,6 @@ using UnityEngine.UI;
 using Utage;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Master;
-using Norberex.BaseSystem.DataHolder;
-using Scramble.Lib.Logging;
-using Scramble.Intensive;
 using Norberex.BaseSystem.Scene; 
 using Scramble;
 

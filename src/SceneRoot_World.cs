@@ -11,19 +11,14 @@ using Norberex.BaseSystem.AB;
 using Norberex.BaseSystem.Scene;
 using Norberex.BaseSystem.Unit;
 using Scramble.Game;
-using Scramble.Game.Lib;
 using Scramble.Game.Common;
 using Scramble.Game.Sound;
 using Scramble.Game.Unit;
-using Scramble.Game.Unit.Common;
-using Scramble.Game.Unit.Event;
 using Scramble.Lib;
 using Scramble.Lib.UGUI;
 using Scramble.Game.World;
 using Scramble.Game.World.Common;
-using Scramble.Lib.MiniJSON;
 using Scramble.Lib.Api;
-using Scramble.Game.Lib.Campaign;
 
 /// <summary>
 /// シーンルート:WORLD

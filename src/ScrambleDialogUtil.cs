@@ -11,14 +11,12 @@ using Scramble.Lib.Sound;
 using Scramble.Game.Common.Menu;
 using Scramble.Game.Common;
 using Scramble.Game.Title;
-using Scramble.Game.Title.Menu;
 using Scramble.Game.Battle.Matching;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Scramble.Game.World.Common.Skip;
 using Scramble.Game.World;
 using Scramble.Game.Home;
-using Scramble.Game.Card.CardList;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Scramble.Lib.Util;
 using Scramble.Game.Common;
-using Scramble.Game.Domain.Common;
 
 public static class ScrambleTimeManager
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Scramble.Game.Menu;
 using Scramble.Game.Master;
 
 /// <summary>

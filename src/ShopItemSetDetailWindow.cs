@@ -5,9 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Scramble.Lib.Api;
-using Scramble.Lib.Pool;
 using Scramble.Game.Master;
-using Scramble.Game.Menu;
 
 /// <summary>
 /// ショップセットアイテム詳細ウィンドウクラス.

@@ -1,5 +1,3 @@
-using Scramble.Game.Menu;
-using Scramble.Lib.Util.Error;
 using UnityEngine;
 
 public static class SingletonError

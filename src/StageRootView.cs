@@ -1,6 +1,4 @@
 using UnityEngine;
-using Scramble.Lib.Scene;
-using Scramble.Game.Model;
 using Scramble.InGame.Model;
 using Scramble.InGame.Controller;
 

@@ -1,5 +1,4 @@
 using Scramble.Game.Master;
-using ScramblePack.Script.Manager;
 using System;
 using System.Linq;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Norberex.BaseSystem.AB;
 using Scramble.Game.LocalSetting;
 using Scramble.Game.Master;
 using Scramble.InGame.Model;
-using Scramble.InGame.Setting;
 using Scramble.InGame.View;
 using Scramble.Lib.Api;
 using Scramble.Lib.Device;
@@ -11,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using YounGenTech.MasterDataManager;
 
 /// <summary>
 /// チュートリアルの管理クラス.

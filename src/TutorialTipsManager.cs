@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using YounGenTech.MasterDataManager;
 
 /// <summary>
 /// チュートリアルのTipsManager.

@@ -2,7 +2,6 @@ using UnityEngine ;
 using UnityEngine.EventSystems ;
 using System.Collections ;
 
-using Scramble.Lib.Extension ;
 
 
 /// <summary>

@@ -1,12 +1,9 @@
 using CommonLib.Data;
 using Norberex.BaseSystem.AB;
 using Scramble.Game.Api;
-using Scramble.Game.Battle.Shared;
-using Scramble.Game.Common.Dialog;
 using Scramble.Game.Master;
 using Scramble.Game.Unit;
 using Scramble.Lib.Api;
-using Scramble.Lib.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using LitJson;
-using ScramblePack.Script.Manager;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

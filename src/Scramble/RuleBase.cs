@@ -4,7 +4,6 @@ namespace Scramble
 		{
 				namespace Model
 				{
-						using Controller;
 
 						/// <summary>
 						/// Tracks time limit, sudden death, mana bonus state and the match result

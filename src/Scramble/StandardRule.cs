@@ -6,7 +6,6 @@ namespace Scramble
 		{
 				namespace Model
 				{
-						using Controller;
 
 						/// <summary>
 						/// Standard rule: max mana 10, and sudden death enabled only when

@@ -1,4 +1,3 @@
-using Scramble.Game.Model;
 using UnityEngine;
 using PRIVAVO.Unity.FixedPoint;
 
@@ -9,7 +8,6 @@ namespace Scramble
 		{
 				namespace Model
 				{
-						using Controller;
 
 						/// <summary>
 						/// Steps the board clock in fixed 60 ms ticks toward a target time fed by

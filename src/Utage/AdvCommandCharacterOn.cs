@@ -1,5 +1,4 @@
 using Norberex.BaseSystem.AB;
-using Norberex.BaseSystem.AB.LoadType;
 using Scramble.Game.Lord;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,8 +7,6 @@ using Norberex.BaseSystem.Sound;
 using Norberex.Util;
 using Scramble.Game.Api;
 using Scramble.Lib.File;
-using Scramble.Game.MasterType;
-using Scramble.Game.Assets.Resource.Script;
 using Scramble.Lib.Util;
 using Scramble.Lib;
 using Scramble.Lib.CRIWrapper;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Norberex.BaseSystem.Sound;
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
-using Scramble.Lib.Logging;
 using Scramble;
 
 namespace Utage

@@ -4,7 +4,6 @@ namespace Scramble.InGame
 {
 		namespace Model
 		{
-				using Controller;
 
 				/// <summary>
 				/// Builds the battle's player list once per match and caches lookups by team side,

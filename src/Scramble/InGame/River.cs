@@ -9,7 +9,6 @@ namespace Scramble.InGame
 {
 		namespace Model
 		{
-				using Controller;
 
 				/// <summary>
 				/// River band across the board centre at y = 0, with up to two bridge rectangles

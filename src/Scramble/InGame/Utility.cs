@@ -1,4 +1,3 @@
-using Norberex.Extension.YieldInstruction;
 using Scramble.Game.Sound;
 using Scramble.InGame.Model.Board;
 using Scramble.InGame.Model.Player;
@@ -8,7 +7,6 @@ using Scramble.Lib.Photon;
 using UnityEngine;
 using Norberex.BaseSystem;
 
-using Scramble.Game.GUI;
 using UnityEngine.Assertions;
 using System;
 using Scramble.Game.Master;

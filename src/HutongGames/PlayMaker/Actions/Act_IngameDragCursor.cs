@@ -5,7 +5,6 @@ using HutongGames.PlayMaker.Actions;
 using YTween;
 
 using Scramble.Game;
-using Scramble.Game.View;
 using Scramble.InGame;
 using Scramble.InGame.View;
 

@@ -1,6 +1,5 @@
 using Norberex.BaseSystem.Sound;
 using Norberex.BaseSystem.Scene;
-using Norberex.BaseSystem.Common;
 using Scramble.Game.Sound;
 using UnityEngine;
 

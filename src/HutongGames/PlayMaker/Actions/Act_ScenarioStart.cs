@@ -2,9 +2,7 @@ using Norberex.BaseSystem.Scene;
 using System.Collections.Generic;
 using UnityEngine;
 using Scramble.InGame;
-using Scramble.InGame.Character;
 using Scramble.InGame.Controller;
-using Scramble.InGame.Character.Attack;
 namespace HutongGames.PlayMaker.Actions
 {
 	[ActionCategory("Scramble")]

@@ -1,13 +1,7 @@
-using Norberex.BaseSystem.Common;
 using Scramble.InGame;
 using Scramble.InGame.Controller;
-using Scramble.Stub.VO;
 using Norberex.BaseSystem.Scene;
-using Scramble.Stub.VO.Response.CustomEventCard;
-using Scramble.Stub.VO.Response.GetTriumphRecord;
-using Scramble.Stub.VO.Response.GetDeckInfo;
 using PRIVAVO;
-using Scramble.Stub.VO.Response.GetAccountStatus;
 using PRIVAVO.Unity.FixedPoint;
 using Scramble.InGame.Model;
 

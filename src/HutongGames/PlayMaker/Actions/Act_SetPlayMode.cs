@@ -1,9 +1,7 @@
 using Norberex.BaseSystem.Scene;
 using UnityEngine;
 using Scramble.InGame;
-using Scramble.InGame.Character;
 using Scramble.InGame.Controller;
-using Scramble.InGame.Character.Attack;
 namespace HutongGames.PlayMaker.Actions
 {
     // プレイモードのアクティブ・ウェイト設定

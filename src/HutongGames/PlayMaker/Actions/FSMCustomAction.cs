@@ -9,7 +9,6 @@ using Scramble.InGame.Util;
 using Norberex.BaseSystem.Scene;
 using Scramble.Game.Gacha.Performance;
 using Scramble.Game.Common.UI;
-using Scramble.Game.Common.View;
 
 namespace HutongGames.PlayMaker.Actions
 {

@@ -6,9 +6,6 @@ using Scramble.Lib.Api;
 using Scramble.Lib.Device;
 using Scramble.Game.Master;
 using CommonLib.UI;
-using Scramble.Lib.UI;
-using Scramble.Debugs;
-using Scramble.Toast;
 
 namespace Scramble.Game.Api
 {

@@ -1,5 +1,4 @@
 using Norberex.BaseSystem.Http;
-using Norberex.BaseSystem.Oauth2;
 using System;
 using UnityEngine;
 using Scramble.Game.Master;

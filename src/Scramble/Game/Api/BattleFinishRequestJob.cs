@@ -1,9 +1,7 @@
 using Norberex.BaseSystem.Http;
-using Norberex.BaseSystem.Oauth2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ApiType;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using UnityEngine;
-using ApiType;
 using Norberex.BaseSystem.Http;
-using NORVORA.Common;
-using Norberex.BaseSystem.Oauth2;
 using Scramble.Lib.Api;
 using System;
 

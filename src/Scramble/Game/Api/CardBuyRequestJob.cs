@@ -1,7 +1,5 @@
 using Norberex.BaseSystem.Http;
-using Norberex.BaseSystem.Oauth2;
 using System;
-using ApiType;
 using Scramble.Lib.Api;
 using Scramble.Lib.Utility;
 using UnityEngine;

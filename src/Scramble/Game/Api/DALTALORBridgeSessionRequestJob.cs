@@ -4,7 +4,6 @@ using UnityEngine;
 using Scramble.Lib.Api;
 using Norberex.BaseSystem.Http;
 using Scramble.Game.Master;
-using Norberex.Device;
 
 namespace Scramble.Game.Api
 {

@@ -6,9 +6,7 @@ namespace Scramble.Game.Api
     using Scramble.Lib;
     using Scramble.Lib.Api;
     using Scramble.Lib.Util;
-    using Scramble.Lib.UI;
     using Scramble.Game.Master;
-    using Scramble.Game.Dialog;
 
     using Norberex.BaseSystem.Http;
 

@@ -6,13 +6,10 @@ namespace Scramble.Game.Api
 
 	using Norberex.BaseSystem.Http;
 	using Norberex.BaseSystem.Scene;
-	using Norberex.BaseSystem.Util;
 
 	using Scramble.Lib.Api;
 	using Scramble.Lib.Device;
-	using Scramble.Lib.UI;
 	using Scramble.Lib.Util;
-	using Scramble.Lib.Module;
 
 	/// <summary>
 	/// Request to roll the gacha detail given in ReqParam; E2-series errors get their own dialog.

@@ -8,7 +8,6 @@ namespace Scramble.Game.Api
 	using Scramble.Lib;
 	using Scramble.Lib.Api;
 	using Scramble.Lib.Util;
-	using Scramble.Lib.UI;
     using Scramble.Game.Master;
 
 

@@ -2,7 +2,6 @@ using System ;
 using UnityEngine ;
 using Scramble.Lib.Api ;
 using Scramble.Game.Master ;
-using Scramble.Game.Ui ;
 using DG.Tweening ;
 using Norberex.BaseSystem.Http ;
 namespace Scramble.Game.Api {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 using Norberex.BaseSystem.Http;
-using Norberex.BaseSystem.Error;
 
 namespace Scramble.Game.Api{
 	/// <summary>

@@ -3,7 +3,6 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 
 using Norberex.BaseSystem.Http;
-using Norberex.BaseSystem.Error;
 
 using Scramble.Lib.Api;
 using Scramble.Game.Master;

@@ -1,7 +1,6 @@
 namespace Scramble.Game.Api
 {
 	using Norberex.BaseSystem.Http;
-	using Norberex.BaseSystem.Util.Async;
 	using Scramble.Lib.Api;
 
 	public class UserItemGetItemRequestJob : AbstractApiRequestJob<UserItemGetItemResponse>

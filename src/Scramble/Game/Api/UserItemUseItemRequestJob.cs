@@ -1,7 +1,6 @@
 namespace Scramble.Game.Api
 {
 	using Norberex.BaseSystem.Http;
-	using Norberex.BaseSystem.Util.Async;
 	using UnityEngine;
 	using Scramble.Lib.Api;
 	using Scramble.Game.Master;

@@ -1,6 +1,5 @@
 using Norberex.BaseSystem.Http;
 using Scramble.Lib.Api;
-using Scramble.Game.Scene;
 
 namespace Scramble.Game.Api
 {

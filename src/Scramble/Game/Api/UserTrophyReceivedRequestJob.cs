@@ -1,7 +1,6 @@
 using UnityEngine;
 using Norberex.BaseSystem.Http;
 using Scramble.Lib.Api;
-using Scramble.Game.Scene;
 
 namespace Scramble.Game.Api
 {

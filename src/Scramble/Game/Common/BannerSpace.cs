@@ -1,9 +1,7 @@
 using Norberex.BaseSystem.Scene;
-using Norberex.BaseSystem.Singleton;
 
 using Scramble.Game.Master;
 
-using Scramble.Lib.Task;
 using Scramble.Lib.Util;
 using System.Collections;
 

@@ -1,9 +1,7 @@
 using CommonLib.UI.UGUILibrary;
 using DG.Tweening;
-using Scramble.Game.Definition;
 using Scramble.Game.Master;
 using Scramble.Game.Master.Utility;
-using Scramble.Game.View.Common;
 using Scramble.Lib.Api;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using Scramble.Game.Common.Dialog;
 using UnityEngine;
 
 namespace Scramble.Game.Common

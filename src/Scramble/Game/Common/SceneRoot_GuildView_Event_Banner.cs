@@ -2,7 +2,6 @@ using Scramble.Game.Master;
 using Scramble.Game.Sound;
 using Scramble.Lib.Api;
 using Scramble.Lib.Util;
-using Scramble.Resource;
 using System;
 using System.Collections;
 using System.Collections.Generic;

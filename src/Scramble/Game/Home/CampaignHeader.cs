@@ -4,7 +4,6 @@ namespace Scramble.Game.Home
 	using System.Collections.Generic;
 	using UnityEngine;
 	using Scramble.Game.Master;
-	using Scramble.Lib.Util.Effect;
 	using Scramble.Lib.Util;
 
 	/// <summary>

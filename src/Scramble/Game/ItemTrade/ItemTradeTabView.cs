@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.AI;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.Character.Performance;
 using Norberex.BaseSystem.Scene;
-using CommonLib.Helper;
 
 namespace Scramble.Game.ItemTrade
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CommonLib.FilterAll;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Scramble.Game.Common.Performance;

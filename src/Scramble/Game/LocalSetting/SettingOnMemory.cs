@@ -1,9 +1,4 @@
-using Norberex.BaseSystem.GameData;
-using CommonLib.Helper;
 using Scramble.Game.Common;
-using Norberex.BaseSystem.Exceptions;
-using Norberex.BaseSystem.NetworkAccount;
-using CommonLib.FilterAll;
 
 
 namespace Scramble.Game.LocalSetting

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Scramble.Lib.File;
 using Scramble.Lib.Device;
-using Scramble.Lib.System;
-using CommonLib.Helper;
 
 
 namespace Scramble.Game.LocalSetting

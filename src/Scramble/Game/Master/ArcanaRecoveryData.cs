@@ -1,8 +1,6 @@
 using UnityEngine;
 using Scramble.Lib.Api;
-using Scramble.Game.Scene;
 using Scramble.Game.Api;
-using Scramble.Game.Scene.Common;
 using Scramble.Game.Utility;
 
 namespace Scramble.Game.Master

@@ -1,7 +1,5 @@
 using System;
 using Scramble.Lib.Api;
-using ValraLix.Language;
-using ValraLix.UI;
 using UnityEngine;
 
 namespace Scramble.Game.Master

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Scramble.Lib.Api;
-using ValraLix.Language;
-using ValraLix.UI;
 using UnityEngine;
 
 namespace Scramble.Game.Master

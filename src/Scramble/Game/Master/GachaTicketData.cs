@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Scramble.Lib.Api;
-using ValraLix.Language;
-using ValraLix.UI;
 using UnityEngine;
 
 namespace Scramble.Game.Master

@@ -6,11 +6,8 @@ using UnityEngine.UI;
 using Scramble.Lib.Api;
 using Scramble.Lib.Util;
 using Scramble.Game.Master;
-using Scramble.Lib.LocalSave;
 using MasterPair=System.Collections.Generic.KeyValuePair<string,Scramble.Lib.Api.AbstractData>;
-using CommonLib.Downloading;
 using CommonLib.Data;
-using CommonLib.View;
 
 
 namespace Scramble.Game.Master

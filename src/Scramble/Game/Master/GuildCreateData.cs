@@ -1,15 +1,7 @@
 using Scramble.Lib.Api;
 using Scramble.Lib;
-using Scramble.Lib.UI;
-using Scramble.Lib.UI.UiComponent;
-using Scramble.Lib.UI.UiModel;
-using Scramble.Lib.Api.Dto;
-using Scramble.Lib.Utils.Network;
-using Scramble.Lib.Utils.NetworkRequest;
 using Scramble.Lib.Util;
 using System;
-using ValraLix.Audio;
-using ValraLix.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -3,7 +3,6 @@ using System;
 using Scramble.Lib.Api;
 using Scramble.Lib.Util;
 using Scramble.Game.Master;
-using CommonLib.Downloading;
 
 namespace Scramble.Game.Master
 {

@@ -1,5 +1,4 @@
 using System;
-using Scramble.Game.GameDataPool;
 using Scramble.Lib.Api;
 
 namespace Scramble.Game.Master {

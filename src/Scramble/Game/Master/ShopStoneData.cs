@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Scramble.Lib.Api;
-using Scramble.Game.Manager;
 using Scramble.Lib.Util;
 
 namespace Scramble.Game.Master

@@ -5,7 +5,6 @@ using Scramble.Lib.Api;
 
 using Scramble.Game.Master;
 using UnityEngine;
-using Scramble.Game.App.Battle;
 
 namespace Scramble.Game.Master
 {

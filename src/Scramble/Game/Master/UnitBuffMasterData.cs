@@ -1,9 +1,7 @@
 using UnityEngine;
 using PRIVAVO;
 using PRIVAVO.Unity.FixedPoint;
-using PRIVAVO.ArrayExtensions;
 using Scramble.Lib.Api;
-using Scramble.Lib.DataModel;
 
 namespace Scramble.Game.Master
 {

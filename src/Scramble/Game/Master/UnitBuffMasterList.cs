@@ -1,6 +1,5 @@
 using UnityEngine;
 using PRIVAVO.Unity.FixedPoint;
-using PRIVAVO.ArrayExtensions;
 using System.Collections.Generic;
 using Scramble.Lib.Api;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PRIVAVO.Unity.FixedPoint;
-using PRIVAVO.ArrayExtensions;
 using Scramble.Lib.Api;
 
 namespace Scramble.Game.Master

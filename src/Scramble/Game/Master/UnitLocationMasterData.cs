@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using PRIVAVO.Unity.FixedPoint;
-using PRIVAVO.ArrayExtensions;
 using System.Collections.Generic;
 using System.Linq;
 using Scramble.Lib.Api;

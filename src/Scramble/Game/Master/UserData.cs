@@ -1,10 +1,8 @@
 namespace Scramble.Game.Master
 {
-    using Lib.Api;
     using UnityEngine;
     using Utility;
     using System;
-    using Lib.Util;
 
     /// <summary>
 	/// ユーザーデータ

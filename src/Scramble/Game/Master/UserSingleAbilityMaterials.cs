@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Scramble.Game.EditUserSingleAbilityMaterial.Api;
 using Scramble.Lib.Api;
 using UnityEngine;
 

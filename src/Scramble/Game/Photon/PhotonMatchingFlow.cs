@@ -4,8 +4,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.Assertions;
 using Scramble.Game.Common;
-using Scramble.Game.Types;
-using Scramble.Game.Scenario;
 using Scramble.Lib.Photon;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;

@@ -4,7 +4,6 @@ namespace Scramble.Game.Result {
 	using DG.Tweening;
 	using Scramble.Lib.Api;
 	using Scramble.Game.Master;
-	using Norberex.BaseSystem.Lang;
 	using System;
 
 	///-----------------------------------------------------

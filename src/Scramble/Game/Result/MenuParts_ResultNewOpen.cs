@@ -1,6 +1,5 @@
 using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.Scene;
-using Norberex.BaseSystem.String;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Scramble.Game.World.Common;

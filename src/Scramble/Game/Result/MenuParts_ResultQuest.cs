@@ -1,4 +1,3 @@
-using CommonLib.Coroutine;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Master;
 using Scramble.Game.Sound;

@@ -5,7 +5,6 @@ using DG.Tweening;
 using Norberex.BaseSystem.Scene;
 using Norberex.BaseSystem.Device;
 using Scramble.Game.Master;
-using Scramble.Game.Master.Cache;
 using Scramble.Lib.Api;
 using Scramble.Lib.Sound;
 using Scramble.Game.Sound;

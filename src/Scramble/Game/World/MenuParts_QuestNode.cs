@@ -5,7 +5,6 @@ using Apis = Scramble.Lib.Api.Apis;
 using ApisParam = Scramble.Lib.Api.ApisParam;
 using System.Linq;
 using Scramble.Game.Master;
-using CommonChannel;
 using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.AB;
 using Scramble.Lib.Api;

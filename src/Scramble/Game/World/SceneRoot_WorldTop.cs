@@ -6,11 +6,9 @@ using DG.Tweening;
 
 using Norberex.BaseSystem.Scene;
 using Norberex.BaseSystem.Sound;
-using Norberex.BaseSystem.Path;
 
 using Scramble.Lib.Api;
 using Scramble.Lib.Device;
-using Scramble.Lib.DB;
 using Scramble.Lib.Sound;
 
 using Scramble.Game.Master;
@@ -21,9 +19,7 @@ using Scramble.Game.World.ChapterSelect;
 using Scramble.Game.World.SubQuest;
 using Scramble.Game.World.EventQuest;
 using Scramble.Game.Sound;
-using Scramble.Game.Page;
 using Norberex.BaseSystem.Device;
-using Norberex.BaseSystem.UI;
 using Scramble.Game.Home;
 
 namespace Scramble.Game.World

@@ -1,6 +1,5 @@
 using Norberex.BaseSystem.AB;
 using Norberex.BaseSystem.Device;
-using Norberex.BaseSystem.Info;
 using Norberex.BaseSystem.Http;
 using Norberex.BaseSystem.Scene;
 using PRIVAVO.Unity.FixedPoint;

@@ -3,7 +3,6 @@ using UnityEngine;
 using PRIVAVO.Unity.FixedPoint;
 using Scramble.InGame.Model;
 using Scramble.InGame.View;
-using Scramble.InGame.View.Lord;
 using Scramble.Game.Sound;
 
 using Scramble.InGame;

@@ -6,7 +6,6 @@ using Scramble.InGame.View;
 using Scramble.Game.Sound;
 
 using Scramble.InGame;
-using Scramble.InGame.View.Result;
 using Norberex.BaseSystem.Sound;
 
 namespace Scramble.InGame.Controller

@@ -6,7 +6,6 @@ using Scramble.Game.Master;
 using Scramble.Stub.MasterAccessor;
 
 using Scramble.InGame.Model;
-using Scramble.InGame.StateMachine;
 
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Sound;

@@ -6,7 +6,6 @@ using Scramble.Game.Sound;
 
 using Scramble.Lib.Photon;
 using Scramble.InGame.Model;
-using Scramble.Lib.Network;
 
 namespace Scramble.InGame.Controller
 {

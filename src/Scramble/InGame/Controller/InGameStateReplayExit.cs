@@ -1,6 +1,5 @@
 using UnityEngine;
 using Scramble.InGame.View;
-using Scramble.Sound;
 
 
 namespace Scramble.InGame.Controller

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PRIVAVO;
 using PRIVAVO.Unity.FixedPoint;
 
-using Scramble.Game.Atk;
 using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 using Scramble.InGame.View;

@@ -4,7 +4,6 @@ using Scramble.Game;
 using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model;
-using Scramble.InGame.PreloadAssetBundle;
 using Scramble.InGame.View;
 using Scramble.Stub.MasterAccessor;
 using UnityEngine;

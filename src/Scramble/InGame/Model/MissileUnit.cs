@@ -6,7 +6,6 @@ using Scramble.Game.Master;
 using Scramble.Game.Sound;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model.Ability;
-using Scramble.InGame.Model.View;
 using Scramble.Stub;
 using Scramble.Stub.MasterAccessor;
 using Unity.IL2CPP.CompilerServices;

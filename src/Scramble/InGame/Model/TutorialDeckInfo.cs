@@ -1,10 +1,4 @@
 using System;
-using Scramble.Lib.Master;
-using Scramble.Lib.Const;
-using Scramble.InGame.Define;
-using Scramble.InGame.Setup;
-using Scramble.Ability.Define;
-using Scramble.Http.SoarApi;
 
 namespace Scramble.InGame.Model
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Scramble.Lib.Model;
-using Scramble.Lib.Const;
 
 namespace Scramble.InGame.Model
 {

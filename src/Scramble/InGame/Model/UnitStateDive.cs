@@ -1,7 +1,5 @@
 using PRIVAVO.Unity.FixedPoint;
-using Scramble.InGame.Common;
 using Scramble.InGame.Controller;
-using Simple3D;
 using UnityEngine;
 using Unity.IL2CPP.CompilerServices;
 

@@ -1,6 +1,5 @@
 using Scramble.Game.Master;
 using Scramble.InGame.Controller;
-using Scramble.InGame.Model.Effect;
 using Unity.IL2CPP.CompilerServices;
 using ILHC = Norberex.HitCheck;
 

@@ -1,7 +1,5 @@
 namespace Scramble.InGame.Model
 {
-    using Common;
-    using Controller;
     using Scramble.Stub.MasterDataModel;
     using System;
     using UnityEngine;

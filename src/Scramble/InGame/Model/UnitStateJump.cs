@@ -1,5 +1,4 @@
 using PRIVAVO.Unity.FixedPoint;
-using Scramble.InGame.Common;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model.Ability;
 using UnityEngine;

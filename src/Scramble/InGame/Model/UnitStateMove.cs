@@ -4,7 +4,6 @@ using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 using Unity.IL2CPP;
 using Unity.IL2CPP.CompilerServices;
-using GameDefine;
 
 namespace Scramble.InGame.Model
 {

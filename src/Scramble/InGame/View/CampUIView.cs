@@ -1,4 +1,3 @@
-using Scramble.Game.Model;
 using Scramble.InGame.Model;
 using UnityEngine;
 using UnityEngine.UI;

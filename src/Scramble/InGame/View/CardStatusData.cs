@@ -2,7 +2,6 @@ using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model;
 using Scramble.Stub.MasterAccessor;
-using Scramble.Stub.SaveData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using Scramble.Game.Master;
 using Scramble.Stub.MasterAccessor;
-using Scramble.Stub.SaveData;
 using UnityEngine;
 
 namespace Scramble.InGame.View

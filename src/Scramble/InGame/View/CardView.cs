@@ -1,19 +1,14 @@
 using GameAnalyticsSDK;
-using Scramble.Game.FooterMaster;
 using Scramble.Game.Sound;
 using Scramble.InGame.Model;
-using Scramble.InGame.Strategy;
 using Scramble.Lib.CRIWrapper;
-using Scramble.Lib.Common;
 using Scramble.Lib.File;
 using Scramble.Lib.Util;
 using PRIVAVO.Unity.FixedPoint;
 using System.Collections.Generic;
 using UnityEngine;
 using PRIVAVO;
-using Scramble.Stub.SaveData;
 using Scramble.Game.Master;
-using Scramble.Game.Tutorial;
 using CommonLib.UI.UGUILibrary;
 
 namespace Scramble.InGame.View

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using PRIVAVO;
 using PRIVAVO.Unity.FixedPoint;
 using Scramble.InGame.Model;
-using Scramble.InGame.View.Effect;
 using Scramble.InGame.Controller;
 
 namespace Scramble.InGame.View {

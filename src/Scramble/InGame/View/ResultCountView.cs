@@ -2,7 +2,6 @@ using UnityEngine;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model;
 using Scramble.Lib.CRIWrapper;
-using Scramble.Lib.Scene;
 using Scramble.Lib.File;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Sound;

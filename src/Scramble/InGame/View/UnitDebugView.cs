@@ -1,11 +1,8 @@
 using PRIVAVO.Unity.FixedPoint;
 using Scramble.InGame.Controller;
-using Scramble.InGame.Controller.EventLogger;
 using Scramble.InGame.Model;
 using Scramble.InGame.Utility;
 using Scramble.Lib.Resource.Data;
-using Scramble.Lib.Resource.Util;
-using Scramble.Lib.TemporaryAlternatives;
 using Scramble.Lib.Util;
 using Scramble.Stub;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using Scramble.InGame.Model;
-using Scramble.Lib.Extension;
-using Scramble.Lib.Resource.Util;
 using Scramble.Lib.Util;
 using UnityEngine;
 using UnityEngine.UI;

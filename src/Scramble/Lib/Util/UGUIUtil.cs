@@ -1,7 +1,6 @@
 using UnityEngine ;
 using UnityEngine.UI;
 
-using Scramble.Lib.Extension ;
 
 
 namespace Scramble.Lib.Util

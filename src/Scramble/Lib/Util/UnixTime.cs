@@ -1,6 +1,5 @@
 using System;
 using PRIVAVO;
-using Scramble.Game.Menu;
 
 namespace Scramble.Lib.Util
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using HutongGames.PlayMaker;
 using Norberex.BaseSystem.Http;
-using Norberex.BaseSystem.Http.CommandAbort;
 using Scramble.Game.Battle;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;

@@ -10,7 +10,6 @@ using UnityEngine.UI;
 
 namespace Scramble.Game.Battle.Top
 {
-    using Norberex.BaseSystem.General;
     using Norberex.BaseSystem.Sound;
 
     /// <summary>

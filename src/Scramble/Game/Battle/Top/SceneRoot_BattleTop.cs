@@ -9,7 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Norberex.BaseSystem.General;
 using System;
 
 namespace Scramble.Game.Battle.Top

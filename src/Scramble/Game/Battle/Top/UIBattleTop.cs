@@ -1,6 +1,5 @@
 using Norberex.BaseSystem.AB;
 using Scramble.Game.Battle.Matching;
-using Scramble.Game.CampaignHelp;
 using Scramble.Game.Home.ArenaView;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
@@ -11,7 +10,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Norberex.BaseSystem.Scene;
-using Norberex.BaseSystem.Loader;
 using DG.Tweening;
 
 namespace Scramble.Game.Battle.Top

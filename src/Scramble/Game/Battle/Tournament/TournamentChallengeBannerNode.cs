@@ -6,14 +6,11 @@ using UnityEngine.UI;
 
 using Norberex.BaseSystem.AB;
 using Norberex.BaseSystem.Scene;
-using Norberex.BaseSystem.SoundUtil;
 
 using Scramble.Game;
 using Scramble.Game.Battle;
 using Scramble.Game.Master;
 using Scramble.Game.Common;
-using Scramble.Game.Scene;
-using Scramble.Game.Scene.Game;
 
 namespace Scramble.Game.Battle.Tournament {
 	/// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Norberex.BaseSystem.AB;
-using Norberex.BaseSystem.SoundUtil;
 
 using Scramble.Game.Master;
 

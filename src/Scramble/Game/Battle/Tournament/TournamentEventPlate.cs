@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Norberex.BaseSystem.AB;
-using Norberex.BaseSystem.SoundUtil;
 
 using Scramble.Game;
 using Scramble.Game.Battle;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Norberex.BaseSystem.AB;
-using Norberex.BaseSystem.SoundUtil;
 using Scramble.Game;
 using Scramble.Game.Battle;
 using Scramble.Game.Battle.Matching;

@@ -1,4 +1,3 @@
-using Norberex.BaseSystem.File;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib;
-using Norberex.BaseSystem.Log;
 
 namespace Scramble.Game.Common.Menu
 {

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib.Api;
 using Scramble.Lib;
-using Scramble.Game.Common.Window.Dialog;
 
 namespace Scramble.Game.Common.Menu
 {

@@ -1,13 +1,9 @@
-using Norberex.BaseSystem.File;
-using Norberex.BaseSystem.Path;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
-using CommonLib.Extensions;
-using Scramble.Game.View;
 using Scramble.Lib;
 
 namespace Scramble.Game.Common.Menu

@@ -1,11 +1,8 @@
-using Norberex.BaseSystem.File;
-using Norberex.BaseSystem.Path;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.InGame;
-using Scramble.Game.View;
 
 namespace Scramble.Game.Common.Menu
 {

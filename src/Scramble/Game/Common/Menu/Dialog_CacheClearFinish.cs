@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
-using Scramble.Game.View;
 using Scramble.Lib;
 
 namespace Scramble.Game.Common.Menu

@@ -1,17 +1,12 @@
-using Norberex.BaseSystem.File;
-using Norberex.BaseSystem.Path;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
 using Scramble.InGame;
-using Scramble.Game.View;
 using Scramble.Lib;
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
 using BestHTTP;
-using CommonLib.Extensions;
-using Norberex.BaseSystem.Log;
 
 namespace Scramble.Game.Common.Menu
 {

@@ -6,11 +6,6 @@ using CommonLib.UI.UGUILibrary;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
 using Scramble.Lib;
-using Scramble.Game.Common.Window.Dialog;
-using Scramble.Game.View;
-using Norberex.BaseSystem.Path;
-using Norberex.BaseSystem.File;
-using Norberex.BaseSystem.Log;
 
 namespace Scramble.Game.Common.Menu
 {

@@ -9,7 +9,6 @@ using Scramble.Lib.Sound;
 using UnityEngine;
 using UnityEngine.UI;
 using CommonLib.UI.UGUILibrary;
-using Norberex.BaseSystem.Log;
 
 namespace Scramble.Game.Common.Menu
 {

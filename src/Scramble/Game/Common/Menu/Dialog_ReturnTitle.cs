@@ -1,7 +1,6 @@
 using UnityEngine;
 using Norberex.BaseSystem.Scene;
 using CommonLib.UI.UGUILibrary;
-using Norberex.NBSEventTracking;
 using Norberex.BaseSystem.Sound;
 
 namespace Scramble.Game.Common.Menu

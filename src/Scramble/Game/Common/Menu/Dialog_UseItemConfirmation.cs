@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Norberex.BaseSystem.Scene;
-using CommonLib.Entity.GameApi;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib.Api;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Norberex.BaseSystem.Scene;
-using Scramble.Lib.Service;
 using CommonLib.UI.UGUILibrary;
 
 namespace Scramble.Game.Common.Menu

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Scramble.Game.Master;
-using Scramble.Lib.Sequence;
 using Norberex.BaseSystem.AB;
 using Scramble.Lib.Util;
 using Scramble.Lib.Sound;

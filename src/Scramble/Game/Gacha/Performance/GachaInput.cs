@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Norberex.BaseSystem.UI;
 
 namespace Scramble.Game.Gacha.Performance
 {

@@ -3,9 +3,6 @@ namespace Scramble.Game.Gacha.Popup
 	using UnityEngine;
 	using UnityEngine.UI;
 	using System;
-	using Common;
-	using Common.Card.Parts;
-	using Master;
 	using Norberex.BaseSystem.Scene;
 
 	/// <summary>

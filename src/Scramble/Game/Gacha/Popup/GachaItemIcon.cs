@@ -2,8 +2,6 @@ namespace Scramble.Game.Gacha.Popup
 {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using Master;
-	using Common.Card.Parts;
 
 	/// <summary>
 	/// Result icon for one drawn card.

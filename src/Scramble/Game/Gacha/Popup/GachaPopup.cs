@@ -4,9 +4,6 @@ namespace Scramble.Game.Gacha.Popup
 	using System;
 	using System.Collections;
 	using CommonLib.UI.UGUILibrary;
-	using Master;
-	using Gacha.Top;
-	using Gacha.Performance;
 	using Norberex.BaseSystem.Scene;
 	using System.Collections.Generic;
 

@@ -1,9 +1,5 @@
-using Norberex.Framework.Resources;
-using Norberex.Framework.ui.Misc;
-using Norberex.GameFramework.UISystem.Animation;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.Sideboard;
 using Scramble.Game.Sound;
 using Scramble.Lib.Api;
 using Scramble.Lib.UGUI;

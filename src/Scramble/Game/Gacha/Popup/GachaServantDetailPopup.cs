@@ -1,12 +1,7 @@
 using Norberex.BaseSystem.Scene;
-using Norberex.Framework.Pool;
-using Norberex.Framework.Resources;
-using Norberex.Framework.ui.Misc;
 using Scramble.Game.Common;
 using Scramble.Game.Gacha.Top;
 using Scramble.Game.Master;
-using Scramble.Game.Scene;
-using Scramble.Game.ServantManagement;
 using Scramble.Lib.Api;
 using Scramble.Lib.UGUI;
 using Scramble.Lib.Util;

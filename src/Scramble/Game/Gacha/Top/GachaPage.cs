@@ -3,7 +3,6 @@ using Norberex.BaseSystem.AB;
 using Scramble.Game.Master;
 using Scramble.Game.Common;
 using System;
-using Scramble.Game.NativeWrapper;
 using Scramble.Game.Gacha.Popup;
 using System.Collections.Generic;
 

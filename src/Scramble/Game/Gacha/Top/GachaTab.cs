@@ -3,9 +3,6 @@ using UnityEngine;
 using Extensions;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.Arena;
-using Scramble.Game.Shop;
-using Scramble.Game.Top;
 
 namespace Scramble.Game.Gacha.Top
 {

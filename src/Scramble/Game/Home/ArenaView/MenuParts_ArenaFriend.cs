@@ -4,7 +4,6 @@ using Scramble.Game.Master;
 using UnityEngine.UI;
 using Scramble.Lib.Util;
 using Scramble.Lib;
-using Scramble.Lib.Api.Firebase;
 
 namespace Scramble.Game.Home.ArenaView
 {

@@ -11,7 +11,6 @@ namespace Scramble.Game.Home.ArenaView
 	using Scramble.Lib.Util;
 	using Scramble.Lib.UGUI;
 	using Scramble.Game.World;
-	using Scramble.Game.Popup;
 
 	/// <summary>
 	/// Arena rank screen. It lists every rank from highest to lowest and scrolls to the user's

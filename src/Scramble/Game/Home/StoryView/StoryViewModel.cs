@@ -6,9 +6,7 @@ using Scramble.Game.Master;
 using UnityEngine.UI;
 using Scramble.Game.LocalSetting;
 using Scramble.Lib.Api;
-using Scramble.Lib.Localize;
 using Scramble.Lib;
-using Scramble.Game.GameData;
 
 namespace Scramble.Game.Home.StoryView {
 	/// <summary>

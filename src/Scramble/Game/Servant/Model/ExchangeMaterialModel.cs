@@ -1,6 +1,5 @@
 using UnityEngine;
 using Scramble.Lib.Api;
-using Norberex.BaseSystem.DataHolder;
 using Scramble.Game.Master;
 using System.Linq;
 

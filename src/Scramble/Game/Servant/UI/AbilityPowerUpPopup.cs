@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using Scramble.Lib.Api;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.Movie;
 
 namespace Scramble.Game.Servant.UI
 {

@@ -1,7 +1,5 @@
 using CommonLib;
 using Scramble.Game.Master;
-using Scramble.Game.Movie;
-using UIAnim;
 using UnityEngine;
 using UnityEngine.UI;
 

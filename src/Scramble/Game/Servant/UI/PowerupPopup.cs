@@ -3,10 +3,7 @@ using Scramble.Game.Master;
 using UnityEngine.UI;
 using Scramble.Lib.Api;
 using Norberex.BaseSystem.Sound;
-using Scramble.Servant.Parts;
-using Scramble.Service;
 using UnityEngine.Events;
-using Scramble.Sound;
 using Scramble.Game.Common;
 
 namespace Scramble.Game.Servant.UI

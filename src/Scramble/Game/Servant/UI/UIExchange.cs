@@ -1,10 +1,8 @@
 using DG.Tweening;
-using Norberex.BaseSystem.Dialogs;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Scramble.Game.Servant.Model;
 using Scramble.Lib.Api;
-using Scramble.Service;
 using System;
 using System.Collections;
 using System.Collections.Generic;

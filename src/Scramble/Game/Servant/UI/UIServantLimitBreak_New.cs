@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Scramble.Game.Common;
 using Scramble.Lib.Api;
-using Scramble.Sound;
 using Norberex.BaseSystem.Sound;
 using Scramble.Lib.Sound;
 using DG.Tweening;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Scramble.Game.TalkEngine.Data;	//Common
 using Scramble.Game.TalkEngine.Common;	//Common
 using Scramble.Game.TalkEngine.Display;	//Common
-using Scramble.Game.TalkEngine.UI;
 
 namespace	Scramble.Game.TalkEngine.Command
 {

@@ -3,9 +3,6 @@ using Norberex.Utility;
 using Scramble.Game.TalkEngine.Data;	//Common
 using Scramble.Game.TalkEngine.Common;	//Common
 using Scramble.Game.TalkEngine.Display;	//Common
-using Scramble.Game.TalkEngine.UI;
-using TalkEngine.Save;
-using Scramble.Game.SaveData;
 using Scramble.Game;
 using Scramble.Game.Sound;
 using Norberex.BaseSystem.Sound;

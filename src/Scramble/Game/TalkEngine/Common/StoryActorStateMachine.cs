@@ -1,5 +1,4 @@
 using UnityEngine;
-using Scramble.Scene.ActorStory;
 
 namespace Scramble.Game.TalkEngine.Common
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using Norberex.BaseSystem.AB;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Sound;
-using Scramble.Lib.Scene;
 using Scramble.Lib.Util;
 using Scramble.Game.Master;
 using Scramble.Game.World.Common;

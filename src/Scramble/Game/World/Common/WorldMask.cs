@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Scramble.Game.Menu;
 
 namespace Scramble.Game.World.Common
 {

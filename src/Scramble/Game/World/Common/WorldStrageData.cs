@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Scramble.Lib.Serialize;
 using Scramble.Game.Master;
 using Scramble.Game.LocalSetting;
 

@@ -3,10 +3,8 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.Master.Cache;
 using Norberex.BaseSystem.Scene;
 using Norberex.BaseSystem.MasterData;
-using Scramble.Game.InGame.Definition;
 
 namespace Scramble.Game.World.Common
 {

@@ -5,9 +5,7 @@ using Norberex.BaseSystem.Scene;
 
 using Scramble.Lib.Api;
 using Scramble.Game.Battle.Matching;
-using Scramble.Game.GameData;
 using Scramble.Game.Master;
-using Scramble.Game.Arena;
 using Scramble.Game.SelectDeck;
 
 namespace Scramble.Game.World.Deck

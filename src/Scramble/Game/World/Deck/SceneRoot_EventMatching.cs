@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Norberex.BaseSystem.Scene;
 using Scramble.Game.Master;
-using Scramble.Game.Master.Cache;
 using Scramble.Game.Battle.Matching;
 using Scramble.Lib.Api;
 

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Norberex.BaseSystem.AB;
 using Scramble.Lib.Api;
 using Scramble.Game.Common;
-using Scramble.Game.Lib;
 using Scramble.Game.Master;
 using Scramble.Game.World.Common;
 

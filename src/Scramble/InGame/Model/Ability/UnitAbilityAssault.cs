@@ -4,7 +4,6 @@ using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 
 using PRIVAVO.Unity.FixedPoint;
-using PRIVAVO.Common.Coroutine;
 using Scramble.InGame.View;
 
 namespace Scramble.InGame.Model.Ability

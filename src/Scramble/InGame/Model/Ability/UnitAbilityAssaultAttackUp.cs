@@ -4,7 +4,6 @@ using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 
 using PRIVAVO.Unity.FixedPoint;
-using PRIVAVO.Common.Coroutine;
 namespace Scramble.InGame.Model.Ability
 {
     /// <summary>

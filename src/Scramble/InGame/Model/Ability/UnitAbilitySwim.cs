@@ -4,7 +4,6 @@ using Scramble.Game;
 using Scramble.Game.Master;
 using Scramble.Game.Sound;
 using Scramble.InGame.Controller;
-using Scramble.InGame.Model.View;
 using Scramble.Stub;
 using Scramble.Stub.MasterAccessor;
 using Norberex.BaseSystem.Sound;

@@ -7,7 +7,6 @@ namespace Scramble.Game.Common.Card.Parts
     using Scramble.Game.Master;
     using Scramble.Lib.Util;
     using Scramble.Lib.Api;
-    using Scramble.Game.Quest;
 
     /// <summary>
     /// 指名確率上昇のカード.

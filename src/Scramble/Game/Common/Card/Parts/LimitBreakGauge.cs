@@ -5,7 +5,6 @@ using Scramble.Game;
 using Scramble.Game.Master;
 using Scramble.Lib.Util;
 using Scramble.Lib.Api;
-using Scramble.Game.Quest;
 
 namespace Scramble.Game.Common.Card.Parts
 {

@@ -8,7 +8,6 @@ namespace Scramble.Game.Common.Card.Parts
     using Scramble.Game.Master;
     using Scramble.Lib.Util;
     using Scramble.Lib.Api;
-    using Scramble.Game.Quest;
 
     /// <summary>
     /// パワーアップゲージのカード.

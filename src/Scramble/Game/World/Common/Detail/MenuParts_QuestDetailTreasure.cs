@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Apis = Scramble.Lib.Api.Apis;
 using ApisParam = Scramble.Lib.Api.ApisParam;
 using Scramble.Game.Master;
-using CommonChannel;
 using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.AB;
 using Scramble.Lib.Api;

@@ -4,13 +4,11 @@ using UnityEngine.UI;
 using Apis = Scramble.Lib.Api.Apis;
 using ApisParam = Scramble.Lib.Api.ApisParam;
 using Scramble.Game.Master;
-using CommonChannel;
 using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.AB;
 using Scramble.Lib.Api;
 using Scramble.Game;
 using CommonLib;
-using CommonLib.Sound;
 
 namespace Scramble.Game.World.Common.Skip
 {

@@ -6,13 +6,11 @@ using Apis = Scramble.Lib.Api.Apis;
 using ApisParam = Scramble.Lib.Api.ApisParam;
 using System.Linq;
 using Scramble.Game.Master;
-using CommonChannel;
 using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.AB;
 using Scramble.Lib.Api;
 using Scramble.Game;
 using CommonLib;
-using CommonLib.Sound;
 using Scramble.Lib;
 
 namespace Scramble.Game.World.Common.Skip

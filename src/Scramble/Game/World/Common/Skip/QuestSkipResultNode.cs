@@ -4,17 +4,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Norberex.BaseSystem.AB;
 
-using SG.Game.Master.QuestUtils;
 using Scramble.Game.Battle;
-using Scramble.Game.Battle.Objects;
 using Scramble.Game.Result;
-using Scramble.Lib.Network;
 using Scramble.Lib.Util;
-using Scramble.Lib.Parser;
 using Scramble.Game.Common.Performance;
 using Scramble.Game.Master;
 using CommonLib.UI.UGUILibrary;
-using Scramble.DB;
 
 namespace Scramble.Game.World.Common.Skip
 {
