@@ -1,0 +1,90 @@
+// Stands in for Unity's engine core: UnityEngine.Input, KeyCode, Touch and the on-screen keyboard (no device: a test may feed input).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		Mouse0 = 323, Mouse1, Mouse2
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public TouchPhase phase { get; set; }
+		public int tapCount { get; set; }
+	}
+
+	public static partial class Input
+	{
+		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
+		static int s_inputFrame = -1;
+		static readonly List<Touch> s_touches = new List<Touch>();
+
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static Vector3 mousePosition { get; set; }
+		public static bool anyKey { get { return s_held.Count > 0; } }
+		public static bool anyKeyDown { get { Sync(); return s_down.Count > 0; } }
+		public static int touchCount { get { return s_touches.Count; } }
+		public static Touch[] touches { get { return s_touches.ToArray(); } }
+		public static bool touchSupported { get { return false; } }
+
+		public static Touch GetTouch(int index) { return s_touches[index]; }
+
+		// The down/up sets hold for the frame in which a test pressed or released.
+		static void Sync()
+		{
+			if (s_inputFrame == Time.frameCount) return;
+			s_inputFrame = Time.frameCount;
+			s_down.Clear();
+			s_up.Clear();
+		}
+
+		// Test hooks: press or release a key (mouse buttons are Mouse0..2) for the current frame.
+		public static void SimulateKey(KeyCode key, bool pressed)
+		{
+			Sync();
+			if (pressed) { if (s_held.Add(key)) s_down.Add(key); }
+			else if (s_held.Remove(key)) s_up.Add(key);
+		}
+
+		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { Sync(); return s_down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { Sync(); return s_up.Contains(key); }
+		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+		public static bool GetButton(string buttonName) { return false; }
+		public static bool GetButtonDown(string buttonName) { return false; }
+		public static bool GetButtonUp(string buttonName) { return false; }
+		public static float GetAxis(string axisName) { return 0f; }
+	}
+
+	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+
+	public class TouchScreenKeyboard
+	{
+		public string text { get; set; }
+		public bool active { get; set; }
+		public bool done { get; set; }
+		public static bool isSupported { get { return false; } }
+		public static bool hideInput { get; set; }
+
+		public TouchScreenKeyboard(string text) { this.text = text; }
+
+		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard(text); }
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return new TouchScreenKeyboard(text); }
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection) { return new TouchScreenKeyboard(text); }
+	}
+}
