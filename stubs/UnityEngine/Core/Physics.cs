@@ -19,7 +19,7 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Component collider { get; set; }
+		public Collider collider { get; set; }
 	}
 
 	[Serializable]
