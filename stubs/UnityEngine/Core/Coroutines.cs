@@ -152,8 +152,11 @@ namespace UnityEngine
 			if (inner != null) return inner.m_done;
 			if (w != null)
 			{
+				// AsyncOperation and the like: any object with a public bool isDone
 				var p = w.GetType().GetProperty("isDone", BindingFlags.Public | BindingFlags.Instance);
 				if (p != null && p.PropertyType == typeof(bool)) return (bool)p.GetValue(w, null);
+				var f = w.GetType().GetField("isDone", BindingFlags.Public | BindingFlags.Instance);
+				if (f != null && f.FieldType == typeof(bool)) return (bool)f.GetValue(w);
 			}
 			return true;
 		}

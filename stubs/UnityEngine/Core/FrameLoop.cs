@@ -67,6 +67,7 @@ namespace UnityEngine
 			s_timedDestroys.Clear();
 			s_fixedAccumulator = 0f;
 			Time.ResetAll();
+			Application.ResetQuit();
 		}
 
 		// Calls OnApplicationQuit on every behaviour (Application.Quit and the host's exit).

@@ -186,29 +186,30 @@ namespace UnityEngine
 			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
-		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
 		{
 			for (var t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(Flags))
 					if (Copied(f))
 					{
-						var v = CopyValue(f.GetValue(src), f.FieldType, map);
+						var v = CopyValue(f.GetValue(src), f.FieldType, map, depth);
 						if (v != Skip) f.SetValue(dst, v);
 					}
 		}
 
-		static object CopyValue(object v, Type declared, Dictionary<Object, Object> map)
+		static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null) return null;
 			var o = v as Object;
 			if (o != null) { Object m; return map.TryGetValue(o, out m) ? m : o; }
 			var t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate) return v;
+			if (depth >= MaxDepth) return Skip;
 			if (t.IsArray && t.GetArrayRank() == 1)
 			{
 				var a = (Array)v;
 				var na = Array.CreateInstance(t.GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) na.SetValue(Element(a.GetValue(i), t.GetElementType(), map), i);
+				for (int i = 0; i < a.Length; i++) na.SetValue(Element(a.GetValue(i), t.GetElementType(), map, depth + 1), i);
 				return na;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
@@ -216,22 +217,31 @@ namespace UnityEngine
 				var nl = (IList)Activator.CreateInstance(t);
 				var et = t.GetGenericArguments()[0];
 				if (typeof(Delegate).IsAssignableFrom(et)) return nl;
-				foreach (var e in (IList)v) nl.Add(Element(e, et, map));
+				foreach (var e in (IList)v) nl.Add(Element(e, et, map, depth + 1));
 				return nl;
 			}
-			if (t.IsValueType) return v;
+			if (t.IsValueType)
+			{
+				if (t.Assembly == typeof(Object).Assembly || t.Assembly == typeof(object).Assembly) return v;
+				var boxed = Activator.CreateInstance(t);
+				CopyFields(v, boxed, map, depth + 1);
+				return boxed;
+			}
 			if (Serializer.IsSerializableClass(t) || (t.Assembly == typeof(Object).Assembly && t.GetConstructor(Type.EmptyTypes) != null))
 			{
 				var copy = Activator.CreateInstance(t, true);
-				CopyFields(v, copy, map);
+				CopyFields(v, copy, map, depth + 1);
 				return copy;
 			}
 			return Skip;
 		}
 
-		static object Element(object e, Type t, Dictionary<Object, Object> map)
+		// Unity's serializer stops at this nesting depth (it also keeps object graphs from looping).
+		const int MaxDepth = 10;
+
+		static object Element(object e, Type t, Dictionary<Object, Object> map, int depth)
 		{
-			var v = CopyValue(e, t, map);
+			var v = CopyValue(e, t, map, depth);
 			return v == Skip ? e : v;
 		}
 
