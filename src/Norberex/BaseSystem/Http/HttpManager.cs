@@ -191,6 +191,8 @@ namespace Norberex.BaseSystem.Http
 			if (m_requestQueue == null) {
 				m_requestQueue = CreateRequestQueue();
 			}
+			WWWFactory.creator = new WWWDefault.WWWCreator();
+			WWWFactory.parser = new WWWDefault.WWWParser();
 			m_instance = this;
 		}
 
@@ -278,7 +280,7 @@ namespace Norberex.BaseSystem.Http
 					if (!IsConectionOK) {
 						isShowingConnectError = true;
 						dlg = Menu_ErrorDialog.CreateInstance;
-						dlg.Setup_ConnectSettingError(closed:
+						dlg.Setup_ConnectSettingError(onCloseComplete:
 							() => {
 								dlg.OnClose();
 								isShowingConnectError = false;

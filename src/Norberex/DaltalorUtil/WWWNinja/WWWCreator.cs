@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Norberex.BaseSystem.Http.WWWFactory;
+using static Norberex.BaseSystem.Http.WWWFactory;
 using Norberex.DaltalorUtil;
 using Scramble.Lib.Api;
 using Scramble.Lib;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-using Norberex.BaseSystem.Http.WWWFactory;
+using static Norberex.BaseSystem.Http.WWWFactory;
 using Norberex.DaltalorUtil;
 using Scramble.Lib.Api;
 using Scramble.Lib;

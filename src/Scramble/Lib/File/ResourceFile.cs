@@ -60,7 +60,7 @@ namespace Scramble.Lib.File {
 		// static メンバ
 		//========================================
 		// ファイルを格納するディレクトリ
-		private static string m_directoryRoot;
+		private static string m_directoryRoot = Application.persistentDataPath + "/ResourceFiles/";
 
 		// ハッシュファイルの拡張子
 		private const string HASH_FILE_EXT = ".chk";

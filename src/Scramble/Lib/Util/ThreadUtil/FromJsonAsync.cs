@@ -29,10 +29,10 @@ namespace Scramble.Lib.Util.ThreadUtil
             m_thread.Start();
         }
 
-        // 解析を中断する
+        // 解析スレッドの終了を待つ
         public void Abort()
         {
-            m_thread.Abort();
+            m_thread.Join();
         }
 
         //　別スレッドでJsonを解析する
