@@ -1,0 +1,22 @@
+using Scramble.Lib.MathEngine;
+using Xunit;
+
+namespace Tests.Net
+{
+    public class ExpressionTests
+    {
+        [Fact]
+        public void PrecedenceParenthesesAssignmentAndComparisons()
+        {
+            Assert.Equal(7, new Expression("1+2*3").Execute());
+            Assert.Equal(9, new Expression("(1+2)*3").Execute());
+            Assert.Equal(-5, new Expression("-5").Execute());
+
+            var vars = new VariableList();
+            new Expression("x=4", vars).Execute();
+            Assert.Equal(4, vars.GetValue("x"));
+            Assert.Equal(VariableList.TRUE, new Expression("x*2>=8", vars).Execute());
+            Assert.Equal(VariableList.FALSE, new Expression("x<3", vars).Execute());
+        }
+    }
+}
