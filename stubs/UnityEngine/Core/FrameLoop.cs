@@ -14,7 +14,17 @@ namespace UnityEngine
 		public static event Action BeforeUpdate;
 		public static event Action AfterLateUpdate;
 
+		// True while Step runs a frame.
+		public static bool inFrame { get; private set; }
+
 		public static void Step(float dt = 1f / 60f)
+		{
+			inFrame = true;
+			try { RunFrame(dt); }
+			finally { inFrame = false; }
+		}
+
+		static void RunFrame(float dt)
 		{
 			ProcessDestroys();
 			Time.Advance(dt);
@@ -68,6 +78,7 @@ namespace UnityEngine
 			s_fixedAccumulator = 0f;
 			Time.ResetAll();
 			Application.ResetQuit();
+			Input.ResetAll();
 		}
 
 		// Calls OnApplicationQuit on every behaviour (Application.Quit and the host's exit).

@@ -35,33 +35,33 @@ namespace UnityEngine
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get; set; }
 		public static bool anyKey { get { return s_held.Count > 0; } }
-		public static bool anyKeyDown { get { Sync(); return s_down.Count > 0; } }
+		public static bool anyKeyDown { get { return s_inputFrame == Time.frameCount && s_down.Count > 0; } }
 		public static int touchCount { get { return s_touches.Count; } }
 		public static Touch[] touches { get { return s_touches.ToArray(); } }
 		public static bool touchSupported { get { return false; } }
 
 		public static Touch GetTouch(int index) { return s_touches[index]; }
 
-		// The down/up sets hold for the frame in which a test pressed or released.
-		static void Sync()
-		{
-			if (s_inputFrame == Time.frameCount) return;
-			s_inputFrame = Time.frameCount;
-			s_down.Clear();
-			s_up.Clear();
-		}
-
-		// Test hooks: press or release a key (mouse buttons are Mouse0..2) for the current frame.
+		// Test hook: press or release a key (mouse buttons are Mouse0..2). GetKeyDown/Up see it in the
+		// frame running now, or in the next one when called between frames.
 		public static void SimulateKey(KeyCode key, bool pressed)
 		{
-			Sync();
+			int frame = FrameLoop.inFrame ? Time.frameCount : Time.frameCount + 1;
+			if (s_inputFrame != frame) { s_down.Clear(); s_up.Clear(); s_inputFrame = frame; }
 			if (pressed) { if (s_held.Add(key)) s_down.Add(key); }
 			else if (s_held.Remove(key)) s_up.Add(key);
 		}
 
+		internal static void ResetAll()
+		{
+			s_held.Clear(); s_down.Clear(); s_up.Clear(); s_touches.Clear();
+			s_inputFrame = -1;
+			mousePosition = Vector3.zero;
+		}
+
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { Sync(); return s_down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { Sync(); return s_up.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return s_inputFrame == Time.frameCount && s_down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return s_inputFrame == Time.frameCount && s_up.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }

@@ -29,7 +29,7 @@ namespace UnityEngine
 			for (var t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(Flags))
 				{
-					if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 					list.Add(f);
 				}
@@ -38,7 +38,7 @@ namespace UnityEngine
 
 		internal static bool IsSerializableClass(Type t)
 		{
-			return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t)
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
 				&& !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray
 				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System"));
@@ -46,7 +46,7 @@ namespace UnityEngine
 
 		static bool IsSerializableStruct(Type t)
 		{
-			return t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.IsSerializable
+			return t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.IsDefined(typeof(SerializableAttribute), false)
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System"));
 		}
 
@@ -183,7 +183,7 @@ namespace UnityEngine
 			if (f.IsLiteral || f.IsStatic) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			if (dt.Assembly == typeof(Object).Assembly) return true;
-			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+			return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
 		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
