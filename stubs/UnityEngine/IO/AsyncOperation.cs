@@ -1,0 +1,46 @@
+// Stands in for Unity's UnityEngine.AsyncOperation and ResourceRequest: a yield instruction that the coroutine runner waits on through isDone.
+using System;
+
+namespace UnityEngine
+{
+	public class AsyncOperation : YieldInstruction
+	{
+		bool m_isDone;
+		float m_progress;
+		Action<AsyncOperation> m_completed;
+
+		public virtual bool isDone { get { return m_isDone; } }
+		public virtual float progress { get { return m_isDone ? 1f : m_progress; } }
+		public bool allowSceneActivation { get; set; } = true;
+		public int priority { get; set; }
+
+		// As in Unity, a handler added after completion is called at once.
+		public event Action<AsyncOperation> completed
+		{
+			add { if (m_isDone) value(this); else m_completed += value; }
+			remove { m_completed -= value; }
+		}
+
+		internal void SetProgress(float value) { m_progress = value; }
+
+		internal void Complete()
+		{
+			if (m_isDone) return;
+			m_isDone = true;
+			if (m_completed != null) m_completed(this);
+		}
+
+		internal static AsyncOperation Done()
+		{
+			var op = new AsyncOperation();
+			op.Complete();
+			return op;
+		}
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		internal Object m_asset;
+		public Object asset { get { return m_asset; } }
+	}
+}

@@ -1,0 +1,20 @@
+// Stands in for Unity's UnityEngine.GameObject.scene: the scene an object was placed in (SceneManager places new objects when it next looks).
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public sealed partial class GameObject
+	{
+		// 0: not placed yet; -1: made while no scene was loaded.
+		internal int m_sceneHandle;
+
+		public Scene scene
+		{
+			get
+			{
+				SceneManager.Place(0);
+				return new Scene(transform.root.gameObject.m_sceneHandle);
+			}
+		}
+	}
+}
