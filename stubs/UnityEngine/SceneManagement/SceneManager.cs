@@ -103,6 +103,14 @@ namespace UnityEngine.SceneManagement
 			return Later(null);
 		}
 
+		// For FrameLoop.Reset: no scene loaded, none pending (the host's builders stay).
+		internal static void ResetAll()
+		{
+			s_loaded.Clear();
+			s_pending.Clear();
+			s_active = s_building = null;
+		}
+
 		internal static Entry FindEntry(int handle) { return handle == 0 ? null : s_loaded.Find(e => e.handle == handle); }
 
 		// Places the objects not yet in a scene into the one given, else into the active scene.
