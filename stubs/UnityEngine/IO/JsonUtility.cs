@@ -209,10 +209,11 @@ namespace UnityEngine
 			if (t == typeof(string)) { w.WriteStringValue((string)v ?? ""); return; }
 			if (t == typeof(bool)) { w.WriteBooleanValue((bool)v); return; }
 			if (t.IsEnum) { v = Convert.ChangeType(v, Enum.GetUnderlyingType(t), CultureInfo.InvariantCulture); t = v.GetType(); }
-			if (t == typeof(float)) { w.WriteRawValue(((float)v).ToString("R", CultureInfo.InvariantCulture), true); return; }
-			if (t == typeof(double)) { w.WriteRawValue(((double)v).ToString("R", CultureInfo.InvariantCulture), true); return; }
+			if (t == typeof(float)) { w.WriteNumberValue((float)v); return; }
+			if (t == typeof(double)) { w.WriteNumberValue((double)v); return; }
+			if (t == typeof(ulong)) { w.WriteNumberValue((ulong)v); return; }
 			if (t == typeof(char)) { w.WriteNumberValue((int)(char)v); return; }
-			if (t.IsPrimitive) { w.WriteRawValue(Convert.ToString(v, CultureInfo.InvariantCulture), true); return; }
+			if (t.IsPrimitive) { w.WriteNumberValue(Convert.ToInt64(v, CultureInfo.InvariantCulture)); return; }
 			if (t.IsArray || IsList(t))
 			{
 				w.WriteStartArray();
