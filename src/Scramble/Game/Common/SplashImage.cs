@@ -5,7 +5,7 @@ namespace Scramble.Game.Common
     /// <summary>
     /// Play finishes at once and raises onFinished in the same call; nothing is animated.
     /// </summary>
-    [RequireComponent(typeof(Animation))]
+    [RequireComponent(typeof(UnityEngine.Animation))]
     public class SplashImage : MonoBehaviour
     {
         private GameObject m_cachedGameObject;

@@ -25,7 +25,7 @@ namespace Scramble.Game.Common.Performance
 		[SerializeField]
 		private GameObject m_afterLevelObj = null;
 		[SerializeField]
-		private Animation m_levelUpAnim = null;
+		private UnityEngine.Animation m_levelUpAnim = null;
 		[SerializeField]
 		private MenuParts_ButtonSwitch m_closeBtn = null;
 		[SerializeField]
