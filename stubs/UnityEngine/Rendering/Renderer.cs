@@ -1,4 +1,4 @@
-// Stands in for UnityEngine's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, SpriteRenderer, LineRenderer), Mesh and Light: they hold their values and draw nothing.
+// Stands in for UnityEngine's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, SpriteRenderer, LineRenderer), and Mesh: they hold their values and draw nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,10 +44,5 @@ namespace UnityEngine
     {
         // The mesh holds no blend shapes.
         public int GetBlendShapeIndex(string blendShapeName) { return -1; }
-    }
-
-    public class Light : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
     }
 }
