@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using YTween;
+using static YTween;
 
 using Scramble.Game;
 using Scramble.InGame;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using YTween;
 
 using Scramble.Game;
 using Scramble.InGame;
