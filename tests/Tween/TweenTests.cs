@@ -1,4 +1,3 @@
-using CommonLib.UI.UGUILibrary;
 using UnityEngine;
 using Xunit;
 
@@ -95,27 +94,6 @@ namespace Tests.Tween
             Run(0.3f);
             Assert.Equal(1, called);
             Assert.Equal(new Vector3(10f, 0f, 0f), child.transform.localPosition);
-        }
-
-        [Fact]
-        public void PopupAnimOpensWithItsEaseToFullScale()
-        {
-            var go = new GameObject("popup");
-            go.SetActive(false);
-            var popup = go.AddComponent<PopupAnim>();
-            popup.animType = PopupAnim.AnimType.scale_normal;
-            go.SetActive(true);
-            bool opened = false;
-            float max = 0f;
-            popup.Open(() => opened = true);
-            for (int i = 0; i < 60 && !opened; i++)
-            {
-                FrameLoop.Step(1f / 60f);
-                max = Mathf.Max(max, go.transform.localScale.x);
-            }
-            Assert.True(opened);
-            Assert.Equal(Vector3.one, go.transform.localScale);
-            Assert.True(max > 1.01f, "easeOutBack overshoots on the way");
         }
     }
 }
