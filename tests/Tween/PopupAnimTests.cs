@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Tween
 {
-    [Collection("FrameLoop")]
+    [Collection("Engine")]
     public class PopupAnimTests
     {
         public PopupAnimTests() { FrameLoop.Reset(); }

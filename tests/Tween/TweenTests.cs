@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Tween
 {
-    [Collection("FrameLoop")]
+    [Collection("Engine")]
     public class TweenTests
     {
         public TweenTests() { FrameLoop.Reset(); }
