@@ -25,7 +25,13 @@ public abstract class YTween : MonoBehaviour
     public LoopType LoopTypeEnum = LoopType.Once;
     public float Duration = 1f;
     public float Delay;
-    public AnimationCurve Curve = AnimationCurve.Linear (0f, 0f, 1f, 1f);
+    // Straight from 0 to 1 until set otherwise.
+    public AnimationCurve Curve = new AnimationCurve {
+        keys = new [] {
+            new Keyframe { time = 0f, value = 0f, outTangent = 1f },
+            new Keyframe { time = 1f, value = 1f, inTangent = 1f },
+        }
+    };
 
     /// <summary>
     /// When set, each play on enable starts from the current value instead of From (StartNotFrom).
