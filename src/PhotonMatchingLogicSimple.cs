@@ -145,7 +145,7 @@ public class PhotonMatchingLogicSimple : AbstractPhotonMatchingLogic
 		}
 
 		// エラーチェック
-		if (m_manager.GetLastError() != PhotonErrorCode.None)
+		if (m_manager.GetLastError() != PhotonManager.eError.Success)
 		{
 			m_onEndedCallback();
 			yield break;// エラー
@@ -230,7 +230,7 @@ public class PhotonMatchingLogicSimple : AbstractPhotonMatchingLogic
 		{
 			yield return null;
 		}
-		if (m_manager.GetLastError() != PhotonErrorCode.None)
+		if (m_manager.GetLastError() != PhotonManager.eError.Success)
 		{
 			ChangeState(eState.CreateRoom);
 			yield break; // ルームを作成に切り替える
@@ -267,7 +267,7 @@ public class PhotonMatchingLogicSimple : AbstractPhotonMatchingLogic
 		{
 			yield return null;
 		}
-		if (m_manager.GetLastError() != PhotonErrorCode.None)
+		if (m_manager.GetLastError() != PhotonManager.eError.Success)
 		{
 			m_onEndedCallback();
 			yield break;
@@ -286,7 +286,7 @@ public class PhotonMatchingLogicSimple : AbstractPhotonMatchingLogic
 			{
 				break;
 			}
-			if (m_manager.GetLastError() != PhotonErrorCode.None)
+			if (m_manager.GetLastError() != PhotonManager.eError.Success)
 			{
 				m_onEndedCallback();
 				yield break;
@@ -296,7 +296,7 @@ public class PhotonMatchingLogicSimple : AbstractPhotonMatchingLogic
 
 		while (!m_manager.IsInRoom())
 		{
-			if (m_manager.GetLastError() != PhotonErrorCode.None)
+			if (m_manager.GetLastError() != PhotonManager.eError.Success)
 			{
 				m_onEndedCallback();
 				yield break;

@@ -299,7 +299,7 @@ namespace Scramble.Game.Photon
 			// Waits until the lobby connection settles, then treats any error recorded by the
 			// manager as failure.
 			while( this.m_manager.GetStatus() == PhotonManager.eStatus.ConnectingServer ) { yield return null; }
-			if( this.m_manager.GetLastError() != ErrorCode.Ok )
+			if( this.m_manager.GetLastError() != PhotonManager.eError.Success )
 			{
 				this.m_onStateEndCallback();
 				yield break;
@@ -395,7 +395,7 @@ namespace Scramble.Game.Photon
 				}
 				yield return null;
 			}
-			if( this.m_manager.GetLastError() != ErrorCode.Ok )
+			if( this.m_manager.GetLastError() != PhotonManager.eError.Success )
 			{
 				this.ChangeState( MatchingState.CREATE_ROOM );
 				yield break;
@@ -443,7 +443,7 @@ namespace Scramble.Game.Photon
 
 				yield return null;
 			}
-			if( this.m_manager.GetLastError() != ErrorCode.Ok )
+			if( this.m_manager.GetLastError() != PhotonManager.eError.Success )
 			{
 				this.m_isCreateRoom	= false;
 				this.m_onStateEndCallback();
@@ -480,7 +480,7 @@ namespace Scramble.Game.Photon
 					info.IsOpen	= false;
 					break;
 				}
-				if( this.m_manager.GetLastError() != ErrorCode.Ok )
+				if( this.m_manager.GetLastError() != PhotonManager.eError.Success )
 				{
 					this.m_onStateEndCallback();
 					yield break;
@@ -494,7 +494,7 @@ namespace Scramble.Game.Photon
 				{
 					break;
 				}
-				if( this.m_manager.GetLastError() != ErrorCode.Ok )
+				if( this.m_manager.GetLastError() != PhotonManager.eError.Success )
 				{
 					this.m_onStateEndCallback();
 					yield break;

@@ -92,7 +92,7 @@ namespace Scramble.Game.Photon
                                 { PARAM_NAME_BATTLE_ID,           battleId },
                                 { PARAM_NAME_RANK_POINT,          m_rankPoint },
                                 { PARAM_NAME_GUILD,               m_guild },
-                                {PARAM_NAME_REPLAY_SERVER,		  Scramble.Main.SelectServerURL.ApiServerNameUnuseLastSlash}
+                                {PARAM_NAME_REPLAY_SERVER,		  Main.SelectServerURL.ApiServerNameUnuseLastSlash}
                             };
 
                     // ロビーで見れるルームの属性

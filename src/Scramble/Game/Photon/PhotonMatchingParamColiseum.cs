@@ -86,7 +86,7 @@ namespace Scramble.Game.Photon
                                 { PARAM_NAME_DATA_VER,             ServerURL.GetPhotonGameVersion() },
                                 { PARAM_NAME_WIN_COUNT,            m_winCount },
                                 { PARAM_NAME_BATTLE_ID,            battleId },
-                                {PARAM_NAME_REPLAY_SERVER,		   Scramble.Main.SelectServerURL.ApiServerNameUnuseLastSlash}
+                                {PARAM_NAME_REPLAY_SERVER,		   Main.SelectServerURL.ApiServerNameUnuseLastSlash}
                             };
 
                     // ロビーで見れるルームの属性

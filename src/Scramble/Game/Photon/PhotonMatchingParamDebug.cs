@@ -59,7 +59,7 @@ namespace Scramble.Game.Photon
                                 { PARAM_NAME_MATCHING_TYPE,       MATCHING_TYPE_NAME },
                                 { PARAM_NAME_DATA_VER,            ServerURL.GetPhotonGameVersion() },
                                 { PARAM_NAME_BATTLE_ID,           battleId },
-                                {PARAM_NAME_REPLAY_SERVER,		  Scramble.Main.SelectServerURL.ApiServerNameUnuseLastSlash}
+                                {PARAM_NAME_REPLAY_SERVER,		  Main.SelectServerURL.ApiServerNameUnuseLastSlash}
                             };
 
                     // ロビーで見れるルームの属性

@@ -52,7 +52,7 @@ namespace Scramble.Game.Photon
             }
             else
             {
-                m_type = isCreate ? MatchingType.OnlyCreate : MatchingType.OnlyJoin;
+                m_type = isCreate ? MatchingType.CreateOnly : MatchingType.JoinOnly;
             }
             // Only the hash of the room code is stored and published, so players meet only when
             // their codes hash the same.
@@ -95,7 +95,7 @@ namespace Scramble.Game.Photon
                                 { PARAM_NAME_BATTLE_COUNT,        battleCount },
                                 { PARAM_NAME_ROOM_ID,             m_roomIdHash },
                                 { PARAM_NAME_ROOM_RULE,           m_rule },
-                                {PARAM_NAME_REPLAY_SERVER,		  Scramble.Main.SelectServerURL.ApiServerNameUnuseLastSlash}
+                                {PARAM_NAME_REPLAY_SERVER,		  Main.SelectServerURL.ApiServerNameUnuseLastSlash}
                             };
 
                     // ロビーで見れるルームの属性

@@ -15,6 +15,8 @@ using Scramble.Game.Sound;
 using Apis = Scramble.Game.Api.Api;
 
 namespace Scramble.Game.Battle.Matching {
+	using Room = global::Room;
+	using SelectDeck = Scramble.InGame.PhotonCommand.SelectDeck;
 	/// <summary>
 	/// Drives matchmaking from a PlayMaker FSM: the FSM calls the private state methods by name,
 	/// and this class answers with the events "NEXT", "BACK", "ERROR", "EXIT", "FORCED_EXIT",
@@ -247,7 +249,7 @@ namespace Scramble.Game.Battle.Matching {
 			if (PhotonManager.Instance.IsRunningMatchingLogic()) {
 				return;
 			}
-			if (PhotonManager.Instance.GetLastError() != ErrorCode.None) {
+			if (PhotonManager.Instance.GetLastError() != PhotonManager.eError.Success) {
 				// "ERROR" is sent, but the method still goes on to SetSelfData below in the same
 				// call.
 				this.m_fsm.SendEvent("ERROR");

@@ -13,6 +13,7 @@ using UnityEngine;
 
 namespace Scramble.Game.Battle.Room
 {
+	using SelectDeck = Scramble.InGame.PhotonCommand.SelectDeck;
 	public class SceneRoot_BattleRoom : AbstractSceneRoot
 	{
 		[Serializable]

@@ -9,7 +9,6 @@ using UnityEngine.Events;
 
 namespace Scramble.Game.Battle.Top
 {
-    using Menu = Scramble.Lib.Photon.PhotonManager.cNetworkData.MenuBattle;
 
 
     /// <summary>

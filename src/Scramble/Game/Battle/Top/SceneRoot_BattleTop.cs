@@ -13,7 +13,6 @@ using System;
 
 namespace Scramble.Game.Battle.Top
 {
-    using Menu = Scramble.Lib.Photon.PhotonManager.cNetworkData.MenuBattle;
 
     /// <summary>
     /// Battle top scene. It loads battle data, starts the lobby, shows the pack shop after a
