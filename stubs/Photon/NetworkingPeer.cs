@@ -44,7 +44,7 @@ public class NetworkingPeer
 		foreach (var b in behaviours.ToArray())
 		{
 			if (b == null) { behaviours.Remove(b); continue; }
-			if (b.gameObject.activeInHierarchy) Call(b, callback, args);
+			if (b.gameObject != null && b.gameObject.activeInHierarchy) Call(b, callback, args);
 		}
 	}
 

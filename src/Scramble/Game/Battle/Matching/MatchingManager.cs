@@ -12,7 +12,6 @@ using Scramble.Lib.Photon;
 using Scramble.InGame.PhotonCommand;
 using Scramble.Game.Photon;
 using Scramble.Game.Sound;
-using Apis = Scramble.Game.Api.Api;
 
 namespace Scramble.Game.Battle.Matching {
 	using Room = global::Room;
