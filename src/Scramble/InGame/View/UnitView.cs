@@ -1680,7 +1680,7 @@ namespace Scramble.InGame.View
 		{
 			var record = m_unitRecord;
 			GameObject ImageObj = null;
-			if (record.GetCollisionType() == Scramble.InGame.Model.Collision2DFan.COLLISION_TYPE.CIRCLE)
+			if (record.GetCollisionType() == Scramble.Game.Master.UnitMasterData.CollisionShapeType.CIRCLE)
 			{
 				ImageObj = GameObject.CreatePrimitive(PrimitiveType.Sphere);
 				// A circle is drawn as a flattened sphere. The width acts as the radius, so width
