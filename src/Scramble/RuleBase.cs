@@ -4,6 +4,7 @@ namespace Scramble
 		{
 				namespace Model
 				{
+						using Controller;
 
 						/// <summary>
 						/// Tracks time limit, sudden death, mana bonus state and the match result

@@ -6,6 +6,7 @@ namespace Scramble
 		{
 				namespace Model
 				{
+						using Controller;
 
 						/// <summary>
 						/// Standard rule: max mana 10, and sudden death enabled only when

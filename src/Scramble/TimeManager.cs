@@ -8,6 +8,7 @@ namespace Scramble
 		{
 				namespace Model
 				{
+						using Controller;
 
 						/// <summary>
 						/// Steps the board clock in fixed 60 ms ticks toward a target time fed by

@@ -4,6 +4,7 @@ namespace Scramble.InGame
 {
 		namespace Model
 		{
+				using Controller;
 
 				/// <summary>
 				/// Builds the battle's player list once per match and caches lookups by team side,

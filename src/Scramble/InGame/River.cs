@@ -9,6 +9,7 @@ namespace Scramble.InGame
 {
 		namespace Model
 		{
+				using Controller;
 
 				/// <summary>
 				/// River band across the board centre at y = 0, with up to two bridge rectangles

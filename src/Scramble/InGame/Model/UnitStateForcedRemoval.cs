@@ -1,5 +1,6 @@
 namespace Scramble.InGame.Model
 {
+    using Controller;
     using Scramble.Stub.MasterDataModel;
     using System;
     using UnityEngine;
