@@ -76,5 +76,13 @@ namespace Scramble
 
     /// <summary>バフ回復間隔（ミリ秒）</summary>
     public static readonly int BUFF_HEAL_INTERVAL_MSEC = 1000;
+
+    /// <summary>オーダーとして送受信する命令の種類 (OrderType と同じ値)</summary>
+    public enum PhotonOrderType
+    {
+      USE_CARD = Scramble.InGame.Order.OrderType.USE_CARD,
+      SELECT_CARD = Scramble.InGame.Order.OrderType.SELECT_CARD,
+      ANIM_EVENT_TRIGGER = Scramble.InGame.Order.OrderType.ANIM_EVENT_TRIGGER,
+    }
   }
 }

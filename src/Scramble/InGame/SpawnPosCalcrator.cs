@@ -796,7 +796,7 @@ namespace Scramble.InGame
                     continue;
                 }
 
-                if (u.unitCreateInfo.unitType != Unit.UnitType.UNIT)
+                if (u.unitCreateInfo.unitType != Scramble.Game.Master.UnitMasterData.UnitType.UNIT)
                 {
                     continue;
                 }
@@ -824,7 +824,7 @@ namespace Scramble.InGame
                     continue;
                 }
 
-                if (u.unitCreateInfo.unitType != Unit.UnitType.UNIT)
+                if (u.unitCreateInfo.unitType != Scramble.Game.Master.UnitMasterData.UnitType.UNIT)
                 {
                     continue;
                 }

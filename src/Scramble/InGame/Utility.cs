@@ -1,13 +1,12 @@
 using Scramble.Game.Sound;
-using Scramble.InGame.Model.Board;
-using Scramble.InGame.Model.Player;
+using static Scramble.InGame.Model.Board;
+using static Scramble.InGame.Model.Player;
 using Scramble.Lib.Api;
 using Scramble.Lib.Sound;
 using Scramble.Lib.Photon;
 using UnityEngine;
 using Norberex.BaseSystem;
 
-using UnityEngine.Assertions;
 using System;
 using Scramble.Game.Master;
 

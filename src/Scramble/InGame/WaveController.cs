@@ -138,7 +138,7 @@ namespace Scramble.InGame {
 
 				EnemiesRecord enemyRecord = MasterDataAccessor.GetEnemiesRecord (enemyId);
 				//敵AIの設置場所が 不明の 場合は
-				if (enemyRecord.GetAppearPos () == EnemiesRecord.AppearPositionType.NONE) {
+				if (enemyRecord.GetAppearPos () == Scramble.Game.Master.EnemiesMasterData.AppearPos.NONE) {
 					continue;
 				}
 

@@ -1003,6 +1003,15 @@ namespace PRIVAVO.Unity.FixedPoint
 
 
         /// <summary>
+        /// 整数からの暗黙的キャスト
+        /// </summary>
+        public static implicit operator FFloat64(int val)
+        {
+            return new FFloat64(val);
+        }
+
+
+        /// <summary>
         /// 暗黙的キャスト
         /// 32ビットへ変換
         /// </summary>

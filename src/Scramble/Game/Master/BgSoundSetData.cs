@@ -16,6 +16,8 @@ public class BgSoundSetData : AbstractData
 		NORMAL,
 		FROZEN,
 		VOLCANO,
+
+		NONE = NORMAL,	// 旧名: 凍結も火山もないステージ
 	}
 
 	[SerializeField]

@@ -14,6 +14,13 @@ namespace Scramble.Game.Master
 	//単体能力マスターデータ
 	public class SingleAbilityMasterData : AbstractData
 	{
+		/// <summary>能力の種類 (ability_type)</summary>
+		public enum SINGLE_ABILITY_UNIT_TYPE
+		{
+			NONE = 0,
+			USE_ON_QUEST = 1,	// クエストでのみ発動する
+		}
+
 		[SerializeField]
 		public int id;
 		[SerializeField]

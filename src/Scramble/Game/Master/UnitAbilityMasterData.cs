@@ -172,6 +172,8 @@ namespace Scramble.Game.Master
 
             AVOID_RIVER                         = 55,   // 河を迂回する
 
+            SPAWN_UNIT_ONETIME                  = SPAWN_UNIT_ONCE,  // 旧名
+
         }
 
 		/// <summary>

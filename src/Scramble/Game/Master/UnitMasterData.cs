@@ -24,6 +24,7 @@ namespace Scramble.Game.Master
 			CREATE_SOON_BUFF,	// 即時生成バフ
 			MAGIC_RANGE,		// 範囲魔法攻撃
 			DISTANCE_CREATE,	// 設置物
+			SELFBOMB = NONE,	// 自爆 (攻撃を持たない)
 
 		}
 
@@ -33,6 +34,7 @@ namespace Scramble.Game.Master
 			NEAR_POS = 0,		// 近い順
 			HIGH_HP,			// HPが高い順
 			DAMAGE_BIG,			// ダメージが高い順
+			NEAR_DISTANCE = NEAR_POS,	// 近い順
 		}
 
 		/// <summary>攻撃対象チーム</summary>
@@ -123,6 +125,19 @@ namespace Scramble.Game.Master
 			MAGIC_SHOT,			// 魔法撃ち
 			CAMP_WALL,			// キャンプ壁
 			BRIDGE,				// 橋
+
+			// 旧名
+			UNIT = SERVANT,
+			UNIT_GENERAL = SERVANT,
+			SOLDIER = SERVANT,
+			BACHELOR = SERVANT,
+			HEAL = NOT_USE,
+		}
+
+		/// <summary>サーヴァント攻撃優先度 (attack_priority_servant の値)</summary>
+		public static class AttackServantPriortyType
+		{
+			public const int ATTACK_TOWER = 0;	// サーヴァントを狙わず建物を攻撃
 		}
 
 		/// <summary>種別</summary>

@@ -16,9 +16,20 @@ namespace Scramble.InGame.Controller
 
 		}
 
+		/// <summary>
+		/// 次のウェーブの準備: the clock and mana start over and COM players take the new wave.
+		/// </summary>
 		public override void StateInitialize(InGameController igc)
 		{
-
+			igc.time.FullRepair();
+			foreach (Model.Player player in igc.board.GetAllPlayers())
+			{
+				player.mana.ResetWaveMana();
+				if (player.IsComControl())
+				{
+					player.SetupCom(igc);
+				}
+			}
 		}
 
 		public override void StateUpdate(InGameController igc)

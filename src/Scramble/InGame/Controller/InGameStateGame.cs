@@ -118,11 +118,26 @@ namespace Scramble.InGame.Controller
 				return new InGameStatePause();
 			}
 
+			// 次のウェーブへ: フェードアウトしてセットアップからやり直す
+			if( IsWaveClear(igc) )
+			{
+				igc.CountUpWaveIndex();
+				return new InGameStateFadeOut();
+			}
+
 			if( igc.IsFinishStateFallenCastle() )
 			{
 				return new InGameStateFallenCastle();
 			}
 			return new InGameStateGameEnd();
+		}
+
+		/// <summary>
+		/// The player won a wave that is not the quest's last one.
+		/// </summary>
+		private bool IsWaveClear(InGameController igc)
+		{
+			return !igc.IsLastWave() && igc.rule.IsPlayerWin(igc.board.GetMyPlayer());
 		}
 
 		private void UpdateView( InGameController igc )
@@ -168,7 +183,8 @@ namespace Scramble.InGame.Controller
 				m_stateFinish = true;
 			}
 
-			if (m_stateFinish)
+			// 途中のウェーブに勝っただけなら対戦は終わらない
+			if (m_stateFinish && !IsWaveClear(igc))
 			{
 				igc.FinishAPI();
 			}

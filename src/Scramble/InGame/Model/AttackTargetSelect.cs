@@ -37,7 +37,7 @@ namespace Scramble.InGame.Model
             m_isAttackSwim = isAttackSwim;
 		}
 
-        public int GetPriority(Unit target, bool isSwimOnly)
+        public int GetPriority(Unit target, bool isSwimOnly = false)
 		{
 			if (target.unitHelth.isDead)
 			{

@@ -40,6 +40,9 @@ namespace Scramble.InGame.Model
             PLAYER_TEAM,//プレイヤー
             ENEMY_TEAM,//敵
             NEUTRAL,//中立
+
+            HOME = PLAYER_TEAM,//旧名
+            BASE = PLAYER_TEAM,//旧名
         }
 
         /// <summary>

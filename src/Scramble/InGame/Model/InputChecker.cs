@@ -80,7 +80,7 @@ namespace Scramble.InGame.Model
 		}
 
 
-		public static F32Vector3 GetRaycastHitOnFieldPos(Vector3 offset)
+		public static F32Vector3 GetRaycastHitOnFieldPos(Vector3 offset = default(Vector3))
 		{
 			var touchPos = GetTouchPositionOffset(offset);
 

@@ -60,7 +60,7 @@ namespace Scramble.InGame.Model
 			base.Use2(controller, player, pos);
 
 			//自分の場合はムービーを再生
-			if(player.teamSide == Player.TeamSide.FRIEND)
+			if(player.teamSide == Board.Side.PLAYER_TEAM)
 				controller.viewManager.PlayLordSpellMovie(player.teamSide, player);
 		}
 

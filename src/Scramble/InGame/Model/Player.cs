@@ -869,7 +869,7 @@ namespace Scramble.InGame.Model
                 { 
                     // Assumes the server data pool already holds at least one
                     // CheckMasterVersionData entry.
-                    CheckMasterVersionData checkMasterVersionData = Scramble.Lib.Api.ServerDataPool.Instance.GetList(Scramble.Lib.Api.ServerDataPool.eDataType.CheckMasterVersionData)[0] as CheckMasterVersionData;
+                    CheckMasterVersionData checkMasterVersionData = Scramble.Lib.Api.ServerDataPool.Instance.GetList(Scramble.Lib.Api.ServerDataPool.eDataType.CheckMasterVersionData).GetAtIdx(0) as CheckMasterVersionData;
                     string strDebugLogText = "プレイヤー情報 " + userData.name + " Lv" + userData.level + "\t" + connection + " lordId = " + userData.lordSpellId +" version:"+ checkMasterVersionData.version + "\n";
 
                     strDebugLogText += "デッキ情報\n";

@@ -3,7 +3,6 @@ using PRIVAVO.Unity.FixedPoint;
 using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model;
-using Scramble.Lib.Resource.Data;
 using Scramble.Lib.Util;
 using Scramble.Stub;
 using System.Collections.Generic;
@@ -88,12 +87,12 @@ namespace Scramble.InGame.Model
         /// True only for an ARTIFACT card whose unit does not target friends and has an attack type
         /// other than NONE.
         /// </summary>
-        private bool IsAttackArtifact(MasterAccessor.CardRecord cardRecord)
+        private bool IsAttackArtifact(Stub.MasterAccessor.CardRecord cardRecord)
         {
             if (cardRecord.GetCardType() != CardMasterData.eCardType.ARTIFACT) return false;
             var unitRecord = cardRecord.GetUnitRecord();
             if (unitRecord.GetTargetTeam() == UnitMasterData.AttackTargetTeam.FRIEND) return false;
-            if (unitRecord.GetAttackType() == UnitMasterData.AttackType.NONE) return false;
+            if (unitRecord.GetAttackType() == UnitMasterData.AttackKind.NONE) return false;
             return true;
         }
 
@@ -320,7 +319,7 @@ namespace Scramble.InGame.Model
         private bool isCannnotMobable = false;
         private UnitBody unitBody;
 
-        public PreviewUnitsInfo(MasterAccessor.UnitRecord record, F32Vector3 pos)
+        public PreviewUnitsInfo(Stub.MasterAccessor.UnitRecord record, F32Vector3 pos)
         {
             var type = record.GetUnitType();
             // Cannot move only when the record is not movable and the unit is a FORT or TOWER.

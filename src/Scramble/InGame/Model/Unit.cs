@@ -13,15 +13,8 @@ using Scramble.InGame.Controller;
 using Scramble.InGame.View;
 using Scramble.Stub;
 
-using Unit_Detail = Scramble.Game.Master.UnitMasterData.Detail;
-using Unit_Bit = Scramble.Game.Master.UnitMasterData.Bit;
 
 using eUnitType = Scramble.Game.Master.UnitMasterData.UnitType;
-using eMoveType = Scramble.Game.Master.UnitMasterData.MoveType;
-using eUnitLevel = Scramble.Game.Master.UnitMasterData.UnitLevel;
-using eAssaultLevel = Scramble.Game.Master.UnitMasterData.AssaultLevel;
-using eDirection = Scramble.Game.Master.UnitMasterData.Direction;
-using eAttackRange = Scramble.Game.Master.UnitMasterData.AttackRange;
 
 using eCardRarity = Scramble.Game.Master.CardMasterData.eRarity;
 
@@ -41,7 +34,7 @@ namespace Scramble.InGame.Model {
         // 変数
         //===========================================
         int m_sortieSpawnSubTime; // 出撃時の差し引き時間
-        MasterAccessor.UnitRecord m_master; // master
+        Stub.MasterAccessor.UnitRecord m_master; // master
         int m_resurrectUnitId; // 蘇生には必要なユニットID
         UnitStateBase m_currentState; // 
         int m_timeCount; // 経過時間
@@ -106,7 +99,7 @@ namespace Scramble.InGame.Model {
         public Unit(
             Player.ConnectionType ownerType,
             F32Vector3 pos,
-            MasterAccessor.UnitRecord unitRecord,
+            Stub.MasterAccessor.UnitRecord unitRecord,
             InGameController controller,
             UnitArgBase unitArg
         ) {
@@ -264,7 +257,7 @@ namespace Scramble.InGame.Model {
         //===========================================
         // プロパティ
         //===========================================
-        public MasterAccessor.UnitRecord master {
+        public Stub.MasterAccessor.UnitRecord master {
             get { return m_master; }
         }
         public int unitId {

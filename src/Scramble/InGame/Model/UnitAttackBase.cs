@@ -1,5 +1,5 @@
 using Scramble.Game.Master;
-using player = Player;
+using player = Scramble.InGame.Model.Player;
 using PRIVAVO.Unity.FixedPoint;
 using F32 = PRIVAVO.Unity.FixedPoint;
 using UnityEngine;
@@ -1063,7 +1063,7 @@ namespace Scramble.InGame.Model
                 FFloat32 rotationAxisZ = (FFloat32)deg;
 
                 //補正後の座標を取得
-                if (range.GetRangeShapeType(index) == AttackRangeRecord.RangeType.CIRCLE)
+                if (range.GetRangeShapeType(index) == Stub.MasterDataModel.RangeShapeType.CIRCLE)
                 {
                     F32.F32Vector3 localPosition = new F32.F32Vector3(
                         (FFloat32)range.GetOffsetX(index), new FFloat32(0), (FFloat32)range.GetOffsetY(index));
@@ -1108,7 +1108,7 @@ namespace Scramble.InGame.Model
                 F32.F32Vector2 pos = new F32.F32Vector2(
                     (FFloat32)(owner.unitBody.position.x + range.GetOffsetX(index)), (FFloat32)(owner.unitBody.position.y + range.GetOffsetY(index)));
 
-                if (range.GetRangeShapeType(index) == AttackRangeRecord.RangeType.CIRCLE)
+                if (range.GetRangeShapeType(index) == Stub.MasterDataModel.RangeShapeType.CIRCLE)
                 {
                     collision = new Circle2D(pos,
                         (FFloat32)(range.GetCircleRadiusMin(index) + owner.unitBody.bodyRange));

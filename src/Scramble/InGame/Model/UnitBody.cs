@@ -7,7 +7,6 @@ using Scramble.InGame;
 using Scramble.InGame.Model;
 using Scramble.InGame.Model.Ability;
 using Scramble.InGame.View;
-using Scramble.InGame.View.Unit;
 using Scramble.InGame.Util;
 using Scramble.InGame.Controller;
 using Scramble.Stub;
@@ -49,7 +48,7 @@ namespace Scramble.InGame.Model
 		Int32 m_weight;             // 重さ
 		FFloat32 m_bodyRange;       // 識別だけに用いるカスタム当たり距離
 
-		public UnitBody( MasterAccessor.UnitRecord unitRecord, F32Vector3 pos, UnitArgBase arg )
+		public UnitBody( Stub.MasterAccessor.UnitRecord unitRecord, F32Vector3 pos, UnitArgBase arg )
 		{
 			position = new F32Vector2(pos.x, pos.z);
 			FFloat32 width  = unitRecord.GetCollisionWidth();

@@ -1,5 +1,5 @@
-using Board;
-using Player;
+using static Scramble.InGame.Model.Board;
+using static Scramble.InGame.Model.Player;
 using PRIVAVO;
 using PRIVAVO.Unity.FixedPoint;
 using Scramble.Game.Master;

@@ -57,7 +57,7 @@ namespace Scramble.InGame.Model
 			m_movePower = ConvertMovePower(moveSpeed);
 			m_moveSpeedRate.IntValue = 1;
 
-			if(Utility.GetBoardAbsoluteLocation(ownerType) == Player.BoardLocation.NORTH)
+			if(Utility.GetBoardAbsoluteLocation(ownerType) == Board.AbsoluteLocation.POSITIVE)
 			{
 				this.baseDirection = 1;
 			}

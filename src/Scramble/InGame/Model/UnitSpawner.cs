@@ -281,7 +281,7 @@ namespace Scramble.InGame.Model
 		}
 
 		// 必要なユニットのAssetBundle読み込み
-		public void LoadAssetBundleUnit( int unitId, Scramble.Game.Master.CardMasterData.eRarity rare, Player.ConnectionType connectionType, int stageNo, int characterId )
+		public void LoadAssetBundleUnit( int unitId, Scramble.Game.Master.CardMasterData.eRarity rare, Player.ConnectionType connectionType, int stageNo, int characterId = 0 )
 		{
 			LoadAssetBundle( unitId, rare, connectionType , stageNo ,characterId );
 			UnitRecord unitRecord = MasterDataAccessor.GetUnitRecord( unitId, rare, 1 );

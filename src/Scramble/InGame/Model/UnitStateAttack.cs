@@ -5,9 +5,7 @@ using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model.Ability;
 using Scramble.Stub.MasterDataModel;
-using Perspective = Simple3D.Perspective;
 using Unity.IL2CPP.CompilerServices;
-using ILHC = Norberex.HitCheck;
 
 namespace Scramble.InGame.Model
 {

@@ -2,7 +2,6 @@ using PRIVAVO.Unity.FixedPoint;
 using Scramble.InGame.Controller;
 using Unity.IL2CPP.CompilerServices;
 using UnityEngine;
-using ILHC = Norberex.HitCheck;
 
 namespace Scramble.InGame.Model
 {

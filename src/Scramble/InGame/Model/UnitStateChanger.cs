@@ -1,5 +1,6 @@
 using System;
 using PRIVAVO.Unity.FixedPoint;
+using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 using Scramble.Stub.MasterDataModel;
 using Unity.IL2CPP.CompilerServices;

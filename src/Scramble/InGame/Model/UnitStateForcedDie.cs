@@ -1,7 +1,6 @@
 using Scramble.Game.Master;
 using Scramble.InGame.Controller;
 using Unity.IL2CPP.CompilerServices;
-using ILHC = Norberex.HitCheck;
 
 namespace Scramble.InGame.Model
 {

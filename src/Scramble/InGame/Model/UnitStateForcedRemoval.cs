@@ -6,7 +6,6 @@ namespace Scramble.InGame.Model
     using UnityEngine;
     using PRIVAVO.Unity.FixedPoint;
     using Unity.IL2CPP.CompilerServices;
-    using ILHC = Norberex.HitCheck;
 
     /// <summary>
     /// ユニットは勝手にEaseOutCubicを使ってKnockBackを行います。

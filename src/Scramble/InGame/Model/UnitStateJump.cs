@@ -3,7 +3,6 @@ using Scramble.InGame.Controller;
 using Scramble.InGame.Model.Ability;
 using UnityEngine;
 using Unity.IL2CPP.CompilerServices;
-using ILHC = Norberex.HitCheck;
 
 namespace Scramble.InGame.Model
 {

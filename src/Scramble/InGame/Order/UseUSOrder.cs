@@ -1,5 +1,5 @@
 using PRIVAVO.Unity.FixedPoint;
-using Scramble.InGame.Model.Player;
+using static Scramble.InGame.Model.Player;
 
 namespace Scramble.InGame.Order
 {

@@ -71,7 +71,7 @@ namespace Scramble.InGame.View
             SetHp(card.viewParam.m_statusTable[1].IntValue);
 
             // 攻撃力を表示しない紋章はここで終了
-            if (unitRecord.GetAttackType() == UnitMasterData.AttackType.NONE)
+            if (unitRecord.GetAttackType() == UnitMasterData.AttackKind.NONE)
             {
                 // When the attack type is NONE, HP is shown but the power digits are left
                 // untouched.

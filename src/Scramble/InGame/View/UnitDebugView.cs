@@ -1,10 +1,10 @@
 using PRIVAVO.Unity.FixedPoint;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model;
-using Scramble.InGame.Utility;
-using Scramble.Lib.Resource.Data;
+using static Scramble.InGame.Utility;
 using Scramble.Lib.Util;
 using Scramble.Stub;
+using MasterDataModel = Scramble.Stub.MasterDataModel;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -60,7 +60,7 @@ namespace Scramble.InGame.Model.Ability
             foreach (Unit unit in units)
             {
                 // Only UNIT-type entries receive the buff.
-                if (unit.unitCreateInfo.unitType != UnitType.UNIT)
+                if (unit.unitCreateInfo.unitType != UnitMasterData.UnitType.UNIT)
                     continue;
 
                 if (buffArea.IsHit(unit.unitBody.GetCollision()))

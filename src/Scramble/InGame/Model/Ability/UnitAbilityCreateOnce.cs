@@ -151,7 +151,7 @@ namespace Scramble.InGame.Model.Ability
 				F32V2 spawnLocation = m_spawnLocations[i];
 				// Y offsets are stored from one side's view and are flipped for the other side, so
 				// the formation always faces the same way relative to the owner.
-				spawnLocation = new F32V2(spawnLocation.x, spawnLocation.y * (Utility.GetBoardAbsoluteLocation(owner.unitCreateInfo.ownerType) == BoardTeam.OwnerType.STRONG ? 1 : -1));
+				spawnLocation = new F32V2(spawnLocation.x, spawnLocation.y * (Utility.GetBoardAbsoluteLocation(owner.unitCreateInfo.ownerType) == Board.AbsoluteLocation.POSITIVE ? 1 : -1));
 				
 				// 生成位置移動時間が設定されている場合、生成元から生成位置へ移動させる.
 				if (this.m_spawnPositionMoveTime > 0) {

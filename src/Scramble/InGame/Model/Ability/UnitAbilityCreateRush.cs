@@ -12,6 +12,7 @@ using Scramble.InGame.Controller;
 using Scramble.Stub.MasterAccessor;
 
 using F32 = PRIVAVO.Unity.FixedPoint.FFloat32;
+using F32V2 = PRIVAVO.Unity.FixedPoint.F32Vector2;
 
 namespace Scramble.InGame.Model.Ability
 {
@@ -170,7 +171,7 @@ namespace Scramble.InGame.Model.Ability
 
 					// 範囲内のユニット
 					var targets = Enumerable.Select<Unit, UnitBody>(Enumerable.Where(controller.board.GetAllUnits(),
-						u => UnitAttackBase.isHitUnit(owner, ownerRange, u, u.unitBody.GetCollision(), controller, isMyCollision:false)), u => u.unitBody);
+						u => UnitAttackBase.isHitUnit(owner, ownerRange, u, u.unitBody.GetCollision(), controller, false)), u => u.unitBody);
 					
 					// Tries up to LOT_MAX areas and fan sectors; if all of them fail, targetPos
 					// stays on the owner's own position.

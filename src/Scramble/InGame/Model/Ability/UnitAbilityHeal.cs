@@ -141,7 +141,7 @@ namespace Scramble.InGame.Model.Ability
 			}
 
 			// The healer's HP is emptied after one pass, so the heal fires once.
-			owner.unitHelth.EmptyHpDirect(isRegenerationCheck:true);
+			owner.unitHelth.EmptyHpDirect(true);
 		}
 
 	}
