@@ -1,11 +1,11 @@
 namespace Scramble.InGame.Model
 {
+    using Controller;
     using Scramble.Stub.MasterDataModel;
     using System;
     using UnityEngine;
     using PRIVAVO.Unity.FixedPoint;
     using Unity.IL2CPP.CompilerServices;
-    using ILHC = Norberex.HitCheck;
 
     /// <summary>
     /// ユニットは勝手にEaseOutCubicを使ってKnockBackを行います。
