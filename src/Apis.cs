@@ -11,7 +11,6 @@ using Scramble.Lib.File;
 using Scramble.Lib.Util;
 using Scramble.Lib.Device;
 using Scramble.Game.Api;
-using Scramble.Game.Debug;
 using Scramble.Game.Master;
 using Scramble.InGame.Util;
 

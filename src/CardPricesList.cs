@@ -33,6 +33,13 @@ public class CardPricesList : AbstractList
 		return cardPricesData;
 	}
 
+	/// <summary>
+	/// Price rows are only looked up, never listed in order, so sorting does nothing.
+	/// </summary>
+	public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
+	{
+	}
+
 	public override AbstractData[] SearchAll(string searchOption, object searchObject)
 	{
 		CardPricesData[] datas = this.GetDatas(searchOption, searchObject);

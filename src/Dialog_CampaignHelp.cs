@@ -109,7 +109,7 @@ public class Dialog_CampaignHelp : CommonLib.UI.UGUILibrary.DialogBase
 			GameObject itemObj = Instantiate(m_bonusCardPrefab);
 			Text itemNameText = itemObj.transform.Find("CardName").GetComponent<Text>();
 			itemNameText.text = CardMasterData.GetMaster(cardId).name;
-			anchor.BindTransform(itemObj.transform);
+			UGUIUtil.BindTransform(anchor, itemObj.transform);
 			m_bonusCardObjs.Add(itemObj);
 		}
 

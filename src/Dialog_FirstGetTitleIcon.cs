@@ -153,14 +153,14 @@ public class Dialog_FirstGetTitleIcon : DialogBase
 				GameObject itemObj = GameObject.Instantiate(m_listPrefab);
 				MenuParts_GiftTrophy_RewardDetailList list = itemObj.GetComponent<MenuParts_GiftTrophy_RewardDetailList>();
 				list.Setup(master.name);
-				anchor.BindTransform(itemObj.transform);
+				UGUIUtil.BindTransform(anchor, itemObj.transform);
 			}
 			if(data.icon_id != 0){
 				IconMasterData master = IconMasterData.GetMaster(data.icon_id);
 				GameObject itemObj = GameObject.Instantiate(m_listPrefab);
 				MenuParts_GiftTrophy_RewardDetailList list = itemObj.GetComponent<MenuParts_GiftTrophy_RewardDetailList>();
 				list.Setup(master.name);
-				anchor.BindTransform(itemObj.transform);
+				UGUIUtil.BindTransform(anchor, itemObj.transform);
 			}
 		}
 		m_listPrefab.SetActive(false);

@@ -247,7 +247,7 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
                 if (this.img_guildIcon)
                 {
                      this.img_guildIcon.enabled = true;
-                     this.img_guildIcon.sprite = ListItemGuildIconSelect.GetGuildIcon_Sprite(this.viewUserData.guild_emblem_id, ListItemGuildIconSelect.SpriteLoadingHint.fromMyGuildInfo);
+                     this.img_guildIcon.sprite = ListItemGuildIconSelect.GetGuildIcon_Sprite(this.viewUserData.guild_emblem_id);
                 }
             }else
             {
@@ -271,7 +271,7 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
             if (this.img_guildIcon)
             {
                 this.img_guildIcon.enabled = true;
-                this.img_guildIcon.sprite = ListItemGuildIconSelect.GetGuildIcon_Sprite(this.viewGuildBase.emblem_id, ListItemGuildIconSelect.SpriteLoadingHint.fromMyGuildInfo);
+                this.img_guildIcon.sprite = ListItemGuildIconSelect.GetGuildIcon_Sprite(this.viewGuildBase.emblem_id);
             }
         }
     }

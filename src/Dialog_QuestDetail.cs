@@ -2,7 +2,6 @@ using CommonLib.UI.UGUILibrary;
 using Scramble.Game;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.User;
 using Scramble.Game.World.Common.Detail;
 using Scramble.Game.World.Common;
 using Scramble.Lib.Api;

@@ -4,12 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib.Api;
-using Scramble.Game.User;
 using Norberex.BaseSystem.AB;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
-using Scramble.Game.Card;
-using Scramble.Game.Common.Battle.Card;
 using Scramble.Game.Common.Card;
 using Scramble.Game.Common.Card.Parts;
 using Scramble.Lib.Util;
@@ -101,7 +98,7 @@ public class Dialog_ReplayDetail : DialogBase
     }
 
 
-    private Master.ReplayReturnPage m_returnPage = Master.ReplayReturnPage.HOME;
+    private ReplayReturnPage m_returnPage = ReplayReturnPage.HOME;
     private bool m_isViewPossible;
     private bool m_isLock;
     private int m_viewedCount;
@@ -166,7 +163,7 @@ public class Dialog_ReplayDetail : DialogBase
                                                            m_guildChatScreenHeight);
             m_guildChatDetailTrans.localPosition = m_guildChatDetailPos;
 
-            m_returnPage = Master.ReplayReturnPage.GUILD;
+            m_returnPage = ReplayReturnPage.GUILD;
         }
         else
         {
@@ -179,7 +176,7 @@ public class Dialog_ReplayDetail : DialogBase
                                                                m_guildChatScreenHeight);
                 m_guildChatDetailTrans.localPosition = m_guildChatDetailPos;
             }
-            m_returnPage = Master.ReplayReturnPage.HOME;            
+            m_returnPage = ReplayReturnPage.HOME;            
         }
 
 

@@ -79,7 +79,7 @@ public class Dialog_StoneShop : CommonLib.UI.UGUILibrary.DialogBase
         m_fundsettlementButton.onClick.AddListener(this.ShowFundSettlement);
 
         //NEWバッジの削除
-        DataPoolShopBadge data = DeviceManager.shopBadgeData;
+        DeviceManager.ShopBadgeData data = DeviceManager.shopBadgeData;
         // Opening the shop counts as seeing it, so the NEW badge is cleared and saved right away.
         data.m_isStoneBadge = false;
         data.m_stoneNewList = null;
@@ -141,7 +141,7 @@ public class Dialog_StoneShop : CommonLib.UI.UGUILibrary.DialogBase
         m_fundsettlementButton.onClick.AddListener(this.ShowFundSettlement);
 
         //NEWバッジの削除
-        DataPoolShopBadge data = DeviceManager.shopBadgeData;
+        DeviceManager.ShopBadgeData data = DeviceManager.shopBadgeData;
         data.m_isStoneBadge = false;
         data.m_stoneNewList = null;
         DeviceManager.SaveShopBadgeData();

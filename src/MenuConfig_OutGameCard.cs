@@ -5,7 +5,7 @@
 //--------------------------------------------------------------------
 using UnityEngine;
 using Scramble.Lib.Util;
-using Scramble.Lib.Util.UGUIUtil;
+using static Scramble.Lib.Util.UGUIUtil;
 
 
 /// <summary>

@@ -5,7 +5,6 @@ using Norberex.BaseSystem.AB;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Scramble.Lib.Util.Extensions;
 using Norberex.BaseSystem.Scene;
 using Scramble.Game.Master;
 using Scramble.Game.Event;

@@ -70,7 +70,7 @@ public class MenuParts_BoxCheck : MonoBehaviour
     {
         // From gacha, Over.Gift matches no case and shows nothing; from elsewhere the combined
         // Servant_Gift and Equip_Gift cases match nothing.
-        if (caller == Menu_BoxCheck.Caller.GACHA)
+        if (caller == Menu_BoxCheck.Caller.Gacha)
         {
             switch (over)
             {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Scramble.Lib.Util.Extensions;
 using Norberex.BaseSystem.Sound;
 using Norberex.BaseSystem.Scene;
 using Scramble.Game.Common;

@@ -113,7 +113,7 @@ public class MenuParts_TreasureOpen : MonoBehaviour
         foreach (var data in sortRewardData)
         {
             var obj = GameObject.Instantiate(m_itemPrefab);
-            m_itemAnchor.BindTransform(obj.transform);
+            UGUIUtil.BindTransform(m_itemAnchor, obj.transform);
 
             var view = obj.GetComponent<MenuParts_ResultItemIcon>();
             m_itemList.Add(view);

@@ -5,7 +5,6 @@ using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.Scene;
 using Scramble.Game;
 using Scramble.Game.LocalSetting;
-using Scramble.Game.MasterData;
 using Scramble.Lib.Api;
 using UnityEngine;
 using UnityEngine.UI;

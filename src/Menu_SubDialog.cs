@@ -5,7 +5,6 @@ using CommonLib.UI.UGUILibrary;
 using DG.Tweening;
 using Norberex.BaseSystem.Scene;
 using Scramble.Game.Common;
-using Scramble.Game.MasterData;
 using Scramble.Lib.Api;
 using Scramble.Lib.Photon;
 using UnityEngine;

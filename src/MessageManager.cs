@@ -7,7 +7,7 @@ using Scramble.Lib.File;
 using Scramble.Lib.Util;
 using Scramble.Lib.CRIWrapper;
 using Scramble.Game.Master;
-using OptionSettings;
+using static OptionSettings;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Sound;
 

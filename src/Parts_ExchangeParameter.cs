@@ -1,7 +1,6 @@
 using Scramble.Game.Common;
 using Scramble.Game.Servant.Model;
 using UnityEngine;
-using Norberex.BaseSystem.Math;
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
 using UnityEngine.UI;

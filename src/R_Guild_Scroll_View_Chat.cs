@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.CommonUI;
 using UnityEngine.Events;
 using System.Collections;
 using System.Collections.Generic;
@@ -346,7 +345,7 @@ public class SceneRoot_Guild_InfinityScrollView_Chat : CommonLib.UI.UGUILibrary.
         int skipedIndex = GetLocaltionWithSkip(indexReload);
 
         Vector3 locationOffset = Vector3.zero;
-        if (locationType == eLocationType.USE_INPUT_DATA)
+        if (locationType == LocationType.LocalPosition)
         {
             locationOffset.x = obj.transform.localPosition.x;
             locationOffset.y = obj.transform.localPosition.y;

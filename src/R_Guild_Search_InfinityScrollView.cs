@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.CommonUI;
 using UnityEngine.Events;
 
 using Scramble.Lib.Api;
@@ -32,7 +31,7 @@ public class SceneRoot_Guild_Search_InfinityScrollView : CommonLib.UI.UGUILibrar
 
         MultiDataList guildBaseData; 
         // The guild list mode reads the recommendation pool; any other mode reads search results.
-        if((int)this.guildView_search_Ref.viewMode == (int)SceneRoot_GuildView_Search.eViewMode.GuildList)
+        if((int)this.guildView_search_Ref.viewMode == (int)SceneRoot_GuildView_Search.ListViewMode.recommand)
         {
             guildBaseData = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GuildListRecommendData) as MultiDataList;
         }
@@ -65,7 +64,7 @@ public class SceneRoot_Guild_Search_InfinityScrollView : CommonLib.UI.UGUILibrar
         int skipedIndex = GetLocaltionWithSkip(indexReload);
 
         Vector3 locationOffset = Vector3.zero;
-        if (locationType == eLocationType.USE_INPUT_DATA)
+        if (locationType == LocationType.LocalPosition)
         {
             locationOffset.x = obj.transform.localPosition.x;
             locationOffset.y = obj.transform.localPosition.y;

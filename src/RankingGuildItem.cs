@@ -108,7 +108,7 @@ public class RankingGuildItem : RankingScrollItem
                 {
                     if (dataList[i].guild.id == data.guild_id)
                     {
-                        ScrambleDialogUtil.ShowDialog_GuildInformationBase(dataList[i].guild, dataList[i].guild_members);
+                        ScrambleDialogUtil.ShowDialog_GuildInformationBase(dataList[i].guild, dataList[i].guild_members, null);
                         break;
                     }
                 }

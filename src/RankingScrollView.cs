@@ -55,7 +55,7 @@ public class RankingScrollView : InfinityScrollView
         
         // Each list is filled with the item prefab for its own kind; m_ItemObjList is indexed by
         // the ShowType value.
-        prefab = m_ItemObjList[(int)type];
+        prefab = m_ItemObjList[(int)m_selectType];
 
 
         m_individualDataList = datalist;

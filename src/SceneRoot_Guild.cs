@@ -7,7 +7,6 @@ using Norberex.BaseSystem.Sound;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Apis = Scramble.Game.Api.Apis;
 using Firebase.Database;
 using CommonLib;
 using CommonLib.UI.UGUILibrary;

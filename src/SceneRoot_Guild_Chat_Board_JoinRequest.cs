@@ -7,7 +7,6 @@ using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Scramble.Lib.Util;
 using Scramble.Lib.Api;
-using Scramble.Lib.Debug;
 
 /// <summary>
 /// ギルドへの加入リクエストを承認・拒否する

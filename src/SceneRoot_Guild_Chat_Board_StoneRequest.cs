@@ -476,7 +476,7 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
         isShowingDonateAnim = true;
         listItemViewData.isShowDonateInfoPanel = !listItemViewData.isShowDonateInfoPanel; // 表示非表示フラグの切り替え
 
-        SoundNameList.SE btnInfoSE = listItemViewData.isShowDonateInfoPanel ? SoundNameList.SE.GUILD_BOARD_SHOW : SoundNameList.SE.GUILD_BOARD_HIDE;
+        SoundNameList.SE btnInfoSE = listItemViewData.isShowDonateInfoPanel ? SoundNameList.SE.DECIDE : SoundNameList.SE.CANCEL;
         SoundSystem.instance.Play( SoundNameList.GetResource( btnInfoSE ) );
  
         myDonateInfoParent.gameObject.SetActive( true );
@@ -578,7 +578,7 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
         // 対象プレイヤーのプロフィールを開く
         yield return Apis.Api_Users_GetUser(memberUserID);
 
-        ServerDataList dataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GuildMemberViewUserData);
+        AbstractList dataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GuildMemberViewUserData);
         // Assumes the user request has filled the pool and that its first entry is the requested
         // member.
         GuildMemberViewData viewData = dataList.GetAtIdx(0) as GuildMemberViewData;

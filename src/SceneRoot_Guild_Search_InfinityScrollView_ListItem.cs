@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.CommonUI;
 using UnityEngine.Events;
 
 using UnityEngine.EventSystems;

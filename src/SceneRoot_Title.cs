@@ -119,7 +119,7 @@ public class SceneRoot_Title : AbstractSceneRoot {
 			m_isErrorLogin = false;
 			if (TutorialManager.Instance.isTutorialing()) {
                 // ここがチュートリアルの切り出しポイント
-                if(TutorialManager.Instance.GetNowTutorialState() == TutorialManager.TutorialFlag.Start)
+                if(TutorialManager.Instance.GetNowTutorialState() == TutorialManager.eTutorialState.FIRST_START)
                 {
                     // At the tutorial start state the take-over button is hidden before the
                     // tutorial begins.

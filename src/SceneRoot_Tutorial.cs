@@ -1,5 +1,4 @@
 using Norberex.BaseSystem.Scene;
-using Scramble.InGame.View.Unit;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

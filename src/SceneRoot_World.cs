@@ -9,11 +9,9 @@ using UnityEngine.SceneManagement;
 
 using Norberex.BaseSystem.AB;
 using Norberex.BaseSystem.Scene;
-using Norberex.BaseSystem.Unit;
 using Scramble.Game;
 using Scramble.Game.Common;
 using Scramble.Game.Sound;
-using Scramble.Game.Unit;
 using Scramble.Lib;
 using Scramble.Lib.UGUI;
 using Scramble.Game.World;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using CommonLib.UI.UGUILibrary;
-using Scramble.Lib.Utility;
 using Scramble.Game;
 using Scramble.Lib;
 using Scramble.Lib.Api;
@@ -10,7 +9,6 @@ using Scramble.Game.Battle;
 using Scramble.Lib.Sound;
 using Scramble.Game.Common.Menu;
 using Scramble.Game.Common;
-using Scramble.Game.Title;
 using Scramble.Game.Battle.Matching;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

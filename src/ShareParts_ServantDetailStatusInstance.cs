@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Norberex.UI;
 using UnityEngine.EventSystems;
-using Scramble.Utility;
 
 /// <summary>
 /// Opens a card detail view behind a screen fade and closes it the same way; the raycast blocker

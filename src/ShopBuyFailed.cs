@@ -1,4 +1,4 @@
-using System.Collections;using System.Collections.Generic;using UnityEngine;using UnityEngine.UI;using Norberex.BaseSystem.Scene;using LayaEditor;using Norberex.BaseSystem.Localize;
+using System.Collections;using System.Collections.Generic;using UnityEngine;using UnityEngine.UI;using Norberex.BaseSystem.Scene;
 /// <summary>
 /// Open remembers the dialog's current text and Close puts it back, so an empty or null message
 /// shows the default text. The callback runs only on Close.

@@ -1,4 +1,4 @@
-using CommonLib;using System.Collections;using System.Collections.Generic;using UnityEngine;using UnityEngine.UI;using Norberex.BaseSystem;using Norberex.BaseSystem.Scene;using Norberex.BaseSystem.Sound;using LayaEditor;using Scramble.Game.BaseScene;using Scramble.Game.Master;using Scramble.Game.Sound; using Scramble.Lib.Api; using Scramble.Lib.Extra.Generics;
+using CommonLib;using System.Collections;using System.Collections.Generic;using UnityEngine;using UnityEngine.UI;using Norberex.BaseSystem;using Norberex.BaseSystem.Scene;using Norberex.BaseSystem.Sound;using Scramble.Game.Master;using Scramble.Game.Sound; using Scramble.Lib.Api; 
 /// <summary>
 /// Soul-card shop panel. Init must run before Update shows anything, because isInit gates the
 /// countdown. The refresh data is read from the first ShopRefreshData entry, and its currency type

@@ -623,7 +623,7 @@ public class TutorialManager : MonoBehaviour
         UserMyDeckList deckList = pool.GetList(ServerDataPool.eDataType.UserMyDeckData) as UserMyDeckList;
 
         // Only the Regular deck is read; a null list or deck would throw here.
-        AbstractUserDeckData deck = deckList.GetDeck(UserDeckType.Regular);
+        AbstractUserDeckData deck = deckList.GetDeck(deckList.GetActiveDeckId());
 
         UserCardData[] card = deck.GetCardList();
         HashSet<string> abHashSet = new HashSet<string>();

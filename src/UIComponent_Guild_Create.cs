@@ -2,7 +2,6 @@ using CommonLib.Data;
 using Norberex.BaseSystem.AB;
 using Scramble.Game.Api;
 using Scramble.Game.Master;
-using Scramble.Game.Unit;
 using Scramble.Lib.Api;
 using System;
 using System.Collections;

@@ -1,7 +1,6 @@
 using CommonLib.UI.UGUILibrary;
 using DG.Tweening;
 using Scramble.Game.Master;
-using Scramble.Game.Master.Utility;
 using Scramble.Lib.Api;
 using System;
 using System.Collections;

@@ -106,7 +106,7 @@ namespace Scramble.Game.Home
 			GameObject obj = Instantiate( m_campaignParts ) as GameObject;
 			CampaignParts parts = obj.GetComponent<CampaignParts>();
 			parts.Setup( data );
-			m_partsAnchor.BindTransform( obj.transform );
+			UGUIUtil.BindTransform(m_partsAnchor, obj.transform);
 
 			return parts;
 		}

@@ -33,7 +33,7 @@ namespace Scramble.Game.Home
             // this master id.
             RewardMasterData soulData = new RewardMasterData();
             soulData.master_id = data.master_id;
-            soulData.type = (int)RewardMasterData.eRewardType.Soul;
+            soulData.type = (int)RewardMasterData.eRewardType.Material;
 
             // ソウルの名前を取得
             m_soulNameText.text = soulData.name;

@@ -114,7 +114,7 @@ namespace Scramble.Game.Result
                     this.m_closeBtn.enabled = false;
                     FadeManager.Instance.FadeOut
                     (
-                        func:()=>m_endCallback()
+                        cbEndFade:()=>m_endCallback()
                     );
                 });
             }
@@ -240,9 +240,8 @@ namespace Scramble.Game.Result
                 m_treasureBoxId,
                 treasures,
                 m_endCallback,
-                isLastBox: !m_existNewOpen,     // 新キャラ登場演出があるかどうかで演出の遷移先を判定
-                openWaitTime: 0.0f,             // 宝箱一括開封なので間隔はゼロ
-                isDetailButton: true
+                isFade: !m_existNewOpen,        // 新キャラ登場演出があるかどうかで演出の遷移先を判定
+                waitAnimTime: 0.0f              // 宝箱一括開封なので間隔はゼロ
             );
         }
 
@@ -287,7 +286,7 @@ namespace Scramble.Game.Result
                 // なかったらフェードアウトしてから画面を閉じる
                 FadeManager.Instance.FadeOut
                 (
-                    func:()=>m_endCallback()
+                    cbEndFade:()=>m_endCallback()
                 );
             }
         }

@@ -235,7 +235,7 @@ namespace Scramble.Game.SelectDeck
 
             UserMyDeckList deckList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserMyDeckData) as UserMyDeckList;
 
-            m_deckView.Init(deckList);
+            m_deckView.Init(deckList, false);
             m_deckView.Setup(deckList, false);
 
             m_deckView.currentDeckPlate.onClickCard.AddListener(OnClickCard);

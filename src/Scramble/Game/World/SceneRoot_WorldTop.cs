@@ -97,7 +97,7 @@ namespace Scramble.Game.World
             // ローディングフラグ初期化
             m_loading = true;
 
-            Menu_Header.Instance.SetActive();
+            Menu_Header.Instance.SetActive(true);
             Menu_Footer.Instance.SetActive(true, TickerNameList.TickerArea.NONE, true);
             Menu_Footer.Instance.SetCurrentButton(Menu_Footer.eButton.MAX);
 

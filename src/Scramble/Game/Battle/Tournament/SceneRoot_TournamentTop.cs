@@ -60,13 +60,13 @@ namespace Scramble.Game.Battle.Tournament
 
 				// After a finished tutorial the loading screen stays up until the lobby is
 				// connected. On first visit it is removed earlier so the tutorial can be seen.
-				Menu_NowLoading.Instance.Deactive(isForceFade: true);
+				Menu_NowLoading.Instance.Deactive(useFade: true);
 				m_menuTournament.Setup();
 			}
 			else
 			{
 				m_menuTournament.Setup();
-				Menu_NowLoading.Instance.Deactive(isForceFade: true);
+				Menu_NowLoading.Instance.Deactive(useFade: true);
 
 				//トーナメントチュートリアル
 				TutorialManager.Instance.StartFirstTutorial(TutorialManager.eTips.TOURNAMENT, null);

@@ -59,7 +59,7 @@ namespace Scramble.Game.Battle.Tournament {
 				m_filterImage.gameObject.SetActive(true);
 			}
 			else {
-				string leftTime		= RealTimeManager.LeftTimeString((ulong)m_limitTime, hideZeroDayText: false);
+				string leftTime		= RealTimeManager.LeftTimeString((ulong)m_limitTime, isEndLine: false);
 				m_timeLimitText.text= m_timeLimitString + leftTime;
 			}
 		}

@@ -140,7 +140,7 @@ namespace Scramble.Game.Common.Menu
     private void OnTapUseButton(MenuItemNode node)
     {
       // 使用システムを確認し、所持数が0以上あるか確認し使用画面を表示.
-      if (node.itemKind == MenuItemNode.ItemList.Normal)
+      if (node.itemKind == MenuItemNode.ItemList.ArcanaRecovery)
       {
         // With no stock left, tapping goes to the shop instead of confirming use.
         if (node.count > 0)

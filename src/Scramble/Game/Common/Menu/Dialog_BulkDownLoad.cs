@@ -57,8 +57,8 @@ namespace Scramble.Game.Common.Menu
 			bool isDownLoad = true;
 
 			yield return DownloadPattern.AllDownloadFromMenu(
-				isFromMenu: true,
-				callback: (message) =>
+				_includeNotBundleData: true,
+				m_errorCallBack: (message) =>
 				{
 					// エラーが発生した場合はリトライダイアログを表示
 					// ダウンロードするファイルが無い場合は、ダウンロードするファイルが無い旨を伝える

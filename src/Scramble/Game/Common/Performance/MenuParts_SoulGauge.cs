@@ -103,7 +103,7 @@ namespace Scramble.Game.Common.Performance
 		//必要素材数取得
 		private int GetNeedSoul(int level, CardMasterData.eRarity rarity)
 		{
-			ScrambleServerData data = Scramble.Lib.Api.ServerDataPool.Instance.GetList(Scramble.Lib.Api.ServerDataPool.eDataType.CardCompositeTablesMasterData);
+			AbstractList data = Scramble.Lib.Api.ServerDataPool.Instance.GetList(Scramble.Lib.Api.ServerDataPool.eDataType.CardCompositeTablesMasterData);
 			var tables = data.GetDataAll<CardCompositeTablesMasterData>();
 			// Looks up the row for level + 1, i.e. the material needed to reach the next level
 			// from the current one.

@@ -111,22 +111,22 @@ namespace Scramble.Game.Common.Performance
             yield return new WaitForSeconds(0.2f);
 
             SoundResource res = null;
-            switch ((TableEnum.number)rarity)
+            switch ((CardMasterData.eRarity)rarity)
             {
                 // For a rarity outside the four listed, res stays null and is still passed to
                 // Play.
                 default:
                     break;
-                case TableEnum.number.RARITY_HIDE_N:
+                case CardMasterData.eRarity.NORMAL:
                     res = SoundNameList.GetResource(SoundNameList.SE.GACHA_N_CARD);
                     break;
-                case TableEnum.number.RARITY_HIDE_R:
+                case CardMasterData.eRarity.RARE:
                     res = SoundNameList.GetResource(SoundNameList.SE.GACHA_R_CARD);
                     break;
-                case TableEnum.number.RARITY_HIDE_SR:
+                case CardMasterData.eRarity.SUPERRARE:
                     res = SoundNameList.GetResource(SoundNameList.SE.GACHA_SR_CARD);
                     break;
-                case TableEnum.number.RARITY_HIDE_UR:
+                case CardMasterData.eRarity.ULTIMATERARE:
                     res = SoundNameList.GetResource(SoundNameList.SE.GACHA_UR_CARD);
                     break;
             }

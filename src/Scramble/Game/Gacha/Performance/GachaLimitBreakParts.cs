@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Scramble.Game.Master;
 using Scramble.Game.Common.Performance;
+using Scramble.Game.Common;
 using Scramble.Game.Sound;
 using Norberex.BaseSystem.Sound;
 

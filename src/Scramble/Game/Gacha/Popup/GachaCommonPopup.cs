@@ -4,6 +4,7 @@ namespace Scramble.Game.Gacha.Popup
 	using UnityEngine.UI;
 	using System;
 	using Norberex.BaseSystem.Scene;
+	using Scramble.Game.Common;
 
 	/// <summary>
 	/// Confirmation popup for one draw. Setup picks exactly one payment mode (ticket, monthly pass

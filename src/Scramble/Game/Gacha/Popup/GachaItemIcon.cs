@@ -2,6 +2,8 @@ namespace Scramble.Game.Gacha.Popup
 {
 	using UnityEngine;
 	using UnityEngine.UI;
+	using Scramble.Game.Common.Card.Parts;
+	using Scramble.Game.Master;
 
 	/// <summary>
 	/// Result icon for one drawn card.

@@ -6,6 +6,8 @@ namespace Scramble.Game.Gacha.Popup
 	using CommonLib.UI.UGUILibrary;
 	using Norberex.BaseSystem.Scene;
 	using System.Collections.Generic;
+	using Scramble.Game.Gacha.Top;
+	using Scramble.Game.Gacha.Performance;
 
 	/// <summary>
 	/// Coordinates the draw popups and blocks banner scrolling while any popup is open.

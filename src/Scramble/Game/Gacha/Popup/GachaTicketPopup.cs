@@ -74,7 +74,7 @@ namespace Scramble.Game.Gacha.Popup
 
 		private void SetItem(int ticketId)
 		{
-			m_itemIcon.SetupIconWithItemId(ticketId, eItemIconType.NONE);
+			m_itemIcon.SetupIconWithItemId(ticketId, 0);
 			m_itemIcon.QuantityRender = false;
 		}
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Extensions;
+using static Extensions;
 using Norberex.BaseSystem.AB;
 using Scramble.Game.Common;
 using Scramble.Game.Master;

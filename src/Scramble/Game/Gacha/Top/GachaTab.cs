@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Extensions;
+using static Extensions;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 

@@ -125,7 +125,7 @@ namespace Scramble.Game.Home.ArenaView
 					// The effect starts hidden and Menu_ArenaView turns it on once the whole list
 					// is built and scrolled.
 					effectActive = false;
-					m_effectAnchor.BindTransform( m_effectObj.transform );
+					UGUIUtil.BindTransform(m_effectAnchor, m_effectObj.transform);
 				}
 			}
 

@@ -114,7 +114,7 @@ namespace Scramble.Game.Home.ArenaView
 				// count as 0.
 				var cost = treasureCosts != null && i < treasureCosts.Length ? treasureCosts[i] : 0;
 				parts.Setup( treasureMasters[i], cost, battleReward.treasure_box_campaign_ids, i, ratio, battleReward.campaign_cards );
-				m_treasureAnchor.BindTransform( obj.transform );
+				UGUIUtil.BindTransform(m_treasureAnchor, obj.transform);
 				m_objs.Add( obj );
 			}
 		}
@@ -131,7 +131,7 @@ namespace Scramble.Game.Home.ArenaView
 					var obj = GameObject.Instantiate( m_fortPrefab.gameObject ) as GameObject;
 					var parts = obj.GetComponent<MenuParts_QuestDetailFort>();
 					parts.Setup( fortIds[i], i );
-					m_fortAnchor.BindTransform( obj.transform );
+					UGUIUtil.BindTransform(m_fortAnchor, obj.transform);
 					m_objs.Add( obj );
 				}
 			}

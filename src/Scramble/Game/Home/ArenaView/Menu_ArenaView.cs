@@ -105,7 +105,7 @@ namespace Scramble.Game.Home.ArenaView
 				var parts = obj.GetComponent<MenuParts_ArenaView>();
 				yield return parts.Setup( dat[i], userRank, maxRank, seasonMaxRank
 				                                  , OpenRateRewardPopup, OpenSeasonRewardPopup );
-				m_anchor.BindTransform( obj.transform );
+				UGUIUtil.BindTransform(m_anchor, obj.transform);
 
 				m_arenaList.Add( parts );
 			}

@@ -126,7 +126,7 @@ namespace Scramble.Game.Home.Friend
             var guildData = sPool.GetList(ServerDataPool.eDataType.FriendGuildData).GetAtIdx(0) as GuildBase;
             var memberDatas = sPool.GetList(ServerDataPool.eDataType.FriendGuildMemberData).GetDataAll<GuildMember>();
 
-            ScrambleDialogUtil.ShowDialog_GuildInformationBase(guildData, memberDatas);
+            ScrambleDialogUtil.ShowDialog_GuildInformationBase(guildData, memberDatas, null);
         }
 
         // フレンドを削除する

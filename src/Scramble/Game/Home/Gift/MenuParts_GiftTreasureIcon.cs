@@ -53,7 +53,7 @@ namespace Scramble.Game.Home.Gift
       item.Setup(data);
       // Binding under the anchor happens after Setup, so the icon is filled before it joins the
       // layout.
-      m_anchor.BindTransform(obj.transform);
+      UGUIUtil.BindTransform(m_anchor, obj.transform);
     }
     #endregion  // Private Method
   }

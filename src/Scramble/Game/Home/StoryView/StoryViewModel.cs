@@ -159,7 +159,7 @@ namespace Scramble.Game.Home.StoryView {
 					if (detaiel == null) {
 						continue;
 					}
-					if (detaiel.status == UserQuestDetailData.StatusType.CLEAR) {
+					if (detaiel.status != 1) {
 						return true;
 					}
 				}
@@ -176,7 +176,7 @@ namespace Scramble.Game.Home.StoryView {
 					if (detaiel == null) {
 						continue;
 					}
-					if (detaiel.status == UserEventQuestDetailData.StatusType.CLEAR) {
+					if (detaiel.status != 1) {
 						return true;
 					}
 				}

@@ -367,7 +367,7 @@ namespace Scramble.Game.Home.Trophy
         {
             switch (btn)
             {
-                case MenuParts_GiftTrophy_Button.eButton.TOGGLE:
+                case MenuParts_GiftTrophy_Button.eButton.Close:
 
                     if (m_isReceiveApi == false)
                     {

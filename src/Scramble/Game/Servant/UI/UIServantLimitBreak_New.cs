@@ -11,7 +11,6 @@ using Norberex.BaseSystem.Sound;
 using Scramble.Lib.Sound;
 using DG.Tweening;
 using System.Linq;
-using Scramble.Game.Card;
 
 namespace Scramble.Game.Servant.UI
 {

@@ -1,5 +1,6 @@
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Sound;
+using Scramble.Game.Master;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Norberex.BaseSystem.Command;
 using Scramble.Game.TalkEngine.Data;
 
 namespace Scramble.Game.TalkEngine.Command

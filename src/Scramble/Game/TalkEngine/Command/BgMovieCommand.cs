@@ -1,5 +1,4 @@
 using UnityEngine;
-using Norberex.Utility;
 using Scramble.Game.TalkEngine.Data;	//Common
 using Scramble.Game.TalkEngine.Common;	//Common
 using Scramble.Game.TalkEngine.Display;	//Common

@@ -1,6 +1,5 @@
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.TalkEngine.Data;
-using Scramble.Main.Title;
 using UnityEngine;
 
 namespace Scramble.Game.TalkEngine.Command

@@ -19,6 +19,8 @@ namespace Scramble.Game.TalkEngine.Display
 
         public enum ePowerType
         {
+            Null = 0,
+
             Low = 1,
 
             Mid = 2,

@@ -4,7 +4,6 @@ using DG.Tweening;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Norberex.BaseSystem.Scene;
-using Norberex.BaseSystem.MasterData;
 
 namespace Scramble.Game.World.Common
 {

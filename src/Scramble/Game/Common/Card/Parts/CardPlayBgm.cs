@@ -56,7 +56,7 @@ namespace Scramble.Game.Common.Card.Parts
 				if (m_soundResource != null)
 				{
 					// Stops at once with no fade, unlike StopBGM's 0.5 s fade.
-					Norberex.BaseSystem.Sound.SoundSystem.instance.Stop(m_soundResource, isFoceClose: true, fadeOutTime: 0f);
+					Norberex.BaseSystem.Sound.SoundSystem.instance.Stop(m_soundResource, useCallback: true, fadeDurationSec: 0f);
 					this.m_soundResource = null;
 					this.m_isPlaying = false;
 				}
@@ -80,7 +80,7 @@ namespace Scramble.Game.Common.Card.Parts
 		{
 			if (m_soundResource != null)
 			{
-				Norberex.BaseSystem.Sound.SoundSystem.instance.Stop(m_soundResource, isFoceClose: true, m_fadeOutDuration);
+				Norberex.BaseSystem.Sound.SoundSystem.instance.Stop(m_soundResource, useCallback: true, fadeDurationSec: m_fadeOutDuration);
 				this.m_isPlaying = false;
 				this.m_soundResource = null;
 			}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Scramble.Game.Master;
-using Scramble.Game.User;
 using Scramble.Lib.Util;
 
 namespace Scramble.Game.World.Common.Detail

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Scramble.Game.Master;
-using Scramble.Game.User;
 using Scramble.Lib.Util;
 using System.Collections.Generic;
 using System.Linq;

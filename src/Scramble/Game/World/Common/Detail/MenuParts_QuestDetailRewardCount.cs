@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Apis = Scramble.Lib.Api.Apis;
-using ApisParam = Scramble.Lib.Api.ApisParam;
 using System.Linq;
 using Scramble.Game.Master;
 using CommonLib.UI.UGUILibrary;

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-using Apis = Scramble.Lib.Api.Apis;
-using ApisParam = Scramble.Lib.Api.ApisParam;
 using System.Linq;
 using Scramble.Game.Master;
 using CommonLib.UI.UGUILibrary;

@@ -161,7 +161,7 @@ namespace Scramble.Game.World.Common.Skip
 
 				Vector2 pos = new Vector2(0.0f,0.0f);
 
-				if(m_treasureList[i].ResultItemIcon.skipItemData.type == (int)SkipResultItemType.CARD)
+				if(m_treasureList[i].ResultItemIcon.skipItemData.type == (int)RewardMasterData.eRewardType.Card)
 				{
 					bool isClose = false;
 				
@@ -178,18 +178,18 @@ namespace Scramble.Game.World.Common.Skip
 					while(!isClose)
 						yield return null;
 				}
-				else if(m_treasureList[i].ResultItemIcon.skipItemData.type == (int)SkipResultItemType.GOLD)
+				else if(m_treasureList[i].ResultItemIcon.skipItemData.type == (int)RewardMasterData.eRewardType.Gold)
 				{
 					isGold = true;
 					// Gold is only summed here and sent to the header once after the loop, so
 					// several gold items make one effect.
 					goldCount += m_treasureList[i].ResultItemIcon.skipItemData.quantity;
 				}
-				else if(m_treasureList[i].ResultItemIcon.skipItemData.type == (int)SkipResultItemType.EXP)
+				else if(m_treasureList[i].ResultItemIcon.skipItemData.type == (int)RewardMasterData.eRewardType.EXP)
 				{
 					Menu_Header.Instance.PlayGetPointEffect(Menu_Header.AbsorptionEffType.EXP, pos, m_treasureList[i].ResultItemIcon.skipItemData.quantity);	
 				}
-				else if(m_treasureList[i].ResultItemIcon.skipItemData.type == (int)SkipResultItemType.STONE)
+				else if(m_treasureList[i].ResultItemIcon.skipItemData.type == (int)RewardMasterData.eRewardType.RedStone)
 				{
 					Menu_Header.Instance.PlayGetPointEffect(Menu_Header.AbsorptionEffType.STONE, pos, m_treasureList[i].ResultItemIcon.skipItemData.quantity);	
 				}
