@@ -1,0 +1,104 @@
+// These go through SceneChanger, ServerDataPool and ApisResponseSimulation, which compile only once
+// the classes they reach do: define IO_FIRST_COMMIT_CLOSURE (or drop this #if) when they leave fit-build's block.
+#if IO_FIRST_COMMIT_CLOSURE
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using CommonLib.UI.UGUILibrary;
+using Norberex.BaseSystem.AB;
+using Norberex.BaseSystem.Scene;
+using Scramble.Game.Api;
+using Scramble.Game.Master;
+using Scramble.Lib.Api;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests.IO
+{
+	public class SceneAndReplyTests : IDisposable
+	{
+		public SceneAndReplyTests() { FrameLoop.Reset(); }
+		public void Dispose() { FrameLoop.Reset(); }
+
+		[Fact]
+		public void ConfigReplyLandsInServerDataPool()
+		{
+			var reply = "{\"message\":\"\",\"data\":{\"server_config\":{\"api_server\":\"http://127.0.0.1:8080/\","
+				+ "\"file_server\":\"http://127.0.0.1:8081/\",\"photon_auth_index\":2,\"is_show_review\":true}},\"error_code\":\"0\"}";
+
+			var response = ApisResponseSimulation.GetResponse<GetConfigResponse>(reply);
+
+			Assert.NotNull(response);
+			var config = (APIConfigResponseData)ServerDataPool.Instance.GetList(ServerDataPool.eDataType.APIConfigResponseData).First();
+			Assert.Equal(new object[] { "http://127.0.0.1:8080/", "http://127.0.0.1:8081/", 2, true },
+				new object[] { config.api_server, config.file_server, config.photon_auth_index, config.is_show_review });
+		}
+
+		class TestScreen : AbstractSceneRoot
+		{
+			public static readonly List<string> log = new List<string>();
+			public static Dictionary<string, object> lastArg;
+
+			protected override void OnSetArg(Dictionary<string, object> arg) { lastArg = arg; }
+			protected override void OnInit() { log.Add(name); }
+			protected override IEnumerator OnTerm() { yield return null; }
+		}
+
+		static SceneChanger Root(string scenes)
+		{
+			var root = new GameObject("Root");
+			root.AddComponent<AssetManager>();
+			var dialogs = root.AddComponent<DialogManager>();
+			var dialogRoot = new GameObject("UIRoot(Dialog)").AddComponent<DialogUIRoot>();
+			dialogRoot.uiAnchor = dialogRoot.gameObject.AddComponent<Canvas>();
+			// The dialog root is a prefab in the game; here it is put in place of the loaded one.
+			typeof(DialogManager).GetField("_dialogUIRoot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialogs, dialogRoot);
+			var changer = root.AddComponent<SceneChanger>();
+			foreach (var path in scenes.Split(','))
+			{
+				root.GetComponent<SceneInfoList>().RegisterSceneInfo(path);
+				SceneManager.RegisterBuilder("Scenes/" + path, s => new GameObject(path).AddComponent<TestScreen>());
+			}
+			TestScreen.log.Clear();
+			return changer;
+		}
+
+		[Fact]
+		public void ChangeLoadsTheSceneWithItsArgumentsAndUndoGoesBack()
+		{
+			var changer = Root("IoA,IoB");
+
+			changer.Change("IoA?x=1&y");
+			Assert.True(FrameLoop.RunUntil(() => !changer.IsTransition, 30));
+			Assert.Equal(new Dictionary<string, object> { { "x", "1" }, { "y", null } }, TestScreen.lastArg);
+
+			changer.Change("IoB");
+			Assert.True(FrameLoop.RunUntil(() => !changer.IsTransition, 30));
+			changer.Undo();
+			Assert.True(FrameLoop.RunUntil(() => !changer.IsTransition, 30));
+			FrameLoop.Step();
+
+			Assert.Equal(new[] { "IoA", "IoB", "IoA" }, TestScreen.log);
+			Assert.Equal("IoA", changer.NowActiveScene);
+			Assert.Single(SceneManager.GetSceneByName("Scenes/IoA").GetRootGameObjects());
+			Assert.False(SceneManager.GetSceneByName("Scenes/IoB").IsValid());
+		}
+
+		[Fact]
+		public void UnknownPathIsReportedAsInvalidScene()
+		{
+			var changer = Root("IoC");
+			var errors = new List<SceneChanger.eError>();
+			changer.SetErrorCallback(errors.Add);
+
+			changer.Change("Nowhere?x=1");
+			FrameLoop.Step();
+
+			Assert.Equal(new[] { SceneChanger.eError.InvalidScene }, errors);
+			Assert.False(changer.IsTransition);
+		}
+	}
+}
+#endif
