@@ -71,7 +71,7 @@ namespace UnityEngine
 				{
 					var own = new List<FieldInfo>();
 					foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Supported(f.FieldType, true))
+						if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Supported(f.FieldType, true))
 							own.Add(f);
 					list.InsertRange(0, own);
 				}
@@ -89,7 +89,7 @@ namespace UnityEngine
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsArray || t.IsAbstract || t.IsInterface) return false;
 			if (typeof(Object).IsAssignableFrom(t) || typeof(Delegate).IsAssignableFrom(t)) return false;
 			if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
-			return t.IsSerializable || (t.IsValueType && t.Namespace == "UnityEngine");
+			return t.IsDefined(typeof(SerializableAttribute), false) || (t.IsValueType && t.Namespace == "UnityEngine");
 		}
 
 		static bool Supported(Type t, bool allowCollection)
