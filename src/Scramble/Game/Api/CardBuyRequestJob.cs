@@ -1,7 +1,6 @@
 using Norberex.BaseSystem.Http;
 using System;
 using Scramble.Lib.Api;
-using Scramble.Lib.Utility;
 using UnityEngine;
 
 namespace Scramble.Game.Api

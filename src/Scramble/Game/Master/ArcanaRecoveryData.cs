@@ -1,7 +1,6 @@
 using UnityEngine;
 using Scramble.Lib.Api;
 using Scramble.Game.Api;
-using Scramble.Game.Utility;
 
 namespace Scramble.Game.Master
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Scramble.InGame.Util;
-using Scramble.InGame.Data;
 using Scramble.Lib.Api;
 
 namespace Scramble.Game.Master

@@ -5,7 +5,6 @@ namespace Scramble.Game.Master
     using System.Linq;
     using UnityEngine;
     using Scramble.Lib.Api;
-    using Scramble.Game.Data;
 
     /// <summary>
     /// One event quest's rewards as held in the server data pool; the numbered 1 to 3 fields are

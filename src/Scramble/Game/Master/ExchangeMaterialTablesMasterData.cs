@@ -3,7 +3,6 @@ namespace Scramble.Game.Master
     using System;
     using UnityEngine;
     using Scramble.Lib.Api;
-    using Scramble.Game.Data;
     using System.Linq;
 
     /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Scramble.Lib.Api;
 using Scramble.Lib.Util;
 using Scramble.Game.Master;
-using MasterPair=System.Collections.Generic.KeyValuePair<string,Scramble.Lib.Api.AbstractData>;
+using MasterPair=System.Collections.Generic.KeyValuePair<string,Scramble.Game.Master.AbstractData>;
 using CommonLib.Data;
 
 

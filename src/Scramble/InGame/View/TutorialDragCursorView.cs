@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System;
 using HutongGames.PlayMaker;
 using Strings = ExNGUI.ViewStringID;
-using Master = Scramble.Lib.Master;
-using InGameDefine = Scramble.InGame.Define.DefineInGame;
 using Scramble.InGame.Model;
 using Scramble.InGame.Controller;
 using Scramble.Lib.Util;

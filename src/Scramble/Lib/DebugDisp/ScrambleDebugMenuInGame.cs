@@ -2,7 +2,6 @@ namespace Scramble.Lib.DebugDisp
 {
 	using Norberex.BaseSystem.Scene;
 	using Scramble.Game.Master;
-	using Scramble.Game.Scripts.Master.Card;
 	using Scramble.Lib.Api;
 	using System;
 	using System.Collections;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Scramble.Game.TalkEngine.Const;
-using UnityEngine.Rendering;
 
 namespace Scramble.Game.TalkEngine.Display
 {
