@@ -9,6 +9,7 @@ using Norberex.BaseSystem.Scene;
 using Scramble.Lib.Api;
 using Scramble.Lib.File;
 using Scramble.Lib.Util;
+using ThreadUtil = Scramble.Lib.Util.ThreadUtil;
 using Scramble.Lib.Device;
 using Scramble.Game.Api;
 using Scramble.Game.Master;

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
 using Scramble.Lib.Util;
+using ThreadUtil = Scramble.Lib.Util.ThreadUtil;
 using Norberex.Util;
 using Norberex.BaseSystem.Http;
 using Scramble.Game.Api;

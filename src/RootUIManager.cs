@@ -12,6 +12,7 @@ using Scramble.Lib.Api;
 using Norberex.BaseSystem.Sound;
 using Scramble.Game.Master;
 using Scramble.Lib.Util;
+using ThreadUtil = Scramble.Lib.Util.ThreadUtil;
 using Scramble.Game.Api;
 using Scramble.InGame.Replay;
 using Norberex.Util;

@@ -79,6 +79,7 @@ namespace UnityEngine
 			Time.ResetAll();
 			Application.ResetQuit();
 			Input.ResetAll();
+			UnityEngine.SceneManagement.SceneManager.ResetAll();
 		}
 
 		// Calls OnApplicationQuit on every behaviour (Application.Quit and the host's exit).

@@ -54,6 +54,8 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
+		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+
 		public static void Destroy(Object obj, float t)
 		{
 			if (obj == null) return;
