@@ -105,6 +105,7 @@ namespace Utage
     {
       if (IsCharacterType(fileInfo, settingData))
       {
+        asset = new AssetFileScramble(mangager, fileInfo, settingData);
       }
     }
 

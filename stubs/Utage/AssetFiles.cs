@@ -1,0 +1,115 @@
+// Stands in for Utage's asset file manager: file infos, the AssetFileBase the game derives from, the custom load hook.
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+
+namespace Utage
+{
+	public enum AssetFileType { Text, Texture, Sound, UnityObject }
+
+	public enum AssetFileStrageType { Resources, AssetBundle }
+
+	public enum AssetFileLoadPriority { Default, DownloadOnly }
+
+	public interface AssetFile
+	{
+		string FileName { get; }
+		AssetFileType FileType { get; }
+		bool IsLoadEnd { get; }
+		bool IsLoadError { get; }
+	}
+
+	public class AssetFileInfo
+	{
+		public AssetFileInfo(string fileName, AssetFileType fileType, AssetFileStrageType strageType)
+		{
+			FileName = fileName;
+			FileType = fileType;
+			StrageType = strageType;
+		}
+
+		public string FileName { get; private set; }
+		public AssetFileType FileType { get; private set; }
+		public AssetFileStrageType StrageType { get; private set; }
+	}
+
+	public abstract class AssetFileBase : AssetFile
+	{
+		protected AssetFileBase(AssetFileManager assetFileManager, AssetFileInfo fileInfo, IAssetFileSettingData settingData)
+		{
+			FileManager = assetFileManager;
+			FileInfo = fileInfo;
+			SettingData = settingData;
+			FileType = fileInfo.FileType;
+		}
+
+		public AssetFileManager FileManager { get; private set; }
+		public AssetFileInfo FileInfo { get; private set; }
+		public IAssetFileSettingData SettingData { get; private set; }
+		public AssetFileType FileType { get; protected set; }
+		public AssetFileLoadPriority Priority { get; set; }
+		public bool IsLoadEnd { get; protected set; }
+		public bool IsLoadError { get; protected set; }
+		public string LoadErrorMsg { get; protected set; }
+
+		public TextAsset Text { get; protected set; }
+		public Texture2D Texture { get; protected set; }
+		public AudioClip Sound { get; protected set; }
+		public UnityEngine.Object UnityObject { get; protected set; }
+
+		public virtual string FileName { get { return FileInfo.FileName; } }
+
+		protected virtual string ParseLoadPath() { return FileInfo.FileName; }
+
+		public abstract bool CheckCacheOrLocal();
+		public abstract IEnumerator LoadAsync(Action onComplete, Action onFailed);
+		public abstract void Unload();
+	}
+
+	public class AssetFileManagerSettings
+	{
+		public enum LoadType { Local, Server }
+	}
+
+	// Lets the game make the file object for a file itself.
+	public class CustomLoadManager
+	{
+		public delegate void FindAsset(AssetFileManager mangager, AssetFileInfo fileInfo, IAssetFileSettingData settingData, ref AssetFileBase asset);
+
+		public FindAsset OnFindAsset;
+	}
+
+	public class AssetFileManager
+	{
+		static readonly AssetFileManager s_instance = new AssetFileManager();
+
+		readonly CustomLoadManager m_customLoadManager = new CustomLoadManager();
+
+		public static AssetFileManagerSettings.LoadType LoadType { get; private set; }
+
+		public bool EnableResourcesLoadAsync { get; set; } = true;
+
+		public static void InitLoadTypeSetting(AssetFileManagerSettings.LoadType loadType) { LoadType = loadType; }
+
+		public static CustomLoadManager GetCustomLoadManager() { return s_instance.m_customLoadManager; }
+
+		// The file object the custom load hook makes for the file; the stand-in has no file type of its own, so null without one.
+		public static AssetFileBase CreateFile(AssetFileInfo fileInfo, IAssetFileSettingData settingData)
+		{
+			AssetFileBase asset = null;
+			CustomLoadManager.FindAsset hook = s_instance.m_customLoadManager.OnFindAsset;
+			if (hook != null) hook(s_instance, fileInfo, settingData, ref asset);
+			return asset;
+		}
+	}
+
+	public static class FilePathUtil
+	{
+		public static string GetPathWithoutExtension(string path)
+		{
+			string extension = Path.GetExtension(path);
+			return string.IsNullOrEmpty(extension) ? path : path.Substring(0, path.Length - extension.Length);
+		}
+	}
+}
