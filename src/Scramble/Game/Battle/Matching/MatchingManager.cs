@@ -12,9 +12,10 @@ using Scramble.Lib.Photon;
 using Scramble.InGame.PhotonCommand;
 using Scramble.Game.Photon;
 using Scramble.Game.Sound;
-using Apis = Scramble.Game.Api.Api;
 
 namespace Scramble.Game.Battle.Matching {
+	using Room = global::Room;
+	using SelectDeck = Scramble.InGame.PhotonCommand.SelectDeck;
 	/// <summary>
 	/// Drives matchmaking from a PlayMaker FSM: the FSM calls the private state methods by name,
 	/// and this class answers with the events "NEXT", "BACK", "ERROR", "EXIT", "FORCED_EXIT",
@@ -247,7 +248,7 @@ namespace Scramble.Game.Battle.Matching {
 			if (PhotonManager.Instance.IsRunningMatchingLogic()) {
 				return;
 			}
-			if (PhotonManager.Instance.GetLastError() != ErrorCode.None) {
+			if (PhotonManager.Instance.GetLastError() != PhotonManager.eError.Success) {
 				// "ERROR" is sent, but the method still goes on to SetSelfData below in the same
 				// call.
 				this.m_fsm.SendEvent("ERROR");
