@@ -1,5 +1,6 @@
 // Stands in for Utage's camera image effects: components found or added on a camera by their type name.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace Utage
@@ -31,9 +32,12 @@ namespace Utage
 			component = null;
 			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				foreach (var t in assembly.GetTypes())
+				Type[] types;
+				try { types = assembly.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { types = e.Types; }
+				foreach (var t in types)
 				{
-					if (t.Name == type && typeof(ImageEffectBase).IsAssignableFrom(t) && !t.IsAbstract)
+					if (t != null && t.Name == type && typeof(ImageEffectBase).IsAssignableFrom(t) && !t.IsAbstract)
 					{
 						component = (ImageEffectBase)target.AddComponent(t);
 						isNew = true;

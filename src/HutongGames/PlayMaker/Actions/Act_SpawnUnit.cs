@@ -4,6 +4,7 @@ using Norberex.BaseSystem.Scene;
 using PRIVAVO;
 using PRIVAVO.Unity.FixedPoint;
 using Scramble.InGame.Model;
+using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
 {
