@@ -45,6 +45,12 @@ namespace Tests.UI
 			button.interactable = false;
 			button.OnPointerClick(Left());
 			Assert.False(animator.GetBool(""));
+
+			// A CanvasGroup that is not interactable disables the buttons under it.
+			button.interactable = true;
+			go.AddComponent<CanvasGroup>().interactable = false;
+			button.OnPointerClick(Left());
+			Assert.False(animator.GetBool(""));
 		}
 
 		[Fact]

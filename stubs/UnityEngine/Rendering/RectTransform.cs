@@ -3,6 +3,8 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
+        public enum Axis { Horizontal, Vertical }
+
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_SizeDelta = new Vector2(100f, 100f);
@@ -23,6 +25,9 @@ namespace UnityEngine
             var p = parent as RectTransform;
             return p == null ? Vector2.zero : p.rect.size;
         }
+
+        // A root canvas covers the screen.
+        bool IsRootCanvas() { return !(parent is RectTransform) && GetComponent<Canvas>() != null; }
 
         public Vector2 anchoredPosition
         {
@@ -46,8 +51,8 @@ namespace UnityEngine
             get
             {
                 Vector2 ps = ParentSize();
-                float w = ps.x * (m_AnchorMax.x - m_AnchorMin.x) + m_SizeDelta.x;
-                float h = ps.y * (m_AnchorMax.y - m_AnchorMin.y) + m_SizeDelta.y;
+                float w = IsRootCanvas() ? Screen.width : ps.x * (m_AnchorMax.x - m_AnchorMin.x) + m_SizeDelta.x;
+                float h = IsRootCanvas() ? Screen.height : ps.y * (m_AnchorMax.y - m_AnchorMin.y) + m_SizeDelta.y;
                 return new Rect(-m_Pivot.x * w, -m_Pivot.y * h, w, h);
             }
         }
@@ -72,6 +77,14 @@ namespace UnityEngine
                 sizeDelta += offset;
                 anchoredPosition += Vector2.Scale(offset, m_Pivot);
             }
+        }
+
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            int i = (int)axis;
+            Vector2 s = m_SizeDelta;
+            s[i] = size - ParentSize()[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
+            m_SizeDelta = s;
         }
     }
 

@@ -53,10 +53,7 @@ namespace UnityEngine.UI
         public virtual void SetNativeSize() { }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture { get; set; }
-    }
+    public class RawImage : MaskableGraphic { }
 }
 
 namespace UnityEngine

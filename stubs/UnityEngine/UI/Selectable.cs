@@ -12,9 +12,14 @@ namespace UnityEngine.UI
         public Graphic targetGraphic { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 
-        public override bool IsActive() { return base.IsActive(); }
-
-        public virtual bool IsInteractable() { return m_Interactable; }
+        // A CanvasGroup above that is not interactable disables the widget, as in Unity.
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable) return false;
+            foreach (var g in GetComponentsInParent<CanvasGroup>())
+                if (!g.interactable) return false;
+            return true;
+        }
 
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }

@@ -46,6 +46,9 @@ namespace UnityEngine.UI
 
         public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
+        [SerializeField] float m_Size = 0.2f;
+        public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
+
         public float value
         {
             get { return m_Value; }

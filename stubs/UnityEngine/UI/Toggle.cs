@@ -20,16 +20,7 @@ namespace UnityEngine.UI
         public ToggleGroup group
         {
             get { return m_Group; }
-            set
-            {
-                if (m_Group != null) m_Group.UnregisterToggle(this);
-                m_Group = value;
-                if (m_Group != null && IsActive())
-                {
-                    m_Group.RegisterToggle(this);
-                    if (m_IsOn) m_Group.NotifyToggleOn(this);
-                }
-            }
+            set { SetToggleGroup(value, true); }
         }
 
         public bool isOn
@@ -41,13 +32,24 @@ namespace UnityEngine.UI
         protected override void OnEnable()
         {
             base.OnEnable();
-            if (m_Group != null) m_Group.RegisterToggle(this);
+            SetToggleGroup(m_Group, false);
         }
 
         protected override void OnDisable()
         {
-            if (m_Group != null) m_Group.UnregisterToggle(this);
+            SetToggleGroup(null, false);
             base.OnDisable();
+        }
+
+        void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+            if (setMemberValue) m_Group = newGroup;
+            if (newGroup != null && IsActive())
+            {
+                newGroup.RegisterToggle(this);
+                if (m_IsOn) newGroup.NotifyToggleOn(this);
+            }
         }
 
         void Set(bool value, bool sendCallback = true)
