@@ -14,15 +14,15 @@ public enum DisconnectCause
 	InternalReceiveException, AuthenticationTicketExpired,
 }
 
-public enum PhotonLogLevel { ErrorsOnly, Informational, Full }
+public enum PhotonLogLevel { ErrorsOnly, Informational }
 
 public enum PhotonTargets { All, Others, MasterClient }
 
-public enum MatchmakingMode { FillRoom, SerialMatching, RandomMatching }
+public enum MatchmakingMode { FillRoom }
 
 public enum ReceiverGroup { Others, All, MasterClient }
 
-public enum CustomAuthenticationType : byte { Custom = 0, None = byte.MaxValue }
+public enum CustomAuthenticationType : byte { Custom = 0 }
 
 public class RaiseEventOptions
 {
@@ -41,11 +41,12 @@ public class AuthenticationValues
 {
 	public CustomAuthenticationType AuthType { get; set; }
 
-	public string AuthGetParameters { get; set; }
+	// Kept as PUN sends them; the stand-in server lets every client in.
+	string m_parameters;
 
 	public void AddAuthParameter(string key, string value)
 	{
-		AuthGetParameters = (string.IsNullOrEmpty(AuthGetParameters) ? "" : AuthGetParameters + "&")
+		m_parameters = (string.IsNullOrEmpty(m_parameters) ? "" : m_parameters + "&")
 			+ System.Uri.EscapeDataString(key) + "=" + System.Uri.EscapeDataString(value);
 	}
 }

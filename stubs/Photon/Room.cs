@@ -16,8 +16,6 @@ public class PhotonPlayer
 	internal PhotonPlayer(int id, NetworkingPeer peer) { ID = id; this.peer = peer; }
 
 	public int ID { get; private set; }
-
-	public override string ToString() { return "#" + ID; }
 }
 
 // A room as the lobby lists it: only the properties named for the lobby.
