@@ -3,7 +3,8 @@ using UnityEngine;
 namespace CommonLib.UI.UGUILibrary
 {
 	/// <summary>
-	/// Width and height of a RectTransform, read from its rect and set along its current anchors.
+	/// Width and height of a RectTransform, read from its rect and set through sizeDelta, so the
+	/// anchors and the pivot stay where they are.
 	/// </summary>
 	public static class RectTransformExtensions
 	{
@@ -19,12 +20,12 @@ namespace CommonLib.UI.UGUILibrary
 
 		public static void SetWidth(this RectTransform trans, float width)
 		{
-			trans.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+			trans.sizeDelta = new Vector2(trans.sizeDelta.x + width - trans.rect.width, trans.sizeDelta.y);
 		}
 
 		public static void SetHeight(this RectTransform trans, float height)
 		{
-			trans.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+			trans.sizeDelta = new Vector2(trans.sizeDelta.x, trans.sizeDelta.y + height - trans.rect.height);
 		}
 	}
 }
