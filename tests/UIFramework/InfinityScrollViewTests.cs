@@ -88,9 +88,11 @@ namespace Tests.UIFramework
             ScrollTo(list, 1050f);
 
             list.Setup(3);
+            FrameLoop.Step();
 
             Assert.Equal(new[] { "item_0", "item_1", "item_2" }, Names(content));
             Assert.Equal(300f, content.sizeDelta.y);
+            Assert.Equal(1050f, content.anchoredPosition.y);
         }
     }
 }
