@@ -47,7 +47,7 @@ public class MenuParts_ServantStatusAttackArea : MonoBehaviour
 				int category = masterData.GetRoleTextMaster().category;
 				// Magic cards outside the attack category show the magic range background instead
 				// of the attack one.
-				if( category != (int)Scramble.Game.Master.RoleTextMasterData.eCategory.ATTACK )
+				if( category != (int)Scramble.Game.Master.CardMasterData.eSpellCategory.ATTACK )
 				{
 					m_MGCRangeImage.SetActive( true );
 					m_ATKRangeImage.SetActive( false );

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 namespace Norberex.BaseSystem.Sound
 {
@@ -238,8 +239,6 @@ namespace Norberex.BaseSystem.Sound
 
             for( int i = 0; i < m_channelList.Length; ++i )
             {
-                // Array.Contains comes from System.Linq, which this file must have in scope to
-                // compile.
                 if (m_ignoreAutoVolumeIds.Contains(i))
                 {
                     m_channelList[i].SetVolume(vol, 0f);

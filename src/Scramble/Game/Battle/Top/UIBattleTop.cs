@@ -95,7 +95,7 @@ namespace Scramble.Game.Battle.Top
 		/// </summary>
 		public void Setup(bool directRoom)
 		{
-			m_seasonLimitText.text = m_seasonLimitStr + RealTimeManager.LeftTimeString(UserData.league_term_end_at, false);
+			m_seasonLimitText.text = m_seasonLimitStr + RealTimeManager.LeftTimeString((ulong)UserData.league_term_end_at, false);
 
 			#region Tournament
 

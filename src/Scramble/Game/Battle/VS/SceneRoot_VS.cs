@@ -108,7 +108,7 @@ namespace Scramble.Game.Battle.VS
 						// This requires "battleId" to be present in the arguments for guild
 						// events; otherwise battleId is null here and ToString throws before the
 						// scene changes.
-						UserSaveDataUtil.userTempSaveData.guild.SavePlayedBattleInfo_FromGuildEvent(int.Parse(battleId.ToString()), ServerSyncTimeUtil.GetNowUtcTime_Server());
+						UserSaveDataUtil.userTempSaveData.guild.SavePlayedBattleInfo_FromGuildEvent(int.Parse(battleId.ToString()), (long)ServerSyncTimeUtil.GetNowUtcTime_Server());
 					}
 				}
 			}
