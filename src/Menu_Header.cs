@@ -177,7 +177,7 @@ public class Menu_Header : MonoBehaviour
 
         // The cast depends on AbsorptionEffType and AdsorptionEffectManager.EffectType keeping the
         // same order of values.
-        m_AbsorptionEffMan.PlayEffect( (AdsorptionEffectManager.EffectType)type, pos, num );
+        m_AbsorptionEffMan.PlayEffect( (AdsorptionEffectManager.EffectType)type, pos, num, true );
 
         // ヘッダ更新.
         Reload( false );

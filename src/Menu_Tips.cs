@@ -19,7 +19,7 @@ public class Menu_Tips : MonoBehaviour
     // Search returns a single record; if no tip has this id the array holds null and that null is
     // passed on to Setup.
     datas[0] = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.TipsMasterData).Search("id", id) as Scramble.Game.Master.TipsMasterData;
-    m_downloading.Setup(datas);
+    m_downloading.Setup(datas, false);
   }
 
   public void Setup(Scramble.Game.Master.TipsMasterData.TipsArea tipsArea, Scramble.Game.Master.TipsMasterData.TipsConditionType type, int conditionId)
@@ -41,7 +41,7 @@ public class Menu_Tips : MonoBehaviour
       Scramble.Game.Master.TipsMasterData[] datas = new Scramble.Game.Master.TipsMasterData[]{
           Load(datasAll, tipsArea, type, conditionId),
         };
-      m_downloading.Setup(datas);
+      m_downloading.Setup(datas, false);
     }
   }
 

@@ -341,7 +341,7 @@ namespace Scramble.Game.Servant
             var matLs = UserMaterialData.GetDataAll().Where(w =>
             {
                 var cardMaster = CardMasterData.GetMaster(w.card_id);
-                var isServant = cardMaster.isServant || cardMaster.isArtifact || cardMaster.isMagic;
+                var isServant = cardMaster.isPlayable;
                 return w.quantity != 0 && cardMaster.id != 0 && isServant;
             });
             // On success the ether counter animates first, then materials and decks are reloaded.
