@@ -4,7 +4,6 @@ using System;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Game.Master;
 using System.Collections.Generic;
-using UnityEngine.UI.Extensions;
 using Scramble.Lib.Api;
 using Scramble.Lib;
 

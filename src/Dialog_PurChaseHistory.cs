@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
-using CrossPlatformInput;
 using CommonLib.UI.UGUILibrary;
 
 public class Dialog_PurChaseHistory : DialogBase

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections;
 using CommonLib.UI.UGUILibrary;
 using Scramble.Lib.Api;
-using MsgPack;
 using Scramble.Game.Master;
 using Scramble.Game.Common;
 using Scramble.Lib.Util;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.AI;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Norberex.BaseSystem.Scene;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.AI;
 using Scramble.Game.Common;
 using Scramble.Game.Master;
 using Norberex.BaseSystem.Scene;

@@ -6,7 +6,6 @@ using Scramble.InGame;
 using Scramble.Lib;
 using Scramble.Lib.Api;
 using Scramble.Game.Master;
-using BestHTTP;
 
 namespace Scramble.Game.Common.Menu
 {
