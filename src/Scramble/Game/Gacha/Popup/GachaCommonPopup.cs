@@ -5,6 +5,7 @@ namespace Scramble.Game.Gacha.Popup
 	using System;
 	using Norberex.BaseSystem.Scene;
 	using Scramble.Game.Common;
+	using Scramble.Game.Master;
 
 	/// <summary>
 	/// Confirmation popup for one draw. Setup picks exactly one payment mode (ticket, monthly pass
