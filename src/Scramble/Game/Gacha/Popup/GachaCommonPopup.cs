@@ -3,9 +3,10 @@ namespace Scramble.Game.Gacha.Popup
 	using UnityEngine;
 	using UnityEngine.UI;
 	using System;
+	using Common;
+	using Common.Card.Parts;
+	using Master;
 	using Norberex.BaseSystem.Scene;
-	using Scramble.Game.Common;
-	using Scramble.Game.Master;
 
 	/// <summary>
 	/// Confirmation popup for one draw. Setup picks exactly one payment mode (ticket, monthly pass

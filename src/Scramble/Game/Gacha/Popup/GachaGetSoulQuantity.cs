@@ -2,7 +2,7 @@ namespace Scramble.Game.Gacha.Popup
 {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using Scramble.Game.Master;
+	using Master;
 
 	/// <summary>
 	/// Shows the total soul gained for a card across the current roll. The object is hidden when

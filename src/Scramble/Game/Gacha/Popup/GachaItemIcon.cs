@@ -2,8 +2,8 @@ namespace Scramble.Game.Gacha.Popup
 {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using Scramble.Game.Common.Card.Parts;
-	using Scramble.Game.Master;
+	using Master;
+	using Common.Card.Parts;
 
 	/// <summary>
 	/// Result icon for one drawn card.

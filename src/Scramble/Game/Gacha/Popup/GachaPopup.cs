@@ -4,10 +4,11 @@ namespace Scramble.Game.Gacha.Popup
 	using System;
 	using System.Collections;
 	using CommonLib.UI.UGUILibrary;
+	using Master;
+	using Gacha.Top;
+	using Gacha.Performance;
 	using Norberex.BaseSystem.Scene;
 	using System.Collections.Generic;
-	using Scramble.Game.Gacha.Top;
-	using Scramble.Game.Gacha.Performance;
 
 	/// <summary>
 	/// Coordinates the draw popups and blocks banner scrolling while any popup is open.
