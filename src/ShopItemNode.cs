@@ -1,4 +1,5 @@
 using Scramble.Game.Master;
+using Scramble.Lib.Api;
 using System;
 using UnityEngine.UI;
 

@@ -5,6 +5,7 @@ using DG.Tweening;
 using Scramble.Lib;
 using Scramble.Lib.Util;
 using CommonLib.UI.UGUILibrary;
+using Scramble.Game.Master;
 
 namespace Scramble.Game.Result
 {
