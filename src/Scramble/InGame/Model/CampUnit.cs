@@ -6,6 +6,7 @@ using Scramble.Game;
 using Scramble.Game.Master;
 using Scramble.Game.Sound;
 using Scramble.InGame.Controller;
+using Scramble.InGame.View;
 using Scramble.Stub;
 using Scramble.Stub.MasterAccessor;
 using Unity.IL2CPP.CompilerServices;

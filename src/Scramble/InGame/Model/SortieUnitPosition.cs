@@ -4,8 +4,8 @@ using Scramble.Stub.MasterAccessor;
 namespace Scramble.InGame.Model
 {
 	/// <summary>
-	/// 出撃位置: a card's units stand on a ring around the drop point, the first one in front,
-	/// spaced so that bodies of the given radius do not overlap.
+	/// 出撃位置: a card's units stand evenly on a ring around the drop point, turned so that the
+	/// ring's front edge is flat, and spaced so that bodies of the given radius do not overlap.
 	/// </summary>
 	public static class SortieUnitPosition
 	{
@@ -31,7 +31,8 @@ namespace Scramble.InGame.Model
 
 			// Neighbours on a ring of radius R are 2R sin(180/n) apart, which must be 2 radius.
 			FFloat32 ringRadius = radius / FFloat32.SinDeg(new FFloat32(180) / sortieCount);
-			FFloat32 degree = 90 + new FFloat32(360) * index / sortieCount;
+			FFloat32 step = new FFloat32(360) / sortieCount;
+			FFloat32 degree = 90 + step / 2 + step * index;
 			F32Vector2 offset = new F32Vector2(FFloat32.CosDeg(degree), FFloat32.SinDeg(degree)) * ringRadius;
 			return isFriend ? offset : -offset;
 		}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Scramble.Stub.MasterAccessor;
 using Scramble.Game.Master;
-using DataCenter = Scramble.Game.Common.Tools.DataCenter;
 
 namespace Scramble.InGame.View
 {

@@ -3,7 +3,6 @@ using System;
 using Scramble.Stub.MasterAccessor;
 using Scramble.Lib.Util;
 using Scramble.Game.Master;
-using DataCenter = Scramble.Game.Common.Tools.DataCenter;
 
 namespace Scramble.InGame.View
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Scramble.Stub.MasterAccessor;
 using Scramble.Lib.Util;
 using Scramble.Game.Master;
-using DataCenter = Scramble.Game.Common.Tools.DataCenter;
 
 namespace Scramble.InGame.View
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Scramble.Stub.MasterAccessor;
 using Scramble.Game.Master;
 using Scramble.Lib.Util;
-using DataCenter = Scramble.Game.Common.Tools.DataCenter;
 
 namespace Scramble.InGame.View
 {

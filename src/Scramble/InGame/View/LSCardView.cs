@@ -5,7 +5,6 @@ using Norberex.BaseSystem.AB;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model;
 using Scramble.Game.Master;
-using Scramble.Game.Data;
 using Scramble.Game.Sound;
 using Scramble.Lib.Util;
 using Scramble.Lib.File;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Strings = ExNGUI.ViewStringID;
-using Master = Scramble.Lib.Master;
 using Scramble.InGame.Model;
 using Scramble.Lib.File;
 

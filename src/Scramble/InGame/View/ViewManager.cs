@@ -822,7 +822,7 @@ namespace Scramble.InGame.View
 		Animator CreateLordModel(int lordId, Transform lordRoot){
 			var lord = LordModelLoader.Instance.GenerateLordModel(lordId);
 			var layer = LayerMask.NameToLayer ("str_act_01");
-			lord.SetLayerRecursively (layer);
+			Utility.SetLayerRecursively (lord, layer);
 			lord.transform.SetParent (lordRoot, false); 
 			var anim = lord.GetComponent<Animator> ();
 			anim.enabled = false;
