@@ -133,10 +133,15 @@ namespace Scramble.InGame.Controller
 		}
 
 		/// <summary>
-		/// The player won a wave that is not the quest's last one.
+		/// The player won a quest wave that is not the quest's last one. Online battles and
+		/// replays read a default quest record and always end after one fight.
 		/// </summary>
 		private bool IsWaveClear(InGameController igc)
 		{
+			if (igc.scene.IsBattleModeOnline() || igc.IsReplayMode())
+			{
+				return false;
+			}
 			return !igc.IsLastWave() && igc.rule.IsPlayerWin(igc.board.GetMyPlayer());
 		}
 
