@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using HutongGames.PlayMaker;
-using Strings = ExNGUI.ViewStringID;
 using Scramble.InGame.Model;
 using Scramble.InGame.Controller;
 using Scramble.Lib.Util;
