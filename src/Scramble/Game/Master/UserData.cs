@@ -1,8 +1,10 @@
 namespace Scramble.Game.Master
 {
+    using Lib.Api;
     using UnityEngine;
     using Utility;
     using System;
+    using Lib.Util;
 
     /// <summary>
 	/// ユーザーデータ

@@ -5,6 +5,7 @@ namespace Scramble.Game.Master
     using Scramble.Lib.Api;
     using UnityEngine;
     using Utility;
+    using Lib.Api;
 
     /// <summary>
 	/// ユーザーイベントクエストミッションデータ
