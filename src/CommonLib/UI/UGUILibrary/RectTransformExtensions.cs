@@ -3,8 +3,7 @@ using UnityEngine;
 namespace CommonLib.UI.UGUILibrary
 {
 	/// <summary>
-	/// Width and height of a RectTransform, read from its rect and set through sizeDelta, so the
-	/// anchors and the pivot stay where they are.
+	/// Width and height of a RectTransform, read from its rect and set along its current anchors.
 	/// </summary>
 	public static class RectTransformExtensions
 	{
@@ -20,12 +19,12 @@ namespace CommonLib.UI.UGUILibrary
 
 		public static void SetWidth(this RectTransform trans, float width)
 		{
-			trans.sizeDelta = new Vector2(trans.sizeDelta.x + width - trans.rect.width, trans.sizeDelta.y);
+			trans.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
 		}
 
 		public static void SetHeight(this RectTransform trans, float height)
 		{
-			trans.sizeDelta = new Vector2(trans.sizeDelta.x, trans.sizeDelta.y + height - trans.rect.height);
+			trans.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
 		}
 	}
 }
