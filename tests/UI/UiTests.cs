@@ -106,6 +106,21 @@ namespace Tests.UI
 		}
 
 		[Fact]
+		public void StateEnterSetsTheParameterItNamesByItsHash()
+		{
+			var animator = new GameObject("actor").AddComponent<Animator>();
+			var state = ScriptableObject.CreateInstance<ActorStateMachine>();
+			state.m_torrigerStateName = "move";
+			state.m_parameterType = AnimatorControllerParameterType.Bool;
+			state.m_defaultValue = "true";
+
+			state.OnStateEnter(animator, new AnimatorStateInfo(), 0);
+			Assert.True(animator.GetBool("move"));
+			// UnitView sets this parameter through the hash it keeps as a constant.
+			Assert.Equal(-281135240, Animator.StringToHash("move"));
+		}
+
+		[Fact]
 		public void HeldArrowTriggerTurnsTheModelUntilEitherArrowIsReleased()
 		{
 			var viewer = new GameObject("viewer").AddComponent<LordModelViewer>();

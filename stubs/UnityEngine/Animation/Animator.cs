@@ -76,13 +76,13 @@ namespace UnityEngine
             set { m_StateTime = StateTime(); m_StateClock = Time.time; m_Speed = value; }
         }
 
-        // CRC-32 of the name, the same hash for a name everywhere.
+        // CRC-32 of the name's UTF-8 bytes, as Unity hashes it (UnitView keeps such hashes as constants).
         public static int StringToHash(string name)
         {
             uint crc = 0xFFFFFFFF;
-            foreach (char ch in name ?? "")
+            foreach (byte ch in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
             {
-                crc ^= (byte)ch;
+                crc ^= ch;
                 for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
             }
             return unchecked((int)~crc);
