@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.UI's mesh effects (BaseMeshEffect, Shadow, Outline) , VertexHelper and UIVertex: no mesh is built.
+// Stands in for UnityEngine.UI's mesh effects (BaseMeshEffect, Shadow, Outline), VertexHelper and UIVertex: no mesh is built.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
