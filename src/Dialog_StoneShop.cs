@@ -131,7 +131,7 @@ public class Dialog_StoneShop : CommonLib.UI.UGUILibrary.DialogBase
             m_scrollView.InitializeList(m_stoneDataList, BuyStone);
         }
 
-        Menu_NowLoading.Instance.Deactive_Connecting(callBackFromAliveState: true);
+        Menu_NowLoading.Instance.Deactive_Connecting(useFade: true);
 
         BackEventOptionBase.onTapBack.RemoveAllListeners();
         BackEventOptionBase.onTapBack.AddListener(Close);
@@ -226,7 +226,7 @@ public class Dialog_StoneShop : CommonLib.UI.UGUILibrary.DialogBase
     IEnumerator BuyStoneApi(ShopStoneData data, PurchaseManager.PURCHASE_RESULT result)
     {
         // Matches the Setup_Connecting call made in PlayPurchase.
-        Menu_NowLoading.Instance.Deactive_Connecting(callBackFromAliveState: true);
+        Menu_NowLoading.Instance.Deactive_Connecting(useFade: true);
 
         if (result == PurchaseManager.PURCHASE_RESULT.SUCCESS)
         {
@@ -274,7 +274,7 @@ public class Dialog_StoneShop : CommonLib.UI.UGUILibrary.DialogBase
         // Shop data is fetched again so the stock and the sold state are current before the
         // caller's callback runs.
         yield return Apis.Api_GetShopInformation();
-        Menu_NowLoading.Instance.Deactive_Connecting(callBackFromAliveState: true) ;
+        Menu_NowLoading.Instance.Deactive_Connecting(useFade: true) ;
 
         if (m_buyCallBack != null)
         {

@@ -6,7 +6,7 @@ public static class Extensions
 	/// <summary>
 	/// Whether the array holds the value.
 	/// </summary>
-	public static bool Contains(int[] array, int value)
+	public static bool Contains(this int[] array, int value)
 	{
 		return System.Array.IndexOf(array, value) >= 0;
 	}

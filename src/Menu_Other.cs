@@ -403,7 +403,7 @@ public class Menu_Other : Menu_HomeMenu_Child {
         switch (buttonType)
         {
             case ButtonKind.LoginBonus:
-                m_LoginBonus.Setup();
+                m_LoginBonus.Setup(null, true);
                 break;
 
             case ButtonKind.PossessionItems:

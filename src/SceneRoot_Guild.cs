@@ -491,7 +491,7 @@ public class SceneRoot_Guild : AbstractSceneRoot
             return;
         }
 
-        long nowTime = ServerSyncTimeUtil.GetNowUtcTime_Server();
+        long nowTime = (long)ServerSyncTimeUtil.GetNowUtcTime_Server();
         GuildEventTimeStatus oldEventTimeStatus = this._eventTimeStatus;
         this._eventTimeStatus = eventInfo.guild_event.GetEventTimeStatus();
 
@@ -624,11 +624,11 @@ public class SceneRoot_Guild : AbstractSceneRoot
             string roomID = battleData.room_id;
             var arg = SceneRoot_BattleRoom.ArgData
                 .CreateArg(
-                    roomID: roomID,
-                    isHost: true, 
-                    maxWaitTime_FirstRecruitBattle: GuildBase.GetMimicRecruitExpireSeconds(),
-                    maxWaitTime_fromReadyToBattle: this.waitGuestTime_FromReadyToBattle,
-                    rule: this.mimicBattleRule,
+                    _id: roomID,
+                    _isCreate: true, 
+                    _wait: GuildBase.GetMimicRecruitExpireSeconds(),
+                    _readyTime: this.waitGuestTime_FromReadyToBattle,
+                    _rule: this.mimicBattleRule,
                     battleType: MatchingManager.BattleType.simulation
                 );
 
@@ -647,11 +647,11 @@ public class SceneRoot_Guild : AbstractSceneRoot
             string roomID = battleData.room_id;
             var arg = SceneRoot_BattleRoom.ArgData
                 .CreateArg(
-                    roomID: roomID,
-                    isHost: false,
-                    maxWaitTime_FirstRecruitBattle: GuildBase.GetMimicRecruitExpireSeconds(),
-                    maxWaitTime_fromReadyToBattle: this.waitGuestTime_FromReadyToBattle,
-                    rule: MatchingManager.eRule.Unlimited,
+                    _id: roomID,
+                    _isCreate: false,
+                    _wait: GuildBase.GetMimicRecruitExpireSeconds(),
+                    _readyTime: this.waitGuestTime_FromReadyToBattle,
+                    _rule: MatchingManager.eRule.Unlimited,
                     battleType: MatchingManager.BattleType.simulation
                 );
 
@@ -763,9 +763,9 @@ public class SceneRoot_Guild : AbstractSceneRoot
         {
             this.IsNeedReloadRecentChat = false;
             this.StartCoroutine(this.view_chat.GetRecentChatDataToChatListView(
-                needReset: true,
-                forceMoveScrollPos: true,
-                isAfterDonation:false
+                isForceUpdate: true,
+                isByBroadcast: true,
+                isByRefreshButton:false
                 ));
         }
         else
@@ -994,8 +994,8 @@ public class SceneRoot_Guild : AbstractSceneRoot
         ScrambleDialogUtil.ShowCommonDialog_Confirm(
             "ギルド加入",
             "ギルドに加入しますか？",
-            buttonLabel_Ok: "ОＫ",
-            onOkFuncOrNull: (obj) =>
+            btnConfirmText: "ОＫ",
+            onConfirm: (obj) =>
             {
                 // Stops repeated OK presses from sending a second join request before onComplete
                 // clears the flag.
@@ -1012,8 +1012,8 @@ public class SceneRoot_Guild : AbstractSceneRoot
                     onComplete: () => { isProcessingJoin = false; });
 
             },
-            buttonLabel_Cancel: "キャンセル",
-            onCancelFuncOrNull: (obj) =>
+            btnCancelText: "キャンセル",
+            onCancel: (obj) =>
             {
                 if (obj) { }
             });
@@ -1143,8 +1143,8 @@ public class SceneRoot_Guild : AbstractSceneRoot
         ScrambleDialogUtil.ShowCommonDialog_Confirm(
             "ギルド脱退",
             "ギルドを脱退しますか？",
-            buttonLabel_Ok: "ОＫ",
-            onOkFuncOrNull: (obj) =>
+            btnConfirmText: "ОＫ",
+            onConfirm: (obj) =>
             {
                 if (isProcessingLeave)
                 {
@@ -1158,8 +1158,8 @@ public class SceneRoot_Guild : AbstractSceneRoot
                     onComplete: () => { isProcessingLeave = false; });
 
             },
-            buttonLabel_Cancel: "キャンセル",
-            onCancelFuncOrNull: (obj) =>
+            btnCancelText: "キャンセル",
+            onCancel: (obj) =>
             {
                 if (obj) { }
             });
@@ -1242,7 +1242,7 @@ public class SceneRoot_Guild : AbstractSceneRoot
         ScrambleDialogUtil.ShowDialog_UseVermillionStone(
             current_stone,
             pGuildView_Create.uicom_guildCreate.guildCreateCostStone,
-            onOkFuncOrNull: (obj) =>
+            pOnSubmit: (obj) =>
             {
                 if (isProcessingCreate)
                 {
@@ -1259,7 +1259,7 @@ public class SceneRoot_Guild : AbstractSceneRoot
                         isProcessingCreate = false;
                     }));
             },
-            onCancelFuncOrNull: (obj) =>
+            pOnCancel: (obj) =>
             {
                 if (obj) { }
                 return;

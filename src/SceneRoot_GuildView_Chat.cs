@@ -706,7 +706,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 		}
 		else if (isByRefreshButton && showDilaog_refreh_noNewChat)
 		{
-			DialogBase dlg = ScrambleDialogUtil.ShowCommonDialog_Simple(dilaogTitle_refreh_noNewChat, dilaogMessage_refreh_noNewChat);
+			DialogBase dlg = ScrambleDialogUtil.ShowCommonDialog_Simple(dilaogTitle_refreh_noNewChat, dilaogMessage_refreh_noNewChat, "閉じる");
 			yield return new WaitForSeconds(dilaogTime_refreh_noNewChat);
 			if ((bool)dlg)
 			{

@@ -780,7 +780,7 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
                     {
                         SoundSystem.instance.Play(SoundNameList.GetResource(SoundNameList.SE.GENERAL));
                     }
-                    ScrambleDialogUtil.ShowDialog_GuildEvent_MembersRanking(guildEventInfo, GuildBase.GetMyGuildInfo());
+                    ScrambleDialogUtil.ShowDialog_GuildEvent_MembersRanking(guildEventInfo, GuildBase.GetMyGuildInfo(), sceneRoot_GuildRef);
                 }
             }
             isProcess_GuildEventMemberRanking = false ;

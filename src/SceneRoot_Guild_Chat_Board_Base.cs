@@ -193,7 +193,7 @@ public class SceneRoot_Guild_Chat_Board_Base : MonoBehaviour
                     {
                         if(listItemRef != null && listItemRef.chatViewRef != null)
                         {
-                            listItemRef.chatViewRef.infinityScrollView_chat.OnHidden(listItemViewData);
+                            listItemRef.chatViewRef.infinityScrollView_chat.OnHidden(listItemViewData, listItemRef.chatViewRef.infinityScrollView_chat.heiddenAnimTime);
                         }
                     }
                 }
@@ -276,7 +276,7 @@ public class SceneRoot_Guild_Chat_Board_Base : MonoBehaviour
                                                                 , userCardDataArr
                                                                 , userDeckData
                                                                 , lord_info
-                                                                , sceneRoot_GuildRef);
+                                                                , sceneRoot_GuildRef, null);
         }
         else
         {
@@ -299,7 +299,7 @@ public class SceneRoot_Guild_Chat_Board_Base : MonoBehaviour
                                                                     , viewData.user_cards
                                                                     , viewData.deck
                                                                     , viewData.user_lord
-                                                                    , sceneRoot_GuildRef);
+                                                                    , sceneRoot_GuildRef, null);
             }
         }
     }

@@ -594,7 +594,7 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
                      viewData.user_cards,
                      viewData.deck,
                      viewData.user_lord,
-                     rootGuildRef
+                     rootGuildRef, null
             );
         }
         // The flag is cleared whether or not the view data came back.

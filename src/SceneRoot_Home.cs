@@ -1282,7 +1282,7 @@ public class SceneRoot_Home : AbstractSceneRoot
 		PickupReplayData[] replayDataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.PickupReplayData).GetDataAll<PickupReplayData>();
 		
 		// データが空の場合または1時間経過後か
-		if(replayDataList == null || replayDataList.Length == 0 || RealTimeManager.LeftTimeBool(DeviceManager.replayViewData.m_updateTime))
+		if(replayDataList == null || replayDataList.Length == 0 || RealTimeManager.LeftTimeBool((ulong)DeviceManager.replayViewData.m_updateTime))
 		{
 			// 通信中表示
 			if (!m_isOpenBestBattle)

@@ -649,7 +649,7 @@ public class ScrambleDialogUtil
 	/// <summary>
 	/// 購入アイテム表示
 	/// </summary>
-	public static Dialog_ItemBuyResult ShowDialog_ItemBuyResult( string itemname, int count, string unit, System.Action closeCallBack = null)
+	public static Dialog_ItemBuyResult ShowDialog_ItemBuyResult( string itemname, int count, string unit = "", System.Action closeCallBack = null)
 	{
 		string strDlgName = "Dialog_ItemBuyResult";
 		Dialog_ItemBuyResult dlg = DialogManager.Instance.CreateDialog<Dialog_ItemBuyResult>(strDlgName,true);

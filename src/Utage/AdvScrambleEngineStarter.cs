@@ -157,7 +157,7 @@ namespace Utage
 
 			// Every preload file is downloaded before any sprite cache is built. The last numeric
 			// argument is three times the number of files.
-			yield return DownloadPattern.StartDownload(this, System.Linq.Enumerable.ToList(downloadList), null, true, 3 * downloadList.Count, null, TipsMasterData.TipsArea.None,null);
+			yield return DownloadPattern.StartDownload(this, System.Linq.Enumerable.ToList(downloadList), null, true, 3 * downloadList.Count, null, Scramble.Game.Master.TipsMasterData.TipsArea.None,null);
 
 			//テクスチャのキャッシュを作成
 			int cnt = 0;

@@ -25,7 +25,38 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 	}
 
-	public partial class BoxCollider : Collider { }
+	public partial class BoxCollider : Collider
+	{
+		// Unity's default box: size one, centred on the transform. A ray starting inside hits nothing.
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = default(RaycastHit);
+			if (!enabled || !gameObject.activeInHierarchy) return false;
+			Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformVector(ray.direction);
+			float tEnter = float.NegativeInfinity, tExit = float.PositiveInfinity;
+			int axis = -1;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1e-12f)
+				{
+					if (o[i] < -0.5f || o[i] > 0.5f) return false;
+					continue;
+				}
+				float t1 = (-0.5f - o[i]) / d[i], t2 = (0.5f - o[i]) / d[i];
+				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+				if (t1 > tEnter) { tEnter = t1; axis = i; }
+				if (t2 < tExit) tExit = t2;
+			}
+			if (axis < 0 || tEnter > tExit || tEnter < 0f || tEnter > maxDistance) return false;
+			var n = Vector3.zero;
+			n[axis] = d[axis] > 0f ? -1f : 1f;
+			hitInfo.point = ray.GetPoint(tEnter);
+			hitInfo.normal = transform.TransformDirection(n).normalized;
+			hitInfo.distance = tEnter;
+			hitInfo.collider = this;
+			return true;
+		}
+	}
 	public partial class SphereCollider : Collider { }
 	public partial class MeshCollider : Collider { }
 
