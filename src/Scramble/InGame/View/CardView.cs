@@ -1,4 +1,3 @@
-using GameAnalyticsSDK;
 using Scramble.Game.Sound;
 using Scramble.InGame.Model;
 using Scramble.Lib.CRIWrapper;
