@@ -62,7 +62,7 @@ namespace Scramble.Lib.DebugDisp
 			
 			// Each step runs only when the user is before it now and the target is at or past it,
 			// so already passed steps are skipped.
-			if ((nowState < TUTORIAL_STATE.GACHA) && (TUTORIAL_STATE.GACHA <= selectState)) {
+			if ((nowState < TUTORIAL_STATE.GACHA_END) && (TUTORIAL_STATE.GACHA_END <= selectState)) {
 				yield return Apis.Api_GachaRollData(9001);
 			}
 
@@ -74,12 +74,12 @@ namespace Scramble.Lib.DebugDisp
 			yield return Apis.Api_GetUserLordData(false);
 
 
-			if ((nowState < TUTORIAL_STATE.STORYQUEST1) && (TUTORIAL_STATE.STORYQUEST1 <= selectState)) {	// ストーリクエスト1-1
+			if ((nowState < TUTORIAL_STATE.INGAME01_END) && (TUTORIAL_STATE.INGAME01_END <= selectState)) {	// ストーリクエスト1-1
 				yield return Apis.Api_EventQuestStart(1001, 1, 1, 0);
 				yield return Apis.Api_EventQuestFinish(1, achvData);
 			}
 
-			if ((nowState < TUTORIAL_STATE.BEFORE_STRENGTH) && (TUTORIAL_STATE.BEFORE_STRENGTH <= selectState)) {
+			if ((nowState < TUTORIAL_STATE.POWERUP_END) && (TUTORIAL_STATE.POWERUP_END <= selectState)) {
 				// The card with id 10040 must be in the user's cards. This relies on the reload
 				// above.
 				UserCardData	warLion = UserCardData.GetWithCardId(10040);
@@ -87,18 +87,18 @@ namespace Scramble.Lib.DebugDisp
 				yield return Apis.Api_GetUserCards(0);
 			}
 
-			if ((nowState < TUTORIAL_STATE.STORYQUEST2) && (TUTORIAL_STATE.STORYQUEST2 <= selectState)) {	// ストーリークエスト1-2
+			if ((nowState < TUTORIAL_STATE.INGAME02_END) && (TUTORIAL_STATE.INGAME02_END <= selectState)) {	// ストーリークエスト1-2
 				yield return Apis.Api_EventQuestStart(1002, 1, 1, 0);
 				yield return Apis.Api_EventQuestFinish(1, achvData);
 			}
 
-			if ((nowState < TUTORIAL_STATE.STORYQUEST3) && (TUTORIAL_STATE.STORYQUEST3 <= selectState)) {	// ストーリークエスト1-3
+			if ((nowState < TUTORIAL_STATE.INGAME03_END) && (TUTORIAL_STATE.INGAME03_END <= selectState)) {	// ストーリークエスト1-3
 				yield return Apis.Api_EventQuestStart(1003, 1, 1, 0);
 				yield return Apis.Api_EventQuestFinish(1, achvData);
 			}
 
 			// Renaming with the current name is done only when the last dropdown entry is picked.
-			if ((nowState < TUTORIAL_STATE.ALLFINISH) && (m_dropdown.value == (System.Enum.GetNames(typeof(TUTORIAL_STATE)).Length - 1))) {	// 全部終わらせる
+			if ((nowState < TUTORIAL_STATE.TUTORIAL_ALLEND) && (m_dropdown.value == (System.Enum.GetNames(typeof(TUTORIAL_STATE)).Length - 1))) {	// 全部終わらせる
 				yield return Apis.Api_Rename(UserData.GetData().name);
 			}
 

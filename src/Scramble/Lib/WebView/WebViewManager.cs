@@ -422,16 +422,16 @@ namespace Scramble.Lib.WebView
 			float resR = QualitySettings.QualityResolutionList.HighestResoluion;
 			switch (OptionSettings.Data.m_imageQuality)
 			{
-				case (int)e_eteQuality.High:
+				case (int)QualitySettings.QualityList.HIGH:
 					resR = QualitySettings.QualityResolutionList.HighWebview;
 					break;
-				case (int)e_eteQuality.Middle:
+				case (int)QualitySettings.QualityList.MIDDLE:
 					resR = QualitySettings.QualityResolutionList.MiddleWebview;
 					break;
-				case (int)e_eteQuality.Low:
+				case (int)QualitySettings.QualityList.LOW:
 					resR = QualitySettings.QualityResolutionList.LowWebview;
 					break;
-				case (int)e_eteQuality.Lowest:
+				case (int)QualitySettings.QualityList.LOWEST:
 					resR = QualitySettings.QualityResolutionList.LowestWebview;
 					break;
 			}

@@ -192,7 +192,7 @@ namespace Scramble.Game.Home.StoryView {
 					OnClickBack();
 					dlg.CloseSelf();
 				}
-			});
+			}) as Menu_CommonDialog;
 			dialog.SetTitle (m_confirmText);
 		}
 
