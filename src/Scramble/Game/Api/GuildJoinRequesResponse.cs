@@ -13,6 +13,12 @@ namespace Scramble.Game.Api
 	[Serializable]
 	public class GuildJoinRequesResponse : AbstractApiResponse
 	{
+		// join_status の値
+		public enum eStatus
+		{
+			WAITING = 2,	// 申請済み・承認待ち
+		}
+
 		[SerializeField]
 		public int join_status;
 

@@ -37,7 +37,7 @@ namespace Scramble.Game.Api
         {
             // The flag is reset first so a not-found result left over from an earlier failed
             // request cannot suppress this request's error dialog.
-            Api.Apis.m_isNotFoundUser = false;
+            Apis.m_isNotFoundUser = false;
 
             // The error object is assumed to be the WWW of the failed request; any other type
             // throws InvalidCastException here, outside the try block.
@@ -69,7 +69,7 @@ namespace Scramble.Game.Api
 
                         // Setting the flag records a user-not-found result for other code and also
                         // stops the default error dialog further down.
-                        Api.Apis.m_isNotFoundUser = true;
+                        Apis.m_isNotFoundUser = true;
 
                         // This aborts the HTTP manager's processing, not only this job.
                         Norberex.BaseSystem.Http.HttpManager.Instance.Abort();
@@ -80,7 +80,7 @@ namespace Scramble.Game.Api
             }
 
             // 「ユーザが見つからない」エラーの場合はダイアログを開かない.
-            if (!Api.Apis.m_isNotFoundUser)
+            if (!Apis.m_isNotFoundUser)
             {
                 base.OnErrorResponce(error);
             }

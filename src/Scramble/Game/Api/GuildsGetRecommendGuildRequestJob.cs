@@ -30,7 +30,7 @@ namespace Scramble.Game.Api
         {
             // The flag is reset per request, the same as in the guild-info job, so the skip-dialog
             // decision only ever reflects this response.
-            Api.Apis.m_isNotFoundUser = false;
+            Apis.m_isNotFoundUser = false;
 
             UnityEngine.WWW www = (UnityEngine.WWW)error;
 
@@ -62,7 +62,7 @@ namespace Scramble.Game.Api
 
                         // This follows the same not-found path as get_guild, setting the flag,
                         // aborting, and leaving the dialog closed.
-                        Api.Apis.m_isNotFoundUser = true;
+                        Apis.m_isNotFoundUser = true;
 
                         Norberex.BaseSystem.Http.HttpManager.Instance.Abort();
                         break;
@@ -72,7 +72,7 @@ namespace Scramble.Game.Api
             }
 
             // 「ユーザが見つからない」エラーの場合はダイアログを開かない.
-            if (!Api.Apis.m_isNotFoundUser)
+            if (!Apis.m_isNotFoundUser)
             {
                 base.OnErrorResponce(error);
             }

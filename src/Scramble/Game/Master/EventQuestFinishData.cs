@@ -29,13 +29,13 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// Contains on an int[] comes from the System.Linq extension method.
+		/// Whether mission_id is among completed_mission_ids.
 		/// </summary>
 		public bool IsMissionClear( int mission_id ) {
 			if ( completed_mission_ids == null ) {
 				return false ;
 			}
-			return completed_mission_ids.Contains( mission_id ) ;
+			return Extensions.Contains( completed_mission_ids, mission_id ) ;
 		}
 
 		/// <summary>

@@ -48,9 +48,7 @@ namespace Scramble.Game.Master
 				return false;
 			}
 
-			// Contains on an int array needs System.Linq in scope, which this file does not
-			// import. The call only resolves if some other extension supplies it.
-			return completed_mission_ids.Contains( mission_id);
+			return Extensions.Contains(completed_mission_ids, mission_id);
 		}
 
 		public static QuestFinishData GetData()

@@ -36,14 +36,14 @@ namespace Scramble.Game.Master
 		public override string PrimaryKey { get { return static_deck_id.ToString(); } }
 
 		/// <summary>
-		/// The built list is cached in ccp, so later changes to cards do not show, and callers
+		/// The built list is cached in deckCardProperties, so later changes to cards do not show, and callers
 		/// share one array. The cards in it carry only card_id and level.
 		/// </summary>
 		public override UserCardData[] GetCardList()
 		{
-			if (this.ccp != null)
+			if (this.deckCardProperties != null)
 			{
-				return this.ccp;
+				return this.deckCardProperties;
 			}
 
 			UserCardData[] cardlist = new UserCardData[this.cards.Length];
@@ -54,7 +54,7 @@ namespace Scramble.Game.Master
 				c.level = this.cards[i].level;
 				cardlist[i] = c;
 			}
-			this.ccp = cardlist;
+			this.deckCardProperties = cardlist;
 			return cardlist;
 		}
 

@@ -1,7 +1,8 @@
 namespace Scramble.Game.Master
 {
     using UnityEngine;
-    using Utility;
+    using Scramble.Lib.Util;
+    using Scramble.Lib.Api;
     using System;
 
     /// <summary>

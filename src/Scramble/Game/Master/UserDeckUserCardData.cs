@@ -3,7 +3,6 @@ namespace Scramble.Game.Master
     using System;
     using System.Collections.Generic;
     using Scramble.Lib.Api;
-    using Utility;
     using UnityEngine;
 
     /// <summary>

@@ -3,7 +3,6 @@ namespace Scramble.Game.Master
     using System;
     using Scramble.Lib.Api;
     using UnityEngine;
-    using Utility;
 
     /// <summary>
     /// UserGiftデータ

@@ -4,7 +4,6 @@ namespace Scramble.Game.Master
     using System.Linq;
     using Scramble.Lib.Api;
     using UnityEngine;
-	using Utility;
 
     /// <summary>
     /// ユーザーアイコンデータ

@@ -137,7 +137,7 @@ namespace Scramble.Game.Master
             // Returns the recruitment id only for a mock_battle post whose option_param parses as
             // an int, e.g. "17" gives 17; empty or non-numeric text gives -1.
             int _id;
-            if ( this.post_type == GuildBoard.PostType.mock_battle.Enum2int() && !string.IsNullOrEmpty( this.option_param ) && int.TryParse( this.option_param, out _id ) )
+            if ( this.post_type == (int)GuildBoard.PostType.mock_battle && !string.IsNullOrEmpty( this.option_param ) && int.TryParse( this.option_param, out _id ) )
             {
                 return _id;
             }

@@ -1,6 +1,7 @@
 namespace Scramble.Game.Gacha.Popup
 {
 	using UnityEngine;
+	using Scramble.Game.Master;
 	using UnityEngine.UI;
 	using System;
 	using Norberex.BaseSystem.Scene;

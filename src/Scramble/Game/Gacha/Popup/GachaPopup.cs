@@ -1,6 +1,7 @@
 namespace Scramble.Game.Gacha.Popup
 {
 	using UnityEngine;
+	using Scramble.Game.Master;
 	using System;
 	using System.Collections;
 	using CommonLib.UI.UGUILibrary;

@@ -174,10 +174,10 @@ namespace Scramble.Game.Api.Data.Sorting {
         }
 
         public UserCardDataFilterOption AddKind(UnitMasterData.eKind kind) {
-            // UNKNOWN acts as an "all" selection: it empties the category instead of being added.
+            // NONE acts as an "all" selection: it empties the category instead of being added.
             // Duplicates are not checked, so adding the same value twice stores it twice, which
             // does not change matching.
-            if (kind == UnitMasterData.eKind.UNKNOWN) {
+            if (kind == UnitMasterData.eKind.NONE) {
                 return (ClearKind());
             }
             m_kind.Add(kind);
@@ -190,7 +190,7 @@ namespace Scramble.Game.Api.Data.Sorting {
         }
 
         public UserCardDataFilterOption AddRarity(CardMasterData.eRarity rarity) {
-            if (rarity == CardMasterData.eRarity.UNKNOWN) {
+            if (rarity == CardMasterData.eRarity.NONE) {
                 return (ClearRarity());
             }
             m_rarity.Add(rarity);
@@ -203,7 +203,7 @@ namespace Scramble.Game.Api.Data.Sorting {
         }
 
         public UserCardDataFilterOption AddAttackType(CardMasterData.eCardAttackType attackType) {
-            if (attackType == CardMasterData.eCardAttackType.UNKNOWN) {
+            if (attackType == CardMasterData.eCardAttackType.NONE) {
                 return (ClearAttackType());
             }
             m_attackType.Add(attackType);
@@ -216,7 +216,7 @@ namespace Scramble.Game.Api.Data.Sorting {
         }
 
         public UserCardDataFilterOption AddCardType(CardMasterData.eCardType cardType) {
-            if (cardType == CardMasterData.eCardType.UNKNOWN) {
+            if (cardType == CardMasterData.eCardType.NONE) {
                 return (ClearCardType());
             }
             m_cardType.Add(cardType);
