@@ -45,6 +45,12 @@ namespace Tests.UI
 			button.interactable = false;
 			button.OnPointerClick(Left());
 			Assert.False(animator.GetBool(""));
+
+			// A CanvasGroup that is not interactable disables the buttons under it.
+			button.interactable = true;
+			go.AddComponent<CanvasGroup>().interactable = false;
+			button.OnPointerClick(Left());
+			Assert.False(animator.GetBool(""));
 		}
 
 		[Fact]
@@ -97,6 +103,21 @@ namespace Tests.UI
 			fade.targetObject.alpha = fade.EvaluteValue(1f, fade.targetObject.alpha);
 			Assert.Equal(1f, panel.alpha);
 			Assert.Null(tweener.GetCloseCurveData());
+		}
+
+		[Fact]
+		public void StateEnterSetsTheParameterItNamesByItsHash()
+		{
+			var animator = new GameObject("actor").AddComponent<Animator>();
+			var state = ScriptableObject.CreateInstance<ActorStateMachine>();
+			state.m_torrigerStateName = "move";
+			state.m_parameterType = AnimatorControllerParameterType.Bool;
+			state.m_defaultValue = "true";
+
+			state.OnStateEnter(animator, new AnimatorStateInfo(), 0);
+			Assert.True(animator.GetBool("move"));
+			// UnitView sets this parameter through the hash it keeps as a constant.
+			Assert.Equal(-281135240, Animator.StringToHash("move"));
 		}
 
 		[Fact]

@@ -1,9 +1,9 @@
 namespace Scramble.Game.Master
 {
+    using Lib.Api;
     using UnityEngine;
-    using Scramble.Lib.Util;
-    using Scramble.Lib.Api;
     using System;
+    using Lib.Util;
 
     /// <summary>
 	/// ユーザーデータ

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Strings = ExNGUI.ViewStringID;
 using Scramble.InGame.Model;
 using Scramble.Lib.File;
 

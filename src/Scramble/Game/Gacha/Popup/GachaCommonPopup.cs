@@ -4,8 +4,10 @@ namespace Scramble.Game.Gacha.Popup
 	using Scramble.Game.Master;
 	using UnityEngine.UI;
 	using System;
+	using Common;
+	using Common.Card.Parts;
+	using Master;
 	using Norberex.BaseSystem.Scene;
-	using Scramble.Game.Common;
 
 	/// <summary>
 	/// Confirmation popup for one draw. Setup picks exactly one payment mode (ticket, monthly pass

@@ -3,6 +3,7 @@ namespace Scramble.Game.Gacha.Popup
 	using UnityEngine;
 	using Scramble.Game.Master;
 	using UnityEngine.UI;
+	using Master;
 
 	/// <summary>
 	/// Shows the total soul gained for a card across the current roll. The object is hidden when
