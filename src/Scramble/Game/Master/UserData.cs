@@ -2,7 +2,6 @@ namespace Scramble.Game.Master
 {
     using Lib.Api;
     using UnityEngine;
-    using Utility;
     using System;
     using Lib.Util;
 
