@@ -98,6 +98,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { m_Params[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { m_Params[id] = value; }
         public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; }
+        public void SetTrigger(int id) { m_Params[id] = true; }
         public void ResetTrigger(string name) { m_Params.Remove(StringToHash(name)); }
         public void ResetTrigger(int id) { m_Params.Remove(id); }
 
