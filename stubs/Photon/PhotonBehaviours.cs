@@ -1,10 +1,12 @@
 // Stands in for Photon PUN 1's Photon.MonoBehaviour, Photon.PunBehaviour (the callbacks the code overrides) and PhotonView.
 namespace Photon
 {
-	// Belongs to the client PhotonNetwork acts for when it is made; that client's callbacks reach it.
+	// Belongs to the client PhotonNetwork acts for when it is made; that client's callbacks reach it, and PhotonNetwork acts for it while its code runs.
 	public class MonoBehaviour : UnityEngine.MonoBehaviour
 	{
-		public MonoBehaviour() { PhotonNetwork.networkingPeer.behaviours.Add(this); }
+		internal readonly NetworkingPeer peer = PhotonNetwork.networkingPeer;
+
+		public MonoBehaviour() { peer.behaviours.Add(this); }
 
 		public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
 	}

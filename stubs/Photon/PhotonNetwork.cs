@@ -32,9 +32,16 @@ public static class PhotonNetwork
 		s_peer = current;
 	}
 
+	// The client of the Photon behaviour whose code runs now, else the one switched to.
 	public static NetworkingPeer networkingPeer
 	{
-		get { if (s_peer == null) SwitchClient(0); return s_peer; }
+		get
+		{
+			var running = UnityEngine.Lifecycle.running as Photon.MonoBehaviour;
+			if (running != null) return running.peer;
+			if (s_peer == null) SwitchClient(0);
+			return s_peer;
+		}
 	}
 
 	public static int sendRate { get; set; }

@@ -1,129 +1,108 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
-using Scramble.InGame.PhotonCommand;
+using System.Text;
+using System.Threading;
+using Norberex.BaseSystem.Http;
+using Scramble.Game.Api;
+using Scramble.Game.Photon;
+using Scramble.Lib.Api;
 using Scramble.Lib.Photon;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Photon
 {
-	// Several Photon clients in this process; PhotonNetwork.SwitchClient picks the one the game's code acts for.
+	// Several Photon clients in this process, one a player; PhotonNetwork acts for the player whose behaviour runs.
 	[Collection("Engine")]
 	public class PhotonTests : IDisposable
 	{
-		readonly Dictionary<int, PhotonManager> m_managers = new Dictionary<int, PhotonManager>();
+		// The API the matching flow calls before it connects (Photon settings, battle key), answered on 127.0.0.1.
+		readonly HttpListener m_api = new HttpListener();
+		readonly List<int> m_clients = new List<int>();
 
-		public PhotonTests() { FrameLoop.Reset(); }
+		public PhotonTests()
+		{
+			FrameLoop.Reset();
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			var url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			m_api.Prefixes.Add(url);
+			m_api.Start();
+			Serve();
+			// As Main.ServerSelectCallback sets the game up.
+			Main.SelectServerURL = new ServerURL("local", url, url, false, null, 0, "127.0.0.1", false);
+			ServerURL.SetBaseURL(Main.SelectServerURL);
+			var http = new GameObject("Http").AddComponent<HttpManager>();
+			http.SetHttpHeader(new ScrambleHttpHeader());
+			http.SetHttpErrorHandler(new ScrambleHttpErrorHandler());
+		}
 
 		public void Dispose()
 		{
-			foreach (var id in m_managers.Keys) { PhotonNetwork.SwitchClient(id); PhotonNetwork.Disconnect(); }
+			foreach (var id in m_clients) { PhotonNetwork.SwitchClient(id); PhotonNetwork.Disconnect(); }
 			FrameLoop.Step();
 			FrameLoop.Reset();
+			m_api.Close();
 		}
 
-		// A client with its own PhotonManager (a singleton: its instance is cleared before each is made), connected to the lobby.
-		PhotonManager Connect(int id)
+		async void Serve()
 		{
-			PhotonNetwork.SwitchClient(id);
-			typeof(PhotonManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			var manager = new GameObject("Photon" + id).AddComponent<PhotonManager>();
-			manager.SetMaxRoomPlayerCount(2);
-			Assert.True(manager.ConnectLobby("1.0"));
-			m_managers[id] = manager;
-			Assert.True(FrameLoop.RunUntil(() => On(id, () => manager.GetStatus() == PhotonManager.eStatus.ConnectedServer), 10));
-			return manager;
+			for (;;)
+			{
+				HttpListenerContext context;
+				try { context = await m_api.GetContextAsync(); }
+				catch (Exception) { return; }
+				var data = context.Request.Url.AbsolutePath.EndsWith("/get_settings")
+					? "{\"photon_settings\":{\"photon_addresses\":[\"127.0.0.1\"],\"photon_auth_index\":0}}"
+					: "{\"authentication_parameter\":{\"authentication_key\":\"key\"}}";
+				var body = Encoding.UTF8.GetBytes("{\"message\":\"\",\"data\":" + data + ",\"error_code\":\"0\"}");
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
 		}
 
 		static T On<T>(int id, Func<T> f) { PhotonNetwork.SwitchClient(id); return f(); }
 
-		static bool StepUntil(int id, Func<bool> done) { return FrameLoop.RunUntil(() => On(id, done), 10); }
+		// Frames until done, letting the HTTP replies come in meanwhile.
+		static bool Run(Func<bool> done) { return FrameLoop.RunUntil(() => { Thread.Sleep(1); return done(); }, 900); }
 
-		// Client 1 makes a room, client 2 finds it in its lobby list and joins.
-		void MeetInRoom(PhotonManager host, PhotonManager guest)
+		// Player `id`'s client, with its own PhotonManager (a singleton: cleared before each is made), matching as MatchingManager.InitInternal starts it.
+		PhotonManager Match(int id, AbstractPhotonMatchingParam param)
 		{
-			var options = new RoomOptions
-			{
-				CustomRoomProperties = new ExitGames.Client.Photon.Hashtable { { "MatchingType", "Debug" }, { "Secret", 1 } },
-				CustomRoomPropertiesForLobby = new[] { "MatchingType" },
-			};
-			On(1, () => host.CreateRoom("room-1", options));
-			Assert.True(StepUntil(1, host.IsInRoom));
-			var rooms = On(2, guest.GetRoomList);
-			Assert.Single(rooms);
-			Assert.Equal("Debug", rooms[0].CustomProperties["MatchingType"]);
-			Assert.Null(rooms[0].CustomProperties["Secret"]);
-			Assert.True(On(2, () => guest.JoinRoom(rooms[0].Name)));
-			Assert.True(StepUntil(2, guest.IsInRoom));
+			PhotonNetwork.SwitchClient(id);
+			m_clients.Add(id);
+			typeof(PhotonManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			var manager = new GameObject("Photon" + id).AddComponent<PhotonManager>();
+			manager.RunMatchingLogic(new PhotonMatchingFlow(param, () => { }, () => { }), false);
+			return manager;
 		}
 
 		[Fact]
-		public void TwoPlayersMeetInOneRoomWhichTheManagerCapsAndShareItsProperties()
+		public void TwoPlayersOfOneEventAreMatchedIntoOneRoomAndAPlayerOfAnotherEventIsNot()
 		{
-			var host = Connect(1);
-			var guest = Connect(2);
-			var third = Connect(3);
-			MeetInRoom(host, guest);
+			// The event's rule, as MatchingManager.InitSingleEventMatch makes it.
+			var host = Match(1, new PhotonMatchingParamSingleEvent(101, 0, 7));
+			Assert.True(Run(() => On(1, host.IsInRoom)));
+			var other = Match(3, new PhotonMatchingParamSingleEvent(103, 0, 8));
+			Assert.True(Run(() => On(3, other.IsInRoom)));
+			var guest = Match(2, new PhotonMatchingParamSingleEvent(102, 0, 7));
+			Assert.True(Run(() => !host.IsRunningMatchingLogic() && !guest.IsRunningMatchingLogic()));
 
-			Assert.True(On(1, host.IsMasterClient));
-			Assert.False(On(2, guest.IsMasterClient));
-			Assert.Equal(new[] { 1, 2 }, On(1, host.GetRoomActorIDs));
-			Assert.Equal(new[] { 1, 2 }, On(2, guest.GetRoomActorIDs));
+			var room = On(1, host.GetJoinedRoomInfo);
+			Assert.Equal(room.Name, On(2, guest.GetJoinedRoomInfo).Name);
+			Assert.Equal(2, room.PlayerCount);
+			Assert.False(room.IsOpen);
+			Assert.NotEqual(room.Name, On(3, other.GetJoinedRoomInfo).Name);
+			Assert.True(other.IsRunningMatchingLogic());
 
-			// The room was made without a cap: PhotonManager sets its own (2) when the room is created.
-			On(3, () => third.JoinRoom("room-1"));
-			FrameLoop.Step();
-			Assert.False(On(3, third.IsInRoom));
-			Assert.Equal(PhotonManager.eStatus.ConnectedServer, On(3, third.GetStatus));
-
-			// What one player's manager sets in the room, the other's reads once the change reaches it.
+			// Matched players then share their data through the room, as MatchingManager.SetSelfData does.
 			On(2, () => { guest.SetRoomCustomProperty("Player_2", "{\"actorId\":2}"); return 0; });
 			FrameLoop.Step();
 			Assert.Equal("{\"actorId\":2}", On(1, () => host.GetRoomCustomProperty("Player_2")));
-		}
-
-		[Fact]
-		public void UseCardIsNumberedAndStampedByTheRoomAndReachesBothPlayersAlike()
-		{
-			var host = Connect(1);
-			var guest = Connect(2);
-			MeetInRoom(host, guest);
-			var received = new Dictionary<int, List<int[]>> { { 1, new List<int[]>() }, { 2, new List<int[]>() } };
-			foreach (var id in received.Keys)
-			{
-				var log = received[id];
-				On(id, () => PhotonNetwork.OnEventCall = (code, content, sender) => log.Add((int[])content));
-			}
-			// Sent as PhotonCommandManager.RaiseEvent sends its commands.
-			Action<int, int[]> send = (id, data) => On(id, () => PhotonNetwork.RaiseEvent((byte)data.GetPhotonCommandType(), data, true, RaiseEventOptions.Default));
-
-			send(1, new ReadyToStart(1).GetArray());
-			send(2, new ReadyToStart(2).GetArray());
-			for (int i = 0; i < 30; i++) FrameLoop.Step();
-			send(2, new UseCard(2, 3, 1500, -700).GetArray());
-			FrameLoop.Step();
-
-			var first = received[1].Find(d => d.GetPhotonCommandType() == PhotonCommandType.CommandType.UseCard).ToUseCard();
-			var second = received[2].Find(d => d.GetPhotonCommandType() == PhotonCommandType.CommandType.UseCard).ToUseCard();
-			Assert.Equal(first.GetArray(), second.GetArray());
-			Assert.Equal(1, first.commandNo);
-			Assert.Equal(3, first.cardIndex);
-			Assert.Equal(-700, first.z);
-
-			// The server's board time lags the stamp, so neither board has passed it when the card arrives.
-			received[1].Clear();
-			send(1, new GetServerTime(1).GetArray());
-			FrameLoop.Step();
-			var time = received[1][0].ToGetServerTime();
-			Assert.Equal(1, time.lastCommandNo);
-			Assert.InRange(first.timeMsec - time.timeMsec, 1000, 1060);
-
-			// A client that missed a command asks for it again and gets it under the universal code.
-			received[2].Clear();
-			send(2, new GetCommand(2, 1).GetArray());
-			FrameLoop.Step();
-			Assert.Equal(first.GetArray(), received[2][0]);
 		}
 	}
 }

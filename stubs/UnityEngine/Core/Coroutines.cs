@@ -125,8 +125,11 @@ namespace UnityEngine
 				if (co.m_stack.Count == 0) { Finish(co); return; }
 				var top = co.m_stack.Peek();
 				bool more;
+				var outer = Lifecycle.running;
+				Lifecycle.running = co.m_owner;
 				try { more = top.MoveNext(); }
 				catch (Exception e) { Debug.LogException(e, co.m_owner); Finish(co); return; }
+				finally { Lifecycle.running = outer; }
 				if (co.m_done) return;
 				if (!more) { co.m_stack.Pop(); continue; }
 				object cur = top.Current;

@@ -10,6 +10,8 @@ namespace UnityEngine
 	{
 		// Live behaviours in the order they were added.
 		internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+		// The behaviour whose message or coroutine step runs now (null between them).
+		internal static MonoBehaviour running;
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -31,8 +33,11 @@ namespace UnityEngine
 		{
 			var m = Find(b.GetType(), name);
 			if (m == null) return null;
+			var outer = running;
+			running = b;
 			try { return m.Invoke(b, null); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, b); }
+			finally { running = outer; }
 			return null;
 		}
 
