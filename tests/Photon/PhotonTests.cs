@@ -1,13 +1,23 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using Norberex.BaseSystem.AB;
 using Norberex.BaseSystem.Http;
+using PRIVAVO.Unity.FixedPoint;
 using Scramble.Game.Api;
+using Scramble.Game.Lord;
+using Scramble.Game.Master;
 using Scramble.Game.Photon;
+using Scramble.InGame;
+using Scramble.InGame.Controller;
+using Scramble.InGame.Model;
+using Scramble.InGame.Order;
+using Scramble.InGame.View;
 using Scramble.Lib.Api;
 using Scramble.Lib.Photon;
 using UnityEngine;
@@ -47,6 +57,9 @@ namespace Tests.Photon
 			FrameLoop.Step();
 			FrameLoop.Reset();
 			m_api.Close();
+			Utility.SetOnlineMode(false);
+			foreach (var type in new[] { ServerDataPool.eDataType.LordMasterData, ServerDataPool.eDataType.UltimateSpellMasterData, ServerDataPool.eDataType.CardMasterData })
+				ServerDataPool.Instance.Clear(type);
 		}
 
 		async void Serve()
@@ -103,6 +116,105 @@ namespace Tests.Photon
 			On(2, () => { guest.SetRoomCustomProperty("Player_2", "{\"actorId\":2}"); return 0; });
 			FrameLoop.Step();
 			Assert.Equal("{\"actorId\":2}", On(1, () => host.GetRoomCustomProperty("Player_2")));
+		}
+
+		// Players 1 and 2 of one event matched, and what their battle scenes read: the scene root, the device keys, an empty asset
+		// table (no battle assets are downloaded) and the master rows of a deck (a lord, its spell's card, a servant card).
+		void MatchForBattle()
+		{
+			var host = Match(1, new PhotonMatchingParamSingleEvent(101, 0, 7));
+			Assert.True(Run(() => On(1, host.IsInRoom)));
+			var guest = Match(2, new PhotonMatchingParamSingleEvent(102, 0, 7));
+			Assert.True(Run(() => !host.IsRunningMatchingLogic() && !guest.IsRunningMatchingLogic()));
+
+			new GameObject("InGameScene").AddComponent<SceneRoot_InGame>();
+			var root = new GameObject("Root");
+			root.AddComponent<Norberex.BaseSystem.Device.DeviceKeyListener>();
+			typeof(AssetManager).GetField("m_table", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(root.AddComponent<AssetManager>(), new ABTable());
+			ServerDataPool.Instance.AddData(new LordMasterData { id = 1, ultimate_spell_id = 2 });
+			ServerDataPool.Instance.AddData(new UltimateSpellMasterData { id = 2, card_id = 3 });
+			ServerDataPool.Instance.AddData(new CardMasterData { id = 3, sortie_count = 1 });
+			ServerDataPool.Instance.AddData(new CardMasterData { id = 5, sortie_count = 1, card_type = (int)CardMasterData.eCardType.SERVANT });
+			// As InGameStateInitialize sets an online battle up (Utility keeps one device's type for the process: player 1's, HOME).
+			Utility.SetOnlineMode(true);
+			On(1, () => { Utility.SetupMyDeviceConnectionType(); return 0; });
+		}
+
+		// Player `id`'s in-game controller, made and started as the battle scene holds it, with its board's players (made in
+		// InGameStateLoad, whose loads don't run here) from a deck of eight servant cards.
+		static InGameController Battle(int id)
+		{
+			PhotonNetwork.SwitchClient(id);
+			var lords = new[] { new GameObject("Lord1p").AddComponent<LordOutlineSwitcher>(), new GameObject("Lord2p").AddComponent<LordOutlineSwitcher>() };
+			var igc = new GameObject("InGameController" + id).AddComponent<InGameController>();
+			igc.gameObject.AddComponent<ViewManager>();
+			foreach (var i in new[] { 0, 1 })
+				typeof(InGameController).GetField("m_lordOutlineSwitcher" + (i + 1) + "p", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(igc, lords[i]);
+			FrameLoop.Step();
+			igc.CreateMembers();
+			var deck = JsonUtility.FromJson<BattleUserData.Deck>("{\"lord_id\":1,\"cards\":[" + string.Join(",", Enumerable.Repeat("{\"card_id\":5}", 8)) + "]}");
+			igc.board.InitializePlayer(igc, new BattleUserData().SetDeck(deck), new BattleUserData().SetDeck(deck), null, null);
+			return igc;
+		}
+
+		// What a player's game sends runs on its own client: InGameStateGameStart's ready, a card played (Card.Use2), and
+		// InGameStateGame's request for the board time.
+		static void Ready(int id, InGameController igc) { On(id, () => { igc.photonCommand.PhotonRequestStartReady(); return 0; }); }
+
+		static void PlayCard(InGameController igc, int deckIndex)
+		{
+			var player = igc.board.GetMyPlayer();
+			On(1, () => { player.deck.GetDeckCard(deckIndex).Use2(igc, player, new F32Vector3(new FFloat32(1.5f), new FFloat32(0), new FFloat32(-0.5f))); return 0; });
+		}
+
+		static void AskBoardTime(int id, InGameController igc) { On(id, () => { igc.photonCommand.PhotonRequestBoardTimeLimit(); return 0; }); }
+
+		static UseCardOrder TakeOrder(InGameController igc) { return Assert.IsType<UseCardOrder>(igc.orderManager.GetNextOrder(new BoardTime(int.MaxValue))); }
+
+		[Fact]
+		public void AUseCardSentByOnePlayerIsOrderedOnBothBoardsAtTheTimeTheRoomStamped()
+		{
+			MatchForBattle();
+			var boards = new[] { Battle(1), Battle(2) };
+			Ready(1, boards[0]);
+			Ready(2, boards[1]);
+			for (int i = 0; i < 30; i++) FrameLoop.Step();
+			PlayCard(boards[0], 2);
+			FrameLoop.Step();
+			AskBoardTime(1, boards[0]);
+			AskBoardTime(2, boards[1]);
+			FrameLoop.Step();
+
+			// Both boards order the card at the room's stamp, which neither board may have run to yet.
+			var at = new int[2];
+			for (int i = 0; i < 2; i++)
+			{
+				var igc = boards[i];
+				var order = TakeOrder(igc);
+				at[i] = order.scheduledTime.milliSec;
+				Assert.Equal(new object[] { Player.ConnectionType.HOME, 2, 1.5f, -0.5f, 1 },
+					new object[] { order.ownerType, order.deckIndex, order.spawnPosition.x.FloatValue, order.spawnPosition.z.FloatValue, igc.board.GetHomePlayer().useCardCount });
+				Assert.True(igc.time.GetBoardUpdateLimitMsec(igc) < at[i]);
+			}
+			Assert.Equal(at[0], at[1]);
+		}
+
+		[Fact]
+		public void ABoardThatMissedAUseCardAsksTheRoomForItAndOrdersItAtTheSameTime()
+		{
+			MatchForBattle();
+			var first = Battle(1);
+			Ready(1, first);
+			PlayCard(first, 4);
+			FrameLoop.Step();
+			// Player 2's command manager joins after the card went out; the room's time tells it a command is missing.
+			var late = Battle(2);
+			AskBoardTime(2, late);
+			Assert.True(FrameLoop.RunUntil(() => late.board.GetHomePlayer().useCardCount == 1, 60));
+
+			var order = TakeOrder(late);
+			Assert.Equal(4, order.deckIndex);
+			Assert.Equal(TakeOrder(first).scheduledTime.milliSec, order.scheduledTime.milliSec);
 		}
 	}
 }
