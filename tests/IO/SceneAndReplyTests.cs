@@ -1,6 +1,3 @@
-// These go through SceneChanger, ServerDataPool and ApisResponseSimulation, which compile only once
-// the classes they reach do: define IO_FIRST_COMMIT_CLOSURE (or drop this #if) when they leave fit-build's block.
-#if IO_FIRST_COMMIT_CLOSURE
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,4 +98,3 @@ namespace Tests.IO
 		}
 	}
 }
-#endif

@@ -6,8 +6,6 @@ using Xunit;
 
 namespace Tests.UIFramework
 {
-    // Pending: DialogBase builds only once DialogManager does (Menu_ErrorDialog, the Api layer and
-    // the vendors behind it). Rename to .cs then.
     [Collection("Engine")]
     public class DialogBaseTests
     {
