@@ -95,11 +95,6 @@ public class AbstractDialog : DialogBase
     [SerializeField]
     protected Text m_bodyText;
 
-    public void SetTitle(string title)
-    {
-        m_titleText.text = title;
-    }
-
     protected virtual AbstractDialog SetupBase(string text, TextAnchor anchor, string title = "")
     {
         //表示しているDialogの一番下に表示
