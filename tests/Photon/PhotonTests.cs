@@ -161,6 +161,7 @@ namespace Tests.Photon
 		// InGameStateGame's request for the board time.
 		static void Ready(int id, InGameController igc) { On(id, () => { igc.photonCommand.PhotonRequestStartReady(); return 0; }); }
 
+		// Player 1 plays a card of its deck (HOME's: the device type Utility keeps).
 		static void PlayCard(InGameController igc, int deckIndex)
 		{
 			var player = igc.board.GetMyPlayer();
