@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using Scramble.Lib.Api;
 
-namespace Player
+namespace ScramblePlayer
 {
 	static class Program
 	{

@@ -1,4 +1,4 @@
-// Stands in for Unity's UnityEngine.Resources: assets are files under <data>/resources; only text and bytes (TextAsset) can be files, anything else is missing (null).
+// Stands in for Unity's UnityEngine.Resources: assets the host registers by path, else files under <data>/resources; only text and bytes (TextAsset) can be files, anything else is missing (null).
 using System;
 using System.IO;
 
@@ -8,12 +8,19 @@ namespace UnityEngine
 	{
 		internal static string folder { get { return Path.Combine(Application.dataRoot, "resources"); } }
 
+		static readonly System.Collections.Generic.Dictionary<string, Object> s_registered = new System.Collections.Generic.Dictionary<string, Object>();
+
+		// The host (player/) puts the scene's prefabs here, as Unity's build would.
+		public static void Register(string path, Object asset) { s_registered[path] = asset; }
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			Object registered;
+			if (path != null && s_registered.TryGetValue(path, out registered) && systemTypeInstance != null && systemTypeInstance.IsInstanceOfType(registered)) return registered;
 			if (string.IsNullOrEmpty(path) || systemTypeInstance == null || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
 			var file = Find(folder, path);
 			return file == null ? null : new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));

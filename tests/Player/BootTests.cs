@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Player;
+using ScramblePlayer;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
 using Scramble.Lib.File;
 using UnityEngine;
 using Xunit;
 
-namespace Tests.Player
+namespace Tests.Boot
 {
 	// The boot as `dotnet run --project player` runs it (PlayerHost), against the server stand-in on 127.0.0.1.
 	[Collection("Engine")]
