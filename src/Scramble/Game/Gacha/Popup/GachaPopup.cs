@@ -1,7 +1,6 @@
 namespace Scramble.Game.Gacha.Popup
 {
 	using UnityEngine;
-	using Scramble.Game.Master;
 	using System;
 	using System.Collections;
 	using CommonLib.UI.UGUILibrary;

@@ -40,8 +40,7 @@ namespace Scramble.Lib.Util.ThreadUtil
         {
             // Runs off the main thread; T must be a type JsonUtility can fill.
             m_result = JsonUtility.FromJson<T>(m_data);
-            // Set only after the result is stored, so a true isDone means Result is filled. After
-            // Abort it stays false.
+            // Set only after the result is stored, so a true isDone means Result is filled.
             isDone = true;
         }
     }
