@@ -6,7 +6,6 @@ using Xunit;
 
 namespace Tests.PlayMakerUtage
 {
-	// When ScrambleCustomCommand compiles, UtageTests.cs.pending replaces this file: the same command made through it.
 	[Collection("Engine")]
 	public class UtageTests : IDisposable
 	{
@@ -14,24 +13,36 @@ namespace Tests.PlayMakerUtage
 		public void Dispose() { FrameLoop.Reset(); }
 
 		[Fact]
-		public void FindHideMessageWindowHidesTheNamedWindowsAndSkipsAnUnknownOne()
+		public void ScrambleCustomCommandMakesFindHideMessageWindowThatHidesTheNamedWindows()
 		{
 			var engine = new GameObject("AdvEngine").AddComponent<AdvEngine>();
+			var custom = new GameObject("CustomCommand");
+			custom.transform.SetParent(engine.transform, false);
+			custom.AddComponent<ScrambleCustomCommand>();
 			var talk = new AdvMessageWindow("Talk");
 			var name = new AdvMessageWindow("Name");
 			var other = new AdvMessageWindow("Other");
 			engine.MessageWindowManager.AllWindows.Add("Talk", talk);
 			engine.MessageWindowManager.AllWindows.Add("Name", name);
 			engine.MessageWindowManager.AllWindows.Add("Other", other);
+
 			var grid = new StringGrid("chapter", "main", CsvType.Tsv);
 			grid.AddRow(new List<string> { "Command", "Arg1" });
-			StringGridRow row = grid.AddRow(new List<string> { "FindHideMessageWindow", "Talk,Missing,Name" });
+			grid.AddRow(new List<string> { "*start", "" });
+			grid.AddRow(new List<string> { "FindHideMessageWindow", "Talk,Missing,Name" });
+			var chapter = ScriptableObject.CreateInstance<AdvChapterData>();
+			chapter.DataList.Add(grid);
+			var scenarios = ScriptableObject.CreateInstance<AdvImportScenarios>();
+			scenarios.AddChapter(chapter);
 
-			new AdvCommandFindHideMessageWindow(row).DoCommand(engine);
+			engine.BootFromExportData(scenarios, string.Empty);
+			engine.StartGame("start");
+			FrameLoop.Step();
 
 			Assert.False(talk.IsActive);
 			Assert.False(name.IsActive);
 			Assert.True(other.IsActive);
+			Assert.True(engine.IsEndScenario);
 		}
 	}
 }

@@ -13,8 +13,6 @@ using Xunit;
 
 namespace Tests.Battle
 {
-	// Kept pending until the battle model compiles: it needs the Game/Master cluster, Game/Sound,
-	// the scene roots and the in-game views that InGameController and Unit reach.
 	[Collection("Engine")]
 	public class BattleTests : IDisposable
 	{
