@@ -6,7 +6,10 @@ using Scramble.InGame;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model;
 using Scramble.InGame.Order;
+using Norberex.BaseSystem.AB;
 using Scramble.Lib.Api;
+using Scramble.Lib.File;
+using ViewManager = Scramble.InGame.View.ViewManager;
 using Scramble.Stub.MasterAccessor;
 using UnityEngine;
 using Xunit;
@@ -131,6 +134,55 @@ namespace Tests.Battle
 			Assert.Equal(5, orders.GetNextOrder(new BoardTime(120)).orderId);
 			Assert.Null(orders.GetNextOrder(new BoardTime(120)));
 			Assert.Equal(OrderType.SELECT_CARD, orders.GetNextOrder(new BoardTime(180)).orderType);
+		}
+
+		[Fact]
+		public void BoardTicksFillManaWhileAUseCardOrderWaitsForItsTick()
+		{
+			Put(ServerDataPool.eDataType.CardMasterData, new CardMasterData { id = 10160, cost = 3, sortie_count = 1 });
+			Put(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 10160, name = "knight", base_hp = 100 });
+			Put(ServerDataPool.eDataType.ConstantMasterData, new ConstantMasterData { key = "mana_start_value", value = "4" });
+			// The local server's asset table is empty: no asset bundles, so no prefabs.
+			new GameObject("Root").AddComponent<AssetManager>();
+			ResourceFileList.CreateInstance().MoveNext();
+			ResourceFileList.instance.GetInfo("asset_table.txt").WriteString(string.Empty);
+			AssetManager.Instance.Init();
+			OptionSettings.LoadOrCreateDefault();
+
+			// A direct start of the InGame scene: no user data, so both decks come from the quest's wave.
+			var scene = new GameObject("InGameScene").AddComponent<SceneRoot_InGame>();
+			var go = new GameObject("InGameController");
+			go.SetActive(false);
+			var igc = go.AddComponent<InGameController>();
+			// What InGameController.Start takes from the scene (its lord outline switchers are scene objects too).
+			typeof(InGameController).GetField("m_scene", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(igc, scene);
+			typeof(InGameController).GetField("m_viewManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(igc, go.AddComponent<ViewManager>());
+			Utility.SetupMyDeviceConnectionTypeSingle();
+			igc.CreateMembers();
+			igc.SetupQuestRecord(scene.GetQuestDetailRecord());
+			igc.SetupBgSoundSet();
+			igc.board.InitializePlayer(igc, null, null, null, null);
+			igc.SetupRule();
+			Player home = igc.board.GetHomePlayer();
+			Assert.Equal(4f, home.mana.manaValue.FloatValue);
+
+			igc.SendUseCardOrder((int)Player.ConnectionType.HOME, 0, 0, -2000, igc.time.GetUserCommandProcTime());
+			// Board.UpdateBoard needs the river, and Board.InitializeRiver spawns its bridges as units,
+			// each with a UnitView prefab: here the ticks run the orders and the players only.
+			while (igc.time.boardTime.milliSec < 1000)
+			{
+				FrameLoop.Step();
+				igc.time.RefleshTimer(igc);
+				while (igc.time.boardTime.milliSec < 1000 && igc.time.TryUpdateBoardTime(false, igc))
+				{
+					igc.UpdateOrder();
+					foreach (Player player in igc.board.GetAllPlayers()) player.UpdatePlayer(igc);
+				}
+			}
+
+			Assert.Equal(1020, igc.time.boardTime.milliSec);
+			Assert.Equal(4f + 17 * 0.06f * Scramble.GameDefines.MANA_PER_SEC, home.mana.manaValue.FloatValue, 2);
+			Assert.Equal(OrderType.USE_CARD, igc.orderManager.GetNextOrder(new BoardTime(1060)).orderType);
 		}
 	}
 }
