@@ -8,7 +8,6 @@ using Scramble.InGame.Model;
 using Scramble.InGame.Order;
 using Norberex.BaseSystem.AB;
 using Scramble.Lib.Api;
-using Scramble.Lib.File;
 using ViewManager = Scramble.InGame.View.ViewManager;
 using Scramble.Stub.MasterAccessor;
 using UnityEngine;
@@ -140,13 +139,10 @@ namespace Tests.Battle
 		public void BoardTicksFillManaWhileAUseCardOrderWaitsForItsTick()
 		{
 			Put(ServerDataPool.eDataType.CardMasterData, new CardMasterData { id = 10160, cost = 3, sortie_count = 1 });
-			Put(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 10160, name = "knight", base_hp = 100 });
+			Put(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 10160 });
 			Put(ServerDataPool.eDataType.ConstantMasterData, new ConstantMasterData { key = "mana_start_value", value = "4" });
-			// The local server's asset table is empty: no asset bundles, so no prefabs.
-			new GameObject("Root").AddComponent<AssetManager>();
-			ResourceFileList.CreateInstance().MoveNext();
-			ResourceFileList.instance.GetInfo("asset_table.txt").WriteString(string.Empty);
-			AssetManager.Instance.Init();
+			// An empty asset table, as the local server gives: no asset bundles, so no prefabs.
+			typeof(AssetManager).GetField("m_table", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(new GameObject("Root").AddComponent<AssetManager>(), new ABTable());
 			OptionSettings.LoadOrCreateDefault();
 
 			// A direct start of the InGame scene: no user data, so both decks come from the quest's wave.
