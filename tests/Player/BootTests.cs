@@ -15,7 +15,7 @@ namespace Tests.Boot
 	public class BootTests : IDisposable
 	{
 		// One data folder for the process: ResourceFileInfo keeps the folder it first saw.
-		static readonly string Data = Path.Combine(Path.GetTempPath(), "scramble-player-tests");
+		static readonly string Data = Path.Combine(Path.GetTempPath(), "scramble-player-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
 		readonly List<string> m_requests = new List<string>();
 		readonly GameServer.Server m_server;
 
