@@ -232,11 +232,11 @@ public class Apis
 
 	/// <summary>
 	/// Picks a starting player name from RandomNameList using Unity's random generator.
-	/// Random.Range with int bounds excludes its upper bound.
+	/// Random.Range with int bounds excludes its upper bound, so every name can be picked.
 	/// </summary>
 	private static string GetRandomName()
 	{
-		string randomName = RandomNameList[UnityEngine.Random.Range(0, RandomNameList.Length - 1)];
+		string randomName = RandomNameList[UnityEngine.Random.Range(0, RandomNameList.Length)];
 		return randomName;
 	}
 
