@@ -31,7 +31,6 @@ namespace CriMana
 		public void Loop(bool sw) { m_loop = sw; }
 		public void SetVolume(float v) { volume = v; }
 		public void Pause(bool sw) { m_paused = sw; }
-		public bool IsPaused() { return m_paused; }
 
 		public void Start()
 		{

@@ -47,8 +47,6 @@ namespace Firebase.Database
 	{
 		internal DatabaseReference(FirebaseDatabase db, string path) : base(db, path) { }
 
-		public string Key { get { return FirebaseDatabase.KeyOf(m_path); } }
-
 		// Stores the value (null removes it) and raises the parent's child event.
 		public Task SetValueAsync(object value)
 		{

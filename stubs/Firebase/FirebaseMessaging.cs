@@ -11,13 +11,11 @@ namespace Firebase.Messaging
 	public sealed class TokenReceivedEventArgs : EventArgs
 	{
 		public string Token { get; private set; }
-		public TokenReceivedEventArgs(string token) { Token = token; }
 	}
 
 	public sealed class MessageReceivedEventArgs : EventArgs
 	{
 		public FirebaseMessage Message { get; private set; }
-		public MessageReceivedEventArgs(FirebaseMessage message) { Message = message; }
 	}
 
 	public static class FirebaseMessaging

@@ -40,7 +40,6 @@ public class RoomInfo
 	public Hashtable CustomProperties { get { return m_properties; } }
 	public virtual int PlayerCount { get { return m_playerCount; } }
 	public int MaxPlayers { get { return m_maxPlayers; } }
-	public bool IsOpen { get { return m_open; } }
 }
 
 public class Room : RoomInfo

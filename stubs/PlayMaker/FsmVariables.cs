@@ -38,7 +38,6 @@ namespace HutongGames.PlayMaker
 	public class FsmString : NamedVariable
 	{
 		public string Value { get; set; } = string.Empty;
-		public static implicit operator FsmString(string value) { return new FsmString { Value = value }; }
 	}
 
 	public class FsmVector2 : NamedVariable
@@ -62,7 +61,6 @@ namespace HutongGames.PlayMaker
 	public class FsmGameObject : NamedVariable
 	{
 		public GameObject Value { get; set; }
-		public static implicit operator FsmGameObject(GameObject value) { return new FsmGameObject { Value = value }; }
 	}
 
 	public class FsmEnum : NamedVariable
@@ -73,10 +71,6 @@ namespace HutongGames.PlayMaker
 	public class FsmArray : NamedVariable
 	{
 		public object[] Values { get; set; } = new object[0];
-
-		public int Length { get { return Values.Length; } }
-
-		public object Get(int index) { return Values[index]; }
 
 		// Setting past the end grows the array, as an array variable resized in the editor would be.
 		public void Set(int index, object value)
@@ -124,10 +118,7 @@ namespace HutongGames.PlayMaker
 			return (T)variable;
 		}
 
-		public FsmFloat GetFsmFloat(string name) { return Get<FsmFloat>(name); }
-		public FsmInt GetFsmInt(string name) { return Get<FsmInt>(name); }
 		public FsmBool GetFsmBool(string name) { return Get<FsmBool>(name); }
-		public FsmString GetFsmString(string name) { return Get<FsmString>(name); }
 		public FsmGameObject GetFsmGameObject(string name) { return Get<FsmGameObject>(name); }
 		public FsmEnum GetFsmEnum(string name) { return Get<FsmEnum>(name); }
 		public FsmArray GetFsmArray(string name) { return Get<FsmArray>(name); }

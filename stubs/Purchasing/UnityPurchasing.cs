@@ -59,7 +59,6 @@ namespace UnityEngine.Purchasing
 	public class PurchaseEventArgs
 	{
 		public Product purchasedProduct { get; private set; }
-		public PurchaseEventArgs(Product product) { purchasedProduct = product; }
 	}
 
 	public class StandardPurchasingModule : IPurchasingModule

@@ -15,20 +15,11 @@ namespace Utage
 	public interface AssetFile
 	{
 		string FileName { get; }
-		AssetFileType FileType { get; }
 		bool IsLoadEnd { get; }
-		bool IsLoadError { get; }
 	}
 
 	public class AssetFileInfo
 	{
-		public AssetFileInfo(string fileName, AssetFileType fileType, AssetFileStrageType strageType)
-		{
-			FileName = fileName;
-			FileType = fileType;
-			StrageType = strageType;
-		}
-
 		public string FileName { get; private set; }
 		public AssetFileType FileType { get; private set; }
 		public AssetFileStrageType StrageType { get; private set; }
@@ -93,15 +84,6 @@ namespace Utage
 		public static void InitLoadTypeSetting(AssetFileManagerSettings.LoadType loadType) { LoadType = loadType; }
 
 		public static CustomLoadManager GetCustomLoadManager() { return s_instance.m_customLoadManager; }
-
-		// The file object the custom load hook makes for the file; the stand-in has no file type of its own, so null without one.
-		public static AssetFileBase CreateFile(AssetFileInfo fileInfo, IAssetFileSettingData settingData)
-		{
-			AssetFileBase asset = null;
-			CustomLoadManager.FindAsset hook = s_instance.m_customLoadManager.OnFindAsset;
-			if (hook != null) hook(s_instance, fileInfo, settingData, ref asset);
-			return asset;
-		}
 	}
 
 	public static class FilePathUtil

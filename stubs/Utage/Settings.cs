@@ -17,13 +17,6 @@ namespace Utage
 	// One graphic file of a setting row, with its file type ("2D", "3DPrefab", ...).
 	public class AdvGraphicInfo
 	{
-		public AdvGraphicInfo(IAssetFileSettingData settingData, string fileType, string fileName)
-		{
-			SettingData = settingData;
-			FileType = fileType;
-			FileName = fileName;
-		}
-
 		public IAssetFileSettingData SettingData { get; private set; }
 		public string FileType { get; private set; }
 		public string FileName { get; private set; }
@@ -41,15 +34,7 @@ namespace Utage
 
 	public class AdvCharacterSettingData : IAssetFileSettingData
 	{
-		public AdvCharacterSettingData(StringGridRow row, string name, string nameText)
-		{
-			RowData = row;
-			Name = name;
-			NameText = nameText;
-		}
-
 		public StringGridRow RowData { get; private set; }
-		public string Name { get; private set; }
 		public string NameText { get; private set; }
 		public Vector2 PixelXY { get; set; }
 		public AdvGraphicInfoList Graphic { get; } = new AdvGraphicInfoList();
@@ -57,19 +42,12 @@ namespace Utage
 
 	public class AdvSoundSettingData : IAssetFileSettingData
 	{
-		public AdvSoundSettingData(StringGridRow row, string fileName)
-		{
-			RowData = row;
-			FileName = fileName;
-		}
-
 		public StringGridRow RowData { get; private set; }
 		public string FileName { get; private set; }
 	}
 
 	public class AdvAnimationData
 	{
-		public AdvAnimationData(AnimationClip clip) { Clip = clip; }
 		public AnimationClip Clip { get; private set; }
 	}
 

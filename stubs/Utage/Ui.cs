@@ -29,8 +29,6 @@ namespace Utage
 	// A UI object the scenario shows or hides by name.
 	public class AdvGuiBase
 	{
-		public AdvGuiBase(GameObject target) { Target = target; }
-
 		public GameObject Target { get; private set; }
 
 		public void SetActive(bool isActive) { Target.SetActive(isActive); }
@@ -55,8 +53,6 @@ namespace Utage
 
 	public class UguiNovelTextHitArea
 	{
-		public UguiNovelTextHitArea(string arg) { Arg = arg; }
-
 		public string Arg { get; private set; }
 	}
 }

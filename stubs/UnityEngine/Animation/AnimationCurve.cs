@@ -23,8 +23,6 @@ namespace UnityEngine
             set { m_Keys = new List<Keyframe>(value); m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); }
         }
 
-        public int length { get { return m_Keys.Count; } }
-
         // Adds a key with a smooth tangent (the slope between its neighbours); -1 if a key is already at that time.
         public int AddKey(float time, float value)
         {

@@ -95,7 +95,6 @@ namespace UnityEngine
         public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
         public void SetInteger(string name, int value) { m_Params[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { m_Params[id] = value; }
-        public void SetFloat(string name, float value) { m_Params[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { m_Params[id] = value; }
         public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; }
         public void SetTrigger(int id) { m_Params[id] = true; }

@@ -30,8 +30,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -189,11 +187,6 @@ namespace UnityEngine
 		public static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			s_invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-
-		public static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
 		}
 
 		public static void RunInvokes()

@@ -41,7 +41,6 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 
 		public bool CompareTag(string tag) { return this.tag == tag; }
 
@@ -123,12 +122,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			var list = new List<T>();
@@ -143,14 +136,6 @@ namespace UnityEngine
 				if (!c.m_destroyed && c is T) results.Add((T)(object)c);
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			var list = new List<Component>();
-			foreach (var c in m_components)
-				if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -163,18 +148,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			foreach (var go in SelfAndDescendants(includeInactive))
-			{
-				var c = go.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -184,21 +157,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
 		{
 			results.Clear();
 			foreach (var go in SelfAndDescendants(includeInactive))
 				foreach (var c in go.m_components)
 					if (!c.m_destroyed && c is T) results.Add((T)(object)c);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			var list = new List<Component>();
-			foreach (var go in SelfAndDescendants(includeInactive)) list.AddRange(go.GetComponents(type));
-			return list.ToArray();
 		}
 
 		public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
@@ -211,16 +175,6 @@ namespace UnityEngine
 				if (c != null) return c;
 			}
 			return default(T);
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
-			foreach (var go in SelfAndAncestors(false))
-			{
-				var c = go.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
 		}
 
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
@@ -264,23 +218,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			var all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return s_all.FindAll(go => !go.m_destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -289,20 +226,6 @@ namespace UnityEngine
 					received |= Lifecycle.CallMessage((MonoBehaviour)c, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			foreach (var go in SelfAndDescendants(false)) go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var go in SelfAndAncestors(false)) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		internal override void DestroyNow()

@@ -13,15 +13,8 @@ namespace UnityEngine
 		Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static partial class Input
@@ -34,23 +27,6 @@ namespace UnityEngine
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get; set; }
-		public static bool anyKey { get { return s_held.Count > 0; } }
-		public static bool anyKeyDown { get { return s_inputFrame == Time.frameCount && s_down.Count > 0; } }
-		public static int touchCount { get { return s_touches.Count; } }
-		public static Touch[] touches { get { return s_touches.ToArray(); } }
-		public static bool touchSupported { get { return false; } }
-
-		public static Touch GetTouch(int index) { return s_touches[index]; }
-
-		// Test hook: press or release a key (mouse buttons are Mouse0..2). GetKeyDown/Up see it in the
-		// frame running now, or in the next one when called between frames.
-		public static void SimulateKey(KeyCode key, bool pressed)
-		{
-			int frame = FrameLoop.inFrame ? Time.frameCount : Time.frameCount + 1;
-			if (s_inputFrame != frame) { s_down.Clear(); s_up.Clear(); s_inputFrame = frame; }
-			if (pressed) { if (s_held.Add(key)) s_down.Add(key); }
-			else if (s_held.Remove(key)) s_up.Add(key);
-		}
 
 		internal static void ResetAll()
 		{
@@ -65,10 +41,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string buttonName) { return false; }
-		public static bool GetButtonDown(string buttonName) { return false; }
-		public static bool GetButtonUp(string buttonName) { return false; }
-		public static float GetAxis(string axisName) { return 0f; }
 	}
 
 	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
@@ -76,15 +48,9 @@ namespace UnityEngine
 	public class TouchScreenKeyboard
 	{
 		public string text { get; set; }
-		public bool active { get; set; }
-		public bool done { get; set; }
-		public static bool isSupported { get { return false; } }
-		public static bool hideInput { get; set; }
 
 		public TouchScreenKeyboard(string text) { this.text = text; }
 
-		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard(text); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return new TouchScreenKeyboard(text); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection) { return new TouchScreenKeyboard(text); }
 	}
 }

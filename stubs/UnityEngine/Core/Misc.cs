@@ -63,7 +63,6 @@ namespace UnityEngine
 	public partial class Light : Behaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
 	}
 
 	public partial class GUI

@@ -18,8 +18,6 @@ namespace UnityEngine
 			set { m_name = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		public int GetInstanceID()
 		{
 			if (m_instanceId == 0) m_instanceId = --s_nextId;
@@ -84,14 +82,9 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
 		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
 		{
 			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Instantiate(original, position, rotation, null);
 		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
 		{
@@ -106,10 +99,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate((Object)original, position, rotation, null);
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -154,12 +143,6 @@ namespace UnityEngine
 		public Vector3 position;
 		public Quaternion rotation;
 		public InstantiatePose(Vector3 p, Quaternion r) { position = p; rotation = r; }
-	}
-
-	public enum HideFlags
-	{
-		None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-		DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

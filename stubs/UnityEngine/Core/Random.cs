@@ -57,14 +57,5 @@ namespace UnityEngine
 			if (max <= min) return min;
 			return min + (int)(Next() % (uint)(max - min));
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-			}
-		}
 	}
 }

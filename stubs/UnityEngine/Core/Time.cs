@@ -9,15 +9,12 @@ namespace UnityEngine
 		public static float time { get { return (float)s_time; } }
 		public static double timeAsDouble { get { return s_time; } }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get { return (float)s_unscaledTime; } }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return time; } }
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)s_realtime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 
 		public static float timeScale
 		{

@@ -16,7 +16,6 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
         public GameObject pointerEnter { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
-        public bool dragging { get; set; }
     }
 
     public struct RaycastResult

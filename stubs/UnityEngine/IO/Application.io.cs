@@ -24,7 +24,6 @@ namespace UnityEngine
 		}
 
 		public static string persistentDataPath { get { return Folder("persistent", true); } }
-		public static string temporaryCachePath { get { return Folder("cache", true); } }
 		public static string dataPath { get { return Folder("data", false); } }
 		public static string streamingAssetsPath { get { return Folder("streaming", false); } }
 	}

@@ -10,16 +10,7 @@ namespace UnityEngine
 		Action<AsyncOperation> m_completed;
 
 		public virtual bool isDone { get { return m_isDone; } }
-		public virtual float progress { get { return m_isDone ? 1f : m_progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-
-		// As in Unity, a handler added after completion is called at once.
-		public event Action<AsyncOperation> completed
-		{
-			add { if (m_isDone) value(this); else m_completed += value; }
-			remove { m_completed -= value; }
-		}
 
 		internal void SetProgress(float value) { m_progress = value; }
 

@@ -29,13 +29,6 @@ namespace UnityEngine
 			return obj;
 		}
 
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			if (string.IsNullOrEmpty(json)) return;
-			if (objectToOverwrite == null) throw new ArgumentNullException("objectToOverwrite");
-			Read(json, ref objectToOverwrite);
-		}
-
 		public static string ToJson(object obj) { return ToJson(obj, false); }
 
 		public static string ToJson(object obj, bool prettyPrint)

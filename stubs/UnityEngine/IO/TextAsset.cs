@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes; }
 
 		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
-		public byte[] bytes { get { return m_bytes; } }
 
 		public override string ToString() { return text; }
 	}

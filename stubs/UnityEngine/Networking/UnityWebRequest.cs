@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
 		public UnityWebRequest webRequest { get; internal set; }
 
 		public override bool isDone { get { webRequest.Sync(); return base.isDone; } }
-		public override float progress { get { return webRequest.downloadProgress; } }
 	}
 
 	public class UnityWebRequest : IDisposable
@@ -54,8 +53,6 @@ namespace UnityEngine.Networking
 		public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
 		public UnityWebRequest() { }
-		public UnityWebRequest(string url) { this.url = url; }
-		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
 		public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
 		{
@@ -66,18 +63,6 @@ namespace UnityEngine.Networking
 		}
 
 		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null); }
-
-		public static UnityWebRequest Post(string uri, string postData)
-		{
-			var upload = new UploadHandlerRaw(Encoding.UTF8.GetBytes(WebUtility.UrlEncode(postData ?? ""))) { contentType = "application/x-www-form-urlencoded" };
-			return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), upload);
-		}
-
-		public static UnityWebRequest Post(string uri, WWWForm formData)
-		{
-			var upload = new UploadHandlerRaw(formData.data) { contentType = formData.headers["Content-Type"] };
-			return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), upload);
-		}
 
 		public void SetRequestHeader(string name, string value) { m_requestHeaders[name] = value; }
 
@@ -97,7 +82,6 @@ namespace UnityEngine.Networking
 		public bool isDone { get { Sync(); return m_done; } }
 		public bool isNetworkError { get { Sync(); return m_done && m_networkError; } }
 		public bool isError { get { return isNetworkError; } }
-		public bool isHttpError { get { Sync(); return m_done && !m_networkError && m_code >= 400; } }
 		public long responseCode { get { Sync(); return m_done ? m_code : 0; } }
 
 		public string error
@@ -123,13 +107,6 @@ namespace UnityEngine.Networking
 
 		public float uploadProgress { get { Sync(); return m_done || m_gotHeaders ? 1f : 0f; } }
 		public ulong downloadedBytes { get { Sync(); return m_downloaded; } }
-
-		public string GetResponseHeader(string name)
-		{
-			var headers = GetResponseHeaders();
-			string value;
-			return headers != null && headers.TryGetValue(name, out value) ? value : null;
-		}
 
 		public Dictionary<string, string> GetResponseHeaders() { Sync(); return m_responseHeaders; }
 

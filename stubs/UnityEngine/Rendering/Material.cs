@@ -25,8 +25,6 @@ namespace UnityEngine
 
         T Get<T>(string name) { object v; return m_Props.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
 
-        public void SetFloat(string name, float value) { m_Props[name] = value; }
-        public float GetFloat(string name) { return Get<float>(name); }
         public void SetColor(string name, Color value) { m_Props[name] = value; }
         public void SetTexture(string name, Texture value) { m_Props[name] = value; }
 

@@ -7,14 +7,5 @@ namespace UnityEngine
 	{
 		// 0: not placed yet; -1: made while no scene was loaded.
 		internal int m_sceneHandle;
-
-		public Scene scene
-		{
-			get
-			{
-				SceneManager.Place(0);
-				return new Scene(transform.root.gameObject.m_sceneHandle);
-			}
-		}
 	}
 }

@@ -16,9 +16,6 @@ namespace UnityEngine.SceneManagement
 		public int handle { get { return m_handle; } }
 		public bool IsValid() { return entry != null; }
 		public string name { get { var e = entry; return e == null ? null : e.name; } }
-		public string path { get { var e = entry; return e == null ? "" : e.path; } }
-		public int buildIndex { get { var e = entry; return e == null ? -1 : e.buildIndex; } }
-		public bool isLoaded { get { var e = entry; return e != null && e.loaded; } }
 
 		// The scene's top-level objects in creation order (none for an invalid scene).
 		public GameObject[] GetRootGameObjects()
@@ -34,8 +31,6 @@ namespace UnityEngine.SceneManagement
 			return roots.ToArray();
 		}
 
-		public static bool operator ==(Scene a, Scene b) { return a.m_handle == b.m_handle; }
-		public static bool operator !=(Scene a, Scene b) { return a.m_handle != b.m_handle; }
 		public override bool Equals(object other) { return other is Scene && ((Scene)other).m_handle == m_handle; }
 		public override int GetHashCode() { return m_handle; }
 	}

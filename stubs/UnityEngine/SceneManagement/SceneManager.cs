@@ -44,17 +44,6 @@ namespace UnityEngine.SceneManagement
 
 		public static int sceneCount { get { return s_loaded.Count; } }
 
-		public static Scene GetActiveScene() { return new Scene(s_active == null ? 0 : s_active.handle); }
-
-		public static bool SetActiveScene(Scene scene)
-		{
-			var e = FindEntry(scene.handle);
-			if (e == null) return false;
-			Place(0);
-			s_active = e;
-			return true;
-		}
-
 		public static Scene GetSceneAt(int index)
 		{
 			if (index < 0 || index >= s_loaded.Count) throw new ArgumentException("Invalid scene index " + index);
@@ -81,8 +70,6 @@ namespace UnityEngine.SceneManagement
 			if (builder == null) { Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because no builder was registered for it"); return; }
 			Load(builder, mode);
 		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
 		// An unknown name gives an operation that completes with no scene.
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)

@@ -11,15 +11,11 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] string m_Text;
-            [SerializeField] Sprite m_Image;
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
             public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
         }
 
         [Serializable]
@@ -51,8 +47,6 @@ namespace UnityEngine.UI
             OptionData data = (m_Value >= 0 && m_Value < options.Count) ? options[m_Value] : new OptionData();
             if (m_CaptionText != null) m_CaptionText.text = data.text ?? "";
         }
-
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
 
         public void AddOptions(List<string> options)
         {

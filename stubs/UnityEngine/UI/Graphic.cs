@@ -20,7 +20,6 @@ namespace UnityEngine.UI
         // Unity fades the rendered alpha over the duration; nothing is rendered here.
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
         public virtual void SetAllDirty() { }
-        protected virtual void OnPopulateMesh(VertexHelper vh) { }
     }
 
     public abstract class MaskableGraphic : Graphic

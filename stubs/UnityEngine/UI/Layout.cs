@@ -8,8 +8,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
-    public class RectMask2D : UIBehaviour { }
-
     public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding { get; set; } = new RectOffset();
@@ -28,12 +26,7 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
     }
-
-    public class ContentSizeFitter : UIBehaviour { }
-
-    public class LayoutElement : UIBehaviour { }
 
     public static class LayoutRebuilder
     {
@@ -46,8 +39,6 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
         public float scaleFactor { get; set; } = 1f;
     }
-
-    public class GraphicRaycaster : UIBehaviour { }
 }
 
 namespace UnityEngine

@@ -19,12 +19,6 @@ namespace UnityEngine.UI
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
         public virtual float value { get { return m_Value; } set { Set(value); } }
 
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(minValue, maxValue) ? 0 : Mathf.InverseLerp(minValue, maxValue, value); }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
-
         protected virtual void Set(float input, bool sendCallback = true)
         {
             float newValue = Mathf.Clamp(input, minValue, maxValue);
@@ -43,8 +37,6 @@ namespace UnityEngine.UI
 
         [SerializeField] float m_Value;
         [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
-
-        public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         [SerializeField] float m_Size = 0.2f;
         public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
