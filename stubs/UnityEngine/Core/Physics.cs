@@ -25,8 +25,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct LayerMask
 	{
-		[SerializeField] int m_Mask;
-
 		static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
 		public static int NameToLayer(string layerName)

@@ -1,24 +1,18 @@
 // Stands in for Unity's UnityEngine.AsyncOperation and ResourceRequest: a yield instruction that the coroutine runner waits on through isDone.
-using System;
 
 namespace UnityEngine
 {
 	public class AsyncOperation : YieldInstruction
 	{
 		bool m_isDone;
-		float m_progress;
-		Action<AsyncOperation> m_completed;
 
 		public virtual bool isDone { get { return m_isDone; } }
 		public bool allowSceneActivation { get; set; } = true;
-
-		internal void SetProgress(float value) { m_progress = value; }
 
 		internal void Complete()
 		{
 			if (m_isDone) return;
 			m_isDone = true;
-			if (m_completed != null) m_completed(this);
 		}
 
 		internal static AsyncOperation Done()

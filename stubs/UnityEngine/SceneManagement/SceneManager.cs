@@ -159,7 +159,7 @@ namespace UnityEngine.SceneManagement
 			foreach (var p in s_pending.ToArray())
 			{
 				if (p.frame == Time.frameCount) continue;
-				if (!p.op.allowSceneActivation) { p.op.SetProgress(0.9f); continue; }
+				if (!p.op.allowSceneActivation) continue;
 				s_pending.Remove(p);
 				if (p.finish != null) p.finish();
 				p.op.Complete();
