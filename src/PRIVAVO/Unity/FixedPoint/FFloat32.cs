@@ -210,11 +210,6 @@ namespace PRIVAVO.Unity.FixedPoint
             return FloatValue.ToString();
         }
 
-        public string ToString(string format)
-        {
-            return FloatValue.ToString(format);
-        }
-
         public override bool Equals(object other)
         {
             if (other == null)
