@@ -1,4 +1,4 @@
-// Stands in for Unity's engine core: UnityEngine.Screen, SleepTimeout and SystemInfo (a fixed portrait phone screen).
+// Stands in for Unity's engine core: UnityEngine.Screen and SleepTimeout (a fixed portrait phone screen).
 namespace UnityEngine
 {
 	public sealed class SleepTimeout

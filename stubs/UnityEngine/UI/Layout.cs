@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.UI's masks, layout groups, fitters, CanvasScaler, GraphicRaycaster and RectOffset: they hold settings and lay out nothing.
+// Stands in for UnityEngine.UI's Mask, layout groups, CanvasScaler and RectOffset: they hold settings and lay out nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
