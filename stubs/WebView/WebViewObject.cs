@@ -4,13 +4,12 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	Action<string> m_callback;
 	bool m_visibility;
 	string m_loadingUrl;
 
 	public Action<string> LoadedCallBack { get; set; }
 
-	public void Init(Action<string> cb, bool transparent) { m_callback = cb; }
+	public void Init(Action<string> cb, bool transparent) { }
 
 	public void LoadURL(string url) { m_loadingUrl = url; }
 	public void LoadPostURL(string url, string postData) { m_loadingUrl = url; }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public static partial class Time
 	{
-		static double s_time, s_unscaledTime, s_realtime;
+		static double s_time, s_realtime;
 		static float s_timeScale = 1f;
 
 		public static float time { get { return (float)s_time; } }
@@ -27,14 +27,13 @@ namespace UnityEngine
 			frameCount++;
 			s_realtime += dt;
 			unscaledDeltaTime = dt < maximumDeltaTime ? dt : maximumDeltaTime;
-			s_unscaledTime += unscaledDeltaTime;
 			deltaTime = unscaledDeltaTime * s_timeScale;
 			s_time += deltaTime;
 		}
 
 		internal static void ResetAll()
 		{
-			s_time = s_unscaledTime = s_realtime = 0;
+			s_time = s_realtime = 0;
 			s_timeScale = 1f;
 			deltaTime = unscaledDeltaTime = 0f;
 			frameCount = 0;

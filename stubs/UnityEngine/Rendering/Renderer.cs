@@ -34,9 +34,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] m_Positions = new Vector3[0];
-
-        public void SetPositions(Vector3[] positions) { m_Positions = (Vector3[])positions.Clone(); }
+        public void SetPositions(Vector3[] positions) { }
     }
 
     public class Mesh : Object
