@@ -3,21 +3,18 @@ namespace UnityEngine
 {
 	public static partial class Time
 	{
-		static double s_time, s_unscaledTime, s_realtime;
+		static double s_time, s_realtime;
 		static float s_timeScale = 1f;
 
 		public static float time { get { return (float)s_time; } }
 		public static double timeAsDouble { get { return s_time; } }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get { return (float)s_unscaledTime; } }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return time; } }
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)s_realtime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 
 		public static float timeScale
 		{
@@ -30,14 +27,13 @@ namespace UnityEngine
 			frameCount++;
 			s_realtime += dt;
 			unscaledDeltaTime = dt < maximumDeltaTime ? dt : maximumDeltaTime;
-			s_unscaledTime += unscaledDeltaTime;
 			deltaTime = unscaledDeltaTime * s_timeScale;
 			s_time += deltaTime;
 		}
 
 		internal static void ResetAll()
 		{
-			s_time = s_unscaledTime = s_realtime = 0;
+			s_time = s_realtime = 0;
 			s_timeScale = 1f;
 			deltaTime = unscaledDeltaTime = 0f;
 			frameCount = 0;

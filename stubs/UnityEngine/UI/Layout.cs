@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.UI's masks, layout groups, fitters, CanvasScaler, GraphicRaycaster and RectOffset: they hold settings and lay out nothing.
+// Stands in for UnityEngine.UI's Mask, layout groups, CanvasScaler and RectOffset: they hold settings and lay out nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,8 +7,6 @@ namespace UnityEngine.UI
     {
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
-
-    public class RectMask2D : UIBehaviour { }
 
     public abstract class LayoutGroup : UIBehaviour
     {
@@ -28,12 +26,7 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
     }
-
-    public class ContentSizeFitter : UIBehaviour { }
-
-    public class LayoutElement : UIBehaviour { }
 
     public static class LayoutRebuilder
     {
@@ -46,8 +39,6 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
         public float scaleFactor { get; set; } = 1f;
     }
-
-    public class GraphicRaycaster : UIBehaviour { }
 }
 
 namespace UnityEngine
