@@ -1,4 +1,4 @@
-// Stand-in for DOTween's Tween, Tweener, TweenerCore, DOTween.To, DOVirtual.EasedValue and its enums and delegates: tweens that run for real on the frame loop.
+// Stand-in for DOTween's Tween, Tweener, TweenerCore, DOTween.To and its enums and delegates: tweens that run for real on the frame loop.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -98,14 +98,6 @@ namespace DG.Tweening
         {
             return new TweenerCore<Color>(getter, setter, endValue, duration,
                 (a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t));
-        }
-    }
-
-    public static class DOVirtual
-    {
-        public static float EasedValue(float from, float to, float lifetimePercentage, Ease easeType)
-        {
-            return from + (to - from) * EaseManager.Evaluate(easeType, lifetimePercentage);
         }
     }
 }
