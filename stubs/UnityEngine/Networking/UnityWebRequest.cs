@@ -41,6 +41,7 @@ namespace UnityEngine.Networking
 		bool m_done, m_gotHeaders, m_networkError;
 		long m_code, m_length = -1;
 		ulong m_downloaded;
+		int m_sentFrame;
 		string m_error;
 		Dictionary<string, string> m_receivedHeaders, m_responseHeaders;
 
@@ -73,6 +74,7 @@ namespace UnityEngine.Networking
 			m_cancel = new CancellationTokenSource();
 			if (timeout > 0) m_cancel.CancelAfter(timeout * 1000);
 			var token = m_cancel.Token;
+			m_sentFrame = Time.frameCount;
 			Task.Run(() => Transfer(token));
 			return m_op;
 		}
@@ -182,9 +184,11 @@ namespace UnityEngine.Networking
 
 		void Post(Report report) { lock (m_reports) m_reports.Enqueue(report); }
 
-		// On the main thread: hands over what the transfer has reported so far.
+		// On the main thread: hands over what the transfer has reported so far, from the frame after the
+		// one it was sent in, as Unity updates a request between frames.
 		internal void Sync()
 		{
+			if (Time.frameCount == m_sentFrame) return;
 			while (!m_done)
 			{
 				Report r;
