@@ -1,4 +1,4 @@
-// Stands in for the game's server: an HTTP listener on 127.0.0.1 answering the paths the boot calls, from the data files beside it.
+// Stands in for the game's server: an HTTP listener on 127.0.0.1 answering the paths the boot calls, from the data files beside it, and serving its own plain pages.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -95,6 +95,17 @@ namespace GameServer
 			var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			response.AddHeader("Scramble-Date", now.ToString());
 
+			// The stand-in's own web pages (the terms named by the config's contract_url, the information list), plain.
+			if (path.StartsWith("pages/"))
+			{
+				var page = Path.Combine(m_dataDir, path);
+				if (!File.Exists(page)) { response.StatusCode = 404; return; }
+				var html = File.ReadAllBytes(page);
+				response.ContentType = "text/html; charset=utf-8";
+				response.OutputStream.Write(html, 0, html.Length);
+				return;
+			}
+
 			JsonObject body = null;
 			if (request.HasEntityBody)
 				using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
@@ -117,6 +128,7 @@ namespace GameServer
 					config["api_server"] = baseUrl;
 					config["file_server"] = baseUrl;
 					config["host_name"] = request.Url.Host;
+					config["contract_url"] = baseUrl + (string)config["contract_url"];
 					Reply(response, Envelope(new JsonObject { ["server_config"] = config }));
 					return;
 				case "api/accounts/get_token":

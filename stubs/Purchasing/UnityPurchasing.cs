@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): a billing service whose store answers every purchase unpaid.
+// Stand-in for Unity IAP (UnityEngine.Purchasing): a billing service whose store answers every purchase unpaid, unless a test's own call sets a paid answer.
 using System;
 using System.Collections.Generic;
 
@@ -58,6 +58,8 @@ namespace UnityEngine.Purchasing
 
 	public class PurchaseEventArgs
 	{
+		internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
+
 		public Product purchasedProduct { get; private set; }
 	}
 
@@ -96,6 +98,16 @@ namespace UnityEngine.Purchasing
 		public static void Unpaid(IStoreListener listener, Product product)
 		{
 			listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+		}
+
+		// A paid answer with this receipt, for a test's own call to set as purchaseAnswer.
+		public static Action<IStoreListener, Product> Paid(string receipt)
+		{
+			return (listener, product) =>
+			{
+				product.receipt = receipt;
+				listener.ProcessPurchase(new PurchaseEventArgs(product));
+			};
 		}
 
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)

@@ -17,19 +17,13 @@ namespace Scramble.Lib.File {
 		//AndroidJavaObjectを始めて呼んだ時だけ更新するように
 		private static string _ApplicationStoragePath = null;
 		/// <summary>
-		/// On Android the path is fetched once from the Java plugin and then cached; elsewhere it is
-		/// the desktop folder beside the data folder.
+		/// The path is fetched once from the Android Java plugin and then cached; it needs the
+		/// Android player to be running.
 		/// </summary>
 		public static string ApplicationStoragePath
 		{
 			get
 			{
-				if (_ApplicationStoragePath == null && Application.platform != RuntimePlatform.Android)
-				{
-					// pc版のディレクトリ (DeleteAllGenerateFiles と同じ場所)
-					_ApplicationStoragePath = Application.dataPath + "/../LocalFiles";
-					Directory.CreateDirectory(_ApplicationStoragePath);
-				}
 				if (_ApplicationStoragePath == null)
 				{
 					AndroidJavaClass win = new AndroidJavaClass("com.norberex.scramblejavaplugin.ScrambleCustomUnityPlayerActivity");
