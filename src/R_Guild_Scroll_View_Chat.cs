@@ -345,7 +345,7 @@ public class SceneRoot_Guild_InfinityScrollView_Chat : CommonLib.UI.UGUILibrary.
         int skipedIndex = GetLocaltionWithSkip(indexReload);
 
         Vector3 locationOffset = Vector3.zero;
-        if (locationType == LocationType.LocalPosition)
+        if (locationType == eLocationType.USE_INPUT_DATA)
         {
             locationOffset.x = obj.transform.localPosition.x;
             locationOffset.y = obj.transform.localPosition.y;

@@ -64,7 +64,7 @@ public class SceneRoot_Guild_Search_InfinityScrollView : CommonLib.UI.UGUILibrar
         int skipedIndex = GetLocaltionWithSkip(indexReload);
 
         Vector3 locationOffset = Vector3.zero;
-        if (locationType == LocationType.LocalPosition)
+        if (locationType == eLocationType.USE_INPUT_DATA)
         {
             locationOffset.x = obj.transform.localPosition.x;
             locationOffset.y = obj.transform.localPosition.y;

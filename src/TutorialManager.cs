@@ -622,8 +622,9 @@ public class TutorialManager : MonoBehaviour
 
         UserMyDeckList deckList = pool.GetList(ServerDataPool.eDataType.UserMyDeckData) as UserMyDeckList;
 
-        // Only the Regular deck is read; a null list or deck would throw here.
-        AbstractUserDeckData deck = deckList.GetDeck(deckList.GetActiveDeckId());
+        // Only deck 1 is read, the apprentice deck the tutorial battle also plays
+        // (FSMCustomAction.GetBattleData); a null list or deck would throw here.
+        AbstractUserDeckData deck = deckList.GetDeck(1);
 
         UserCardData[] card = deck.GetCardList();
         HashSet<string> abHashSet = new HashSet<string>();

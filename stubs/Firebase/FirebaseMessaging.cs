@@ -5,7 +5,7 @@ namespace Firebase.Messaging
 {
 	public sealed class FirebaseMessage
 	{
-		public string From { get; set; }
+		public string From { get; private set; }
 	}
 
 	public sealed class TokenReceivedEventArgs : EventArgs

@@ -11,13 +11,11 @@ namespace Utage
 		public AdvGraphicOperaitonArg(AdvCommand command, AdvGraphicInfo graphic, float fadeTime = 0f)
 		{
 			Command = command;
-			Graphic = graphic;
 			FadeTime = fadeTime;
 			if (graphic != null) graphic.Command = command;
 		}
 
 		public AdvCommand Command { get; private set; }
-		public AdvGraphicInfo Graphic { get; private set; }
 		public float FadeTime { get; private set; }
 	}
 
@@ -100,11 +98,8 @@ namespace Utage
 		public AdvGraphicBase RenderObject { get; set; }
 		public AdvRenderTextureSpace RenderTextureSpace { get; set; }
 
-		public AdvGraphicInfo LastResource { get; private set; }
-
 		internal void Draw(AdvGraphicOperaitonArg arg)
 		{
-			LastResource = arg.Graphic;
 			if (TargetObject != null && arg.Command != null) TargetObject.SetCommandArg(arg.Command);
 		}
 	}

@@ -16,12 +16,10 @@ namespace Utage
 		public StringGrid(string name, string sheetName, CsvType type)
 		{
 			Name = name;
-			SheetName = sheetName;
 			Type = type;
 		}
 
 		public string Name { get; private set; }
-		public string SheetName { get; private set; }
 		public CsvType Type { get; private set; }
 		public List<StringGridRow> Rows { get; } = new List<StringGridRow>();
 

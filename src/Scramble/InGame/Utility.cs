@@ -7,6 +7,7 @@ using Scramble.Lib.Photon;
 using UnityEngine;
 using Norberex.BaseSystem;
 
+using UnityEngine.Assertions;
 using System;
 using Scramble.Game.Master;
 

@@ -17,11 +17,9 @@ namespace UnityEngine
 
 	public class Logger : ILogger
 	{
-		public Logger(ILogHandler logHandler) { this.logHandler = logHandler; logEnabled = true; filterLogType = LogType.Log; }
-		public ILogHandler logHandler { get; set; }
-		public bool logEnabled { get; set; }
-		public LogType filterLogType { get; set; }
-		public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
+		public Logger(ILogHandler logHandler) { this.logHandler = logHandler; }
+		public ILogHandler logHandler { get; }
+		public void LogException(Exception exception, Object context) { logHandler.LogException(exception, context); }
 	}
 
 	public static partial class Debug
@@ -44,7 +42,6 @@ namespace UnityEngine
 		{
 			if (type != LogType.Log || s_verbose)
 				Console.Error.WriteLine("[" + type + "] " + message + (stackTrace.Length > 0 ? "\n" + stackTrace : ""));
-			Application.RaiseLog(message, stackTrace, type);
 		}
 
 		static string Str(object message) { return message == null ? "Null" : message.ToString(); }

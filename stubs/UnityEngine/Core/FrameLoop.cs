@@ -8,40 +8,21 @@ namespace UnityEngine
 	{
 		static readonly List<Object> s_destroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<Object, double>> s_timedDestroys = new List<KeyValuePair<Object, double>>();
-		static float s_fixedAccumulator;
 
-		// Hooks other parts of the stand-in run each frame (tweens, web requests...): before Update, after LateUpdate.
+		// A hook other parts of the stand-in run each frame before Update (tweens, web requests...).
 		public static event Action BeforeUpdate;
-		public static event Action AfterLateUpdate;
-
-		// True while Step runs a frame.
-		public static bool inFrame { get; private set; }
 
 		public static void Step(float dt = 1f / 60f)
-		{
-			inFrame = true;
-			try { RunFrame(dt); }
-			finally { inFrame = false; }
-		}
-
-		static void RunFrame(float dt)
 		{
 			ProcessDestroys();
 			Time.Advance(dt);
 			Lifecycle.RunStarts();
-			s_fixedAccumulator += Time.deltaTime;
-			while (s_fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
-			{
-				s_fixedAccumulator -= Time.fixedDeltaTime;
-				Lifecycle.RunAll("FixedUpdate");
-			}
 			if (BeforeUpdate != null) BeforeUpdate();
 			Lifecycle.RunAll("Update");
 			Scheduler.RunInvokes();
 			Scheduler.RunCoroutines(false);
 			Lifecycle.RunStarts();
 			Lifecycle.RunAll("LateUpdate");
-			if (AfterLateUpdate != null) AfterLateUpdate();
 			Scheduler.RunCoroutines(true);
 			for (int i = s_timedDestroys.Count - 1; i >= 0; i--)
 				if (s_timedDestroys[i].Value <= Time.timeAsDouble)
@@ -75,7 +56,6 @@ namespace UnityEngine
 			Scheduler.Clear();
 			s_destroyQueue.Clear();
 			s_timedDestroys.Clear();
-			s_fixedAccumulator = 0f;
 			Time.ResetAll();
 			Application.ResetQuit();
 			Input.ResetAll();

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)s_realtime; } }
@@ -37,7 +36,6 @@ namespace UnityEngine
 			s_timeScale = 1f;
 			deltaTime = unscaledDeltaTime = 0f;
 			frameCount = 0;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 }

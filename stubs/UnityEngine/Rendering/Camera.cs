@@ -19,7 +19,7 @@ namespace UnityEngine
             }
         }
 
-        public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
+        public static Camera main { get { return allCameras.FirstOrDefault(c => c.gameObject.CompareTag("MainCamera")); } }
 
         const float NearClipPlane = 0.3f;
 

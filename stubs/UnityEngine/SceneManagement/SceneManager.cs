@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
 		{
 			public int handle;
 			public string key, name, path;
-			public int buildIndex;
 			public bool loaded;
 		}
 
@@ -127,7 +126,7 @@ namespace UnityEngine.SceneManagement
 			var e = new Entry
 			{
 				handle = ++s_nextHandle, key = builder.key, name = LastPart(builder.key),
-				path = "Assets/" + builder.key + ".unity", buildIndex = s_builders.IndexOf(builder), loaded = true
+				path = "Assets/" + builder.key + ".unity", loaded = true
 			};
 			s_loaded.Add(e);
 			if (s_active == null) s_active = e;

@@ -24,7 +24,6 @@ namespace UnityEngine.UI
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public Vector2 velocity { get; set; }
 
         public Vector2 normalizedPosition
         {
@@ -51,7 +50,8 @@ namespace UnityEngine.UI
             set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
         }
 
-        public virtual void StopMovement() { velocity = Vector2.zero; }
+        // Nothing scrolls on by inertia here, so there is nothing to stop.
+        public virtual void StopMovement() { }
 
         public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) { }

@@ -20,6 +20,14 @@ namespace CommonLib.UI.UGUILibrary
             LocalPosition,
             /// <summary>An item is placed at overrideX, with y laid out down from overrideY.</summary>
             Override,
+            /// <summary>LocalPosition under the name the skip result list uses.</summary>
+            Relative = LocalPosition,
+        }
+
+        /// <summary>LocalPosition under the name the guild lists use.</summary>
+        public static class eLocationType
+        {
+            public const LocationType USE_INPUT_DATA = LocationType.LocalPosition;
         }
 
         public ScrollRect scrollRect;

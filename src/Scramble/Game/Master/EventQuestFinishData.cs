@@ -35,7 +35,7 @@ namespace Scramble.Game.Master
 			if ( completed_mission_ids == null ) {
 				return false ;
 			}
-			return Extensions.Contains( completed_mission_ids, mission_id ) ;
+			return completed_mission_ids.Contains( mission_id ) ;
 		}
 
 		/// <summary>

@@ -48,7 +48,7 @@ namespace Scramble.Game.Master
 				return false;
 			}
 
-			return Extensions.Contains(completed_mission_ids, mission_id);
+			return completed_mission_ids.Contains( mission_id);
 		}
 
 		public static QuestFinishData GetData()

@@ -1359,14 +1359,14 @@ namespace Scramble.InGame.Controller
     public void SendSelectCardOrder(int useCardOwner, int deckIndex, int scheduledTime)
     {
       int orderId = m_order.GetNewOrderId();
-      int type = (int)OrderType.SELECT_CARD;
+      int type = (int)GameDefines.PhotonOrderType.SELECT_CARD;
       SendOrder(orderId, useCardOwner, type, scheduledTime, deckIndex, 0, 0, 0, 0);
     }
 
     public void SendUseCardOrder(int useCardOwner, int deckIndex, int x, int z, int scheduledTime)
     {
       int orderId = m_order.GetNewOrderId();
-      int type = (int)OrderType.USE_CARD;
+      int type = (int)GameDefines.PhotonOrderType.USE_CARD;
       InGameDebugLog.PutReplayLog(orderId, useCardOwner, scheduledTime, deckIndex, x, z);
       SendOrder(orderId, useCardOwner, type, scheduledTime, deckIndex, 0, x, z, 0);
     }
@@ -1382,12 +1382,12 @@ namespace Scramble.InGame.Controller
       OrderBase orderBase = null;
       switch (orderType)
       {
-        case (int)OrderType.SELECT_CARD:
+        case (int)GameDefines.PhotonOrderType.SELECT_CARD:
           orderBase = new SelectCardOrder(orderId, arg1, (Player.ConnectionType)orderOwner,
                                           new BoardTime(scheduledTime));
           break;
 
-        case (int)OrderType.USE_CARD:
+        case (int)GameDefines.PhotonOrderType.USE_CARD:
           F32Vector3 spawnBasePos;
           spawnBasePos = new F32Vector3();
           spawnBasePos.x.SetValue(arg3);
@@ -1407,7 +1407,7 @@ namespace Scramble.InGame.Controller
 
           break;
 
-        case (int)OrderType.ANIM_EVENT_TRIGGER:
+        case (int)GameDefines.PhotonOrderType.ANIM_EVENT_TRIGGER:
           orderBase = new AnimEventOrder(orderId, arg1);
           break;
       }
@@ -1420,7 +1420,7 @@ namespace Scramble.InGame.Controller
       int orderId = m_order.GetNewOrderId();
       // カードは使用時にOwnerを積むがこちらは再生時に積むので見る側の色が積まれる
       int player = (int)Utility.GetMyDeviceConnectionType();
-      int type = (int)OrderType.ANIM_EVENT_TRIGGER;
+      int type = (int)GameDefines.PhotonOrderType.ANIM_EVENT_TRIGGER;
 
       int schduled = m_time.boardTime.milliSec;
 

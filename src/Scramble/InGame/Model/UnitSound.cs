@@ -35,7 +35,7 @@ namespace Scramble.InGame.Model
 			m_spawnVoice = master.spawn_voice;
 			m_spawnSe = master.spawn_se;
 			attackVoice = master.attack_voice;
-			// Zero would never let the attack voice play through the modulo; 1 means every attack.
+			// Zero would make the attack voice's modulo throw; 1 means every attack.
 			attackVoiceIntervalCount = master.attack_voice_interval_count > 0 ? master.attack_voice_interval_count : 1;
 			abilityVoice = master.ability_voice;
 			attackSe = master.attack_se;

@@ -295,8 +295,7 @@ namespace Scramble.InGame.Model
                     // 攻撃時声
                     if (owner.unitAttack.attackVoiceCount % owner.unitSound.attackVoiceIntervalCount == 0 && !string.IsNullOrEmpty(owner.unitSound.attackVoice)) {
                         // The voice plays on every attackVoiceIntervalCount-th attack, counting
-                        // only once the spawn voice has ended. An interval of zero would make the
-                        // modulo throw.
+                        // only once the spawn voice has ended.
                         Utility.PlayVoice(owner.unitSound.attackVoice, null);
                     }
                     // SEだと被っちゃって楽しくないのでボイスを使っている

@@ -145,7 +145,7 @@ namespace Scramble.Game.World.Common.Skip
 			obj.transform.name = "item_" + indexReload;
 			int itemHiddenCount = GetLocaltionWithSkip(indexReload);
 			Vector3 pos = Vector3.zero;
-			if (locationType == LocationType.LocalPosition)
+			if (locationType == LocationType.Relative)
 			{
 				pos.x = obj.transform.localPosition.x;
 				pos.y = obj.transform.localPosition.y;
