@@ -37,6 +37,7 @@ namespace Scramble.Game.Api{
 			pool.Clear(ServerDataPool.eDataType.ShopGoldData);
 			pool.Clear(ServerDataPool.eDataType.ShopItemData);
 			pool.Clear(ServerDataPool.eDataType.ShopPremiumData);
+			pool.Clear(ServerDataPool.eDataType.ShopPassData);
 			pool.Clear(ServerDataPool.eDataType.ShopCardData);
 			pool.Clear(ServerDataPool.eDataType.ShopRefreshData);
 			// ShopDailyData is cleared here but added only after the sort fields are filled in
@@ -50,6 +51,7 @@ namespace Scramble.Game.Api{
 			pool.AddData(ServerDataPool.eDataType.ShopGoldData,     this.golds);
 			pool.AddData(ServerDataPool.eDataType.ShopItemData,     this.items);
 			pool.AddData(ServerDataPool.eDataType.ShopPremiumData,  this.premium_shops);
+			pool.AddData(ServerDataPool.eDataType.ShopPassData,     this.premium_shops.passes);
 			pool.AddData(ServerDataPool.eDataType.ShopCardData,     this.card_shop);
 			
 			// Throws if daily_shop is null, and this happens after the pool has already been

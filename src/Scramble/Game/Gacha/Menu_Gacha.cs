@@ -133,8 +133,8 @@ namespace Scramble.Game.Gacha
             //初期表示タブページ
             GachaTab.eTab initTab = GachaTab.eTab.Premium;
 
-            // A valid id keeps the Premium default and is later passed to the page; an unknown id
-            // is reset to 0 so no page looks for it.
+            // A valid id opens the tab that holds it (Event or Premium) and is later passed to the
+            // page; an unknown id is reset to 0 so no page looks for it.
             if (openGachaId != 0)
             {
                 GachaMasterData openGachaData = GachaMasterData.GetWithId(openGachaId);
@@ -146,6 +146,10 @@ namespace Scramble.Game.Gacha
                     if (isPremium)
                     {
                         initTab = GachaTab.eTab.Premium;
+                    }
+                    else
+                    {
+                        initTab = GachaTab.eTab.Event;
                     }
                 }
                 else

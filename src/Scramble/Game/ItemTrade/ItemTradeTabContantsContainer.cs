@@ -46,8 +46,7 @@ namespace Scramble.Game.ItemTrade
             
                 for (int i = 0; i < data.Length; i++)
                 {
-                    // The banner is picked by order, but the data item passed with it is data[i]
-                    // in array order, so the two can come from different entries.
+                    // Banners are laid out by order.
                     var bannerItem = ShopExchangeData.GetShopExchangeDataForOrder(data, i);
 
                     if (m_bannerContants.Count - 1 < i)
@@ -55,7 +54,7 @@ namespace Scramble.Game.ItemTrade
                         m_bannerContants.Add(new ItemTradeContantsContainer());
                     }
                     
-                    m_bannerContants[i].Setup(bannerItem.shop_exchange_products, data[i], i, m_scrollView.contantsParent , scrollParent,scrollObject, banner, tradeItem, onBannerClickedAction, onTradeAction);
+                    m_bannerContants[i].Setup(bannerItem.shop_exchange_products, bannerItem, i, m_scrollView.contantsParent , scrollParent,scrollObject, banner, tradeItem, onBannerClickedAction, onTradeAction);
                     // Each banner's own list stays hidden until its banner is opened.
                     m_bannerContants[i].SetScrollViewActive(false);
                 }

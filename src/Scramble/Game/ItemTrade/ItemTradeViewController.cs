@@ -184,10 +184,9 @@ namespace Scramble.Game.ItemTrade
             
             yield return null;
 
-            // The banner index is applied to the unsorted filtered array here, while UpdateView
-            // uses GetShopExchangeDataForOrder.
-            var item = m_dataModel.Where(x => x.shop_type == shopIndex).ToArray()[currentBannerIndex]
-                    .shop_exchange_products[currentTradeItemIndex];
+            // The indices are positions by order, as UpdateView and the rows read them.
+            var item = ShopExchangeData.GetShopExchangeDataForOrder(m_dataModel.Where(x => x.shop_type == shopIndex).ToArray(), currentBannerIndex)
+                    .GetProductDataForOrder(currentTradeItemIndex);
 
             bool isSuccess = true;
 
@@ -238,10 +237,10 @@ namespace Scramble.Game.ItemTrade
             // 現在の情報から必要なアイテム名を取ってくる
             currentTradeItemIndex = index;
 
-            var model = m_dataModel.Where(x => x.shop_type == shopIndex).ToArray()[currentBannerIndex];
+            var model = ShopExchangeData.GetShopExchangeDataForOrder(m_dataModel.Where(x => x.shop_type == shopIndex).ToArray(), currentBannerIndex);
             var itemMaster = ItemMasterData.GetMaster(model.currency_item_id);
 
-            var item = model.shop_exchange_products[currentTradeItemIndex];
+            var item = model.GetProductDataForOrder(currentTradeItemIndex);
 
             if(item.IsUserOwnedItem())
             {

@@ -374,6 +374,13 @@ namespace Scramble.Game.Home.Trophy
                         m_onCloseCB();
                     }
                     break;
+
+                case MenuParts_GiftTrophy_Button.eButton.AllReceive:
+
+                    // Claims every mission of the current page whose count is reached.
+                    SetEnableBtn(false);
+                    StartCoroutine(ReceiveFlow(ReceiveType.All, m_nowPageIds.ToArray()));
+                    break;
             }
         }
         private void OnClickTabBtn(TrophyMasterData.eCategoryType categoryType)
