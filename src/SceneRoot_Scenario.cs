@@ -78,7 +78,7 @@ public class SceneRoot_Scenario : AbstractSceneRoot
 		bool isPractice = regex.IsMatch(m_fileName);
 
 		// 直前がリザルトの場合もTipsを出さない
-		bool isResult = (Norberex.BaseSystem.Scene.SceneChanger.Instance.latestScenePath == "Battle/Result");
+		bool isResult = (Norberex.BaseSystem.Scene.SceneChanger.Instance.latestScenePath == "Result");
 
 		if( !isPractice && !isResult )
 		{

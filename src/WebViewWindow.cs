@@ -313,7 +313,7 @@ public class WebViewWindow : MonoBehaviour
             string url = data.m_url;
             if (data.m_pageType == type)
             {
-                if (url.IndexOf("%API_SERVER_DOMAIN%") != 1)
+                if (url.IndexOf("%API_SERVER_DOMAIN%") != -1)
                 {
                     url = url.Replace("%API_SERVER_DOMAIN%", Main.SelectServerURL.ApiServer);
                     if (!CheckForceHttpsDomain(url))

@@ -18,18 +18,19 @@ namespace CriMana
 
 		public Status status { get; private set; }
 		public MovieInfo movieInfo { get; private set; }
-		public string moviePath { get; private set; }
-		public float volume { get; private set; }
 
+		string m_path;
+		float m_volume = 1f;
+		int m_draw;
+		int m_skip;
 		bool m_loop;
 		bool m_paused;
 		float m_time;
 
-		public Player() { volume = 1f; }
-
-		public void SetFile(string path) { moviePath = path; }
+		public void SetFile(string path) { m_path = path; }
+		public void SetQuality(int draw, int skip) { m_draw = draw; m_skip = skip; }
 		public void Loop(bool sw) { m_loop = sw; }
-		public void SetVolume(float v) { volume = v; }
+		public void SetVolume(float v) { m_volume = v; }
 		public void Pause(bool sw) { m_paused = sw; }
 
 		public void Start()

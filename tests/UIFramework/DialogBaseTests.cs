@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using CommonLib.UI.UGUILibrary;
 using UnityEngine;
@@ -43,6 +44,49 @@ namespace Tests.UIFramework
             Assert.True(FrameLoop.RunUntil(() => dialog == null, 120));
 
             Assert.Equal(1, closed);
+        }
+
+        [Fact]
+        public void AKeptDialogReopenedLeavesTheOpenCountOnceWhenClosedTwice()
+        {
+            var root = new GameObject("Root");
+            var dialogs = root.AddComponent<DialogManager>();
+            root.AddComponent<Norberex.BaseSystem.Device.DeviceKeyListener>();
+            root.AddComponent<Menu_NowLoading>();
+            var layers = ScriptableObject.CreateInstance<Scramble.Game.Common.BackEventListenerLayerList>();
+            layers.layers.Add("UIPopup");
+            Resources.Register("BackEventListenerLayerList", layers);
+            // The dialog root prefab's references, put in place of the loaded one.
+            var uiRoot = new GameObject("UIRoot(Dialog)", typeof(RectTransform), typeof(CanvasScaler)).AddComponent<DialogUIRoot>();
+            uiRoot.uiAnchor = uiRoot.gameObject.AddComponent<Canvas>();
+            uiRoot.fadePanel = new GameObject("Fade", typeof(RectTransform)).AddComponent<CanvasGroup>();
+            uiRoot.dialogBgPanel = new GameObject("Bg", typeof(RectTransform)).AddComponent<CanvasGroup>();
+            uiRoot.dialogMask = new GameObject("Mask").transform;
+            uiRoot.animationCurveTemplate = uiRoot.gameObject.AddComponent<AnimationCurveTweener>();
+            uiRoot.animationCurveTemplate.tweenCurveGroups = new List<AnimationCurveGroupData> { new AnimationCurveGroupData { tweenCurves = new List<TweenCurveData>() } };
+            typeof(DialogManager).GetField("_dialogUIRoot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialogs, uiRoot);
+            var prefab = GameObject.CreatePrefab("KeptDialog");
+            prefab.AddComponent<RectTransform>();
+            prefab.AddComponent<DialogBase>();
+            Resources.Register("Test/KeptDialog", prefab);
+
+            // As PauseView keeps its windows: hidden on close, shown again with ExecuteOpenAnime.
+            var dialog = dialogs.CreateDialog<DialogBase>("Test/KeptDialog");
+            dialog.isNotDestroyWhenCompleteClose = true;
+            dialog.OnCompleteCloseCallback += () => dialog.gameObject.SetActive(false);
+            Assert.Equal(1, dialogs.OpenDialogCount);
+            for (int i = 0; i < 2; i++)
+            {
+                if (i > 0)
+                {
+                    dialog.gameObject.SetActive(true);
+                    dialog.ExecuteOpenAnime();
+                }
+                Assert.True(FrameLoop.RunUntil(() => dialog.IsBtnValid(), 120));
+                dialog.OnClose();
+                Assert.True(FrameLoop.RunUntil(() => !dialog.gameObject.activeSelf, 120));
+                Assert.Equal(0, dialogs.OpenDialogCount);
+            }
         }
     }
 }

@@ -7,7 +7,8 @@ namespace CommonLib.UI.UGUILibrary
     /// <summary>
     /// Base of the pop-up dialogs made by DialogManager. The dialog opens with the PopupAnim
     /// animation on Start (or on Init when IsStartEnable is off), closes with OnClose, and after the
-    /// close animation leaves the dialog count, runs OnCloseCompleteCallback and is destroyed.
+    /// close animation leaves the dialog count (once: a kept dialog opened again is not counted again),
+    /// runs OnCloseCompleteCallback and is destroyed.
     /// </summary>
     public class DialogBase : PopupAnim
     {
@@ -30,6 +31,7 @@ namespace CommonLib.UI.UGUILibrary
         public bool isNotDestroyWhenCompleteClose { get; set; }
 
         private bool m_isClosing;
+        private bool m_isRemoved;
 
         IEnumerator Start()
         {
@@ -116,7 +118,11 @@ namespace CommonLib.UI.UGUILibrary
             {
                 OnCompleteCloseCallback = onCompleteClose;
 
-                DialogManager.Instance.RemoveDialog(this);
+                if (!m_isRemoved)
+                {
+                    m_isRemoved = true;
+                    DialogManager.Instance.RemoveDialog(this);
+                }
 
                 if (OnCloseCompleteCallback != null)
                 {

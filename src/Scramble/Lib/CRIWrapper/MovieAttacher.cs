@@ -97,6 +97,7 @@ namespace Scramble.Lib.CRIWrapper
 			player.Stop();
 			m_onFinished = callback;
 			player.SetFile(path);
+			player.SetQuality(quarity.draw, quarity.skip);
 			player.Loop(loop);
 			player.Start();
 		}
