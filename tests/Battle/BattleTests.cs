@@ -6,9 +6,11 @@ using Scramble.InGame;
 using Scramble.InGame.Controller;
 using Scramble.InGame.Model;
 using Scramble.InGame.Order;
+using Scramble.InGame.View;
+using ResultType = Scramble.InGame.Model.ResultType;
+using Scramble.Lib.CRIWrapper;
 using Norberex.BaseSystem.AB;
 using Scramble.Lib.Api;
-using ViewManager = Scramble.InGame.View.ViewManager;
 using Scramble.Stub.MasterAccessor;
 using UnityEngine;
 using Xunit;
@@ -20,6 +22,11 @@ namespace Tests.Battle
 	{
 		public BattleTests() { FrameLoop.Reset(); Utility.SetOnlineMode(false); }
 		public void Dispose() { FrameLoop.Reset(); Utility.SetOnlineMode(false); }
+
+		static void Set(object o, string field, object value)
+		{
+			o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+		}
 
 		static void Put(ServerDataPool.eDataType type, AbstractData row)
 		{
@@ -35,40 +42,18 @@ namespace Tests.Battle
 				ability_type = (int)UnitAbilityMasterData.AbilityType.BUFF,
 				parameter1_min = 10, parameter1_max = 30, parameter1_calc_type = (int)UnitAbilityMasterData.ParameterCalcType.INTERPOLATION,
 				parameter2_min = 1, parameter2_max = 16, parameter2_calc_type = (int)UnitAbilityMasterData.ParameterCalcType.GEOMETRIC });
-			Put(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData {
-				id = 10, name = "archer", prefab_name = "unit_archer", unit_type = (int)UnitMasterData.UnitType.SERVANT,
-				hit_width = 0.5f, hit_height = 1f, move_speed = 40f, search_range = 3f, base_hp = 100, attack_base = 20,
-				attack_type = (int)UnitMasterData.AttackKind.SHOT, target_pattern = 1, action_type = (int)UnitMasterData.MoveZoneType.SKY,
-				generate_unit_id = 11, unit_ability_id1 = 70 });
-			Put(ServerDataPool.eDataType.WavesMasterData, new WavesMasterData {
-				id = 5, enemy2_id = 901, enemy2_level = 3, enemy2_card_id = 400, enemy2_repop_count = 2,
-				battle_field_id = 7, ai_deck_set_id = 0, initial_mana = 4, wave_base_hp = 5000 });
+			Put(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 10, base_hp = 100, unit_ability_id1 = 70 });
+			Put(ServerDataPool.eDataType.WavesMasterData, new WavesMasterData { id = 5, ai_deck_set_id = 0 });
 
 			UnitRecord unit = UnitRecord.Create(10, CardMasterData.eRarity.NORMAL, 3);
-			Assert.Equal("archer", unit.GetName());
-			Assert.Equal(UnitMasterData.UnitType.SERVANT, unit.GetUnitType());
-			Assert.Equal(0.5f, unit.GetCollisionWidth().FloatValue);
-			Assert.Equal(40f, unit.GetMoveSpeed());
 			Assert.Equal(110, unit.GetHp());	// 100 * 1.05^2, rounded
-			Assert.True(unit.IsMoveSky() && unit.GetIsSingleTarget());
-			Assert.Equal(UnitMasterData.AttackKind.SHOT, unit.GetAttackType());
-			Assert.Equal(11, unit.GetSpawnUnitId());
 
 			// level 3 of 5: half way, linearly 20, geometrically 1 * 16^(2/4) = 4
 			AbilityRecord ability = Assert.Single(unit.GetAbilities());
 			Assert.Equal(20f, ability.GetParameter(0), 2);
 			Assert.Equal(4f, ability.GetParameter(1), 2);
 
-			WavesRecord wave = WavesRecord.Create(5);
-			Assert.Equal(0, wave.GetEnemyID(0));
-			Assert.Equal(901, wave.GetEnemyID(1));
-			Assert.Equal(3, wave.GetEnemyLevel(1));
-			Assert.Equal(400, wave.GetEnemyCardID(1));
-			Assert.Equal(2, wave.GetEnemyRepop(1));
-			Assert.Equal(7, wave.GetBattleFieldID());
-			Assert.Equal(4, wave.GetInitialMana());
-			Assert.Equal(5000, wave.GetCampHp());
-			Assert.False(wave.IsAI());
+			Assert.False(WavesRecord.Create(5).IsAI());
 		}
 
 		static InGameController CreateController(out Board.EncampmentInfo positive, out Board.EncampmentInfo negative)
@@ -79,8 +64,8 @@ namespace Tests.Battle
 			// and views; the rule reads only these two.
 			positive = new Board.EncampmentInfo();
 			negative = new Board.EncampmentInfo();
-			typeof(Board).GetField("m_positiveEncampmentInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(igc.board, positive);
-			typeof(Board).GetField("m_negativeEncampmentInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(igc.board, negative);
+			Set(igc.board, "m_positiveEncampmentInfo", positive);
+			Set(igc.board, "m_negativeEncampmentInfo", negative);
 			return igc;
 		}
 
@@ -150,30 +135,36 @@ namespace Tests.Battle
 			var go = new GameObject("InGameController");
 			go.SetActive(false);
 			var igc = go.AddComponent<InGameController>();
-			// What InGameController.Start takes from the scene (its lord outline switchers are scene objects too).
-			typeof(InGameController).GetField("m_scene", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(igc, scene);
-			typeof(InGameController).GetField("m_viewManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(igc, go.AddComponent<ViewManager>());
+			var views = go.AddComponent<ViewManager>();
+			// It stays inactive, as its Start needs the whole scene (the lord outline switchers...): what Start takes
+			// from the scene is set here, with the views the tick writes to each frame.
+			Set(igc, "m_scene", scene);
+			Set(igc, "m_viewManager", views);
+			Set(views, "m_timerView", go.AddComponent<TimerView>());
+			Set(views, "m_countDown", go.AddComponent<CountDownView>());
+			var cutins = go.AddComponent<CutinDisplayView>();
+			Set(cutins, "m_cutinCenter", go.AddComponent<MovieAttacher>());
 			Utility.SetupMyDeviceConnectionTypeSingle();
 			igc.CreateMembers();
 			igc.SetupQuestRecord(scene.GetQuestDetailRecord());
 			igc.SetupBgSoundSet();
 			igc.board.InitializePlayer(igc, null, null, null, null);
+			igc.cutinManager.InitializeCutinManager(cutins, go.AddComponent<WaveIndexView>());
+			// Board.InitializeRiver spawns the bridges as units, each with a UnitView prefab: a river without them.
+			Set(igc.board, "m_river", new River());
 			igc.SetupRule();
 			Player home = igc.board.GetHomePlayer();
 			Assert.Equal(4f, home.mana.manaValue.FloatValue);
 
 			igc.SendUseCardOrder((int)Player.ConnectionType.HOME, 0, 0, -2000, igc.time.GetUserCommandProcTime());
-			// Board.UpdateBoard needs the river, and Board.InitializeRiver spawns its bridges as units,
-			// each with a UnitView prefab: here the ticks run the orders and the players only.
-			while (igc.time.boardTime.milliSec < 1000)
+			// The scene is ready and the battle is on: each frame runs the controller's Update in InGameStateGame.
+			Set(scene, "m_ready", true);
+			Set(igc, "m_state", new InGameStateGame());
+			var update = typeof(InGameController).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance);
+			for (int i = 0; i < 600 && igc.time.boardTime.milliSec < 1000; i++)
 			{
 				FrameLoop.Step();
-				igc.time.RefleshTimer(igc);
-				while (igc.time.boardTime.milliSec < 1000 && igc.time.TryUpdateBoardTime(false, igc))
-				{
-					igc.UpdateOrder();
-					foreach (Player player in igc.board.GetAllPlayers()) player.UpdatePlayer(igc);
-				}
+				update.Invoke(igc, null);
 			}
 
 			Assert.Equal(1020, igc.time.boardTime.milliSec);

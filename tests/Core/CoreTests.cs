@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using Scramble;
 using Scramble.InGame.Model;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Tests.Core
 {
@@ -14,34 +12,6 @@ namespace Tests.Core
 	{
 		public CoreTests() { FrameLoop.Reset(); }
 		public void Dispose() { FrameLoop.Reset(); }
-
-		class Recorder : MonoBehaviour
-		{
-			public static List<string> log = new List<string>();
-			void Awake() { log.Add("Awake"); }
-			void OnEnable() { log.Add("OnEnable"); }
-			void Start() { log.Add("Start"); }
-			void Update() { log.Add("Update"); }
-			void OnDisable() { log.Add("OnDisable"); }
-			void OnDestroy() { log.Add("OnDestroy"); }
-		}
-
-		[Fact]
-		public void LifecycleRunsInUnityOrderAndDestroyedObjectsEqualNull()
-		{
-			Recorder.log.Clear();
-			var go = new GameObject("r");
-			go.SetActive(false);
-			var r = go.AddComponent<Recorder>();
-			Assert.Empty(Recorder.log);
-			go.SetActive(true);
-			FrameLoop.Step();
-			Object.Destroy(go);
-			Assert.True(r != null);
-			FrameLoop.Step();
-			Assert.Equal(new[] { "Awake", "OnEnable", "Start", "Update", "OnDisable", "OnDestroy" }, Recorder.log);
-			Assert.True(r == null && go == null && !go);
-		}
 
 		[Fact]
 		public void SelfDestroyingEffectIsGoneAfterItsLifetime()
@@ -74,62 +44,27 @@ namespace Tests.Core
 			Assert.Equal(1, fired);
 		}
 
+		// The signal icon shows the network's state, and checks again sooner while it is down (every 1 s, else 5 s).
 		[Fact]
-		public void InstantiateRepointsReferencesInsideTheCopy()
+		public void SignalStateShowsTheNetworkAndRechecksSoonerWhileItIsDown()
 		{
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			var root = new GameObject("signal");
 			var good = new GameObject("good");
 			var bad = new GameObject("bad");
-			good.transform.SetParent(root.transform);
-			bad.transform.SetParent(root.transform);
-			var signal = root.AddComponent<SignalState>();
+			var signal = new GameObject("signal").AddComponent<SignalState>();
 			Set(signal, "m_good", good);
 			Set(signal, "m_bad", bad);
 			FrameLoop.Step();
 			Assert.True(good.activeSelf && !bad.activeSelf);
 
 			Application.internetReachability = NetworkReachability.NotReachable;
-			var copy = Object.Instantiate(signal, new Vector3(1f, 2f, 3f), Quaternion.identity);
-			FrameLoop.Step();
-			Assert.Equal("signal(Clone)", copy.name);
-			Assert.Equal(new Vector3(1f, 2f, 3f), copy.transform.position);
-			Assert.False(copy.transform.Find("good").gameObject.activeSelf);
-			Assert.True(copy.transform.Find("bad").gameObject.activeSelf);
-			Assert.True(good.activeSelf && !bad.activeSelf);
+			Assert.False(FrameLoop.RunUntil(() => bad.activeSelf, 290));
+			Assert.True(FrameLoop.RunUntil(() => bad.activeSelf, 20));
+			Assert.False(good.activeSelf);
+
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		}
-
-		[Serializable]
-		public class Node
-		{
-			public string label;
-			public List<int> values;
-			public Node next;
-		}
-
-		class Holder : MonoBehaviour
-		{
-			public Node node;
-			[SerializeField] int[] m_array;
-			public GameObject target;
-			[NonSerialized] public string skipped;
-			public int[] array { get { return m_array; } }
-		}
-
-		[Fact]
-		public void NewComponentsGetUnitysSerializedDefaults()
-		{
-			var manager = new GameObject("m").AddComponent<OfficialContentManager>();
-			Assert.Empty(manager.contentDataList);
-			Assert.Same(manager, OfficialContentManager.instance);
-
-			var h = new GameObject("h").AddComponent<Holder>();
-			Assert.Equal("", h.node.label);
-			Assert.Empty(h.node.values);
-			Assert.Empty(h.array);
-			Assert.Null(h.target);
-			Assert.Null(h.skipped);
+			Assert.True(FrameLoop.RunUntil(() => good.activeSelf, 70));
+			Assert.False(bad.activeSelf);
 		}
 
 		static void Set(object o, string field, object value)

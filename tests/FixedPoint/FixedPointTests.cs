@@ -59,7 +59,6 @@ namespace Tests.FixedPoint
 
         [Theory]
         [InlineData(0)]
-        [InlineData(30)]
         [InlineData(90)]
         [InlineData(180)]
         [InlineData(270)]

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.IO
 {
+	[Collection("Engine")]
 	public class IOTests : IDisposable
 	{
 		public IOTests() { FrameLoop.Reset(); }

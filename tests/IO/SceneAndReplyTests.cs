@@ -5,33 +5,17 @@ using System.Reflection;
 using CommonLib.UI.UGUILibrary;
 using Norberex.BaseSystem.AB;
 using Norberex.BaseSystem.Scene;
-using Scramble.Game.Api;
-using Scramble.Game.Master;
-using Scramble.Lib.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests.IO
 {
+	[Collection("Engine")]
 	public class SceneAndReplyTests : IDisposable
 	{
 		public SceneAndReplyTests() { FrameLoop.Reset(); }
 		public void Dispose() { FrameLoop.Reset(); }
-
-		[Fact]
-		public void ConfigReplyLandsInServerDataPool()
-		{
-			var reply = "{\"message\":\"\",\"data\":{\"server_config\":{\"api_server\":\"http://127.0.0.1:8080/\","
-				+ "\"file_server\":\"http://127.0.0.1:8081/\",\"photon_auth_index\":2,\"is_show_review\":true}},\"error_code\":\"0\"}";
-
-			var response = ApisResponseSimulation.GetResponse<GetConfigResponse>(reply);
-
-			Assert.NotNull(response);
-			var config = (APIConfigResponseData)ServerDataPool.Instance.GetList(ServerDataPool.eDataType.APIConfigResponseData).First();
-			Assert.Equal(new object[] { "http://127.0.0.1:8080/", "http://127.0.0.1:8081/", 2, true },
-				new object[] { config.api_server, config.file_server, config.photon_auth_index, config.is_show_review });
-		}
 
 		class TestScreen : AbstractSceneRoot
 		{

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using CommonLib.UI.UGUILibrary;
 using ScramblePlayer;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
 using Scramble.Lib.File;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Boot
@@ -14,16 +16,14 @@ namespace Tests.Boot
 	[Collection("Engine")]
 	public class BootTests : IDisposable
 	{
-		// One data folder for the process: ResourceFileInfo keeps the folder it first saw.
-		static readonly string Data = Path.Combine(Path.GetTempPath(), "scramble-player-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
 		readonly List<string> m_requests = new List<string>();
 		readonly GameServer.Server m_server;
 
-		public BootTests()
+		// The game saves in the run's data folder (SCRAMBLE_DATA); the server keeps its users there too.
+		public BootTests(DataFolder data)
 		{
 			FrameLoop.Reset();
-			Environment.SetEnvironmentVariable("SCRAMBLE_DATA", Data);
-			m_server = new GameServer.Server(0, Path.Combine(Data, "server", "users.json"));
+			m_server = new GameServer.Server(0, Path.Combine(data.path, "server", "users.json"));
 			m_server.log = line => { lock (m_requests) m_requests.Add(line); };
 			m_server.Start();
 			Environment.SetEnvironmentVariable(ServerSelect.SERVER_URL_SETTING, m_server.baseUrl);
@@ -47,8 +47,7 @@ namespace Tests.Boot
 		[Fact]
 		public void FirstRunCreatesTheUserAndTheSecondLogsItInWithTheMasterDataSaved()
 		{
-			if (Directory.Exists(Data)) Directory.Delete(Data, true);
-
+			// The run's data folder is fresh: no test before has saved a user in it.
 			Assert.Equal("scene Title is on", Boot());
 			Assert.Contains("[server] POST /api/accounts/create", m_requests);
 			var user = (UserData)ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserData).GetAtIdx(0);
@@ -67,7 +66,8 @@ namespace Tests.Boot
 			m_server.errors["api/server_config/get_config"] = "E10001";
 
 			Assert.Equal("the game shows its error dialog", Boot());
-			Assert.NotEqual("Title", PlayerHost.activeScene);
+			Assert.Contains(DialogManager.Instance.errorDialog.GetComponentsInChildren<Text>(),
+				text => text.text == "The server stand-in answers api/server_config/get_config with E10001.\n\nエラーコード：E10001");
 		}
 	}
 }

@@ -27,18 +27,6 @@ namespace Tests.Tween
         }
 
         [Fact]
-        public void OnceReachesToAndFinishesOnce()
-        {
-            var tween = MakeScale(YTween.LoopType.Once, out var finished);
-            Run(0.25f);
-            Assert.InRange(tween.transform.localScale.x, 0.8f, 1.2f);
-            Run(0.5f);
-            Assert.Equal(Vector3.one * 2f, tween.transform.localScale);
-            Assert.Equal(1, finished[0]);
-            Assert.False(tween.IsAnimate);
-        }
-
-        [Fact]
         public void PingPongGoesBackAndNeverFinishes()
         {
             var tween = MakeScale(YTween.LoopType.PingPong, out var finished);

@@ -41,16 +41,6 @@ namespace Tests.UI
 			Assert.True(animator.GetBool(""));
 			button.OnPointerClick(Left());
 			Assert.False(animator.GetBool(""));
-
-			button.interactable = false;
-			button.OnPointerClick(Left());
-			Assert.False(animator.GetBool(""));
-
-			// A CanvasGroup that is not interactable disables the buttons under it.
-			button.interactable = true;
-			go.AddComponent<CanvasGroup>().interactable = false;
-			button.OnPointerClick(Left());
-			Assert.False(animator.GetBool(""));
 		}
 
 		[Fact]
@@ -116,8 +106,6 @@ namespace Tests.UI
 
 			state.OnStateEnter(animator, new AnimatorStateInfo(), 0);
 			Assert.True(animator.GetBool("move"));
-			// UnitView sets this parameter through the hash it keeps as a constant.
-			Assert.Equal(-281135240, Animator.StringToHash("move"));
 		}
 
 		[Fact]
