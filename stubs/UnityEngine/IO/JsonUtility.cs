@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -24,7 +25,7 @@ namespace UnityEngine
 			if (type == null) throw new ArgumentNullException("type");
 			if (type.IsAbstract || typeof(Object).IsAssignableFrom(type))
 				throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-			var obj = Activator.CreateInstance(type, true);
+			var obj = Create(type);
 			Read(json, ref obj);
 			return obj;
 		}
@@ -89,7 +90,14 @@ namespace UnityEngine
 		{
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return t != typeof(IntPtr) && t != typeof(UIntPtr);
 			if (allowCollection && ((t.IsArray && t.GetArrayRank() == 1) || IsList(t))) return Supported(ElementType(t), false);
-			return IsComposite(t) && (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+			return IsComposite(t);
+		}
+
+		// A class without a parameterless constructor is made without running any constructor, as Unity does.
+		static object Create(Type t)
+		{
+			if (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) return Activator.CreateInstance(t, true);
+			return RuntimeHelpers.GetUninitializedObject(t);
 		}
 
 		static void Populate(object obj, JsonElement json, int depth)
@@ -111,7 +119,7 @@ namespace UnityEngine
 			if (IsList(t)) return Activator.CreateInstance(t);
 			if (t.IsValueType) return Activator.CreateInstance(t);
 			if (t == typeof(string) || depth > MaxDepth) return null;
-			var obj = Activator.CreateInstance(t, true);
+			var obj = Create(t);
 			foreach (var f in Fields(t))
 				if (f.GetValue(obj) == null) f.SetValue(obj, Empty(f.FieldType, depth + 1));
 			return obj;

@@ -17,11 +17,12 @@ namespace Scramble.InGame.Controller
 		}
 
 		/// <summary>
-		/// 次のウェーブの準備: the clock and mana start over and COM players take the new wave.
+		/// 次のウェーブの準備: the clock, rule and mana start over and COM players take the new wave.
 		/// </summary>
 		public override void StateInitialize(InGameController igc)
 		{
 			igc.time.FullRepair();
+			igc.SetupRule();
 			foreach (Model.Player player in igc.board.GetAllPlayers())
 			{
 				player.mana.ResetWaveMana();

@@ -100,8 +100,8 @@ namespace Scramble.InGame.Controller
 
 		public override InGameStateBase GetNextState(InGameController igc)
 		{
-			// The order of checks sets priority: connection error, replay exit, pause, castle
-			// fall, then normal end.
+			// The order of checks sets priority: connection error, replay exit, pause, a cleared
+			// middle wave, castle fall, then normal end.
 			if( m_toConnectError )
 			{
 				return new InGameStateConnectError();

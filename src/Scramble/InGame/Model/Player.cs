@@ -714,8 +714,8 @@ namespace Scramble.InGame.Model
 
         public void SetupCom(InGameController igc)
         {
-            // Online fake AI gets only an AI updater. Otherwise the wave always runs, and an AI
-            // updater is added on top when the wave record says so.
+            // Online fake AI gets only an AI updater. Otherwise the wave record's deck is taken,
+            // the wave always runs, and an AI updater is added on top when the record says so.
             if (igc.IsOnlineFakeAI())
             {
                 SetupAI(igc);
@@ -724,6 +724,8 @@ namespace Scramble.InGame.Model
             {
                 int waveId      = igc.questDetailRecord.GetWaveID(igc.waveIndex);
                 WavesRecord wr  = MasterDataAccessor.GetWaveRecord(waveId);
+                m_deck          = Deck.GetMasterDataDeck(wr);
+                m_aiUpdater     = null;
                 if (wr.IsAI())
                 {
                     SetupAI(igc);
