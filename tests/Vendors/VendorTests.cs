@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -6,6 +8,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Norberex.BaseSystem.Http;
 using Scramble.Game.Api;
+using Scramble.Game.Master;
 using Scramble.Game.TalkEngine.Display;
 using Scramble.Lib.Api;
 using Scramble.Lib.CRIWrapper;
@@ -16,7 +19,7 @@ using Xunit;
 
 namespace Tests.Vendors
 {
-	// Billing (Unity IAP), the CRI movie device and the Firebase database under the game's own code.
+	// Billing (Unity IAP), the CRI movie device, the Android device's notifications and the Firebase database under the game's own code.
 	[Collection("Engine")]
 	public class VendorTests : IDisposable
 	{
@@ -29,12 +32,13 @@ namespace Tests.Vendors
 			CriMana.Player.movieLength = 1f;
 		}
 
-		// A listener on 127.0.0.1 answering every API path with one enveloped reply.
+		// A listener on 127.0.0.1 answering every API path with one enveloped reply; it keeps each request's path and body.
 		sealed class Api : IDisposable
 		{
 			readonly HttpListener m_listener = new HttpListener();
 			public readonly string url;
 			public int calls;
+			public readonly List<string> requests = new List<string>();
 
 			public Api(string data)
 			{
@@ -52,6 +56,7 @@ namespace Tests.Vendors
 						HttpListenerContext c;
 						try { c = await m_listener.GetContextAsync(); } catch (Exception) { return; }
 						calls++;
+						lock (requests) requests.Add(c.Request.Url.AbsolutePath + " " + new StreamReader(c.Request.InputStream).ReadToEnd());
 						c.Response.AddHeader("Scramble-Date", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
 						c.Response.OutputStream.Write(body, 0, body.Length);
 						c.Response.Close();
@@ -93,6 +98,43 @@ namespace Tests.Vendors
 				UnityPurchasing.purchaseAnswer = (listener, product) => listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
 				Assert.Equal(PurchaseManager.PURCHASE_RESULT.CANCELED, Buy(api));
 			}
+		}
+
+		static string Quote(string s) { return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""; }
+
+		[Fact]
+		public void APaidAnswerSendsItsReceiptToUpdateDeposit()
+		{
+			// create_deposit takes bridge transaction 7 from the reply, update_deposit the user.
+			using (var api = new Api("{\"bridge_trans_id\":7,\"user\":{\"id\":3}}"))
+			{
+				// A Google Play receipt: its Payload holds the purchase json and its signature.
+				var json = "{\"productId\":\"stone_1\",\"purchaseToken\":\"token\"}";
+				var payload = "{\"json\":" + Quote(json) + ",\"signature\":\"sig\"}";
+				UnityPurchasing.purchaseAnswer = UnityPurchasing.Paid("{\"Store\":\"GooglePlay\",\"TransactionID\":\"t1\",\"Payload\":" + Quote(payload) + "}");
+
+				Assert.Equal(PurchaseManager.PURCHASE_RESULT.SUCCESS, Buy(api));
+				Assert.Equal(new[] {
+					"/api/deposit/create_deposit {\"product_id\":\"stone_1\"}",
+					"/api/deposit/update_deposit {\"product_id\":\"stone_1\",\"bridge_trans_id\":7,\"receipt_data\":\"\",\"receipt_transaction_id\":\"\",\"purchase_data\":" + Quote(json) + ",\"data_signature\":\"sig\"}",
+				}, api.requests);
+				Assert.Equal(3, ((UserData)ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserData).GetAtIdx(0)).id);
+				// The receipt kept for a resume is dropped once the server has it.
+				Assert.Equal("", PlayerPrefs.GetString("SavedProductID"));
+			}
+		}
+
+		[Fact]
+		public void ANoticeScheduledAtQuitReachesTheDevice()
+		{
+			OptionSettings.LoadOrCreateDefault();
+			AndroidJavaObject.scheduledNotifications.Clear();
+			new GameObject("Root").AddComponent<Main>();
+
+			FrameLoop.Quit();
+
+			Assert.EndsWith(" | 使い魔たちがあなたの帰りを待っています | in 86400 s", AndroidJavaObject.scheduledNotifications[40000]);
+			Assert.Equal(5, AndroidJavaObject.scheduledNotifications.Count);
 		}
 
 		[Fact]

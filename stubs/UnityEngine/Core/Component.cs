@@ -23,7 +23,6 @@ namespace UnityEngine
 			set { m_gameObject.tag = value; }
 		}
 
-
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
