@@ -218,14 +218,13 @@ public class AchievementManager : MonoBehaviour
 			}
 		}
 
-        // The callback runs only when nothing was sent to the server; after the server report it
-        // is not called.
+        // The callback runs once reporting is finished, whether or not anything was sent to the server.
         if (ids.Count > 0)
         {
             // サーバへ報告する
             yield return Apis.Api_ReceivedTrophyData(ids.ToArray());
         }
-		else if( _endCallBack != null )
+		if( _endCallBack != null )
 		{
 			_endCallBack();
 		}
