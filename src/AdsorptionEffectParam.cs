@@ -138,11 +138,11 @@ public class AdsorptionEffectParam : MonoBehaviour {
 				// bottomTimeY is the fraction of the move at which the path reaches its lowest
 				// point. gravityY is then set so that 0.5*g*(1-bottomTimeY)^2 equals
 				// |yOffset|+|dy|, the rise from that low point to the target.
-				float barToY = distanceYAbs + yOffsetAbs - 1f;
+				float barToY = distanceYAbs;
 				float barX = 2f * yOffsetAbs;
 				float barC = -yOffsetAbs;
 				//最下点の配置する割合
-				Force_Stable_ExParam_bottomTimeY = ((-barX) + Mathf.Sqrt(4 * barX * barX - 4 * barToY * barC)) / (2 * barToY);
+				Force_Stable_ExParam_bottomTimeY = ((-barX) + Mathf.Sqrt(barX * barX - 4 * barToY * barC)) / (2 * barToY);
 				//重力時間算出
 				Force_Stable_ExParam_gravityY = Mathf.Abs(2 * (yOffsetAbs + distanceYAbs)) / ((1f - Force_Stable_ExParam_bottomTimeY)* (1f - Force_Stable_ExParam_bottomTimeY));
 				break;
