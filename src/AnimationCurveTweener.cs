@@ -184,8 +184,8 @@ public class TweenCurveData
         copyData.curve = this.curve;
         copyData.targetObject = null;
         copyData.isActive = this.isActive;
-        copyData.min = this.min;
-        copyData.max = this.max;
+        copyData.min = this._hasOrgMinMax ? this.orgMin : this.min;
+        copyData.max = this._hasOrgMinMax ? this.orgMax : this.max;
         copyData.randomMinFactor = this.randomMinFactor;
         copyData.randomMaxFactor = this.randomMaxFactor;
         // This runs before noUseRangeFactor is copied and uses the min and max just copied, so the
@@ -196,13 +196,17 @@ public class TweenCurveData
     }
 
     /// <summary>
-    /// orgMin and orgMax take whatever min and max hold now, so a second call randomizes values
-    /// that were already randomized.
+    /// orgMin and orgMax take min and max on the first call only, so later calls re-roll from
+    /// the authored values.
     /// </summary>
     public void RefreshRandomMinMaxData()
     {
-        orgMin = min;
-        orgMax = max;
+        if (!_hasOrgMinMax)
+        {
+            orgMin = min;
+            orgMax = max;
+            _hasOrgMinMax = true;
+        }
 
         // A factor of (1,1) has magnitude about 1.414, not 1, so the default Vector2.one still
         // draws a random value, and the draw always lands at 1.
@@ -262,6 +266,7 @@ public class TweenCurveData
         }
     }
 
+    bool _hasOrgMinMax = false;
     public float orgMin { get; set; }
     public float orgMax { get; set; }
 }
