@@ -24,13 +24,13 @@ public class AnimatorTriggerBoolSetButton : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // The ?? falls back only when the field is truly null; Unity's destroyed-object null check
-        // is not applied here.
-        m_Button = m_Button ?? this.GetComponent<Button>();
+        // Falls back to the attached component when the field is unassigned or destroyed;
+        // Unity's null check is applied here.
+        if (m_Button == null) m_Button = this.GetComponent<Button>();
 
         m_Button.onClick.AddListener(PushButton);
 
-        m_Animator = m_Animator ?? this.GetComponent<Animator>();
+        if (m_Animator == null) m_Animator = this.GetComponent<Animator>();
 	}
 
 
