@@ -115,7 +115,7 @@ public class BingoMission : MonoBehaviour
         ServerDataPool sPool = ServerDataPool.Instance;
         TrophyUserList trophyList = sPool.GetList(ServerDataPool.eDataType.TrophyUserData) as TrophyUserList;
 
-        BingoFramesData[] bingoFrameData = BingoFramesData.GetListAtFrameID(bingoID);
+        BingoFramesData[] bingoFrameData = BingoFramesData.GetListAtFrameID(BingoMissionsData.GetMaster(bingoID).frame_id);
 
         var compTrophyIDList = new System.Collections.Generic.List<int>();
         if (bingoFrameData != null)

@@ -580,7 +580,7 @@ public class Menu_Home : MonoBehaviour
         TrophyUserList trophyUserData = pool.GetList(ServerDataPool.eDataType.TrophyUserData) as TrophyUserList;
 
         // ビンゴのマスを順に見て、未クリアのミッションを探す
-        BingoFramesData[] frames = BingoFramesData.GetListAtFrameID( bingoId );
+        BingoFramesData[] frames = BingoFramesData.GetListAtFrameID( BingoMissionsData.GetMaster( bingoId ).frame_id );
         List<int> scoreTargetCount = new List<int>();
 
         if( frames != null)
