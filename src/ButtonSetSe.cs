@@ -61,7 +61,7 @@ public class ButtonSetSe : MonoBehaviour
 				entry.eventID = EventTriggerType.PointerClick;
 				entry.callback.AddListener((data) =>
 				{
-					if (!isEnabled)
+					if (isEnabled && button != null && button.interactable)
 					{
 						return;
 					}
