@@ -22,8 +22,7 @@ public class CardPricesList : AbstractList
 		case "currency_type":
 		case "id":
 		case "price_table_id":
-			// Returns the first row that matches. If no row matches, it returns the last row
-			// scanned, not null.
+			// Returns the first row that matches. If no row matches, it returns null.
 			cardPricesData = this.GetData(searchOption, searchObject);
 			break;
 		default:
@@ -64,7 +63,7 @@ public class CardPricesList : AbstractList
 				return cardPricesData;
 			}
 		}
-		return cardPricesData;
+		return null;
 	}
 
 	/// <summary>
