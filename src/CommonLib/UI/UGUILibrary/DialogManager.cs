@@ -206,8 +206,8 @@ namespace CommonLib.UI.UGUILibrary{
             // A default back action is added only when none was set up in the inspector. An
             // AbstractDialog reacts only when it is an error dialog with valid buttons; any other
             // dialog simply closes.
-            if(window.BackEventOptionBase.onTapBack == null || 
-               window.BackEventOptionBase.onTapBack.GetPersistentEventCount() == 0){
+            if(!errorDialogFlag && (window.BackEventOptionBase.onTapBack == null || 
+               window.BackEventOptionBase.onTapBack.GetPersistentEventCount() == 0)){
                 if(window is AbstractDialog){
                     window.BackEventOptionBase.onTapBack.AddListener(()=>{
                         if((window is Menu_ErrorDialog) && window.IsBtnValid()){
@@ -238,10 +238,12 @@ namespace CommonLib.UI.UGUILibrary{
             // Also refreshes _maxZorder as a side effect.
             GameObject root = FindDialogRoot();
             var dialogs = root.transform.GetComponentsInChildren<DialogBase>();
-            // Only dialogs flagged levelloadclear are destroyed, but the count is still reset to
-            // zero afterwards.
+            // Only dialogs flagged levelloadclear are destroyed, and the count is then set to the
+            // number of dialogs that remain.
+            int remaining = 0;
             for(int i = dialogs.Length - 1;i >= 0;i--){
                 if(!dialogs[i].levelloadclear){
+                    remaining++;
                     continue;
                 }
                 dialogs[i].gameObject.SetActive(false);
@@ -250,7 +252,7 @@ namespace CommonLib.UI.UGUILibrary{
                 RemoveDialog(dialogs[i]);
             }
 
-            openDialogCount = 0;
+            openDialogCount = remaining;
         }
         /// <summary>
         /// Dialog is  removed with OnClose animation.
