@@ -52,9 +52,9 @@ public class DialogUIRoot : MonoBehaviour
 	}
 
 	void Start(){
-		// Converts the root's size into unscaled canvas units so that the fade and background
+		// Uses the root's size, already in canvas units, so that the fade and background
 		// panels fill the screen at any scale factor.
-		var edgeSize = new Vector2(rectTansform.GetWidth() / canvasScaler.scaleFactor, rectTansform.GetHeight() / canvasScaler.scaleFactor);
+		var edgeSize = new Vector2(rectTansform.GetWidth(), rectTansform.GetHeight());
 		fadePanel.GetComponent<RectTransform>().sizeDelta = edgeSize;
 		dialogBgPanel.GetComponent<RectTransform>().sizeDelta = edgeSize;
 	}
