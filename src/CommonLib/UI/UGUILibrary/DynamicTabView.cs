@@ -108,6 +108,7 @@ namespace CommonLib.UI.UGUILibrary
             {
                 // Button
                 var newBtn = Instantiate(TabButtonRef);
+                newBtn.transform.SetParent(TabButtonRef.transform.parent);
                 // Uses this view's object name as the prefix, e.g. "Tabs_btn0".
                 newBtn.name = name + "_btn" + index;
                 newBtn.transform.localScale = Vector3.one;
