@@ -252,10 +252,11 @@ namespace CommonLib.UI.UGUILibrary
 
 		public IEnumerator OpenAnimCR_Animator()
 		{
-			// Plays from normalized time 1.0, i.e. the last frame of the state, and then only
-			// waits animTimeShow.
-			animtor.Play(ANIMATOR_NAME_OPEN, 0, 1.0f);
+			// Plays from normalized time 0, i.e. the first frame of the state, waits animTimeShow
+			// and then completes the open.
+			animtor.Play(ANIMATOR_NAME_OPEN, 0, 0f);
 			yield return new WaitForSeconds(animTimeShow);
+			_OnCompleteOpen();
 		}
 		public IEnumerator OpenAnimCR_Tween()
 		{
@@ -325,7 +326,7 @@ namespace CommonLib.UI.UGUILibrary
 			CheckUpdate();
 
 			// Already closed after having been opened, so a second close is skipped.
-			if (isOpening && isClosed)
+			if (!isOpening && isClosed)
 			{
 				yield break;
 			}
@@ -344,8 +345,9 @@ namespace CommonLib.UI.UGUILibrary
 
 		public IEnumerator CloseAnimCR_Animator()
 		{
-			animtor.Play(ANIMATOR_NAME_CLOSE, 0, 1.0f);
+			animtor.Play(ANIMATOR_NAME_CLOSE, 0, 0f);
 			yield return new WaitForSeconds(animTimeHide);
+			_OnCompleteClose();
 		}
 
 		public IEnumerator CloseAnimCR_Tween()
