@@ -286,9 +286,14 @@ namespace CommonLib.UI.UGUILibrary
             }
             else if (isButtonUp)
             {
-                // The tap path does not raise OnChangeValue.
+                // The tap path raises OnChangeValue the same way as the hold path.
+                float oldValue = NumberValue;
                 NumberValue += indent * indentDirection;
                 NumberValue = Mathf.Clamp(NumberValue, range_min, range_max);
+                if (NumberValue != oldValue && OnChangeValue != null)
+                {
+                    OnChangeValue(NumberValue, oldValue);
+                }
                 SetNumberToText();
             }
         }
