@@ -51,6 +51,8 @@ namespace CommonLib.UI.UGUILibrary
         private Vector2 footerToUnfoldAreaOffset = Vector2.zero;
         private Vector2 unfoldAreaOrginalCenterPos = Vector2.zero;
         private Vector2 footerOrginalPos = Vector2.zero;
+        private bool isFooterOrginalPosRecorded = false;
+        private int showAnimId = 0;
 
         /// <summary>
         /// 目前整個Panel是否打開
@@ -132,11 +134,15 @@ namespace CommonLib.UI.UGUILibrary
                     ShowUnfoldView(!IsViewShowed);
                 });
 
-            ShowUnfoldViewImmediately(false);
-
             // 原始位置記錄
-            footer.rectTrans.localScale = Vector3.one;
-            footerOrginalPos = footer.rectTrans.anchoredPosition;
+            if (!isFooterOrginalPosRecorded)
+            {
+                footer.rectTrans.localScale = Vector3.one;
+                footerOrginalPos = footer.rectTrans.anchoredPosition;
+                isFooterOrginalPosRecorded = true;
+            }
+
+            ShowUnfoldViewImmediately(false);
             // 計算原始置中的位置
             if (isVertical)
             {
@@ -163,8 +169,9 @@ namespace CommonLib.UI.UGUILibrary
             if (!isForceUpdate && isShowingAnim)
                 yield break;
             // This flag only blocks other non-forced runs; a forced call starts a second coroutine
-            // even while one is active.
+            // even while one is active, and the older one stops at its next frame.
             isShowingAnim = true;
+            int animId = ++showAnimId;
 
             float eclipsedTime = 0f;
             float eclipsedTimeRate = 0;
@@ -209,6 +216,8 @@ namespace CommonLib.UI.UGUILibrary
                 if (eclipsedTime >= pAnimTime)
                     break;
                 yield return null;
+                if (animId != showAnimId)
+                    yield break;
                 eclipsedTime += Time.deltaTime;
             }
 
