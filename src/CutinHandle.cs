@@ -110,8 +110,9 @@ public class CutinHandle : MonoBehaviour
 		// The callback is cleared after use so a second finish event cannot call it again.
 		if( null != m_onFinish )
 		{
-			m_onFinish.Invoke();
+			CutinHandle.CallbackFunction onFinish = m_onFinish;
 			m_onFinish = null;
+			onFinish.Invoke();
 		}
 	}
 
@@ -133,8 +134,9 @@ public class CutinHandle : MonoBehaviour
 
 		if( null != m_onFinish )
 		{
-			m_onFinish.Invoke();
+			CutinHandle.CallbackFunction onFinish = m_onFinish;
 			m_onFinish = null;
+			onFinish.Invoke();
 		}
 	}
 
