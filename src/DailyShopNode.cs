@@ -124,10 +124,11 @@ public class DailyShopNode : ShopBaseNode
 		m_buyCallBack = buyCallBack;
 
 		// A listener is added only when the inspector wired none, and the lambda captures this
-		// call's data; a second Init on the same node adds another listener, so one tap then runs
-		// OnTapBuy once per Init.
+		// call's data; listeners from an earlier Init are removed first, so one tap runs OnTapBuy
+		// once with the current data.
 		if (m_buyButton.onClick.GetPersistentEventCount() == 0)
 		{
+			m_buyButton.onClick.RemoveAllListeners();
 			m_buyButton.onClick.AddListener(() =>
 			{
 				OnTapBuy(data);
@@ -264,9 +265,10 @@ public class DailyShopNode : ShopBaseNode
 
 	private MenuParts_ItemIcon CreateItemIcon(RewardMasterData data)
 	{
-		// The result is not stored in m_itemIcon, so OnReset's destroy of m_itemIcon does not
-		// remove icons made here.
+		// The result is stored in m_itemIcon, so OnReset's destroy of m_itemIcon removes icons
+		// made here.
 		MenuParts_ItemIcon itemIcon = Instantiate(m_itemIconPrefab, m_itemIconTrans, false);
+		m_itemIcon = itemIcon;
 		if (itemIcon != null)
 		{
 			itemIcon.SetupIconWithRewardMasterData(data);
