@@ -41,8 +41,9 @@ public class DialogDeckCopy : DialogBase
 
         // シェアは使わないのでとりあえず使用不可に
         m_shareButton.gameObject.SetActive(false);
-        // Listeners are added on every Open and never removed, so reopening the same dialog stacks
-        // handlers.
+        // Listeners from any earlier Open are removed before new ones are added, so reopening the
+        // same dialog does not stack handlers.
+        m_shareButton.onClick.RemoveAllListeners();
         m_shareButton.onClick.AddListener(()=>OnClickShare(deckData));
 
         for (int i = 0; i < m_copyButtons.Length; ++i)
@@ -58,6 +59,7 @@ public class DialogDeckCopy : DialogBase
             {
                 button.gameObject.SetActive(true);
             }
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
                 // The slot number comes from the button's position in the array, plus one, because
@@ -71,6 +73,7 @@ public class DialogDeckCopy : DialogBase
                 OnClickCopy(m_copyData);
             });
         }
+        m_closeButton.onClick.RemoveAllListeners();
         m_closeButton.onClick.AddListener(Close);
     }
 
