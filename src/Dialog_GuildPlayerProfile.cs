@@ -141,13 +141,14 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
     }
 
     /// <summary>
-    /// The text and message arguments are not used. Each call adds another listener to btnClose, so
-    /// loading the dialog twice adds a second close listener.
+    /// The text and message arguments are not used. Each call replaces the listeners of btnClose, so
+    /// loading the dialog twice still leaves one close listener.
     /// </summary>
     public void SetCloseBtnAction(string pBtnText1, string pMessage, System.Action<GameObject> pOnClickCloseButton)
     {
         onClickCloseButton = pOnClickCloseButton;
         this.btnClose.gameObject.SetActive(true);
+        this.btnClose.onClick.RemoveAllListeners();
         // OnClose runs the callback stored in onClickCloseButton. InitUIEvent passes null here,
         // which clears any callback set before.
         this.btnClose.onClick.AddListener(() =>
@@ -192,6 +193,9 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
 
     public void InitDataAndView(GuildMemberViewData viewuserdata)
     {
+        this.viewGuildBase = null;
+        this.viewGuildMembers = null;
+        this.viewMyMemberInfo = null;
         this.viewUserData = viewuserdata.user;
        
         this.viewUserActiveDeck = viewuserdata.deck;
@@ -224,8 +228,7 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
         if (this.viewGuildBase == null || this.viewGuildMembers == null || this.viewMyMemberInfo == null)
         {
             // Common mode is used whenever any of the three guild arguments is null. The overload
-            // that takes GuildMemberViewData never sets them, so it always shows common mode
-            // unless they were set earlier.
+            // that takes GuildMemberViewData clears them, so it always shows common mode.
             this.viewMode = ViewMode.common;
 
             // 通常表示の場合
@@ -246,6 +249,7 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
                 // ギルドエンブレム初期化
                 if (this.img_guildIcon)
                 {
+                     this.img_guildIcon.gameObject.SetActive(true);
                      this.img_guildIcon.enabled = true;
                      this.img_guildIcon.sprite = ListItemGuildIconSelect.GetGuildIcon_Sprite(this.viewUserData.guild_emblem_id);
                 }
@@ -270,6 +274,7 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
             // ギルドエンブレム初期化
             if (this.img_guildIcon)
             {
+                this.img_guildIcon.gameObject.SetActive(true);
                 this.img_guildIcon.enabled = true;
                 this.img_guildIcon.sprite = ListItemGuildIconSelect.GetGuildIcon_Sprite(this.viewGuildBase.emblem_id);
             }
@@ -486,9 +491,13 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
     private IEnumerator InitMemberDeckViewCR()
     {
         // デッキセットのボタン
-        if (this.viewUserData == UserData.GetData())
+        if (this.viewUserData.id == UserData.GetData().id)
         {
             this.btn_deckCopy.gameObject.SetActive(false);
+        }
+        else
+        {
+            this.btn_deckCopy.gameObject.SetActive(true);
         }
 
         //編成カード
@@ -502,8 +511,8 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
 
             int activeCardCount = this.viewUserActiveDeck.Cards.Length;
             // There is one view per slot parent made in Awake. Slots beyond the deck length, and
-            // cards whose user or master data cannot be found, are hidden. The card views are
-            // never activated again here.
+            // cards whose user or master data cannot be found, are hidden. Views with a valid card
+            // are activated again here.
             for (int i = 0; i < this.deckCardViewList.Count; i++)
             {
                 CardView cardView = this.deckCardViewList[i];
@@ -522,6 +531,7 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
                         if (m_data != null)
                         {
                             // カードの設定
+                            cardView.gameObject.SetActive(true);
                             cardView.Setup(user_data);
 
                             // 強化ゲージ、獲得ゲージ非表示
@@ -579,24 +589,36 @@ public class Dialog_GuildPlayerProfile : CommonLib.UI.UGUILibrary.DialogBase
         SetCloseBtnAction(string.Empty, string.Empty, null);
 
         // ギルド情報ボタン
+        this.btn_GuildInfo.onClick.RemoveAllListeners();
         this.btn_GuildInfo.onClick.AddListener(() => OnClickGuildInfo());
 
         // キック関連ボタン
+        this.btn_MemberLvDown.onClick.RemoveAllListeners();
         this.btn_MemberLvDown.onClick.AddListener(() => OnClickMemberLvDown());
+        this.btn_MemberLvUp.onClick.RemoveAllListeners();
         this.btn_MemberLvUp.onClick.AddListener(() => OnClickMemberLvUp());
+        this.btn_MemberKick.onClick.RemoveAllListeners();
         this.btn_MemberKick.onClick.AddListener(() => OnClickMemberKick());
 
+        this.btn_NameChange.onClick.RemoveAllListeners();
         this.btn_NameChange.onClick.AddListener(() => OnClickNameChange());
+        this.btn_IconChange.onClick.RemoveAllListeners();
         this.btn_IconChange.onClick.AddListener(() => OnClickIconChange());
+        this.btn_TitleChange.onClick.RemoveAllListeners();
         this.btn_TitleChange.onClick.AddListener(() => OnClickTitleChange());
 
         // デッキコピーボタン
+        this.btn_deckCopy.onClick.RemoveAllListeners();
         this.btn_deckCopy.onClick.AddListener(this.OnClickDeckCopy);
 
         // ギルド情報の初期状況
         if (!viewUserData.IsJoinedGuild())
         {
             this.btn_GuildInfo.gameObject.SetActive(false);
+        }
+        else
+        {
+            this.btn_GuildInfo.gameObject.SetActive(true);
         }
     }
 
