@@ -117,9 +117,9 @@ public class Dialog_ItemBuyConfirmation : DialogBase {
 		m_nextMaterialText.text = string.Format("{0:#,0}", haveStone - data.stone_price) + "個";
 		m_haveMaterialIcon.sprite = m_materialSpriteList[(int)materialList.Stone - 1];
 		m_productNameText.text = data.name;
-		// The product name text comes from the product name, not the label template, so "素材名" is
-		// replaced only if the product name itself contains it.
-		m_haveProductNameText.text = m_productNameText.text.Replace("素材名", "ゴールド");
+		// The holdings label uses its own template, so "素材名" there is replaced with the currency
+		// name.
+		m_haveProductNameText.text = m_haveProductNameText.text.Replace("素材名", "ゴールド");
 		// The icon is instantiated under m_productMainTrans each time Open runs; scaling the
 		// parent then enlarges both the icon and its caption together.
 		MenuParts_ItemIcon mainIcon = Instantiate<MenuParts_ItemIcon>(m_productMainIcon, m_productMainTrans, false);
@@ -173,7 +173,7 @@ public class Dialog_ItemBuyConfirmation : DialogBase {
 		m_nextMaterialText.text = string.Format("{0:#,0}", haveStone - data.stone_price) + "個";
 		m_haveMaterialIcon.sprite = m_materialSpriteList[(int)materialList.Stone - 1];
 		m_productNameText.text = data.name;
-		m_haveProductNameText.text = m_productNameText.text.Replace("素材名", "アイテム");
+		m_haveProductNameText.text = m_haveProductNameText.text.Replace("素材名", "アイテム");
 		MenuParts_ItemIcon mainIcon = Instantiate<MenuParts_ItemIcon>(m_productMainIcon, m_productMainTrans, false);
 		mainIcon.SetupIconWithItemId(data.item_id, 0);
 		mainIcon.QuantityRender = false;
