@@ -39,8 +39,9 @@ public class Dialog_Replay : MonoBehaviour
 
         m_backKey.onTapBack.RemoveAllListeners();
         m_backKey.onTapBack.AddListener(CloseAnime);
-        // The back key listeners are cleared first but the close button's are not, so each Open
-        // adds one more CloseAnime handler to it.
+        // The back key listeners are cleared first, and the close button's CloseAnime handler is
+        // removed before being added again, so each Open leaves exactly one.
+        m_closeButton.onClick.RemoveListener(CloseAnime);
         m_closeButton.onClick.AddListener(CloseAnime);
 
         m_scrollView[0].InitializeList(replayDataList);
