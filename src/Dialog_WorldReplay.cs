@@ -29,6 +29,7 @@ public class Dialog_WorldReplay : MonoBehaviour
         // 閉じる
         m_backKey.onTapBack.RemoveAllListeners();
         m_backKey.onTapBack.AddListener(CloseAnime);
+        m_closeButton.onClick.RemoveListener(CloseAnime);
         m_closeButton.onClick.AddListener(CloseAnime);
 
         // オープンの実行
