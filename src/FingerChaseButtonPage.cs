@@ -47,9 +47,10 @@ public class FingerChaseButtonPage : FingerChasePage {
         // The sprite path is always "singleassets/" plus image_url. A missing asset leaves the
         // sprite null.
         m_image.sprite = assetBundle.GetAsset("singleassets/" + m_pageData.image_url, typeof(Sprite)) as Sprite;
-        // When the sprite is missing, the text shows image_url instead. Only this failure path
-        // changes the image's active state.
+        // When the sprite is missing, the text shows image_url instead. The image is shown
+        // first, and only this failure path hides it.
         m_text.gameObject.SetActive(true);
+        m_image.gameObject.SetActive(true);
         if(m_image.sprite == null) {
             m_text.text = m_pageData.image_url;
             m_image.gameObject.SetActive(false);
