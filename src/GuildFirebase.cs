@@ -250,6 +250,7 @@ public class GuildFirebase : MonoBehaviour
     public void ExitChat()
     {
         this.m_isEvent = false;
+        this.m_isEnter = false;
         if (FirebaseDatabaseManager.instance)
         {
             // Writing 0 makes this member's ack far in the past, so counters drop it from the
@@ -257,7 +258,7 @@ public class GuildFirebase : MonoBehaviour
             FirebaseDatabaseManager.instance.SetValue(m_ackKey, "0");
             FirebaseDatabaseManager.instance.RemoveCallbackForChildren(m_eventKeyBase);
             FirebaseDatabaseManager.instance.RemoveCallbackForChildren(m_ackKeyBase);
-            // m_isEnter stays true here, so Update keeps its timers and sends acks until a new
+            // m_isEnter is cleared above, so Update stops its timers and sends no acks until a new
             // session starts.
             FirebaseDatabaseManager.instance.Disconnect();
         }
