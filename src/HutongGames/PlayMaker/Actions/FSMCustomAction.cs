@@ -163,8 +163,15 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         public override void OnUpdate()
         {
+            // 未取得なら再検索（非表示のオブジェクトは見つからないため）
+            if( m_goTarget == null )
+            {
+                OnEnter();
+            }
+
             // 取ってきたオブジェクトが active かどうかが引数と一致したらタスク完了
-            if( m_goTarget.activeInHierarchy == m_isActive )
+            bool isTargetActive = ( m_goTarget != null ) && m_goTarget.activeInHierarchy;
+            if( isTargetActive == m_isActive )
             {
                 // Finish comes before the event, so the action is already done when the transition
                 // fires; this can happen on the first update.
