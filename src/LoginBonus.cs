@@ -217,10 +217,16 @@ public class LoginBonus : MonoBehaviour
             return;
         }
 
-        // Assumes tempData has at least as many entries as there are nodes; days up to and
+        // Nodes beyond the entries in tempData are hidden; days up to and
         // including dayCount are marked as taken.
         for (int i = 0; i < m_DayBonusNodes.Length; ++i)
         {
+            bool hasData = i < tempData.Length;
+            m_DayBonusNodes[i].gameObject.SetActive(hasData);
+            if (!hasData)
+            {
+                continue;
+            }
             bool isGetDay = dayCount >= i + weekStartDay;
             m_DayBonusNodes[i].Setup(i + weekStartDay, tempData[i].reward_id1, isGetDay);
         }
