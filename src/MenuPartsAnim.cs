@@ -41,6 +41,7 @@ public class MenuPartsAnim : MonoBehaviour {
 		}
 
 		if (m_anim != null) {
+			m_anim.enabled = true;
 			m_anim.Play (animName);
 		}
 	}
@@ -54,7 +55,7 @@ public class MenuPartsAnim : MonoBehaviour {
 		}
 
 		if (m_anim != null) {
-			m_anim.StopPlayback ();
+			m_anim.enabled = false;
 		}
 	}
 }
