@@ -40,7 +40,7 @@ public class MenuParts_ServantSkinSelectPlate : MonoBehaviour {
 		var skinItems = m_loopScrollGroup.childs.Select(s => s.GetComponent<MenuParts_ServantSkinSelectItem>()).ToArray();
 		for (var i = 0; i < skinItems.Length; i++) {
 			// Items beyond the skin count are hidden, as only as many items as skins are filled.
-			if (m_skinData.Length <= i) {
+			if (m_skinData == null || m_skinData.Length <= i) {
 				skinItems[i].gameObject.SetActive(false);
 				continue;
 			}
