@@ -59,6 +59,10 @@ public class MenuParts_ServantStatusAttackArea : MonoBehaviour
 		Scramble.Game.Master.UnitMasterData unitData = masterData.GetUnitMaster();
 		
 		//! @note 生成
+		if( m_objCreateArea != null )
+		{
+			Destroy( m_objCreateArea );
+		}
 		m_objCreateArea = Instantiate( m_AttackAreaManager );
 		m_objCreateArea.transform.SetParent( m_AttackAreaManager.transform.parent, false );
 		m_objCreateArea.SetActive( true );
