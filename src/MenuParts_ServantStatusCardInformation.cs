@@ -72,6 +72,8 @@ public class MenuParts_ServantStatusCardInformation : MonoBehaviour
 
     private System.Action m_CardPushCallBack;
 
+    private Coroutine m_MovieCoroutine;
+
     /// <summary>
     /// セットアップします。
     /// </summary>
@@ -209,7 +211,11 @@ public class MenuParts_ServantStatusCardInformation : MonoBehaviour
         // plays.
         m_CharacteristicsMovie.quarity.draw = 1;
         m_CharacteristicsMovie.quarity.skip = 0;
-        StartCoroutine(CoPlayServantMovie(moviePath));
+        if (m_MovieCoroutine != null)
+        {
+            StopCoroutine(m_MovieCoroutine);
+        }
+        m_MovieCoroutine = StartCoroutine(CoPlayServantMovie(moviePath));
     }
 
     /// <summary>
