@@ -90,7 +90,9 @@ public class MenuParts_SingleAbility : MonoBehaviour {
 
     int singleAbilityNowLevel = userData.Single_Ability_Level;
 
-    m_TitleText.text = m_AbilityMaster.GetAbilityTitle(singleAbilityNowLevel);
+    if (m_AbilityMaster != null) {
+      m_TitleText.text = m_AbilityMaster.GetAbilityTitle(singleAbilityNowLevel);
+    }
     this.m_ItemNameText.text = GetItemName(userData.rarity);
 
 		if (effectOff) {
