@@ -278,7 +278,10 @@ public abstract class MenuParts_TipsBase : MonoBehaviour
 		SetButtonInteractable(true);
 		UpdateButton();
 
-		m_currentWindow.Setup(m_data[m_nowTipsIndex], m_spriteData[m_nowTipsIndex]);
+		if (m_maxPage > 0 && m_currentWindow != null)
+		{
+			m_currentWindow.Setup(m_data[m_nowTipsIndex], m_spriteData[m_nowTipsIndex]);
+		}
 	}
 
 	protected abstract void UpdateButton();
@@ -332,13 +335,19 @@ public abstract class MenuParts_TipsBase : MonoBehaviour
 
 	protected void SetUpCurrentPage()
 	{
-		if (m_currentWindow != null)
+		if (m_maxPage > 0 && m_currentWindow != null)
 		{
 			m_currentWindow.Setup(m_data[m_nowTipsIndex], m_spriteData[m_nowTipsIndex]);
 		}
 	}
 
 	protected virtual bool isLoop { get { return false; } }
+
+	private void OnDisable()
+	{
+		// Deactivation stops any running page-change coroutine, so its flag is cleared here.
+		m_pageChanging = false;
+	}
 
 	protected virtual void Awake()
 	{

@@ -108,7 +108,10 @@ public class MenuParts_TipsTutorial : MenuParts_TipsBase
 			yield return null;
 		}
 
-		m_currentWindow.Close();
+		if (m_currentWindow != null)
+		{
+			m_currentWindow.Close();
+		}
 		UnloadSprite();
 
 		isOpen = false;
