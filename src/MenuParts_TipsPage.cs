@@ -35,6 +35,11 @@ public class MenuParts_TipsPage : MonoBehaviour
 			m_partsList.Add(obj.GetComponent<MenuParts_TipsPageSwitch>());
 		}
 
+		for (int i = 0; i < max; i++)
+		{
+			m_partsList[i].gameObject.SetActive(true);
+		}
+
 		for (int i = max; i < m_partsList.Count; i++)
 		{
 			m_partsList[i].gameObject.SetActive(false);
