@@ -24,6 +24,10 @@ public class MenuParts_TipsWindow : MonoBehaviour
 			m_image.sprite = sprite;
 			m_image.gameObject.SetActive(true);
 		}
+		else if (m_image != null)
+		{
+			m_image.gameObject.SetActive(false);
+		}
 
 		gameObject.SetActive(true);
 	}
