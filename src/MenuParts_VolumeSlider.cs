@@ -87,7 +87,7 @@ public class MenuParts_VolumeSlider : MonoBehaviour
             m_textNum.text = neighborPoint.ToString();
         }
 
-        if (m_callback != null)
+        if (m_callback != null && 0 <= neighborPoint)
         {
             m_callback(neighborPoint);
         }
@@ -103,7 +103,7 @@ public class MenuParts_VolumeSlider : MonoBehaviour
         // Snapping the knob happens only here, so after release it always rests exactly on a
         // listed point.
         this.MoveToTargetPoint(neighborPoint);
-        if (m_endCallback != null)
+        if (m_endCallback != null && 0 <= neighborPoint)
         {
             m_endCallback(neighborPoint);
         }
@@ -131,7 +131,7 @@ public class MenuParts_VolumeSlider : MonoBehaviour
         int neighborPoint = this.SearchNeighborPoint(worldPosition);
         this.MoveToTargetPoint(neighborPoint);
 
-        if (m_endCallback != null)
+        if (m_endCallback != null && 0 <= neighborPoint)
         {
             m_endCallback(neighborPoint);
         }
