@@ -101,7 +101,7 @@ public class Menu_CacheClear : Menu_HomeMenu_Child {
 	}
 
 	public override IEnumerator Close() {
-		CloseWindow ();
+		Cancel ();
 		
 		yield return base.Close ();
 	}
