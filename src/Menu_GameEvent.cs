@@ -34,11 +34,14 @@ public class Menu_GameEvent : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Listeners are added without being cleared, so each Open adds another set and earlier
-		/// callbacks fire again.
+		/// Listeners from any earlier Open are cleared before the new set is added.
 		/// </summary>
 		private void ButtonCallbackSetup (Action cbRightButton, Action cbLeftButton)
 		{
+				m_RightButton.onClick.RemoveAllListeners ();
+				m_LeftButton.onClick.RemoveAllListeners ();
+				m_CloseButton.onClick.RemoveAllListeners ();
+
 				m_RightButton.onClick.AddListener (() => {
 						CloseWindow ();
 						// The right and left choices skip the close callback; only the close
