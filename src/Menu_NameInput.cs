@@ -188,6 +188,7 @@ public class Menu_NameInput : MonoBehaviour
                 yield return null;
             }
             dlg.CloseSelf();
+            m_checkPopup.Close();
             m_name = string.Empty;
             m_defaultPopup.Open();
         }
