@@ -92,14 +92,16 @@ public class Menu_SeasonResetReward : MonoBehaviour
 
     void FSM_Close()
     {
-        // Each FSM_Close adds another listener, so reopening runs the close steps once per past
-        // close.
-        this.m_RootTween.FinishEvent.AddListener(() =>
+        // Each FSM_Close adds a listener that removes itself once it has run.
+        UnityEngine.Events.UnityAction onFinish = null;
+        onFinish = () =>
         {
+            this.m_RootTween.FinishEvent.RemoveListener(onFinish);
 						this.gameObject.SetActive(false);
             // closeCB must be non-null when the fade finishes.
             m_CloseCB();
-        });
+        };
+        this.m_RootTween.FinishEvent.AddListener(onFinish);
         this.m_RootTween.ReverseTween();
     }
 
