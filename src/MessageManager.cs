@@ -61,11 +61,11 @@ public class MessageManager : MonoBehaviour
         MessagePosition messagePos,
         Action tapCallback = null)
     {
-        // Switching between the info and character boxes fades the old one out first, so only one
+        // Switching between the info and character boxes hides the old one at once, so only one
         // box is shown at a time.
         if (m_currentMessage != message)
         {
-            CloseMessage();
+            CloseMessageImmediate();
         }
         m_currentMessage = message;
         m_currentMessage.TextName.text = name;
