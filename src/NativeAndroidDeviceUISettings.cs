@@ -30,7 +30,7 @@ public class NativeAndroidDeviceUISettings
 	//Android 4.4以下で使える定数
 	private static int DefaultAndroidUIFlag = VIEW_SYSTEM_UI_FLAG_HIDE_NAVIGATION;
 	//Android 4.4(Kitkat)以上で使える定数
-	private static int DefaultOver19VersionAndroidUIFlag = VIEW_SYSTEM_UI_FLAG_FULLSCREEN | VIEW_SYSTEM_UI_FLAG_LAYOUT_HIDE_NAVIGATION | VIEW_SYSTEM_UI_FLAG_IMMERSIVE_STICKY;
+	private static int DefaultOver19VersionAndroidUIFlag = VIEW_SYSTEM_UI_FLAG_FULLSCREEN | VIEW_SYSTEM_UI_FLAG_HIDE_NAVIGATION | VIEW_SYSTEM_UI_FLAG_LAYOUT_HIDE_NAVIGATION | VIEW_SYSTEM_UI_FLAG_IMMERSIVE_STICKY;
 
 	//Android 5.0(Lollipop)以上で半透明を使うときはFlag使うことで対処可能
 
