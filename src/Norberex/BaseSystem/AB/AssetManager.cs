@@ -41,8 +41,8 @@ namespace Norberex.BaseSystem.AB
 		public static string assetBundleManifestName { get { return "ab_manifest"; } }
 
 		/// <summary>
-		/// True while any download is in flight. DownloadAssetBundle removes a key only after its
-		/// download finishes without an error.
+		/// True while any download is in flight. DownloadAssetBundle removes a key once its
+		/// download finishes, with or without an error.
 		/// </summary>
 		public bool isDownloading		{ get { return m_loadingAssetBundles.Count != 0; } }
 
@@ -506,7 +506,7 @@ namespace Norberex.BaseSystem.AB
 					bool isLoad = false;
 					PreLoadAssetBundle(data.assetBundleName, ref isLoad);
 
-					while (!isLoad)
+					while (!isLoad || isLoading)
 					{
 						yield return null;
 					}
@@ -634,9 +634,9 @@ namespace Norberex.BaseSystem.AB
 				{
 					onComplete();
 				}
-
-				m_loadingAssetBundles.Remove(key);
 			}
+
+			m_loadingAssetBundles.Remove(key);
 		}
 
 		// アセットバンドルをロードする
