@@ -36,11 +36,10 @@ namespace Norberex.BaseSystem.Http
 		/// </summary>
 		public override void SendRequest()
 		{
-			// Each loop pass replaces param, so only the last pair is appended, with key and value
-			// joined with no separator.
+			// Every pair is appended, key then value, with no separator or encoding added.
 			string param = string.Empty;
 			foreach (KeyValuePair<string, string> d in m_data.param) {
-				param = d.Key + d.Value;
+				param += d.Key + d.Value;
 			}
 			HttpSystemUtility.Log(param);
 			Get(m_data.url + param, m_header);
