@@ -122,6 +122,7 @@ namespace Norberex.BaseSystem.Http.WebRequest {
 
 			if (isError) {
 				m_error(m_request);
+				m_handler.Unlock();
 				m_isStop = true;
 				if (null != m_job) {
 					m_job.OnErrorResponce(m_request);
