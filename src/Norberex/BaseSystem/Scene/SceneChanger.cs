@@ -429,6 +429,11 @@ namespace Norberex.BaseSystem.Scene
                 // the child.
                 this.PushHistory(this.m_activeScenePath);
             }
+            else if (false == this.CurrentSceneIds.Contains(nowSceneInfo.uniqueId))
+            {
+                // Going back does not push history, so the reopened screen's id is recorded here.
+                this.CurrentSceneIds.Add(nowSceneInfo.uniqueId);
+            }
 
             this.m_tmpRunSceneRoot = null;
             this.IsTransition = false;
@@ -618,7 +623,10 @@ namespace Norberex.BaseSystem.Scene
         /// UnloadUnusedAssets runs.
         /// </summary>
         private IEnumerator ClearMemory(){
-            AssetManager.Instance.ClearCacheAssets();
+            if (null != AssetManager.Instance)
+            {
+                AssetManager.Instance.ClearCacheAssets();
+            }
             yield return null;
             var async = Resources.UnloadUnusedAssets();
             while (!async.isDone) {
