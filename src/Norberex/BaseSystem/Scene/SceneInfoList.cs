@@ -52,8 +52,7 @@ namespace Norberex.BaseSystem.Scene
         private Dictionary<string, ParentSceneInfo> m_pathToParentSceneInfo = null;
 
         /// <summary>
-        /// Not serialized, so ids restart from 1 on each new instance and may repeat ids already
-        /// saved in m_sceneInfos.
+        /// Not serialized; raised past the ids already saved in m_sceneInfos before each new id.
         /// </summary>
         private int m_uniqueIdGenerater = 0;
 
@@ -113,6 +112,9 @@ namespace Norberex.BaseSystem.Scene
             }
 
             SceneInfo ret = null;
+
+            // 登録済みの情報と同じ形式のパスで検索する
+            scenePath = scenePath.Replace(SceneSystemConfigs.UNITY_SCENE_EXTENTION, string.Empty);
 
             // 親のシーン情報なのか
             bool isParent = this.IsParentScenePath(scenePath);
@@ -242,6 +244,14 @@ namespace Norberex.BaseSystem.Scene
         /// <returns>一意のID</returns>
         private int GenerateSceneInfoUniqueId()
         {
+            foreach (var info in this.m_sceneInfos)
+            {
+                this.m_uniqueIdGenerater = Mathf.Max(this.m_uniqueIdGenerater, info.parentInfo.uniqueId);
+                foreach (var child in info.childInfos)
+                {
+                    this.m_uniqueIdGenerater = Mathf.Max(this.m_uniqueIdGenerater, child.uniqueId);
+                }
+            }
             // Pre-increment, so the first id is 1.
             return ++this.m_uniqueIdGenerater;
         }
