@@ -124,10 +124,15 @@ namespace Norberex.BaseSystem.Sound
                 SoundChannel ch = m_channelList[i];
 
                 // dontOverlapのSEは同時に再生できない仕様
-                if (ch.GetAudioSource().clip != null && ch.GetAudioSource().clip.name != null && res.dontOverlap == true && ch.GetAudioSource().clip.name == res.audioClip.name)
+                if (ch.isActiveAndEnabled && ch.GetAudioSource().clip != null && ch.GetAudioSource().clip.name != null && res.dontOverlap == true && ch.GetAudioSource().clip.name == res.audioClip.name)
                 {
                     return -1;
                 }
+            }
+
+            for (int i = 0; i < m_channelList.Length; ++i)
+            {
+                SoundChannel ch = m_channelList[i];
 
                 // An inactive channel is free; channels deactivate themselves on release.
                 if (!ch.isActiveAndEnabled)
