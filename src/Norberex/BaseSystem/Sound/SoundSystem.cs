@@ -67,10 +67,10 @@ namespace Norberex.BaseSystem.Sound
             {
                 // Only one bgm plays at a time. A different track first stops the current one with
                 // a one second fade. The same resource again, compared by reference, starts
-                // nothing.
+                // nothing while the group still plays.
                 if (res.category == "bgm")
                 {
-                    if (res != GetPlayingBGM())
+                    if (res != GetPlayingBGM() || GetGroupPlayingCount("bgm") == 0)
                     {
                         StopGroup("bgm", true, 1.0f);
                         return m_channelGroupList[res.category].Play(res, callback, fadeDurationSec);
