@@ -113,7 +113,7 @@ namespace Norberex.UI
             //文字画像情報
             CharData charData = GetCharData();
 
-            return charData.sprite;
+            return charData != null ? charData.sprite : null;
         }
 
         #endregion
