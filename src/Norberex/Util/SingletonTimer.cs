@@ -53,6 +53,7 @@ namespace Norberex.Util
 				//タイマーを格納するためのオブジェクト作成
 				var newObj = new GameObject();
 				newObj.name = "SingletonTimer_" + key;
+				DontDestroyOnLoad( newObj );
 
 				//GameObjectにScriptを付与する
 				var singletonTimer = newObj.AddComponent<SingletonTimer>();
