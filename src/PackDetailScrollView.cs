@@ -20,9 +20,9 @@ public class PackDetailScrollView : DynamicScrollView
         //皇石の表示
         if (data.isShowStoneIcon && data.getStoneCount> 0)
         {
-            // details[0] is only passed along. Init ignores it when data is non-null, but an empty
-            // details array throws here.
-            this.CreateItem(data, data.details[0]);
+            // details[0] is only passed along. Init ignores it when data is non-null, so an empty
+            // details array passes the default value instead.
+            this.CreateItem(data, data.details.Length > 0 ? data.details[0] : default(ShopPackData.PackDetails));
         }
 
         // Every detail gets its own row after the optional paid stone row.
