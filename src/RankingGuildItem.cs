@@ -90,7 +90,7 @@ public class RankingGuildItem : RankingScrollItem
         guildParam.activity_type = 0;
         guildParam.guild_location_id = GuildBase.GetID_GuildLocations("全て");
         guildParam.approval_type = 0;
-        guildParam.is_joinable_guild = 1;
+        guildParam.is_joinable_guild = 0;
 
         Menu_NowLoading.Instance.Setup_Connecting();
         yield return Apis.Api_Guild_FindGuild(guildParam);
