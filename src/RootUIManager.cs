@@ -224,7 +224,7 @@ public class RootUIManager : MonoBehaviour
             guildParam.activity_type = 0;               // 全て
             guildParam.guild_location_id = GuildBase.GetID_GuildLocations("全て");
             guildParam.approval_type = 0;               // 全て
-            guildParam.is_joinable_guild = 1;           // 参加可能のみ
+            guildParam.is_joinable_guild = 0;           // 全て
 
             Menu_NowLoading.Instance.Setup_Connecting();
 
