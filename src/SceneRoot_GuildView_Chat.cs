@@ -120,9 +120,9 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 		IconMasterData master = IconMasterData.GetMaster(charIconID);
 		if (charaImageBattleDict.ContainsKey(charIconID))
 		{
-			return charaImageBattleDict[charIconID];
+			value = charaImageBattleDict[charIconID];
 		}
-		if (master != null)
+		else if (master != null)
 		{
 			value = AssetManager.Instance.GetAsset("singleassets/" + master.guild_chat_image_name, typeof(Sprite)) as Sprite;
 			if (value == null)
@@ -270,7 +270,6 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 		}
 		lastUpdateTime_Donate = Time.time;
 		TimeSpan timeSpan = default(TimeSpan);
-		long num = 0L;
 		bool flag = true;
 		UserData data = GuildBase.GetMyUserData();
 		if (data == null)
@@ -328,7 +327,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 
 		if (!ServerSyncTimeUtil.UseServerSyncTime)
 		{
-			lbl_donate.text = UnixTime.compareTimeString(UnixTime.DateTimeNow, UnixTime.FromUnixTime(num));
+			lbl_donate.text = UnixTime.compareTimeString(UnixTime.DateTimeNow, UnixTime.FromUnixTime((long)(num2 / 1000)));
 		}
 		else
 		{
