@@ -349,12 +349,16 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
             for (int i = 0; i < activeMemberList.Count; i++)
             {
                 GuildEventMemberListItem item = activeMemberList[i];
-                item.gameObject.SetActive(true);
+                item.gameObject.SetActive(i < guildEventInfo.guild_member_ranks.Length);
+                if (i >= guildEventInfo.guild_member_ranks.Length)
+                {
+                    continue;
+                }
 
                 // Ranks are dense: the index grows only when a member's points drop below the
                 // previous member's, so ties share a rank. For 500, 500 and 300 points the indexes
                 // are 0, 0 and 1. This needs guild_member_ranks sorted by points in descending
-                // order and holding at least as many entries as there are list items.
+                // order; list items without an entry are hidden.
                 if (rankingPoint > guildEventInfo.guild_member_ranks[i].ranking_point)
                 {
                     index++;
@@ -418,7 +422,7 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
         bool isBattleTime = status == GuildEventTimeStatus.BattleTime;
         switchBtn_GotoBattle.SwitchButton(isBattleTime);
 
-        AcceptStaus acceptStaus = GetAcceptStaus(guildEventInfo.guild_event_condition.guild_achievement_is_deliverable, guildEventInfo.guild_event_condition.guild_achievement_is_opened);
+        AcceptStaus acceptStaus = guildEventInfo.guild_event_condition == null ? AcceptStaus.Accept_Disable : GetAcceptStaus(guildEventInfo.guild_event_condition.guild_achievement_is_deliverable, guildEventInfo.guild_event_condition.guild_achievement_is_opened);
         bool isReceivedBonus = acceptStaus == AcceptStaus.Accepted;
         // Banner and background turn grey, and the "not in event" time background appears, in both
         // post-battle statuses.
@@ -499,7 +503,7 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
         bool isActive_AfterEvent = false;
         bool isNextPhase = false;
 
-        AcceptStaus acceptStaus = GetAcceptStaus(guildEventInfo.guild_event_condition.guild_achievement_is_deliverable, guildEventInfo.guild_event_condition.guild_achievement_is_opened);
+        AcceptStaus acceptStaus = guildEventInfo.guild_event_condition == null ? AcceptStaus.Accept_Disable : GetAcceptStaus(guildEventInfo.guild_event_condition.guild_achievement_is_deliverable, guildEventInfo.guild_event_condition.guild_achievement_is_opened);
 
         if (sceneRoot_GuildRef.eventTimeStatus == GuildEventTimeStatus.BattleTime)
         {
@@ -854,7 +858,7 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
 
         guildEventInfo = GuildBase.GetGuildEventInfo();
         int guildRewardPhaseNew = guildEventInfo.guild_event_condition.guild_achievement_phase;
-        int guildRewardPhaseScoreNew = oldEventInfo.guild_event_condition.guild_score;
+        int guildRewardPhaseScoreNew = guildEventInfo.guild_event_condition.guild_score;
 
         MultiDataList rewards = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GuildsOpenRewardGuildAchievement) as MultiDataList;
         if (rewards != null)
