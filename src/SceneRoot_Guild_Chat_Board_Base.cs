@@ -294,7 +294,7 @@ public class SceneRoot_Guild_Chat_Board_Base : MonoBehaviour
             {
                 ScrambleDialogUtil.ShowDialog_GuildMemberInformation(GuildBase.GetMyGuildInfo()
                                                                     , GuildBase.GetSelfGuildMembers()
-                                                                    , listItemViewData.memberDataRef
+                                                                    , guildMemberRef
                                                                     , viewData.user
                                                                     , viewData.user_cards
                                                                     , viewData.deck
