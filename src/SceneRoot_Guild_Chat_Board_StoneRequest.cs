@@ -57,8 +57,7 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
     private bool isShowingPlayerProfileDialog = false;
     /// <summary>
     /// Gates donation. It is false when the request was posted by the viewer.
-    /// UpdateUI_MyInputDonateCount reads it before recomputing it, so the input range is set from
-    /// the previous update's value.
+    /// UpdateUI_MyInputDonateCount recomputes it before setting the input range.
     /// </summary>
     private bool IsOtherDonate = true;
 
@@ -383,11 +382,11 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
 
         CardDonationMasterData donationData = this.GetMyCardDonationData();
         // 残り寄付可能数
-        UserCardData myUseUSerCardData = listItemViewData.donateDataRef.user_card;
+        UserCardData myUseUSerCardData = listItemViewData.donateDataRef != null ? listItemViewData.donateDataRef.user_card : null;
         // The per-rarity cap defaults to the rarity 1 amount when the rarity is none of the four
         // listed.
         int useUserdonationMaxCout = donationData.rarity_1_donation_amount;
-        if( myUseUSerCardData.rarity == CardMasterData.eRarity.NORMAL ){
+        if( myUseUSerCardData == null || myUseUSerCardData.rarity == CardMasterData.eRarity.NORMAL ){
             useUserdonationMaxCout = donationData.rarity_1_donation_amount;
         }else if( myUseUSerCardData.rarity == CardMasterData.eRarity.RARE ){
             useUserdonationMaxCout = donationData.rarity_2_donation_amount;
@@ -410,6 +409,13 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
         int myDonationMaxCount = donationData.donation_daily_max_count;
         text_myDonate_Count.text = string.Empty + myDonationCount_restTime + "/" + myDonationMaxCount;
 
+        // 押すボタン自体使用可不可
+        if( guildMember != null && guildMember.user != null && myUserData.id == guildMember.user.id ){
+            IsOtherDonate = false;
+        }else{
+            IsOtherDonate = true;
+        }
+
         if( IsOtherDonate == false ){
             input_donateCount.SetRange(0, 0);
         }else{
@@ -431,13 +437,6 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
                 // disabled below in this case anyway.
                 input_donateCount.SetRange(1, 1); //メダルがない場合は0を設定とエラーになるので、ここでは1を設定。
             }
-        }
-
-        // 押すボタン自体使用可不可
-        if( guildMember != null && guildMember.user != null && myUserData.id == guildMember.user.id ){
-            IsOtherDonate = false;
-        }else{
-            IsOtherDonate = true;
         }
 
         // Donation needs all of the following: someone else's request, some owned material,
@@ -554,6 +553,9 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
     {
         // Prevents opening several profile requests from repeated taps.
         if (isShowingPlayerProfileDialog)
+            yield break;
+
+        if (listItemViewData.memberDataRef == null || listItemViewData.memberDataRef.user == null)
             yield break;
 
         isShowingPlayerProfileDialog = true;
