@@ -44,14 +44,15 @@ namespace Scramble
             rt.anchoredPosition = pos;
             rt.pivot = pivot;
 
-            // The stored depth stays 0, since Data is built without it; only SetVisibleFrontImage
-            // sets depth, and UpdateDepth reorders by it right after.
+            // The stored depth is set in Data below, and UpdateDepth reorders by it right after;
+            // SetVisibleFrontImage can change it later.
             rt.SetSiblingIndex(depth);
 
             var item = new Data
             {
                 gameObject = go,
-                rectTransform = rt
+                rectTransform = rt,
+                depth = depth
             };
             m_frontImages.Add(label, item);
 
