@@ -27,6 +27,16 @@ namespace Scramble.Game.Api
 			// UserData登録
 			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UserData, user);
 
+			foreach (var card in user_cards)
+			{
+				ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UserCardData, card);
+			}
+
+			foreach (var deck in decks)
+			{
+				ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UserMyDeckData, deck);
+			}
+
 			// deckのカレント設定
 			(ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserMyDeckData) as UserMyDeckList).
 				SetActiveDeckId(user.active_deck_no);
