@@ -80,10 +80,10 @@ namespace Scramble.Game.Api
 
 			foreach (TrophyUserData updatedData in updated_user_trophies)
 			{
-				// A trophy id not in the cache gives null, and the next line then throws.
+				// A trophy id not in the cache gives null, which counts as not yet clear.
 				TrophyUserData deleteData = deleteList.FirstOrDefault<TrophyUserData>((TrophyUserData item) => item.trophy_id == updatedData.trophy_id);
 				// ミッション達成数更新
-				missionCount += (!deleteData.isClear && updatedData.isClear) ? 1 : 0;
+				missionCount += ((deleteData == null || !deleteData.isClear) && updatedData.isClear) ? 1 : 0;
 				// 更新前のデータを削除
 				deleteList.Remove(deleteData);
 				// 更新データを追加
