@@ -249,9 +249,9 @@ namespace Scramble.Game.Battle.Matching {
 				return;
 			}
 			if (PhotonManager.Instance.GetLastError() != PhotonManager.eError.Success) {
-				// "ERROR" is sent, but the method still goes on to SetSelfData below in the same
-				// call.
+				// "ERROR" is sent and the method stops here without publishing self data.
 				this.m_fsm.SendEvent("ERROR");
+				return;
 			}
 
 			// The master client publishes its data at once. Others wait until every actor listed
@@ -317,6 +317,7 @@ namespace Scramble.Game.Battle.Matching {
 					this.StopCoroutine(this.m_waitSelectDeckCoroutine);
 					this.m_waitSelectDeckCoroutine = null;
 				}
+				return;
 			}
 			
 			if (this.opponentData == null) {
