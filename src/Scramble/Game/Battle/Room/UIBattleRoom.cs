@@ -220,7 +220,7 @@ namespace Scramble.Game.Battle.Room
             // 待機時間が-1の場合は無制限
             if (time == -1)
             {
-                for (int i = 0; i < 60; ++i)
+                while (true)
                 {
                     yield return new WaitForSeconds(1f);
                     if (OnUpdateCheckDataValid != null)
