@@ -614,7 +614,7 @@ public class SceneRoot_Result : Norberex.BaseSystem.Scene.AbstractSceneRoot
     /// <summary>
     /// Each schedule's time of day is projected onto today's date and checked as a half-open range,
     /// opened inclusive and closed exclusive. A window that crosses midnight, such as 23:00 to
-    /// 01:00, never matches.
+    /// 01:00, matches from its opening to midnight and from midnight to its close.
     /// </summary>
     private bool IsOpenColiseum(EventBattleData eventBattleData, ulong date)
     {
@@ -631,7 +631,7 @@ public class SceneRoot_Result : Norberex.BaseSystem.Scene.AbstractSceneRoot
             opened = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, opened.Hour, opened.Minute, opened.Second);
             closed = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, closed.Hour, closed.Minute, closed.Second);
 
-            if (opened <= nowTime && closed > nowTime)
+            if (closed < opened ? (opened <= nowTime || closed > nowTime) : (opened <= nowTime && closed > nowTime))
             {
                 return true;
             }

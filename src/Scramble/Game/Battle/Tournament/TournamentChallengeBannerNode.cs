@@ -177,17 +177,23 @@ namespace Scramble.Game.Battle.Tournament {
 
 					openTime			= new System.DateTime(nowServerDateTime.Year, nowServerDateTime.Month, nowServerDateTime.Day, openTime.Hour, openTime.Minute, openTime.Second);
 					closeTime			= new System.DateTime(nowServerDateTime.Year, nowServerDateTime.Month, nowServerDateTime.Day, closeTime.Hour, closeTime.Minute, closeTime.Second);
+					// A window crossing midnight, such as 22:00 to 02:00, keeps close after open:
+					// before today's close it opens on the previous day, otherwise it closes on the
+					// next day.
+					if(closeTime < openTime) {
+						if(nowServerDateTime < closeTime) {
+							openTime = openTime.AddDays(-1.0f);
+						}
+						else {
+							closeTime = closeTime.AddDays(1.0f);
+						}
+					}
+
 					// A window that has already fully closed today is moved to tomorrow. Example:
 					// window 10:00 to 12:00 checked at 13:00 becomes 10:00 to 12:00 on the next
 					// day.
 					if(openTime < nowServerDateTime && closeTime < nowServerDateTime) {
 						openTime = openTime.AddDays(1.0f);
-						closeTime = closeTime.AddDays(1.0f);
-					}
-
-					// A window crossing midnight, such as 22:00 to 02:00, gets its close moved to
-					// the next day so close stays after open.
-					if(closeTime < openTime) {
 						closeTime = closeTime.AddDays(1.0f);
 					}
 
