@@ -42,10 +42,10 @@ namespace Scramble.Game.Battle.Tournament {
 		private bool m_isSetup = false;
 
 		/// <summary>
-		/// These ids are the reverse of the key ids given to each banner's serialized fields.
+		/// These ids match the key ids given to each banner's serialized fields.
 		/// </summary>
-		private readonly int CASUAL_KEY_ITEM_ID	  = 4000;
-		private readonly int CHALLENGE_KEY_ITEM_ID= 4001;
+		private readonly int CASUAL_KEY_ITEM_ID	  = 4001;
+		private readonly int CHALLENGE_KEY_ITEM_ID= 4000;
 
 		private void Update() {
 			if(!m_isSetup) { return; }
