@@ -305,6 +305,10 @@ namespace Scramble.Game.Common.Animation
         m_nowTime = Timer.TimeValue;
         m_nowTime = m_nowTime % loopTime;
       }
+      else
+      {
+        m_nowTime = (m_nowTime + Time.deltaTime) % (m_delay + m_duration);
+      }
 
       return m_nowTime;
     }
