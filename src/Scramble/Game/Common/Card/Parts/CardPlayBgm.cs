@@ -27,6 +27,7 @@ namespace Scramble.Game.Common.Card.Parts
 		public override void Setup( Game.Master.CardMasterData cardMasterData )
 		{
 			base.Setup(cardMasterData);
+			StopBGM();
 		}
 
 		public override void Setup(Game.Master.UserCardData userCardData)
