@@ -86,8 +86,8 @@ namespace Scramble.Game.Common
 			var staminaRecoveryCost = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("stamina_recovery_cost") as ConstantMasterData;
 
 			int recoveryCost = 0;
-			// Parse failure leaves recoveryCost 0 so nonStone is false, but the flow stops just
-			// after the open animation without ending.
+			// Parse failure leaves recoveryCost 0 so nonStone is false, but the flow closes the
+			// popup again just after the open animation.
 			bool getRecoveryCost = int.TryParse(staminaRecoveryCost.value, out recoveryCost);
 
 			// Only the first item entry is considered; no entries or a zero quantity count as
@@ -104,10 +104,13 @@ namespace Scramble.Game.Common
 			m_inputState = eInputState.Null;
 			
 
-			// Ends the coroutine when the cost failed to parse, with isOpen still true and
-			// raycasts still blocked.
-			while (!getRecoveryCost)
+			// Closes the popup and ends the coroutine when the cost failed to parse.
+			while (!getRecoveryCost) {
+				m_animator.SetTrigger("trgClose");
+				m_canvasGroup.blocksRaycasts = false;
+				isOpen = false;
 				yield break;
+			}
 
 			// Item is preferred over stones when both are available.
 			if (nonRecoveryItem && nonStone) {				
