@@ -76,7 +76,7 @@ namespace Scramble.Game.Common.IconList
 
                 // In the fast mode the pages leave the screen instead of loading each step in
                 // between, and the content is loaded once after the taps stop.
-                yield return ScreenOutScroll(direction);
+                yield return StartCoroutine(ScreenOutScroll(direction));
 
                 while (m_isScrolling)
                 {
@@ -322,7 +322,10 @@ namespace Scramble.Game.Common.IconList
                 currentPos.Add(m_pos.middle[i] + posX);
             }
 
-            ForceSetPositionX(currentPos);
+            for (int i = 0; i < pages.Length; i++)
+            {
+                pages[i].ForceSetPositionX(currentPos[i]);
+            }
         }
 
         private bool IsNext(IconList.Direction direction)
