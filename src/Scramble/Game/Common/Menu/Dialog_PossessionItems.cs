@@ -47,15 +47,16 @@ namespace Scramble.Game.Common.Menu
 			ServerDataPool pool = ServerDataPool.Instance;
 			var itemList = pool.GetList( ServerDataPool.eDataType.UserItemData ).GetDataAll<Scramble.Game.Master.UserItemData>();
 			var gachaPasList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GachaMonthlyPassData).GetDataAll<Scramble.Game.Master.GachaMonthlyPassData>();
-			// When the refreshed item list is empty, the old rows are not rebuilt, and only the
-			// "no items" marker is turned on.
+			// When the refreshed item list is empty, the rows are rebuilt with the passes only, and
+			// the "no items" marker is turned on when nothing remains.
 			if (itemList != null && itemList.Length > 0)
 			{
 				m_scrollView.InitializeList(itemList, gachaPasList, OpenUseConfirmation);
 			}
 			else 
 			{
-				m_notItemObj.gameObject.SetActive(true);
+				m_scrollView.InitializeList(itemList, gachaPasList, OpenUseConfirmation);
+				m_notItemObj.gameObject.SetActive( m_scrollView.GetCount == 0 );
 			}
 		}
 	}
