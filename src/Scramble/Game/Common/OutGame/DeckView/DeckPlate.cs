@@ -331,9 +331,15 @@ namespace Scramble.Game.Common.OutGame.DeckView
 
             {
 
-                UserCardData.RemoveNewAddingUserCardId(data.GetCardMaster().id);
+                if (data != null)
 
-                m_deckCards[index].Setup(data);
+                {
+
+                    UserCardData.RemoveNewAddingUserCardId(data.GetCardMaster().id);
+
+                    m_deckCards[index].Setup(data);
+
+                }
 
                 m_cardBlanks[index].enabled = data == null;
 
