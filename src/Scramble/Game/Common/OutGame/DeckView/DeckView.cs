@@ -393,7 +393,7 @@ namespace Scramble.Game.Common.OutGame.DeckView
 
         public void OnClickDeckIndexButton(int index)
         {
-            if (nowDeckSlideAnimation)
+            if (nowDeckSlideAnimation || this.currentDeckIndex == index)
             {
                 return;
             }
