@@ -186,7 +186,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
         }
         else
         {
-          RectTransform[] array = this.childs.OrderBy<RectTransform, float>((Func<RectTransform, float>) (item => item.position.y)).Take<RectTransform>(x).ToArray<RectTransform>();
+          RectTransform[] array = this.childs.OrderBy<RectTransform, float>((Func<RectTransform, float>) (item => item.position.y)).ThenByDescending<RectTransform, float>((Func<RectTransform, float>) (item => item.position.x)).Take<RectTransform>(x).ToArray<RectTransform>();
           int length = array.Length;
           for (int index2 = 0; index2 < length; ++index2)
           {
