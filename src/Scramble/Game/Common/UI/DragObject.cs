@@ -9,6 +9,7 @@ namespace Scramble.Game.Common.UI
 	public class DragObject : MonoBehaviour
 	{
 		private Button m_button;
+		private CustomScrollRect m_scrollRect;
 
 		private GameObject m_cachedGameObject = null;
 		public GameObject cachedGameObject
@@ -51,9 +52,15 @@ namespace Scramble.Game.Common.UI
 			if(rect == null) return;
 
 			rect.onClick.AddListener(OnClick);
+			m_scrollRect = rect;
 			// The button click also triggers Fit, so a tap through the scroll rect both runs the
 			// button's action and scrolls the item into place.
 			m_button.onClick.AddListener(OnClick);
+		}
+
+		private void OnDestroy()
+		{
+			if(m_scrollRect != null) m_scrollRect.onClick.RemoveListener(OnClick);
 		}
 
 		public void OnClick(CustomScrollRect scrollRect, DragObject dragObject)
