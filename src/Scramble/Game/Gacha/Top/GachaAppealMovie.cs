@@ -58,16 +58,19 @@ namespace Scramble.Game.Gacha.Top
             m_moviePathList = data.banner_image_url;
             m_webviewPathList = data.banner_webview_url;
 
-            // Rotation only runs when at least one movie path exists; an empty array still reaches
-            // the index 0 read below.
+            // Rotation only runs when at least one movie path exists; an empty array shows no
+            // movie.
             m_isChange = 0 < m_moviePathList.Length;
 
             // Only the first web view URL is ever used, whichever movie is showing.
-            string webview = m_webviewPathList == null || m_webviewPathList[0] == null ? string.Empty : m_webviewPathList[0];
+            string webview = m_webviewPathList == null || m_webviewPathList.Length == 0 || m_webviewPathList[0] == null ? string.Empty : m_webviewPathList[0];
             // Stops any swap still in progress so two SetMovie runs never build parts on the same
             // anchor.
             StopAllCoroutines();
-            StartCoroutine(SetMovie(m_moviePathList[0], webview, true));
+            if (m_isChange)
+            {
+                StartCoroutine(SetMovie(m_moviePathList[0], webview, true));
+            }
         }
 
         private System.Collections.IEnumerator SetMovie(string moviePath, string webViewPath, bool isSetup = false)
@@ -167,7 +170,7 @@ namespace Scramble.Game.Gacha.Top
                 }
                 m_progressTime = 0f;
 
-                string webview = m_webviewPathList == null || m_webviewPathList[0] == null ? string.Empty : m_webviewPathList[0];
+                string webview = m_webviewPathList == null || m_webviewPathList.Length == 0 || m_webviewPathList[0] == null ? string.Empty : m_webviewPathList[0];
                 StopAllCoroutines();
                 StartCoroutine(SetMovie(m_moviePathList[m_nowMovieIndex], webview));
             }
