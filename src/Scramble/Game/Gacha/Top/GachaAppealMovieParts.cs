@@ -66,6 +66,7 @@ namespace Scramble.Game.Gacha.Top
 
             SetDetailBtn(id);
             SetMovie(id);
+            SetWebView(url);
         }
         #endregion
 
