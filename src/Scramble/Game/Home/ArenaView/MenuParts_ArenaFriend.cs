@@ -37,6 +37,7 @@ namespace Scramble.Game.Home.ArenaView
 
         private int m_rank;
         private int m_userRank;
+        private bool m_useNextPrev;
         #endregion
 
         #region Public methods
@@ -51,6 +52,7 @@ namespace Scramble.Game.Home.ArenaView
 
             m_rank = rank;
             m_userRank = userRank;
+            m_useNextPrev = false;
 
             m_friendData = new List<FriendData>();
             m_friendObj = new List<GameObject>();
@@ -74,12 +76,13 @@ namespace Scramble.Game.Home.ArenaView
         /// <param name="rank">フレンドをセットする為のランク</param>
         public void Setup(int rank)
         {
-            // The next and previous listeners are added on every Setup without being removed, so
-            // repeated calls stack the handlers.
+            // The next and previous listeners are removed before being added again, so repeated
+            // calls do not stack the handlers.
             DestroyFriend();
 
             m_rank = rank;
             m_userRank = rank;
+            m_useNextPrev = true;
 
             m_friendData = new List<FriendData>();
             m_friendObj = new List<GameObject>();
@@ -99,7 +102,12 @@ namespace Scramble.Game.Home.ArenaView
         /// </summary>
         public void Reload()
         {
-            // Always calls the two-argument overload, even after a Setup(rank) call.
+            // Calls the same overload that was used by the last Setup call.
+            if (m_useNextPrev)
+            {
+                Setup(m_rank);
+                return;
+            }
             Setup(m_rank, m_userRank);
         }
         #endregion
@@ -182,6 +190,8 @@ namespace Scramble.Game.Home.ArenaView
             m_nextButton.gameObject.SetActive(m_dispFriends < m_friendData.Count);
             m_prevButton.gameObject.SetActive(false);
 
+            m_nextButton.onClick.RemoveListener(NextFriend);
+            m_prevButton.onClick.RemoveListener(PrevFriend);
             m_nextButton.onClick.AddListener(NextFriend);
             m_prevButton.onClick.AddListener(PrevFriend);
         }
