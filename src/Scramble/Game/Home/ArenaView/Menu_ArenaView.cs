@@ -41,14 +41,22 @@ namespace Scramble.Game.Home.ArenaView
 
 		private CanvasGroup m_canvasGroup { get { return GetComponent<CanvasGroup>(); } }
 
+		private void InvokeBackKey()
+		{
+			m_onClickBackKey();
+		}
+
 		public IEnumerator Setup( System.Action onClickBackKey )
 		{
 			m_onClickBackKey = onClickBackKey;
 
-			// This listener is added again on each Setup call, so the back button can hold more
-			// than one of them.
+			// This listener is removed before it is added on each Setup call, so the back button
+			// holds only one of them.
 			if( m_backButton != null && m_onClickBackKey != null )
-				m_backButton.onClick.AddListener( () => m_onClickBackKey() );
+			{
+				m_backButton.onClick.RemoveListener( InvokeBackKey );
+				m_backButton.onClick.AddListener( InvokeBackKey );
+			}
 
 			// The screen stays hidden until it is laid out and scrolled, so the jump to a scroll
 			// position is not seen.
