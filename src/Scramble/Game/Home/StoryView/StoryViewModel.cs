@@ -146,6 +146,15 @@ namespace Scramble.Game.Home.StoryView {
 				.First ();
 		}
 
+		private Data GetParentData(Data child){
+			var parentHierarchy = (StoryHierarchy)((int)child.hierarchy - 1);
+			return datas
+				.Where (item => item.id == child.parentId && item.hierarchy == parentHierarchy)
+				.Where (item => child.type != Data.Type.Quest || item.type == Data.Type.Chapter)
+				.Where (item => child.type != Data.Type.EventQuest || item.type == Data.Type.EventCluster)
+				.First ();
+		}
+
 		private bool GetIsClear(QuestMasterData data){
 			
 			// A quest counts as cleared if any user detail under any of its details has CLEAR
@@ -204,7 +213,7 @@ namespace Scramble.Game.Home.StoryView {
 				return;
 			}
 
-			current = GetData (current.parentId);
+			current = GetParentData (current);
 		}
 
 		public void SetCurrent(Data data){
@@ -277,7 +286,7 @@ namespace Scramble.Game.Home.StoryView {
 				}
 			}
 			foreach (var chapter in chapters) {
-				var quest = datas.Where (item => item.parentId == chapter.id && item.hierarchy == StoryHierarchy.Quest);
+				var quest = datas.Where (item => item.parentId == chapter.id && item.type == Data.Type.Quest);
 				if (quest.Count () == 0) {
 					continue;
 				}
@@ -291,11 +300,11 @@ namespace Scramble.Game.Home.StoryView {
 				datas.Add (new Data (chapter, unChecked: unChecked));
 			}
 			foreach (var evCluster in evClusters) {
-				var quest = datas.Where (item => item.parentId == evCluster.id && item.hierarchy == StoryHierarchy.Quest);
+				var quest = datas.Where (item => item.parentId == evCluster.id && item.type == Data.Type.EventQuest);
 				if (quest.Count () == 0) {
 					continue;
 				}
-				if (datas.Count (item => item.id == evCluster.id && item.hierarchy == StoryHierarchy.Chapter) > 0) {
+				if (datas.Count (item => item.id == evCluster.id && item.type == Data.Type.EventCluster) > 0) {
 					continue;
 				}
 				var unChecked = quest.Count (item => item.isNew) > 0;
