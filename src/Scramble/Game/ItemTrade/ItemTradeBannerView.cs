@@ -44,8 +44,9 @@ namespace Scramble.Game.ItemTrade
             var sprite = AssetManager.Instance.GetAsset("singleassets/" + bannerImage, typeof(Sprite)) as Sprite;
             m_bannerImage.sprite = sprite;
 
-            // The stored index is captured here; each Setup call adds another listener to the same
+            // The stored index is captured here; each Setup call replaces the previous listener on the
             // button.
+            m_button.onClick.RemoveAllListeners();
             m_button.onClick.AddListener(() =>
             {
                 onClickedBanner(m_index);
