@@ -50,14 +50,20 @@ namespace Scramble.Game.ItemTrade
             for (int i = 0; i < itemArray.Length; i++)
             {
                 // Rows are created only when the pool is too small; extra rows from an earlier,
-                // longer list stay visible and unchanged.
+                // longer list are hidden below.
                 if (m_items.Count - 1 < i)
                 {
                     var item = UnityEngine.Object.Instantiate(tradeItem, m_scrollView.contantsParent.transform).GetComponent<ItemTradeContantsView>();
                     m_items.Add(item);
                 }
+                m_items[i].gameObject.SetActive(true);
 
                 m_items[i].Setup(i, itemArray[i].type_enum, itemArray[i].master_id, itemArray[i].quantity, bannerItem.currency_item_image_path, itemArray[i].GetTradeNum(), bannerItem.finished_at, itemArray[i].need_point, itemArray[i].IsFeatureItem(), itemArray[i].IsUserOwnedItem(), onTradeAction);
+            }
+
+            for (int i = itemArray.Length; i < m_items.Count; i++)
+            {
+                m_items[i].gameObject.SetActive(false);
             }
         }
 
