@@ -43,9 +43,14 @@ namespace Scramble.Game.Lord
 			// 待機モーションを表情リセットに
 			if (motionName == "exp_idle")
 			{
-				// ResetFacial clears the expression bools but leaves m_faceMotion unchanged, so a
-				// later request for the same name returns early.
+				// ResetFacial clears the expression bools, and m_faceMotion is cleared too so a
+				// later request for the same name is shown again.
 				this.ResetFacial();
+				if (!string.IsNullOrEmpty (this.m_faceMotion))
+				{
+					this.animator.SetBool (this.m_faceMotion, false);
+				}
+				this.m_faceMotion = null;
 				return;
 			}
 
