@@ -329,6 +329,11 @@ namespace Scramble.Game.Master
 			default:
 				break;
 			}
+			// ソートされたリストで更新する
+			dictionary.Clear();
+			foreach(KeyValuePair< string, AbstractData > it in list) {
+				dictionary.Add(it.Key, it.Value);
+			}
 		}
 				
 		/// <summary>ユーザー所持カード一覧を取得</summary>
@@ -441,12 +446,12 @@ namespace Scramble.Game.Master
 		/// <summary>条件に一致するデータを返却する</summary>
 		private AbstractUserDeckData GetUserDeckData(string searchOption, object searchObject)
 		{
-			// With no match the last deck visited comes back, not null; an empty list returns a
-			// blank deck.
-			AbstractUserDeckData ret = new AbstractUserDeckData();
+			// With no match, or with an empty list, null comes back.
+			AbstractUserDeckData ret = null;
 			foreach(KeyValuePair< string, AbstractData > it in dictionary) {
-				ret = (AbstractUserDeckData)it.Value;
-				if(ret.IsMatch(searchOption, searchObject)) {
+				AbstractUserDeckData data = (AbstractUserDeckData)it.Value;
+				if(data.IsMatch(searchOption, searchObject)) {
+					ret = data;
 					break;
 				}
 			}
@@ -457,9 +462,8 @@ namespace Scramble.Game.Master
 		/// <summary>条件に一致するデータをすべて返却する</summary>
 		private AbstractUserDeckData[] GetUserDeckDatas(string searchOption, object searchObject)
 		{
-			// The array starts with one slot, so when nothing matches it returns a single null
-			// element instead of an empty array.
-			AbstractUserDeckData[] ret = new AbstractUserDeckData[1];
+			// The array starts empty, so when nothing matches an empty array is returned.
+			AbstractUserDeckData[] ret = new AbstractUserDeckData[0];
 			int addPoint = 0;
 			foreach(KeyValuePair< string, AbstractData > it in dictionary) {
 				if(((AbstractUserDeckData)it.Value).IsMatch(searchOption, searchObject)) {

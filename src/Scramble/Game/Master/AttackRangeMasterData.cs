@@ -213,12 +213,11 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// Starts at length 1 and grows by one per match; with no match the result is one null
-		/// entry, not an empty array.
+		/// Starts empty and grows by one per match; with no match the result is an empty array.
 		/// </summary>
 		private AttackRangeMasterData[] GetAttackRangeDatasAtId(object id)
 		{
-			AttackRangeMasterData[] datas = new AttackRangeMasterData[1];
+			AttackRangeMasterData[] datas = new AttackRangeMasterData[0];
 			int i = 0;
 			foreach (KeyValuePair<string, AbstractData> d in dictionary)
 			{

@@ -188,7 +188,7 @@ namespace Scramble.Game.Master
 			//----------------------------------
 			// 報酬データを返す為の作成
 			//----------------------------------
-			BattleRewardData[] retDatas = new BattleRewardData[ 1 ];
+			BattleRewardData[] retDatas = new BattleRewardData[ 0 ];
 
 
 			// ループのカウント

@@ -187,7 +187,7 @@ namespace Scramble.Game.Master
 			//----------------------------------
 			// ルールデータを返す為の作成
 			//----------------------------------
-			BattleRuleData[] retDatas = new BattleRuleData[ 1 ];
+			BattleRuleData[] retDatas = new BattleRuleData[ 0 ];
 
 
 			// ループのカウント
