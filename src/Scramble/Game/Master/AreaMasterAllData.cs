@@ -156,7 +156,7 @@ namespace Scramble.Game.Master
 				break;
 			case "id":
 			case "world_id":
-				// With no match this returns the last area visited rather than null.
+				// With no match this returns null.
 				ret = GetData(searchOption, searchObject);
 				break;
 			default:
@@ -202,6 +202,11 @@ namespace Scramble.Game.Master
 			default:
 				break;
 			}
+			// ソートされたリストで更新する
+			dictionary.Clear();
+			foreach(KeyValuePair< string, AbstractData > it in list) {
+				dictionary.Add(it.Key, it.Value);
+			}
 		}
 		
 		
@@ -217,12 +222,12 @@ namespace Scramble.Game.Master
 		/// <summary>条件に一致するデータを返却する</summary>
 		private AreaMasterAllData GetData(string searchOption, object searchObject)
 		{
-			// An empty list returns a blank area; with no match, the last visited area is
-			// returned.
-			AreaMasterAllData ret = new AreaMasterAllData();
+			// An empty list or no match returns null.
+			AreaMasterAllData ret = null;
 			foreach(KeyValuePair< string, AbstractData > it in dictionary) {
-				ret = (AreaMasterAllData)it.Value;
-				if(ret.IsMatch(searchOption, searchObject)) {
+				AreaMasterAllData data = (AreaMasterAllData)it.Value;
+				if(data.IsMatch(searchOption, searchObject)) {
+					ret = data;
 					break;
 				}
 			}
@@ -233,8 +238,8 @@ namespace Scramble.Game.Master
 		/// <summary>条件に一致するデータをすべて返却する</summary>
 		private AreaMasterAllData[] GetDatas(string searchOption, object searchObject)
 		{
-			// With no match the result is a one-element array holding null, not an empty array.
-			AreaMasterAllData[] ret = new AreaMasterAllData[1];
+			// With no match the result is an empty array.
+			AreaMasterAllData[] ret = new AreaMasterAllData[0];
 			int addPoint = 0;
 			foreach(KeyValuePair< string, AbstractData > it in dictionary) {
 				if(((AreaMasterAllData)it.Value).IsMatch(searchOption, searchObject)) {
