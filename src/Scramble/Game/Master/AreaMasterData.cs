@@ -269,6 +269,10 @@ namespace Scramble.Game.Master
 				} else {
 					sortedList.Sort (IdAsceCompare);
 				}
+				dictionary.Clear();
+				foreach (KeyValuePair<string, AbstractData> kv in sortedList) {
+					dictionary.Add(kv.Key, kv.Value);
+				}
 				break;
 				
 			default:
@@ -281,8 +285,7 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// When nothing matches, the last row scanned is returned instead of null, and a fresh
-		/// empty row when the dictionary is empty.
+		/// When nothing matches, null is returned.
 		/// </summary>
 		private AreaMasterData GetData(string searchOption, object searchObject)
 		{
@@ -292,19 +295,18 @@ namespace Scramble.Game.Master
 				data = (AreaMasterData)d.Value;
 				if (data.IsMatch(searchOption, searchObject))
 				{
-					break;
+					return data;
 				}
 			}
-			return data;
+			return null;
 		}
 
 		/// <summary>
-		/// The array starts at length 1 and grows by one per match; with no match it holds a single
-		/// null rather than being empty.
+		/// The array starts empty and grows by one per match; with no match it stays empty.
 		/// </summary>
 		private AreaMasterData[] GetDatas(string searchOption, object searchObject)
 		{
-			AreaMasterData[] datas = new AreaMasterData[1];
+			AreaMasterData[] datas = new AreaMasterData[0];
 			int i = 0;
 			foreach (KeyValuePair<string, AbstractData> d in dictionary)
 			{

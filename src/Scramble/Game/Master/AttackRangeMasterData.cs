@@ -172,7 +172,7 @@ namespace Scramble.Game.Master
 		}
 		
 		/// <summary>
-		/// Sorts a local copy that is then dropped, so the stored order is not changed.
+		/// Rebuilds the dictionary in the sorted order.
 		/// </summary>
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
@@ -183,6 +183,10 @@ namespace Scramble.Game.Master
 					sortedList.Sort(IdDescCompare);
 				} else {
 					sortedList.Sort(IdAsceCompare);
+				}
+				dictionary.Clear();
+				foreach (KeyValuePair<string, AbstractData> kv in sortedList) {
+					dictionary.Add(kv.Key, kv.Value);
 				}
 				break;
 				
@@ -196,7 +200,7 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// When nothing matches, this returns the last row scanned or a new empty row, never null.
+		/// When nothing matches, null is returned.
 		/// </summary>
 		private AttackRangeMasterData GetAttackRangeDataAtId(int id)
 		{
@@ -206,10 +210,10 @@ namespace Scramble.Game.Master
 				data = (AttackRangeMasterData)d.Value;
 				if (data.IsMatch("id", id))
 				{
-					break;
+					return data;
 				}
 			}
-			return data;
+			return null;
 		}
 
 		/// <summary>

@@ -129,6 +129,11 @@ namespace Scramble.Game.Master
 					{
 						sortList.Sort(IdAsceCompare);
 					}
+					dictionary.Clear();
+					foreach (var pair in sortList)
+					{
+						dictionary.Add(pair.Key, pair.Value);
+					}
 					break;
 
 				default:
@@ -169,11 +174,11 @@ namespace Scramble.Game.Master
 
 				if (data.IsMatch(searchOption, searchObject))
 				{
-					break;
+					return data;
 				}
 			}
 
-			return data;
+			return null;
 		}
 
 		/// <summary>

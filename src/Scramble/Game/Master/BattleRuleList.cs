@@ -128,6 +128,11 @@ namespace Scramble.Game.Master
 					{
 						sortList.Sort(IdAsceCompare);
 					}
+					dictionary.Clear();
+					foreach (var pair in sortList)
+					{
+						dictionary.Add(pair.Key, pair.Value);
+					}
 					break;
 
 				default:
@@ -168,11 +173,11 @@ namespace Scramble.Game.Master
 
 				if (data.IsMatch(searchOption, searchObject))
 				{
-					break;
+					return data;
 				}
 			}
 
-			return data;
+			return null;
 		}
 
 		/// <summary>
