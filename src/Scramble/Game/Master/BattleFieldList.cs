@@ -60,8 +60,7 @@ namespace Scramble.Game.Master {
 		}
 		
 		/// <summary>
-		/// Sorts only a local copy; the dictionary is never rebuilt, so its order is unchanged
-		/// after this call.
+		/// Sorts a copy and rebuilds the dictionary in the sorted order.
 		/// </summary>
 		public override void Sort(ServerDataPool.eSortType sortType,string sortOption){
 			List<KeyValuePair<string,AbstractData>> arrayList =
@@ -82,6 +81,11 @@ namespace Scramble.Game.Master {
 			default:
 				break;
 			}
+			// ソートされたリストで更新する
+			dictionary.Clear();
+			foreach(KeyValuePair<string, AbstractData> pair in arrayList){
+				dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 		
 		/// <summary>
@@ -92,8 +96,7 @@ namespace Scramble.Game.Master {
 		}
 		
 		/// <summary>
-		/// When nothing matches, the last scanned record is returned, and an empty dictionary
-		/// returns a fresh default record, never null.
+		/// When nothing matches, or the dictionary is empty, null is returned.
 		/// </summary>
 		private BattleFieldData GetBattleFieldData(string searchOption,object searchObject){
 			BattleFieldData data = new BattleFieldData();
@@ -103,17 +106,17 @@ namespace Scramble.Game.Master {
 				
 				//該当するデータがみつかったら抜ける
 				if(data.IsMatch(searchOption, searchObject)){
-					break;
+					return data;
 				}
 			}
-			return data;
+			return null;
 		}
 		
 		/// <summary>
-		/// With one match the array has one item; with none it still holds one null element.
+		/// With one match the array has one item; with none it is empty.
 		/// </summary>
 		private BattleFieldData[] GetBattleFieldDatas(string searchOption,object searchObject){
-			BattleFieldData[] result = new BattleFieldData[1];
+			BattleFieldData[] result = new BattleFieldData[0];
 			int dataCount = 0;
 			foreach(KeyValuePair<string, AbstractData> pair in dictionary){
 				if(((BattleFieldData)pair.Value).IsMatch(searchOption, searchObject)){
