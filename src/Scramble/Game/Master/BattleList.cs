@@ -59,7 +59,7 @@ namespace Scramble.Game.Master {
 		}
 		
 		/// <summary>
-		/// Sorts a local copy only; the dictionary is never rebuilt, so its order is unchanged.
+		/// Sorts a copy and rebuilds the dictionary in the sorted order.
 		/// </summary>
 		public override void Sort(ServerDataPool.eSortType sortType,string sortOption){
 			List<KeyValuePair<string,AbstractData>> arrayList =
@@ -80,6 +80,11 @@ namespace Scramble.Game.Master {
 			default:
 				break;
 			}
+			// ソートされたリストで更新する
+			dictionary.Clear();
+			foreach(KeyValuePair<string, AbstractData> pair in arrayList){
+				dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 		
 		private BattleMasterData GetBattleDataAtKey(int key){
@@ -87,8 +92,7 @@ namespace Scramble.Game.Master {
 		}
 
 		/// <summary>
-		/// On no match this returns the last record scanned, or a fresh default record when empty,
-		/// never null.
+		/// On no match, or when the list is empty, this returns null.
 		/// </summary>
 		private BattleMasterData GetBattleData(string searchOption,object searchObject){
 			BattleMasterData data = new BattleMasterData();
@@ -98,17 +102,17 @@ namespace Scramble.Game.Master {
 				
 				//該当するデータがみつかったら抜ける
 				if(data.IsMatch(searchOption, searchObject)){
-					break;
+					return data;
 				}
 			}
-			return data;
+			return null;
 		}
 		
 		/// <summary>
-		/// With one match the array has one item; with none it still holds one null element.
+		/// With one match the array has one item; with none it is empty.
 		/// </summary>
 		private BattleMasterData[] GetBattleDatas(string searchOption,object searchObject){
-			BattleMasterData[] result = new BattleMasterData[1];
+			BattleMasterData[] result = new BattleMasterData[0];
 			int dataCount = 0;
 			foreach(KeyValuePair<string, AbstractData> pair in dictionary){
 				if(((BattleMasterData)pair.Value).IsMatch(searchOption, searchObject)){
