@@ -60,7 +60,7 @@ namespace Scramble.Game.Master
 		
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
-			// The entries are sorted as a copied list; the dictionary itself is not reordered.
+			// The entries are sorted as a copied list, and the dictionary is rebuilt in that order.
 			List<KeyValuePair<string, AbstractData>> copy = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
 			switch(sortOption)
 			{
@@ -78,6 +78,11 @@ namespace Scramble.Game.Master
 			default :
 				break;
 			}
+			// ソートされたリストで更新する
+			this.dictionary.Clear();
+			foreach( var data in copy )	{
+				this.dictionary.Add(data.Key, data.Value);
+			}
 		}
 		
 		private BgSoundSetData GetBgSoundSetDataAtKey(int key)
@@ -86,8 +91,8 @@ namespace Scramble.Game.Master
 		}
 		
 		/// <summary>
-		/// Linear scan that stops at the first match. If nothing matches, ret holds the last entry
-		/// visited. If the dictionary is empty, ret is a new empty record.
+		/// Linear scan that stops at the first match. If nothing matches, or the dictionary is
+		/// empty, null is returned.
 		/// </summary>
 		private BgSoundSetData GetBgSoundSetData(string searchOption, object searchObject)
 		{
@@ -96,11 +101,11 @@ namespace Scramble.Game.Master
 				ret = (BgSoundSetData)data.Value;
 				if (ret.IsMatch(searchOption,searchObject))
 				{
-					break;
+					return ret;
 				}
 			}
 			
-			return ret;
+			return null;
 		}
 		
 		/// <summary>
