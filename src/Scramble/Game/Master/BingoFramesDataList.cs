@@ -68,11 +68,11 @@ namespace Scramble.Game.Master
 
 		/// <summary>
 		/// tableId is passed to IsMatch unchanged, so it must already be a string. The array starts
-		/// with one slot, so no match yields a single null element.
+		/// empty, so no match yields an empty array.
 		/// </summary>
 		private BingoFramesData[] GetBingoFramesDataTableAtTableId(object tableId)
 		{
-			BingoFramesData[] ret = new BingoFramesData[1];
+			BingoFramesData[] ret = new BingoFramesData[0];
 			int c = 0;
 			foreach( var data in this.dictionary ) {
 				if (((BingoFramesData)data.Value).IsMatch("frame_id", tableId))
