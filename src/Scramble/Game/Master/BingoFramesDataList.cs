@@ -49,16 +49,16 @@ namespace Scramble.Game.Master
 		{}
 
 		/// <summary>
-		/// Returns the first match. If nothing matches, it returns the last entry visited, or a new
-		/// empty record when the dictionary is empty.
+		/// Returns the first match. If nothing matches, it returns null.
 		/// </summary>
 		private BingoFramesData GetBingoFramesDataAtId(int id)
 		{
-			BingoFramesData ret = new BingoFramesData();
+			BingoFramesData ret = null;
 			foreach( var data in this.dictionary )	{
-				ret = (BingoFramesData)data.Value;
-				if (ret.IsMatch("id", id.ToString()))
+				BingoFramesData item = (BingoFramesData)data.Value;
+				if (item.IsMatch("id", id.ToString()))
 				{
+					ret = item;
 					break;
 				}
 			}
