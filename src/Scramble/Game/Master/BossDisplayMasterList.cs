@@ -56,7 +56,7 @@ namespace Scramble.Game.Master
 		}
 		
 		/// <summary>
-		/// The entries are sorted as a copied list; the dictionary order is left unchanged.
+		/// The entries are sorted as a copied list, and the dictionary is rebuilt in that order.
 		/// </summary>
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
@@ -77,6 +77,11 @@ namespace Scramble.Game.Master
 			default :
 				break;
 			}
+			// ソートされたリストで更新する
+			this.dictionary.Clear();
+			foreach( var data in copy )	{
+				this.dictionary.Add(data.Key, data.Value);
+			}
 		}
 		
 		private BossDisplayMasterData GetBossDisplayMasterDataAtKey(int key)
@@ -85,16 +90,16 @@ namespace Scramble.Game.Master
 		}
 		
 		/// <summary>
-		/// Stops at the first match. With no match it returns the last entry visited, or a new
-		/// empty record if the dictionary is empty.
+		/// Stops at the first match. With no match it returns null.
 		/// </summary>
 		private BossDisplayMasterData GetBossDisplayMasterData(string searchOption, object searchObject)
 		{
-			BossDisplayMasterData ret = new BossDisplayMasterData();
+			BossDisplayMasterData ret = null;
 			foreach( var data in this.dictionary )	{
-				ret = (BossDisplayMasterData)data.Value;
-				if (ret.IsMatch(searchOption,searchObject))
+				BossDisplayMasterData entry = (BossDisplayMasterData)data.Value;
+				if (entry.IsMatch(searchOption,searchObject))
 				{
+					ret = entry;
 					break;
 				}
 			}
@@ -103,12 +108,11 @@ namespace Scramble.Game.Master
 		}
 		
 		/// <summary>
-		/// Grows the array as matches are found, starting from one slot. No match returns one null
-		/// element.
+		/// Grows the array as matches are found, starting empty. No match returns an empty array.
 		/// </summary>
 		private BossDisplayMasterData[] GetBossDisplayMasterDatas(string searchOption, object searchObject)
 		{
-			BossDisplayMasterData[] ret = new BossDisplayMasterData[1];
+			BossDisplayMasterData[] ret = new BossDisplayMasterData[0];
 			
 			int i = 0;
 			foreach( var data in this.dictionary )	{
