@@ -96,8 +96,7 @@ namespace Scramble.Game.Master
         }
 
         /// <summary>
-        /// The list is sorted as a local copy and then discarded, so the stored dictionary order
-        /// never changes.
+        /// The list is sorted as a local copy, and the dictionary is rebuilt in that order.
         /// </summary>
         public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
         {
@@ -116,6 +115,12 @@ namespace Scramble.Game.Master
                 }
                 break;
             }
+            // ソートされたリストで更新する
+            this.dictionary.Clear();
+            foreach( var pair in list )
+            {
+                this.dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         private CardExpTableMasterData GetDataAtKey(int key)
@@ -124,8 +129,7 @@ namespace Scramble.Game.Master
         }
 
         /// <summary>
-        /// When nothing matches, this returns the last row visited rather than null, and returns a
-        /// fresh empty row if the dictionary is empty.
+        /// When nothing matches, or the dictionary is empty, this returns null.
         /// </summary>
         private CardExpTableMasterData GetData(string searchOption , object searchObject)
         {
@@ -135,15 +139,14 @@ namespace Scramble.Game.Master
                 data = (CardExpTableMasterData)pair.Value;
                 if( true == data.IsMatch( searchOption , searchObject ) )
                 {
-                    break;
+                    return data;
                 }
             }
-            return data;
+            return null;
         }
         /// <summary>
-        /// The array starts at length 1 and grows only to count + 1 after a match, so zero matches
-        /// yield one null element, and two matches overwrite into a length 2 array correctly but
-        /// one match leaves length 1.
+        /// The array starts at length 1 and grows to count + 1 on each match, then is trimmed to
+        /// the match count, so zero matches yield an empty array.
         /// </summary>
         private CardExpTableMasterData[] GetDatas(string searchOption, object searchObject)
         {
@@ -162,6 +165,7 @@ namespace Scramble.Game.Master
                     ++count;
                 }
             }
+            Array.Resize(ref datas, count);
             return datas;
         }
 
