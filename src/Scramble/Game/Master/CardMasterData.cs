@@ -329,8 +329,8 @@ namespace Scramble.Game.Master
 				// RoleTextMasterData.
 				m_sRoleTextListCache = _server.GetList(ServerDataPool.eDataType.RoleTextMasterData) as MultiDataList;
 			}
-			// A missing role text returns null, and the servant_category search calls IsMatch on
-			// it without a check.
+			// A missing role text returns null, which the servant_category search treats as no
+			// match.
 			RoleTextMasterData _data = m_sRoleTextListCache.Search(this.GetRoleTextID().ToString()) as RoleTextMasterData;
 			if (_data == null)
 				return null;
@@ -415,7 +415,8 @@ namespace Scramble.Game.Master
 
 				case "servant_category":
 				case "servant_category_in":
-					return this.GetRoleTextMaster().IsMatch(searchObject, obj);
+					RoleTextMasterData _role = this.GetRoleTextMaster();
+					return _role != null && _role.IsMatch(searchObject, obj);
 			}
 			return _result;
 
@@ -944,9 +945,10 @@ namespace Scramble.Game.Master
 					_result = _data.level - 1;
 					break;
 				}
+				_result = _data.level;
 			}
-			// If exp reaches every row, the loop never sets the result and it stays 0 rather than
-			// the top level; the clamp only lowers values above maxLevel.
+			// If exp reaches every row, the result is the last row's level; the clamp only lowers
+			// values above maxLevel.
 			if (maxLevel < _result)
 				_result = maxLevel;
 			return _result;
@@ -964,12 +966,13 @@ namespace Scramble.Game.Master
 			foreach(CardExpTableMasterData _data in _expTableDatas)
 			{
 				// Works the same way as GetPreviewLevel but without a cap, and exp past the last
-				// row also gives 0.
+				// row also gives the last row's level.
 				if (_data.exp > exp)
 				{
 					_result = _data.level - 1;
 					break;
 				}
+				_result = _data.level;
 			}
 			return _result;
 		}
@@ -986,10 +989,9 @@ namespace Scramble.Game.Master
 			UnitMasterData _unitMst = _cardMst.GetUnitMaster();
 
 			int _maxLv = _unitMst.GetMaxLevel();
-			// Integer division truncates the per-level step before it is multiplied: base 100, max
-			// 250 and max level 25 give a step of 6, so level 25 reaches 244, not 250. A max level
-			// of 0 throws.
-			_result = _unitMst.base_hp + (_unitMst.max_hp - _unitMst.base_hp) / _maxLv * (level - 1);
+			// The range is multiplied before dividing by the level span, so level 1 gives the base
+			// and the max level gives the max.
+			_result = _unitMst.base_hp + (_maxLv > 1 ? (_unitMst.max_hp - _unitMst.base_hp) * (level - 1) / (_maxLv - 1) : 0);
 				 
 			return _result;
 		}
@@ -1006,8 +1008,8 @@ namespace Scramble.Game.Master
 			UnitMasterData _unitMst = _cardMst.GetUnitMaster();
 
 			int _maxLv = _unitMst.GetMaxLevel();
-			// Uses the same truncating step as HP.
-			_result = _unitMst.attack_base + (_unitMst.attack_max - _unitMst.attack_base) / _maxLv * (level - 1);
+			// Uses the same step as HP.
+			_result = _unitMst.attack_base + (_maxLv > 1 ? (_unitMst.attack_max - _unitMst.attack_base) * (level - 1) / (_maxLv - 1) : 0);
 				 
 			return _result;
 		}
@@ -1024,8 +1026,8 @@ namespace Scramble.Game.Master
 			UnitMasterData _unitMst = _cardMst.GetUnitMaster();
 
 			int _maxLv = _unitMst.GetMaxLevel();
-			// Uses the same truncating step as HP.
-			_result = _unitMst.destructive_base + (_unitMst.destructive_max - _unitMst.destructive_base) / _maxLv * (level - 1);
+			// Uses the same step as HP.
+			_result = _unitMst.destructive_base + (_maxLv > 1 ? (_unitMst.destructive_max - _unitMst.destructive_base) * (level - 1) / (_maxLv - 1) : 0);
 				 
 			return _result;
 		}
