@@ -69,7 +69,7 @@ namespace Scramble.Game.Master
 		/// <param name="sortOption">Sort option.</param>
 		public override void Sort(Scramble.Lib.Api.ServerDataPool.eSortType sortType, string sortOption)
 		{
-			// The sort works on a copied list, so this.dictionary's own order is not changed.
+			// The sort works on a copied list, and this.dictionary is rebuilt in that order.
 			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
         	switch (sortOption)
         	{
@@ -86,6 +86,12 @@ namespace Scramble.Game.Master
 			default:
 				break;
         	}
+			// ソートされたリストで更新する
+			this.dictionary.Clear();
+			foreach(KeyValuePair<string, AbstractData> keyValue in list)
+			{
+				this.dictionary.Add(keyValue.Key, keyValue.Value);
+			}
 		}
 
 		//--------------------------------------------------
@@ -99,24 +105,22 @@ namespace Scramble.Game.Master
 		private CardMasterData GetCardDataAtId(int id)
 		{
 			CardMasterData _result = new CardMasterData();
-			// If no entry matches, the last entry scanned is returned, or an empty instance if the
-			// dictionary is empty.
+			// If no entry matches, null is returned.
 			foreach(KeyValuePair<string, AbstractData> keyValue in this.dictionary)
 			{
 				_result = (CardMasterData)keyValue.Value;
 				if (_result.IsMatch("id", id))
 				{
-					break;
+					return _result;
 				}
 			}
-			return _result;
+			return null;
 		}
 
 		private CardMasterData[] GetCardDatasAtId(object id)
 		{
-			// Starting at one slot means the result has length 1 with a null element when nothing
-			// matches.
-			CardMasterData[] _result = new CardMasterData[1];
+			// Starting at zero slots means the result is empty when nothing matches.
+			CardMasterData[] _result = new CardMasterData[0];
 			int _index = 0;
 			foreach(KeyValuePair<string, AbstractData> keyValue in this.dictionary)
 			{
