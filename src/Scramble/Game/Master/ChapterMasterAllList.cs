@@ -26,7 +26,7 @@ namespace Scramble.Game.Master
 				break;
 			case "id":
 			case "area_id":
-				// When nothing matches, the last row scanned is returned rather than null.
+				// When nothing matches, null is returned.
 				chapterMasterAllData = this.GetData(searchOption, searchObject);
 				break;
 			default:
@@ -59,7 +59,8 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// The sort is applied to a local copy of the entries.
+		/// The sort is applied to a local copy of the entries, and the dictionary is rebuilt in
+		/// that order.
 		/// </summary>
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
@@ -77,6 +78,11 @@ namespace Scramble.Game.Master
 					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdAsceCompare));
 				}
 				break;
+			}
+			this.dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> current in list)
+			{
+				this.dictionary.Add(current.Key, current.Value);
 			}
 		}
 
@@ -97,16 +103,15 @@ namespace Scramble.Game.Master
 					return chapterMasterAllData;
 				}
             }
-			return chapterMasterAllData;
+			return null;
 		}
 
 		/// <summary>
-		/// Never returns null. With no match, the result is a one-element array holding null, which
-		/// is why callers skip null entries.
+		/// Never returns null. With no match, the result is an empty array.
 		/// </summary>
 		private ChapterMasterAllData[] GetDatas(string searchOption, object searchObject)
 		{
-			ChapterMasterAllData[] array = new ChapterMasterAllData[1];
+			ChapterMasterAllData[] array = new ChapterMasterAllData[0];
 			int num = 0;
             foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
             {
