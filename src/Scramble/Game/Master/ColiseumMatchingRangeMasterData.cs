@@ -65,8 +65,9 @@ namespace Scramble.Game.Master
 		{
 			ColiseumMatchingRangeMasterData result = null;
 			MultiDataList multiDataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ColiseumMatchingRangeMasterData) as MultiDataList;
-			// This passes winCount as a string, but IsMatch casts "win_count" values to int.
-			result = (multiDataList.Search("win_count", winCount.ToString()) as ColiseumMatchingRangeMasterData);
+			// MultiDataList.Search finds nothing, so the rows are scanned here; winCount is passed
+			// as a boxed int, since IsMatch casts "win_count" values to int.
+			result = multiDataList.GetData<ColiseumMatchingRangeMasterData>(obj => obj.IsMatch("win_count", winCount));
 			return result;
 		}
 
