@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using Scramble.Game.Master;
 using Scramble.Lib.Api;
 using UnityEngine;
@@ -53,7 +54,7 @@ public class MenuParts_TipsDownload : MenuParts_TipsBase
 		ConstantMasterData constantData = masterList.Search("tips_change_time") as ConstantMasterData;
 		// The page interval comes from the constant master. float.Parse throws if the value is not
 		// a number.
-		m_changeTime = float.Parse(constantData.value);
+		m_changeTime = float.Parse(constantData.value, CultureInfo.InvariantCulture);
 
 		m_isDownload = download;
 		if (download)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 using Scramble.Lib.Api;
 using Scramble.Stub.MasterAccessor;
@@ -534,16 +535,14 @@ namespace Scramble.Game.Master
 			_mstCompExp = card.GetCardMaster().composite_exp;
 			string _request = "card_composite_level_coefficient";
 			_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search(_request) as ConstantMasterData;
-			// float.Parse uses the current culture, so a decimal comma locale can misread values
-			// such as "0.5".
-			_lvConf = float.Parse(_data.value);
+			_lvConf = float.Parse(_data.value, CultureInfo.InvariantCulture);
 
 			// The coefficient key ends in the material card's cost, for example cost 3 reads
 			// card_composite_exp_cost_coefficient3, and a cost with no such constant leaves _data
 			// null.
 			_request = "card_composite_exp_cost_coefficient" + CardMasterData.GetMaster(card.card_id).cost;
 			_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search(_request) as ConstantMasterData;
-			_exCostConf = float.Parse(_data.value);
+			_exCostConf = float.Parse(_data.value, CultureInfo.InvariantCulture);
 
 			
 			// Only experience-material cards whose kind matches replace sameConf with the server's
@@ -585,7 +584,7 @@ namespace Scramble.Game.Master
 			// The card and kind arguments are not used, so every matching card gets the same
 			// server-wide bonus rate.
 			_data = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_same_kind_bonus_rate") as ConstantMasterData;
-			_result = float.Parse(_data.value);
+			_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 
 			return _result;
 		}
@@ -728,43 +727,43 @@ namespace Scramble.Game.Master
 			{
 				case 1:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient1") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 2:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient2") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 3:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient3") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 4:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient4") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 5:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient5") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 6:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient6") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 7:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient7") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 8:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient8") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 9:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient9") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				case 10:
 					_data = _server.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("card_composite_exp_cost_coefficient10") as ConstantMasterData;
-					_result = float.Parse(_data.value);
+					_result = float.Parse(_data.value, CultureInfo.InvariantCulture);
 					break;
 				default:
 

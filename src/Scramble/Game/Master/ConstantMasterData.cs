@@ -1,5 +1,6 @@
 using Scramble.Lib.Api;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Scramble.Game.Master
@@ -73,7 +74,7 @@ namespace Scramble.Game.Master
 			else
 			{
 				float num;
-				bool flag2 = float.TryParse(value, out num);
+				bool flag2 = float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 				if (flag2)
 				{
 					result = num;
