@@ -62,7 +62,7 @@ namespace Scramble.Game.Master
 
 		public override void Sort (Scramble.Lib.Api.ServerDataPool.eSortType sortType, string sortOption)
 		{
-			// Sorts a copy of the dictionary pairs, so the stored order is left as it was.
+			// Sorts a copy of the dictionary pairs, then rebuilds the dictionary in that order.
 			List<KeyValuePair<string, AbstractData>> tList = new List<KeyValuePair<string, AbstractData>> (dictionary);
 
 			switch (sortOption) {
@@ -77,6 +77,10 @@ namespace Scramble.Game.Master
 				break;
 			}
 
+			dictionary.Clear ();
+			foreach (KeyValuePair<string, AbstractData> item in tList) {
+				dictionary.Add (item.Key, item.Value);
+			}
 		}
 
 		private CutinMasterData GetDataAtKey(int key)
@@ -86,18 +90,17 @@ namespace Scramble.Game.Master
 
 		private CutinMasterData GetData (string searchOption, object searchObject)
 		{
-			// If nothing matches, the last entry visited is returned, or a blank entry when the
-			// table is empty.
+			// If nothing matches, null is returned.
 			CutinMasterData resultData = new CutinMasterData ();
 			
 			foreach (KeyValuePair<string, AbstractData> item in dictionary) {
 				resultData = (CutinMasterData)item.Value;
 				if (resultData.IsMatch (searchOption, searchObject) == true) {
-					break;
+					return resultData;
 				}
 			}
 			
-			return resultData;
+			return null;
 		}
 
 		private CutinMasterData[] GetDatas (string searchOption, object searchObject)
@@ -115,6 +118,10 @@ namespace Scramble.Game.Master
 					resultDatas [resultDataCounter] = (CutinMasterData)item.Value;
 					++resultDataCounter;
 				}
+			}
+			
+			if (resultDataCounter == 0) {
+				return new CutinMasterData[0];
 			}
 			
 			return resultDatas;
