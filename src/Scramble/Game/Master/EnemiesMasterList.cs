@@ -23,7 +23,7 @@ namespace Scramble.Game.Master
 		
 		/// <summary>
 		/// The entry type matches no field, so the "user_quest_detail_history_id" search returns
-		/// whichever entry is visited last.
+		/// null.
 		/// </summary>
 		public override AbstractData Search (string searchOption, object searchObject)
 		{
@@ -47,8 +47,7 @@ namespace Scramble.Game.Master
 		}
 		
 		/// <summary>
-		/// Because no entry ever matches, this returns a one-slot array holding null rather than an
-		/// empty array.
+		/// Because no entry ever matches, this returns an empty array.
 		/// </summary>
 		public override AbstractData[] SearchAll (string searchOption, object searchObject)
 		{
@@ -68,7 +67,7 @@ namespace Scramble.Game.Master
 		
 		public override void Sort (Scramble.Lib.Api.ServerDataPool.eSortType sortType, string sortOption)
 		{
-			// Sorts a local copy, which is discarded; the dictionary itself is not reordered.
+			// Sorts a local copy, then rebuilds the dictionary in that order.
 			List<KeyValuePair<string, AbstractData>> tList = new List<KeyValuePair<string, AbstractData>> (dictionary);
 			
 			switch (sortOption) {
@@ -83,6 +82,10 @@ namespace Scramble.Game.Master
 				break;
 			}
 			
+			dictionary.Clear ();
+			foreach (KeyValuePair<string, AbstractData> item in tList) {
+				dictionary.Add (item.Key, item.Value);
+			}
 		}
 		
 		private EnemiesMasterData GetDataAtKey(int key)
@@ -97,18 +100,17 @@ namespace Scramble.Game.Master
 			foreach (KeyValuePair<string, AbstractData> item in dictionary) {
 				resultData = (EnemiesMasterData)item.Value;
 				if (resultData.IsMatch (searchOption, searchObject) == true) {
-					break;
+					return resultData;
 				}
 			}
 			
-			return resultData;
+			return null;
 		}
 		
 		private EnemiesMasterData[] GetDatas (string searchOption, object searchObject)
 		{
-			// Capacity grows one match at a time, leaving one trailing slot empty after each
-			// resize.
-			EnemiesMasterData[] resultDatas = new EnemiesMasterData[1];
+			// Capacity grows one match at a time from empty, so no match gives an empty array.
+			EnemiesMasterData[] resultDatas = new EnemiesMasterData[0];
 			int resultDataCounter = 0;
 			
 			foreach (KeyValuePair<string, AbstractData> item in dictionary) {
