@@ -22,8 +22,7 @@ namespace Scramble.Game.Master
 		}
 		
 		/// <summary>
-		/// A "set_id" search returns the first matching deck, or the last one visited when none
-		/// match.
+		/// A "set_id" search returns the first matching deck, or null when none match.
 		/// </summary>
 		public override AbstractData Search (string searchOption, object searchObject)
 		{
@@ -66,8 +65,8 @@ namespace Scramble.Game.Master
 		
 		public override void Sort (Scramble.Lib.Api.ServerDataPool.eSortType sortType, string sortOption)
 		{
-			// Only the local copy is sorted, and only for this option name, which decks do not
-			// carry as a field.
+			// A local copy is sorted, only for this option name, which decks do not carry as a
+			// field, and the dictionary is rebuilt in that order.
 			List<KeyValuePair<string, AbstractData>> tList = new List<KeyValuePair<string, AbstractData>> (dictionary);
 			
 			switch (sortOption) {
@@ -82,6 +81,10 @@ namespace Scramble.Game.Master
 				break;
 			}
 			
+			dictionary.Clear ();
+			foreach (KeyValuePair<string, AbstractData> item in tList) {
+				dictionary.Add (item.Key, item.Value);
+			}
 		}
 		
 		private EnemyDecksMasterData GetDataAtKey(int key)
@@ -91,11 +94,11 @@ namespace Scramble.Game.Master
 		
 		private EnemyDecksMasterData GetData (string searchOption, object searchObject)
 		{
-			EnemyDecksMasterData resultData = new EnemyDecksMasterData ();
+			EnemyDecksMasterData resultData = null;
 			
 			foreach (KeyValuePair<string, AbstractData> item in dictionary) {
-				resultData = (EnemyDecksMasterData)item.Value;
-				if (resultData.IsMatch (searchOption, searchObject) == true) {
+				if (((EnemyDecksMasterData)item.Value).IsMatch (searchOption, searchObject) == true) {
+					resultData = (EnemyDecksMasterData)item.Value;
 					break;
 				}
 			}
@@ -105,8 +108,8 @@ namespace Scramble.Game.Master
 		
 		private EnemyDecksMasterData[] GetDatas (string searchOption, object searchObject)
 		{
-			// Arrays grow to the running match count, so results with several matches carry one
-			// empty slot at the end.
+			// Arrays grow to the running match count with no empty slot; with no match the result
+			// is one null slot.
 			EnemyDecksMasterData[] resultDatas = new EnemyDecksMasterData[1];
 			int resultDataCounter = 0;
 			
