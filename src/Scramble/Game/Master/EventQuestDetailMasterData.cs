@@ -276,6 +276,12 @@ namespace Scramble.Game.Master
 			default:
 				break ;
 			}
+
+			// ソートされたリストで更新する
+			dictionary.Clear( ) ;
+			foreach( KeyValuePair< string , AbstractData > pair in sortList ) {
+				dictionary.Add( pair.Key , pair.Value ) ;
+			}
 		}
 
 		public EventQuestDetailMasterData GetQuestDetailData( int questId , int difficulty ) {
@@ -304,12 +310,11 @@ namespace Scramble.Game.Master
 		/// @param	searchObject オブジェクト
 		/// @return クエスト詳細データ
 		private EventQuestDetailMasterData GetData( string searchOption , object searchObject ) {
-			// If nothing matches, the loop leaves ret at the last entry checked rather than null.
-			// An empty dictionary returns a new, blank instance.
-			EventQuestDetailMasterData ret = new EventQuestDetailMasterData( ) ;
+			// If nothing matches, or the dictionary is empty, ret stays null.
+			EventQuestDetailMasterData ret = null ;
 			foreach( KeyValuePair< string , AbstractData > pair in dictionary ) {
-				ret = (EventQuestDetailMasterData)pair.Value ;
-				if ( ret.IsMatch( searchOption , searchObject ) ) {
+				if ( ((EventQuestDetailMasterData)pair.Value).IsMatch( searchOption , searchObject ) ) {
+					ret = (EventQuestDetailMasterData)pair.Value ;
 					break ;
 				}
 			}
@@ -324,10 +329,10 @@ namespace Scramble.Game.Master
 		/// @param	searchObject	検索オブジェクト
 		/// @return にオブジェクトのリスト
 		private EventQuestDetailMasterData [] GetDatas( string searchOption , object searchObject ) {
-			// Starts with one slot and grows only after a match. Example: one match gives length
-			// 1, but two matches also give length 2 with the last slot holding the second match;
-			// zero matches return one null slot.
-			EventQuestDetailMasterData [] arrayData = new EventQuestDetailMasterData[1] ;
+			// Starts empty and grows only on a match. Example: one match gives length 1, two
+			// matches give length 2 with the last slot holding the second match; zero matches
+			// return an empty array.
+			EventQuestDetailMasterData [] arrayData = new EventQuestDetailMasterData[0] ;
 			int loopCounter = 0 ;
 			foreach( KeyValuePair< string , AbstractData > pair in dictionary ) {
 				if ( ((EventQuestDetailMasterData)pair.Value).IsMatch( searchOption , searchObject ) ) {
