@@ -149,8 +149,7 @@ namespace Scramble.Game.Master
 		/// @param sortOption	ソートオプション
 		public override void Sort( ServerDataPool.eSortType sortType , string sortOption ) {
 
-			// The sort is applied only to this local copy, so the dictionary's order is left as it
-			// was.
+			// The sort is applied to this local copy, and the dictionary is rebuilt in that order.
 			List< KeyValuePair<string , AbstractData > > sortList = new List< KeyValuePair<string , AbstractData > >( dictionary ) ;
 			switch( sortOption ) {
 
@@ -170,6 +169,12 @@ namespace Scramble.Game.Master
 			default:
 				break ;
 			}
+
+			// ソートされたリストで更新する
+			dictionary.Clear( ) ;
+			foreach( KeyValuePair< string , AbstractData > pair in sortList ) {
+				dictionary.Add( pair.Key , pair.Value ) ;
+			}
 		}
 
 		/// <summary>
@@ -186,12 +191,12 @@ namespace Scramble.Game.Master
 		/// @param	searchObject オブジェクト
 		/// @return クエストデータ
 		private EventQuestMasterData GetData( string searchOption , object searchObject ) {
-			// If nothing matches, the last entry checked is returned, not null, so callers cannot
-			// tell a miss from a match.
-			EventQuestMasterData ret = new EventQuestMasterData( ) ;
+			// If nothing matches, null is returned.
+			EventQuestMasterData ret = null ;
 			foreach( KeyValuePair< string , AbstractData > pair in dictionary ) {
-				ret = (EventQuestMasterData)pair.Value ;
-				if ( ret.IsMatch( searchOption , searchObject ) ) {
+				EventQuestMasterData item = (EventQuestMasterData)pair.Value ;
+				if ( item.IsMatch( searchOption , searchObject ) ) {
+					ret = item ;
 					break ;
 				}
 			}
@@ -207,8 +212,8 @@ namespace Scramble.Game.Master
 		/// @return にオブジェクトのリスト
 		private EventQuestMasterData [] GetDatas( string searchOption , object searchObject ) {
 			// The array is resized only when it is already full. The result has no extra trailing
-			// null once at least one item matches, but holds a single null when none match.
-			EventQuestMasterData [] arrayData = new EventQuestMasterData[1] ;
+			// null, and is empty when none match.
+			EventQuestMasterData [] arrayData = new EventQuestMasterData[0] ;
 			int loopCounter = 0 ;
 			foreach( KeyValuePair< string , AbstractData > pair in dictionary ) {
 				if ( ((EventQuestMasterData)pair.Value).IsMatch( searchOption , searchObject ) ) {
