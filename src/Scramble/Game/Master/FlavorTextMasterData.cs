@@ -137,6 +137,13 @@ namespace Scramble.Game.Master
                 default:
                     break;
             }
+
+            //ソートされたリストで更新する
+            this.dictionary.Clear();
+            foreach (var item in list)
+            {
+                this.dictionary.Add(item.Key, item.Value);
+            }
         }
 
         /// <summary>
@@ -156,14 +163,14 @@ namespace Scramble.Game.Master
         /// <returns>アイテム情報</returns>
         private FlavorTextMasterData GetFlavorTextDataAtId(int id)
         {
-            FlavorTextMasterData ret = new FlavorTextMasterData();
+            FlavorTextMasterData ret = null;
             foreach (var item in this.dictionary)
             {
-                // If nothing matches, the loop ends with the last entry checked, so a miss still
-                // gives a record. With an empty dictionary it gives the blank record made above.
-                ret = (FlavorTextMasterData)item.Value;
-                if (ret.IsMatch("id", id))
+                // If nothing matches, it gives null.
+                var data = (FlavorTextMasterData)item.Value;
+                if (data.IsMatch("id", id))
                 {
+                    ret = data;
                     break;
                 }
             }
@@ -178,7 +185,7 @@ namespace Scramble.Game.Master
         private FlavorTextMasterData[] GetFlavorTextDatasAtId(object id)
         {
             //返却用変数宣言
-            FlavorTextMasterData[] ret = new FlavorTextMasterData[1];
+            FlavorTextMasterData[] ret = new FlavorTextMasterData[0];
             int idx = 0;
             foreach (var item in this.dictionary)
             {
