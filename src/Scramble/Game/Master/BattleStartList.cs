@@ -186,7 +186,7 @@ namespace Scramble.Game.Master
 			//----------------------------------
 			// バトル開始データを返す為の作成
 			//----------------------------------
-			BattleStartData[] retDatas = new BattleStartData[ 1 ];
+			BattleStartData[] retDatas = new BattleStartData[ 0 ];
 
 
 			// ループのカウント

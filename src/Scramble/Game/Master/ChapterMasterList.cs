@@ -99,12 +99,11 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// With no match, the result is a one-element array holding null, not an empty array or
-		/// null.
+		/// With no match, the result is an empty array, not null.
 		/// </summary>
 		private ChapterMasterData[] GetDatas(string searchOption, object searchObject)
 		{
-			ChapterMasterData[] array = new ChapterMasterData[1];
+			ChapterMasterData[] array = new ChapterMasterData[0];
 			int num = 0;
             foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
             {

@@ -167,7 +167,7 @@ namespace Scramble.Game.Master
                     ret = this.GetDataAtKey((int)searchObject);
                     break;
                 case "arena_rank":
-                    // A miss gives the last record scanned, not null; see GetData.
+                    // A miss gives null; see GetData.
                     ret = this.GetData(searchOption, searchObject);
                     break;
                 default:
@@ -215,6 +215,11 @@ namespace Scramble.Game.Master
                 default:
                     break;
             }
+            this.dictionary.Clear();
+            foreach (var pair in list)
+            {
+                this.dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         /// <summary>
@@ -230,14 +235,14 @@ namespace Scramble.Game.Master
         private FriendData GetData(string searchOption, object searchObject)
         {
             //返却用変数宣言
-            FriendData ret = new FriendData();
+            FriendData ret = null;
             foreach (var item in this.dictionary)
             {
-                // Each scanned record is kept, so with no match the last record in the dictionary
-                // is returned.
-                ret = (FriendData)item.Value;
-                if (ret.IsMatch(searchOption, searchObject))
+                // Only a matching record is kept, so with no match null is returned.
+                var data = (FriendData)item.Value;
+                if (data.IsMatch(searchOption, searchObject))
                 {
+                    ret = data;
                     break;
                 }
             }
@@ -247,7 +252,7 @@ namespace Scramble.Game.Master
         private FriendData[] GetDatas(string searchOption, object searchObject)
         {
             //返却用変数宣言
-            FriendData[] ret = new FriendData[1];
+            FriendData[] ret = new FriendData[0];
             int idx = 0;
             foreach (var item in this.dictionary)
             {

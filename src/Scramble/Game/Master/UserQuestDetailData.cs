@@ -52,8 +52,8 @@ namespace Scramble.Game.Master
         public static int GetAreaClearQuestLengthWithDifficulty(QuestDetailMasterData.eDifficulty difficulty, int areaId) {
             int clearCount = 0;
             ServerDataPool serverDataPool = ServerDataPool.Instance;
-            // The null entries skipped below come from SearchAll returning a single null slot when
-            // nothing matches.
+            // The null entries skipped below come from the quest and quest detail SearchAll, which
+            // return a single null slot when nothing matches.
             ChapterMasterData[] chapterDataAll =  serverDataPool.GetList(ServerDataPool.eDataType.ChapterMasterData).SearchAll("area_id", areaId ) as ChapterMasterData[];
             foreach (ChapterMasterData data in chapterDataAll) {
                 if (data == null) {

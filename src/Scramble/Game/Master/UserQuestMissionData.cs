@@ -108,8 +108,7 @@ namespace Scramble.Game.Master
             ServerDataPool serverDataPool = ServerDataPool.Instance;
             ChapterMasterData[] chapterDataAll = serverDataPool.GetList(ServerDataPool.eDataType.ChapterMasterData).SearchAll("area_id", areaId) as ChapterMasterData[];
             foreach (ChapterMasterData chapterData in chapterDataAll) {
-                // Skips the null slot that SearchAll returns when nothing matches, and also any
-                // chapter with id 0.
+                // Skips any chapter with id 0; SearchAll gives no null slot here.
                 if (chapterData == null || chapterData.id == 0) {
                     continue;
                 }
