@@ -167,11 +167,11 @@ namespace Scramble.Game.Master
 
 				if (data.IsMatch(searchOption, searchObject))
 				{
-					break;
+					return data;
 				}
 			}
 
-			return data;
+			return null;
 		}
 
 		/// <summary>

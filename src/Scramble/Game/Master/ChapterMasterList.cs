@@ -15,8 +15,8 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// "key" throws for a missing id. The "id" and "area_id" options return the last row
-		/// scanned when nothing matches.
+		/// "key" throws for a missing id. The "id" and "area_id" options return null when nothing
+		/// matches.
 		/// </summary>
 		public override AbstractData Search(string searchOption, object searchObject)
 		{
@@ -95,7 +95,7 @@ namespace Scramble.Game.Master
 					return chapterMasterData;
 				}
             }
-			return chapterMasterData;
+			return null;
 		}
 
 		/// <summary>

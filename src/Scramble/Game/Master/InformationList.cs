@@ -134,14 +134,14 @@ namespace Scramble.Game.Master
 		/// <returns></returns>
 		private InformationGetData GetData(string searchOption, object searchObject)
 		{
-			// When nothing matches, this returns the last entry visited, not null. It returns null
-			// only when the dictionary is empty.
+			// When nothing matches, this returns null.
 			InformationGetData rt = null;
 			foreach (KeyValuePair<string, AbstractData> item in dictionary)
 			{
-				rt = (InformationGetData)item.Value;
-				if (rt.IsMatch(searchOption, searchObject))
+				InformationGetData data = (InformationGetData)item.Value;
+				if (data.IsMatch(searchOption, searchObject))
 				{
+					rt = data;
 					break;
 				}
 			}
