@@ -23,8 +23,7 @@ namespace Scramble.Game.Master
         /// <returns></returns>
         public override AbstractData Search(string searchOption, object searchObject)
         {
-            // This starts as a blank instance, so for "id" a miss returns the last entry visited,
-            // or this blank instance if the list is empty, never null. Any other option returns
+            // For "id" a miss returns null. Any other option returns
             // null.
             LoginBonusRewardTableMasterData rt = new LoginBonusRewardTableMasterData();
             switch (searchOption)
@@ -52,7 +51,7 @@ namespace Scramble.Game.Master
 			{
 				case "bonus_table_id":
                     // "bonus_table_id" has no case in LoginBonusRewardTableMasterData.IsMatch, so
-                    // nothing matches. The result is then a one-element array holding null.
+                    // nothing matches. The result is then an empty array.
                     rt = GetLoginBonusRewardTableMasterDataTableAtTableId(searchObject);
 					break;
 				default:
@@ -83,10 +82,10 @@ namespace Scramble.Game.Master
                 rt = (LoginBonusRewardTableMasterData)item.Value;
                 if (rt.IsMatch("id", id))
                 {
-                    break;
+                    return rt;
                 }
             }
-            return rt;
+            return null;
 		}
 
 		/// <summary>
@@ -96,7 +95,7 @@ namespace Scramble.Game.Master
 		/// <returns></returns>
         private LoginBonusRewardTableMasterData[] GetLoginBonusRewardTableMasterDataTableAtTableId(object tableId)
 		{
-            LoginBonusRewardTableMasterData[] rt = new LoginBonusRewardTableMasterData[1];
+            LoginBonusRewardTableMasterData[] rt = new LoginBonusRewardTableMasterData[0];
 			int idx = 0;
 
 			foreach(KeyValuePair<string, AbstractData> item in dictionary)
@@ -105,8 +104,7 @@ namespace Scramble.Game.Master
 				{
 					if((rt.Length) <= (idx + 1))
 					{
-						// The first match fills the initial slot. The array grows to idx+1 only
-						// when more matches come.
+						// The array grows to idx+1 for each match.
 						Array.Resize(ref rt, idx + 1);
 					}
                     rt[idx] = (LoginBonusRewardTableMasterData)item.Value;
