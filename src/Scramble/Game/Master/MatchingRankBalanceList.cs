@@ -107,11 +107,11 @@ namespace Scramble.Game.Master
                 // option.
                 if (ret.IsMatch("difference", difference))
                 {
-                    break;
+                    return ret;
                 }
             }
 
-            return ret;
+            return null;
         }
 
         /// <summary>
@@ -128,11 +128,11 @@ namespace Scramble.Game.Master
                 // The id is turned into a string because IsMatch compares "id" as a string.
                 if (ret.IsMatch("id", id.ToString()))
                 {
-                    break;
+                    return ret;
                 }
             }
 
-            return ret;
+            return null;
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Scramble.Game.Master
         /// <returns>マッチングランク報酬データテーブルリスト</returns>
         private MatchingRankBalanceData[] GetMatchingRankBalanceDataTableAtTableId(object tableId)
         {
-            MatchingRankBalanceData[] ret = new MatchingRankBalanceData[1];
+            MatchingRankBalanceData[] ret = new MatchingRankBalanceData[0];
             int index = 0;
             foreach (KeyValuePair<string, AbstractData> tableOne in this.dictionary)
             {
