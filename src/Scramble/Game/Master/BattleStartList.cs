@@ -133,6 +133,13 @@ namespace Scramble.Game.Master
 				default:
 					break;
 			}
+
+			// ソートされたリストで更新する
+			dictionary.Clear();
+			foreach (var pair in sortList)
+			{
+				dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 
 		#endregion

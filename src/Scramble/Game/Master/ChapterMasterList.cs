@@ -76,6 +76,11 @@ namespace Scramble.Game.Master
 				}
 				break;
 			}
+			this.dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in list)
+			{
+				this.dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 
 		private ChapterMasterData GetDataAtKey(int key)

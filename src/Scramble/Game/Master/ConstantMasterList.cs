@@ -43,7 +43,7 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// Sorts a local copy by key string, even though the option is named "id".
+		/// Sorts by key string, even though the option is named "id", and writes the order back.
 		/// </summary>
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
@@ -61,6 +61,11 @@ namespace Scramble.Game.Master
 					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdAsceCompare));
 				}
 				break;
+			}
+			this.dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in list)
+			{
+				this.dictionary.Add(pair.Key, pair.Value);
 			}
 		}
 

@@ -116,6 +116,11 @@ namespace Scramble.Game.Master
                 default:
                     break;
             }
+            dictionary.Clear();
+            foreach (KeyValuePair<string, AbstractData> pair in sortDictionary)
+            {
+                dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         /// <summary>

@@ -108,6 +108,13 @@ namespace Scramble.Game.Master
             default:
                 break;
             }
+
+            // 並び替えた順序でディクショナリーを再構築
+            this.dictionary.Clear();
+            foreach (KeyValuePair<string, AbstractData> sortOne in sortDictionary)
+            {
+                this.dictionary.Add(sortOne.Key, sortOne.Value);
+            }
         }
 
         /// <summary>
@@ -136,11 +143,11 @@ namespace Scramble.Game.Master
                 // The id is turned into a string because IsMatch compares "id" as a string.
                 if (ret.IsMatch("id", id.ToString()))
                 {
-                    break;
+                    return ret;
                 }
             }
 
-            return ret;
+            return null;
         }
 
         /// <summary>
@@ -150,7 +157,7 @@ namespace Scramble.Game.Master
         /// <returns>マッチングランクマスターデータリスト</returns>
         private MatchingRankMasterData[] GetMatchingRankMasterDatasAtId(object id)
         {
-            MatchingRankMasterData[] ret = new MatchingRankMasterData[1];
+            MatchingRankMasterData[] ret = new MatchingRankMasterData[0];
             int index = 0;
             foreach (KeyValuePair<string, AbstractData> idOne in this.dictionary)
             {
@@ -171,7 +178,7 @@ namespace Scramble.Game.Master
 
         private MatchingRankMasterData[] GetMatchingRankMasterDataAtTableId(object tableId)
         {
-            MatchingRankMasterData[] ret = new MatchingRankMasterData[1];
+            MatchingRankMasterData[] ret = new MatchingRankMasterData[0];
             int index = 0;
             foreach (KeyValuePair<string, AbstractData> tableOne in this.dictionary)
             {
