@@ -113,6 +113,13 @@ namespace Scramble.Game.Master
                 default:
                     break;
             }
+
+            // 並び替え結果をディクショナリーに反映
+            dictionary.Clear();
+            foreach (KeyValuePair<string, AbstractData> pair in sortDictionary)
+            {
+                dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         /// <summary>
