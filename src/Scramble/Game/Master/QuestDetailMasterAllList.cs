@@ -66,7 +66,7 @@ namespace Scramble.Game.Master
 		// 指定の条件でマスタデータをソートする
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
-			// The sort works on a copy built from the dictionary.
+			// The sort works on a copy built from the dictionary, then writes the order back.
 			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(dictionary);
 			switch(sortOption)
 			{
@@ -82,6 +82,11 @@ namespace Scramble.Game.Master
 					break;
 				default:
 					break;
+			}
+			dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in list)
+			{
+				dictionary.Add(pair.Key, pair.Value);
 			}
 		}
 
@@ -113,12 +118,13 @@ namespace Scramble.Game.Master
 		// 条件に一致するマスタデータを取得する
 		private QuestDetailMasterAllData GetData(string searchOption, object searchObject)
 		{
-			QuestDetailMasterAllData retData = new QuestDetailMasterAllData();
+			QuestDetailMasterAllData retData = null;
 			foreach(KeyValuePair<string, AbstractData> item in dictionary)
 			{
-				retData = item.Value as QuestDetailMasterAllData;
-				if(retData.IsMatch(searchOption, searchObject))
+				QuestDetailMasterAllData data = item.Value as QuestDetailMasterAllData;
+				if(data.IsMatch(searchOption, searchObject))
 				{
+					retData = data;
 					break;
 				}
 			}
