@@ -65,7 +65,7 @@ namespace Scramble.Game.Master
 		// 指定の条件でマスタデータをソートする
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
-			// The sort works on a copy of the dictionary entries.
+			// The sort works on a copy of the dictionary entries, then writes the order back.
 			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(dictionary);
 			switch(sortOption)
 			{
@@ -81,6 +81,11 @@ namespace Scramble.Game.Master
 					break;
 				default:
 					break;
+			}
+			dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in list)
+			{
+				dictionary.Add(pair.Key, pair.Value);
 			}
 		}
 
@@ -99,10 +104,10 @@ namespace Scramble.Game.Master
 				retData = item.Value as QuestMasterData;
 				if(retData.IsMatch(searchOption, searchObject))
 				{
-					break;
+					return retData;
 				}
 			}
-			return retData;
+			return null;
 		}
 
 		// 条件に一致するマスタデータ全件を取得する
