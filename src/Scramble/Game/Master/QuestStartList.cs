@@ -88,8 +88,7 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// When nothing matches, this returns the last entry it visited, or a fresh empty record if
-		/// the list is empty.
+		/// When nothing matches, this returns null.
 		/// </summary>
 		private QuestStartData GetData(string searchOption, System.Object searchObject)
 		{
@@ -97,18 +96,18 @@ namespace Scramble.Game.Master
 			foreach(KeyValuePair<string, AbstractData> item in dictionary)
 			{
 				result = (QuestStartData)item.Value;
-				if(result.IsMatch(searchOption, searchObject)) break;
+				if(result.IsMatch(searchOption, searchObject)) return result;
 			}
-			return result;
+			return null;
 		}
 
 		/// <summary>
-		/// Returns a single null element when nothing matches. Otherwise the array grows as needed,
+		/// Returns an empty array when nothing matches. Otherwise the array grows as needed,
 		/// so k matches give an array of length k.
 		/// </summary>
 		private QuestStartData[] GetDatas(string searchOption, System.Object searchObject)
 		{
-			QuestStartData[] result = new QuestStartData[1];
+			QuestStartData[] result = new QuestStartData[0];
 			int i = 0;
 
 			foreach(KeyValuePair<string, AbstractData> item in dictionary)
