@@ -81,8 +81,7 @@ namespace Scramble.Game.Master
 
         public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
         {
-            // The sort runs on a copy of the pairs; the dictionary keeps its own order, and the
-            // sorted list is discarded when the method returns.
+            // The sort runs on a copy of the pairs, and the dictionary is rebuilt in that order.
             List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
 
             switch (sortOption)
@@ -100,6 +99,11 @@ namespace Scramble.Game.Master
             default:
                 break;
             }
+            this.dictionary.Clear();
+            foreach (KeyValuePair<string, AbstractData> pair in list)
+            {
+                this.dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         /// <summary>
@@ -116,14 +120,13 @@ namespace Scramble.Game.Master
 
         private TreasureBoxData GetTreasureBoxDataAtId(int id)
         {
-            // If nothing matches, the loop leaves result on the last record visited, and an empty
-            // dictionary returns this blank instance, so a miss never returns null.
-            TreasureBoxData result = new TreasureBoxData();
+            // If nothing matches, or the dictionary is empty, the result is null.
+            TreasureBoxData result = null;
             foreach (KeyValuePair<string, AbstractData> pair in this.dictionary)
             {
-                result = (TreasureBoxData)pair.Value;
-                if (result.IsMatch("id", id))
+                if (((TreasureBoxData)pair.Value).IsMatch("id", id))
                 {
+                    result = (TreasureBoxData)pair.Value;
                     break;
                 }
             }
@@ -133,9 +136,8 @@ namespace Scramble.Game.Master
 
         private TreasureBoxData[] GetTreasureBoxDatasAtId(object id)
         {
-            // The array always starts with one slot, so with no match the caller gets a
-            // one-element array holding null.
-            TreasureBoxData[] result = new TreasureBoxData[1];
+            // The array starts empty, so with no match the caller gets an empty array.
+            TreasureBoxData[] result = new TreasureBoxData[0];
             int count = 0;
 
             foreach (KeyValuePair<string, AbstractData> pair in this.dictionary)

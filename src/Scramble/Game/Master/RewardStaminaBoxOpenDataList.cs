@@ -7,8 +7,8 @@ using Scramble.Lib.Api;
 namespace Scramble.Game.Master
 {
     /// <summary>
-    /// Same lookup behaviour as RewardFreeDataList: records must be TreasureBoxData, and a missed
-    /// id returns the last record or a blank instance, not null.
+    /// Records must be TreasureBoxData, as in RewardFreeDataList, but here a missed id returns the
+    /// last record or a blank instance, not null.
     /// </summary>
     public class RewardStaminaBoxOpenDataList : AbstractList
     {
