@@ -7,8 +7,8 @@ using Scramble.Lib.Api;
 namespace Scramble.Game.Master
 {
     /// <summary>
-    /// Records must be TreasureBoxData, as in RewardFreeDataList, but here a missed id returns the
-    /// last record or a blank instance, not null.
+    /// Same lookup behaviour as RewardFreeDataList: records must be TreasureBoxData, and a missed
+    /// id returns null.
     /// </summary>
     public class RewardStaminaBoxOpenDataList : AbstractList
     {
@@ -78,8 +78,7 @@ namespace Scramble.Game.Master
 
         public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
         {
-            // The sort works on a local copy and the result is discarded; the dictionary order is
-            // unchanged.
+            // The sort works on a local copy, which is then written back into the dictionary.
             List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
 
             switch (sortOption)
@@ -92,6 +91,11 @@ namespace Scramble.Game.Master
                 else
                 {
                     list.Sort(IdAsceCompare);
+                }
+                this.dictionary.Clear();
+                foreach (KeyValuePair<string, AbstractData> pair in list)
+                {
+                    this.dictionary.Add(pair.Key, pair.Value);
                 }
                 break;
             default:
@@ -112,26 +116,24 @@ namespace Scramble.Game.Master
 
         private TreasureBoxData GetTreasureBoxDataAtId(int id)
         {
-            // On a miss this returns the last record visited, or the blank instance when the list
-            // is empty.
+            // On a miss this returns null.
             TreasureBoxData result = new TreasureBoxData();
             foreach (KeyValuePair<string, AbstractData> pair in this.dictionary)
             {
                 result = (TreasureBoxData)pair.Value;
                 if (result.IsMatch("id", id))
                 {
-                    break;
+                    return result;
                 }
             }
 
-            return result;
+            return null;
         }
 
         private TreasureBoxData[] GetTreasureBoxDatasAtId(object id)
         {
-            // With no match the result is a one-element array holding null; two or more matches
-            // leave one trailing null slot.
-            TreasureBoxData[] result = new TreasureBoxData[1];
+            // With no match the result is an empty array.
+            TreasureBoxData[] result = new TreasureBoxData[0];
             int count = 0;
 
             foreach (KeyValuePair<string, AbstractData> pair in this.dictionary)
