@@ -85,20 +85,18 @@ namespace Scramble.Game.Master
 				// its key text.
 				if (temp.IsMatch("id", id.ToString()))
 				{
-					break;
+					return temp;
 				}
 			}
 
-			// With no match this returns the last row scanned, or an empty new instance when the
-			// list has no rows.
-			return temp;
+			// With no match this returns null.
+			return null;
 		}
 
 		private SingleAbilityLevelTablesMasterData[] GetRarityDataTableAtTableId(object tableId)
 		{
-			// The array starts with length 1, so with no match the result is a one-element array
-			// holding null.
-			SingleAbilityLevelTablesMasterData[] temp = new SingleAbilityLevelTablesMasterData[1];
+			// The array starts with length 0, so with no match the result is an empty array.
+			SingleAbilityLevelTablesMasterData[] temp = new SingleAbilityLevelTablesMasterData[0];
 			int index = 0;
 
 			foreach (KeyValuePair<string, AbstractData> pair in this.dictionary)
@@ -106,8 +104,7 @@ namespace Scramble.Game.Master
 				if (((SingleAbilityLevelTablesMasterData)pair.Value).IsMatch("rarity", tableId))
 				{
 					// The array grows one slot per match. For example, the 1st match resizes to 1
-					// and the 2nd to 2, so the length equals the number of matches, with a minimum
-					// of 1.
+					// and the 2nd to 2, so the length equals the number of matches.
 					if (temp.Length <= index + 1)
 					{
 						Array.Resize(ref temp, index + 1);
@@ -241,8 +238,7 @@ namespace Scramble.Game.Master
 			//レア度リストから渡されたlevelに合致する最初の１つ
 			SingleAbilityLevelTablesMasterData sale = sales.FirstOrDefault(x => x.level == level);
 
-			// This is null when no row of that rarity has the level. A null slot from an empty
-			// search array is not guarded here.
+			// This is null when no row of that rarity has the level.
 			return sale;
 		}
 		/// <summary>
