@@ -277,7 +277,7 @@ namespace Scramble.Game.Master
 
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
-			// Sorting works on a copy of the pairs.
+			// Sorting works on a copy of the pairs, then writes the order back.
 			List<KeyValuePair<string, AbstractData>> data = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
 
 			switch (sortOption)
@@ -297,6 +297,11 @@ namespace Scramble.Game.Master
 			default:
 				break;
 			}
+			this.dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in data)
+			{
+				this.dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 
 		private SingleAbilityMasterData GetDataAtKey(int key)
@@ -314,19 +319,18 @@ namespace Scramble.Game.Master
 
 				if (temp.IsMatch(searchOption, searchObject))
 				{
-					break;
+					return temp;
 				}
 			}
 
-			// With no match this returns the last row scanned, or an empty new instance when the
-			// list has no rows.
-			return temp;
+			// With no match, or when the list has no rows, this returns null.
+			return null;
 		}
 
 		private SingleAbilityMasterData[] GetDatas(string searchOption, object searchObject)
 		{
-			// This starts at length 1, so with no match the result holds a single null.
-			SingleAbilityMasterData[] temp = new SingleAbilityMasterData[1];
+			// This starts empty, so with no match the result is an empty array.
+			SingleAbilityMasterData[] temp = new SingleAbilityMasterData[0];
 			int index = 0;
 
 			foreach (KeyValuePair<string, AbstractData> pair in this.dictionary)
@@ -334,7 +338,7 @@ namespace Scramble.Game.Master
 				if (((SingleAbilityMasterData)pair.Value).IsMatch(searchOption, searchObject))
 				{
 					// The array grows by one slot per match, so the length equals the number of
-					// matches, with a minimum of 1.
+					// matches.
 					if (temp.Length <= index + 1)
 					{
 						Array.Resize(ref temp, index + 1);
