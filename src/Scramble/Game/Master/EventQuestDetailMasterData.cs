@@ -285,9 +285,7 @@ namespace Scramble.Game.Master
 		}
 
 		public EventQuestDetailMasterData GetQuestDetailData( int questId , int difficulty ) {
-			// Reads the QuestDetailMasterData pool, not the event list. The `as` cast yields null
-			// unless that list returns EventQuestDetailMasterData[].
-			var questDetails = ServerDataPool.Instance.GetList( ServerDataPool.eDataType.QuestDetailMasterData ).SearchAll( "quest_id" , questId ) as EventQuestDetailMasterData[];
+			var questDetails = ServerDataPool.Instance.GetList( ServerDataPool.eDataType.EventQuestDetailMasterData ).SearchAll( "quest_id" , questId ) as EventQuestDetailMasterData[];
 			foreach( var questDetail in questDetails ) {
 				if (questDetail.difficulty == difficulty) {
 					return questDetail;

@@ -229,8 +229,8 @@ namespace Scramble.Game.Master
 
         public override void Sort (ServerDataPool.eSortType sortType, string sortOption)
         {
-            // The sort works on a copy of the dictionary's pairs, so the dictionary itself keeps
-            // its own order after this call.
+            // The sort works on a copy of the dictionary's pairs, and the dictionary is then
+            // rebuilt in that order.
             var sorted_dic = new List<KeyValuePair<string, AbstractData>>(dictionary);
 
             switch(sortOption) {
@@ -242,6 +242,10 @@ namespace Scramble.Game.Master
                     }
                     break;
             }
+            dictionary.Clear();
+            foreach (var pair in sorted_dic) {
+                dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         /// <summary>
@@ -251,14 +255,14 @@ namespace Scramble.Game.Master
         public SubQuestDetailMasterData GetQuestDetailData(int questId, int difficulty)
         {
             SubQuestDetailMasterData[] subQuestDetailMasterDatas =
-                ServerDataPool.Instance.GetList(ServerDataPool.eDataType.QuestDetailMasterData)
+                ServerDataPool.Instance.GetList(ServerDataPool.eDataType.SubQuestDetailMasterData)
                     .SearchAll("quest_id", questId) as SubQuestDetailMasterData[];
 
             // Throws if SearchAll returns null or if the result is not a SubQuestDetailMasterData
             // array.
             foreach (SubQuestDetailMasterData subQuestDetailMasterData in subQuestDetailMasterDatas)
             {
-                if (subQuestDetailMasterData.difficulty == difficulty)
+                if (subQuestDetailMasterData != null && subQuestDetailMasterData.difficulty == difficulty)
                 {
                     return subQuestDetailMasterData;
                 }
@@ -273,8 +277,8 @@ namespace Scramble.Game.Master
         }
 
         /// <summary>
-        /// If nothing matches, the loop leaves the last visited record in ret, so a miss returns
-        /// that record rather than null; an empty dictionary returns a blank new record.
+        /// Returns the first matching record, or null if nothing matches or the dictionary is
+        /// empty.
         /// </summary>
         private SubQuestDetailMasterData GetData(string searchOption, object searchObject)
         {
@@ -283,16 +287,15 @@ namespace Scramble.Game.Master
             foreach(var pair in dictionary) {
                 ret = (SubQuestDetailMasterData)pair.Value;
                 if (ret.IsMatch(searchOption, searchObject)) {
-                    break;
+                    return ret;
                 }
             }
 
-            return ret;
+            return null;
         }
 
         /// <summary>
-        /// With no match the result is a one-element array holding null, never an empty array, so
-        /// callers must check the first element.
+        /// With no match the result is an empty array.
         /// </summary>
         private SubQuestDetailMasterData[] GetDatas(string searchOption, object searchObject)
         {
@@ -317,6 +320,7 @@ namespace Scramble.Game.Master
                 }
             }
 
+            Array.Resize(ref ret, index);
             return ret;
         }
 
