@@ -138,7 +138,7 @@ namespace Scramble.Game.Master
         }
 
         /// <summary>
-        /// Sorts a copy of the pairs, leaving the dictionary order as it was.
+        /// Sorts a copy of the pairs, then rebuilds the dictionary in that order.
         /// </summary>
         public override void Sort (ServerDataPool.eSortType sortType, string sortOption)
         {
@@ -153,6 +153,10 @@ namespace Scramble.Game.Master
                     }
                     break;
             }
+            dictionary.Clear();
+            foreach (var pair in sorted_dic) {
+                dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         private SubQuestMasterData GetDataAtKey(int key)
@@ -161,8 +165,7 @@ namespace Scramble.Game.Master
         }
 
         /// <summary>
-        /// A miss returns the last visited record, not null; an empty dictionary gives a blank new
-        /// record.
+        /// A miss or an empty dictionary returns null.
         /// </summary>
         private SubQuestMasterData GetData(string searchOption, object searchObject)
         {
@@ -171,15 +174,15 @@ namespace Scramble.Game.Master
             foreach(var pair in dictionary) {
                 ret = (SubQuestMasterData)pair.Value;
                 if (ret.IsMatch(searchOption, searchObject)) {
-                    break;
+                    return ret;
                 }
             }
 
-            return ret;
+            return null;
         }
 
         /// <summary>
-        /// No match leaves a one-element array holding null; each later match grows the array by
+        /// No match gives an empty array; each later match grows the array by
         /// one.
         /// </summary>
         private SubQuestMasterData[] GetDatas(string searchOption, object searchObject)
@@ -203,6 +206,7 @@ namespace Scramble.Game.Master
                 }
             }
 
+            Array.Resize(ref ret, index);
             return ret;
         }
 
