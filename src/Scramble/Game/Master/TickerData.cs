@@ -22,7 +22,7 @@ namespace Scramble.Game.Master {
 		public override bool IsMatch(string searchObject, object obj) {
 			switch (searchObject) {
 			case "id": 
-				return PrimaryKey == (string)obj;
+				return id.ToString() == (string)obj;
 			case "display_target":
 				return display_target == (string)obj;
 			}
