@@ -50,7 +50,7 @@ namespace Scramble.Game.Master {
 		}
 		
 		/// <summary>
-		/// Only the local copy is sorted, so the stored dictionary order stays the same.
+		/// A local copy is sorted, then the dictionary is rebuilt in that order.
 		/// </summary>
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption) {
 			List<KeyValuePair<string, AbstractData>> sortList = new List<KeyValuePair<string, AbstractData>>(dictionary);
@@ -63,6 +63,10 @@ namespace Scramble.Game.Master {
 				}	
 				break;
 			}
+			dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in sortList) {
+				dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 		
 		private TickerData GetDataAtKey(int key) {
@@ -70,18 +74,17 @@ namespace Scramble.Game.Master {
 		}
 		
 		/// <summary>
-		/// When nothing matches, this returns the last row visited instead of null, and a new blank
-		/// TickerData when the dictionary is empty.
+		/// When nothing matches, or the dictionary is empty, this returns null.
 		/// </summary>
 		private TickerData GetData(string searchOption, object searchObject) {
 			TickerData data = new TickerData();
 			foreach (KeyValuePair<string, AbstractData> pair in dictionary) {
 				data = (TickerData)pair.Value;
 				if (data.IsMatch(searchOption, searchObject)) {
-					break;
+					return data;
 				}
 			}
-			return data;
+			return null;
 		}
 		
 		/// <summary>
