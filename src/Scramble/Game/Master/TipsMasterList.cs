@@ -88,6 +88,11 @@ public class TipsMasterList: AbstractList
 		default:
 			break;
 		}
+		dictionary.Clear();
+		foreach (KeyValuePair<string, AbstractData> pair in sortMap)
+		{
+			dictionary.Add(pair.Key, pair.Value);
+		}
 	}
 
 	#region private
@@ -108,10 +113,10 @@ public class TipsMasterList: AbstractList
 		{
 			searchData = (TipsMasterData)data.Value;
 			if (searchData.IsMatch(searchOption, searchObject))
-				break;
+				return searchData;
 		}
 
-		return searchData;
+		return null;
 	}
 
 	/// <summary>
