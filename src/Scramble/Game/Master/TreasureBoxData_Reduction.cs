@@ -140,7 +140,7 @@ public partial class TreasureBoxData : AbstractData
 		for(int i = 0; i < datas.Length; ++i)
 		{
 			list.Add(datas[i]);
-			for(int j = 0; j < list.Count-1; ++j)
+			for(int j = 0; j < list.Count-1 && list[list.Count-1] == datas[i]; ++j)
 			{
 				if (datas[i].type == list[j].type)
 				{
