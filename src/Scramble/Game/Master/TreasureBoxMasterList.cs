@@ -79,6 +79,11 @@ public class TreasureBoxMasterList: AbstractList
 		default:
 			break;
 		}
+		dictionary.Clear();
+		foreach (KeyValuePair<string, AbstractData> pair in sortMap)
+		{
+			dictionary.Add(pair.Key, pair.Value);
+		}
 	}
 
 	#region private
@@ -98,15 +103,15 @@ public class TreasureBoxMasterList: AbstractList
 		{
 			searchData = (TreasureBoxMasterData)data.Value;
 			if (searchData.IsMatch(searchOption, searchObject))
-				break;
+				return searchData;
 		}
 
-		return searchData;
+		return null;
 	}
 
 	private TreasureBoxMasterData[] GetDatas(string searchOption, object searchObject)
 	{
-		TreasureBoxMasterData[] searchDatas = new TreasureBoxMasterData[1];
+		TreasureBoxMasterData[] searchDatas = new TreasureBoxMasterData[0];
 		
 		int cnt = 0;
 		foreach (var data in dictionary)
