@@ -220,8 +220,6 @@ namespace Scramble.Game.Master
 			}
 			ServerDataPool dataPool = ServerDataPool.Instance;
 			TreasureMasterList treasureList = dataPool.GetList(ServerDataPool.eDataType.TreasureMasterData) as TreasureMasterList;
-			// A SearchAll result may carry a trailing null slot, which AddRange copies into the
-			// cached list.
 			TreasureMasterData[] ret = treasureList.SearchAll("treasure_box_id", treasure_box_id) as TreasureMasterData[];
 
 			return ret;

@@ -82,6 +82,11 @@ public class TreasureMasterList: AbstractList
 		default:
 			break;
 		}
+		dictionary.Clear();
+		foreach (KeyValuePair<string, AbstractData> pair in sortMap)
+		{
+			dictionary.Add(pair.Key, pair.Value);
+		}
 	}
 
 	#region private
@@ -118,7 +123,7 @@ public class TreasureMasterList: AbstractList
 
 	private TreasureMasterData[] GetDatas(string searchOption, object searchObject)
 	{
-		TreasureMasterData[] searchDatas = new TreasureMasterData[1];
+		TreasureMasterData[] searchDatas = new TreasureMasterData[0];
 		
 		int cnt = 0;
 		foreach (var data in dictionary)
