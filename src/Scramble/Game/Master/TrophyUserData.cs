@@ -166,8 +166,6 @@ namespace Scramble.Game.Master
         public static TrophyUserData GetWithTrophyId(int trophyId)
         {
             ServerDataPool dataPool = ServerDataPool.Instance;
-            // The user list returns the last row it scanned when no trophy_id matches, so callers
-            // can receive a row with a different trophy_id.
             TrophyUserData data = dataPool.GetList(ServerDataPool.eDataType.TrophyUserData).Search("trophyId", trophyId) as TrophyUserData;
             return data;
         }

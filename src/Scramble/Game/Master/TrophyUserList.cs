@@ -65,7 +65,7 @@ namespace Scramble.Game.Master
 
         public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
         {
-            // Sorts a copy of the entries, and the sorted copy is not stored back.
+            // Sorts a copy of the entries, and the sorted copy is stored back.
             var sortList = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
             switch (sortOption)
             {
@@ -79,6 +79,11 @@ namespace Scramble.Game.Master
                         sortList.Sort(IdAsceCompare);
                     }
                     break;
+            }
+            this.dictionary.Clear();
+            foreach (var pair in sortList)
+            {
+                this.dictionary.Add(pair.Key, pair.Value);
             }
         }
 
@@ -95,28 +100,28 @@ namespace Scramble.Game.Master
 			{
                 data = (TrophyUserData)pair.Value;
 				// TrophyUserData.IsMatch has no "id" case, so this never matches; the loop returns
-				// the last row, or a fresh empty row when the list is empty.
-				if (data.IsMatch("id", id)) { break; }
+				// null.
+				if (data.IsMatch("id", id)) { return data; }
 			}
-			return data;
+			return null;
         }
 
         private TrophyUserData GetTrophyUserDataAtTrophyId(int trophyId)
         {
-            TrophyUserData data = new TrophyUserData();
+            TrophyUserData data = null;
             foreach (var pair in this.dictionary)
             {
-                data = (TrophyUserData)pair.Value;
-                if (data.IsMatch("trophyId", trophyId)) { break; }
+                var row = (TrophyUserData)pair.Value;
+                if (row.IsMatch("trophyId", trophyId)) { data = row; break; }
             }
             return data;
         }
 
         private TrophyUserData[] GetTrophyUserDatasAtId(object id)
 		{
-            // Starts with one slot, and each resize keeps the length at index + 1. With two
-            // matches the result is [a, b], and with none it is a one-element array holding null.
-            TrophyUserData[] data = new TrophyUserData[1];
+            // Starts empty, and each resize keeps the length at index + 1. With two
+            // matches the result is [a, b], and with none it is an empty array.
+            TrophyUserData[] data = new TrophyUserData[0];
             var index = 0;
             foreach (var pair in this.dictionary)
 			{
@@ -136,7 +141,7 @@ namespace Scramble.Game.Master
         /// </summary>
         private TrophyUserData[] GetTrophyUserDatasAtIsClearUp(object isClearUp)
         {
-            TrophyUserData[] data = new TrophyUserData[1];
+            TrophyUserData[] data = new TrophyUserData[0];
             var index = 0;
             foreach (var pair in this.dictionary)
             {
