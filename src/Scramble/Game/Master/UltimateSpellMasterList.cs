@@ -72,6 +72,11 @@ namespace Scramble.Game.Master
                     }
                     break;
             }
+            this.dictionary.Clear();
+            foreach (var pair in sortList)
+            {
+                this.dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
 		private UltimateSpellMasterData GetDataAtKey(int key)
@@ -82,28 +87,25 @@ namespace Scramble.Game.Master
         private UltimateSpellMasterData GetData( string searchOption, object searchObject )
         {
             UltimateSpellMasterData data = new UltimateSpellMasterData();
-			// With no match the last scanned row is returned, and with an empty list the fresh
-			// empty instance is returned, so the result is never null.
+			// With no match, or with an empty list, null is returned.
 			foreach (var pair in this.dictionary)
 			{
                 data = (UltimateSpellMasterData)pair.Value;
-                if (data.IsMatch(searchOption, searchObject)) { break; }
+                if (data.IsMatch(searchOption, searchObject)) { return data; }
 			}
-			return data;
+			return null;
         }
 
         private UltimateSpellMasterData[] GetDatas( string searchOption, object searchObject )
 		{
-            // An empty result still comes back as one null slot, so callers must skip null entries
-            // rather than test Length.
-            UltimateSpellMasterData[] data = new UltimateSpellMasterData[1];
+            // An empty result comes back as an empty array.
+            UltimateSpellMasterData[] data = new UltimateSpellMasterData[0];
             var index = 0;
             foreach (var pair in this.dictionary)
 			{
                 if (((UltimateSpellMasterData)pair.Value).IsMatch(searchOption, searchObject) == true)
 				{
-                    // The condition also fires on the first match, and the array only grows once
-                    // index reaches the current length minus one.
+                    // The array grows by one slot per match.
                     if (data.Length <= index + 1) { Array.Resize(ref data, index + 1); }
                     data[index] = (UltimateSpellMasterData)pair.Value;
 					++index;
