@@ -68,8 +68,7 @@ namespace Scramble.Game.Master
 
 		public override void Sort( ServerDataPool.eSortType sortType, string sortOption )
 		{
-			// The dictionary is copied into a list, so sorting never reorders the dictionary
-			// itself.
+			// The dictionary is copied into a list, sorted, and rebuilt in that order.
 			var listData = new List<KeyValuePair<string, AbstractData>>( dictionary );
 
 			switch( sortOption )
@@ -82,6 +81,11 @@ namespace Scramble.Game.Master
 					break;
 				default:
 					break;
+			}
+			dictionary.Clear();
+			foreach( var pair in listData )
+			{
+				dictionary.Add( pair.Key, pair.Value );
 			}
 		}
 
@@ -102,27 +106,26 @@ namespace Scramble.Game.Master
 				res = ( UnitAbilityMasterData )d.Value;
 
 				if( res.IsMatch( searchOption, searchObject ) == true )
-					break;
+					return res;
 			}
 
-			return res;
+			return null;
 		}
 
 		/// <summary>
-		/// The array starts at one slot and grows by one on each further match. With no match it is
-		/// returned as a single null slot, so callers must null-check the elements.
+		/// The array starts empty and grows by one on each match. With no match it is
+		/// returned empty.
 		/// </summary>
 		private UnitAbilityMasterData[] GetDatas( string searchOption, object searchObject )
 		{
-			var res = new UnitAbilityMasterData[1];
+			var res = new UnitAbilityMasterData[0];
 			var i = 0;
 
 			foreach( var d in dictionary )
 			{
 				if( ( ( UnitAbilityMasterData )d.Value ).IsMatch( searchOption, searchObject ) == true )
 				{
-					// Growing to i + 1 only takes effect from the second match on. The first match
-					// fills the initial slot.
+					// Grows to i + 1 before each match is written.
 					if( res.Length <= i + 1 )
 						System.Array.Resize( ref res, i + 1 );
 
