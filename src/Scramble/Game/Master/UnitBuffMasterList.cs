@@ -66,7 +66,7 @@ namespace Scramble.Game.Master
 
 		public override void Sort( ServerDataPool.eSortType sortType, string sortOption )
 		{
-			// Sorting works on a copied list, so the dictionary's own order never changes.
+			// Sorting works on a copied list, and the dictionary is rebuilt in that order.
 			var listData = new List<KeyValuePair<string, AbstractData>>( dictionary );
 
 			switch( sortOption )
@@ -79,6 +79,11 @@ namespace Scramble.Game.Master
 					break;
 				default:
 					break;
+			}
+			dictionary.Clear();
+			foreach( var pair in listData )
+			{
+				dictionary.Add( pair.Key, pair.Value );
 			}
 		}
 
@@ -99,26 +104,25 @@ namespace Scramble.Game.Master
 				res = ( UnitBuffMasterData )d.Value;
 
 				if( res.IsMatch( searchOption, searchObject ) == true )
-					break;
+					return res;
 			}
 
-			return res;
+			return null;
 		}
 
 		/// <summary>
-		/// Grows by one slot per match. With zero matches the result is a single null slot.
+		/// Grows by one slot per match. With zero matches the result is an empty array.
 		/// </summary>
 		private UnitBuffMasterData[] GetDatas( string searchOption, object searchObject )
 		{
-			var res = new UnitBuffMasterData[1];
+			var res = new UnitBuffMasterData[0];
 			var i = 0;
 
 			foreach( var d in dictionary )
 			{
 				if( ( ( UnitBuffMasterData )d.Value ).IsMatch( searchOption, searchObject ) == true )
 				{
-					// The first match fills the pre-allocated slot. Resizing only happens from the
-					// second match on.
+					// Grows to i + 1 before each match is written.
 					if( res.Length <= i + 1 )
 						System.Array.Resize( ref res, i + 1 );
 
