@@ -76,10 +76,10 @@ namespace Scramble.Game.Master
 				res = ( UnitCardParameterData )d.Value;
 
 				if( res.IsMatch( "id", id ) == true )
-					break;
+					return res;
 			}
 
-			return res;
+			return null;
 		}
 
 		/// <summary>
