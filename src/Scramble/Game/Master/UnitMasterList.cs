@@ -89,6 +89,11 @@ namespace Scramble.Game.Master
 				}
 				break;
 			}
+			dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in list)
+			{
+				dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 
 		/// <summary>検索キーでユニットマスターデータを取得</summary>
@@ -105,14 +110,15 @@ namespace Scramble.Game.Master
 		/// <returns>ユニットマスターデータ</returns>
 		private UnitMasterData GetUnitMasterDataAtId(int id)
 		{
-			UnitMasterData result = new UnitMasterData();
+			UnitMasterData result = null;
 
 			foreach (KeyValuePair<string, AbstractData> entry in dictionary)
 			{
-				result = (UnitMasterData)entry.Value;
+				UnitMasterData data = (UnitMasterData)entry.Value;
 
-				if(result.IsMatch("id", id))
+				if(data.IsMatch("id", id))
 				{
+					result = data;
 					break;
 				}
 			}
@@ -126,7 +132,7 @@ namespace Scramble.Game.Master
 		/// <returns>ユニットマスターデータ配列</returns>
 		private UnitMasterData[] GetUnitMasterDatasAtId(object id)
 		{
-			UnitMasterData[] results = new UnitMasterData[1];
+			UnitMasterData[] results = new UnitMasterData[0];
 
 			int count = 0;
 
