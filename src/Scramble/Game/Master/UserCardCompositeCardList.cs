@@ -67,7 +67,7 @@ namespace Scramble.Game.Master
         //-------------------------------------------------------------------------
         public override void Sort( ServerDataPool.eSortType sortType, string sortOption )
         {
-            // Sorting works on a copy of the dictionary's entries built here.
+            // Sorting works on a copy of the dictionary's entries built here, then writes the order back.
             List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
 
             switch( sortOption )
@@ -85,6 +85,11 @@ namespace Scramble.Game.Master
                 default:
                     break;
             }
+            this.dictionary.Clear();
+            foreach (KeyValuePair<string, AbstractData> pair in list)
+            {
+                this.dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         //-------------------------------------------------------------------------
@@ -96,14 +101,15 @@ namespace Scramble.Game.Master
         //-------------------------------------------------------------------------
         private UserCardCompositeCardData GetCompositeCardDataAtId( int id )
         {
-            UserCardCompositeCardData data = new UserCardCompositeCardData();
+            UserCardCompositeCardData data = null;
             // This is a linear scan over the values, because it compares each record's id field
             // rather than using the dictionary key.
             foreach ( KeyValuePair<string, AbstractData> compositeCardData in this.dictionary )
             {
-                data = (UserCardCompositeCardData)compositeCardData.Value;
-                if( data.IsMatch("id", id) )
+                UserCardCompositeCardData card = (UserCardCompositeCardData)compositeCardData.Value;
+                if( card.IsMatch("id", id) )
                 {
+                    data = card;
                     break;
                 }
             }
@@ -114,7 +120,7 @@ namespace Scramble.Game.Master
         private UserCardCompositeCardData[] GetCompositeCardDatasAtId(object id)
         {
             // The result array grows one slot at a time as matches are found.
-            UserCardCompositeCardData[] data = new UserCardCompositeCardData[1];
+            UserCardCompositeCardData[] data = new UserCardCompositeCardData[0];
             int count = 0;
             foreach ( KeyValuePair<string, AbstractData> compositeCardData in this.dictionary )
             {
