@@ -129,6 +129,11 @@ namespace Scramble.Game.Master
                 default:
                     break;
             }
+            this.dictionary.Clear();
+            foreach ( KeyValuePair<string, AbstractData> pair in list )
+            {
+                this.dictionary.Add( pair.Key, pair.Value );
+            }
         }
 
         //-------------------------------------------------------------------------
@@ -146,10 +151,10 @@ namespace Scramble.Game.Master
                 data = (UserCardData)userCardData.Value;
                 if ( data.IsMatch( "id", id ) )
                 {
-                    break;
+                    return data;
                 }
             }
-            return data;
+            return null;
         }
 
         //-------------------------------------------------------------------------
@@ -161,17 +166,17 @@ namespace Scramble.Game.Master
                 data = (UserCardData)userCardData.Value;
                 if ( data.IsMatch( "card_master_id", id ) )
                 {
-                    break;
+                    return data;
                 }
             }
-            return data;
+            return null;
         }
 
         //-------------------------------------------------------------------------
         private UserCardData[] GetUserCardDatasAtId( object id )
         {
             // The result array grows one slot at a time as matches are found.
-            UserCardData[] data = new UserCardData[1];
+            UserCardData[] data = new UserCardData[0];
             int count = 0;
             foreach ( KeyValuePair<string, AbstractData> userCardData in this.dictionary )
             {
@@ -191,7 +196,7 @@ namespace Scramble.Game.Master
         //-------------------------------------------------------------------------
         private UserCardData[] GetUserCardDatasAtUserId( object userId )
         {
-            UserCardData[] data = new UserCardData[1];
+            UserCardData[] data = new UserCardData[0];
             int count = 0;
             foreach ( KeyValuePair<string, AbstractData> userCardData in this.dictionary )
             {

@@ -162,16 +162,16 @@ namespace Scramble.Game.Master
                 userDeckUserCardData = (UserDeckUserCardData)pair.Value;
                 if (userDeckUserCardData.IsMatch(searchOption, searchObject) == true)
                 {
-                    break;
+                    return userDeckUserCardData;
                 }
             }
 
-            return userDeckUserCardData;
+            return null;
         }
 
         UserDeckUserCardData[] GetUserDeckUserCardDatas(string searchOption, object searchObject)
         {
-            UserDeckUserCardData[] userDeckUserCardDatas = new UserDeckUserCardData[1];
+            UserDeckUserCardData[] userDeckUserCardDatas = new UserDeckUserCardData[0];
             int count = 0;
             foreach (KeyValuePair<string, AbstractData> pair in dictionary)
             {

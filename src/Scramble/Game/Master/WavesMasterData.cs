@@ -165,8 +165,7 @@ namespace Scramble.Game.Master
 			case "key":
 				result = GetDataAtKey ((int)searchObject);
 				break;
-			// WavesMasterData.IsMatch always returns false, so this scan ends holding the last row
-			// seen, or the fresh empty row when the list is empty.
+			// WavesMasterData.IsMatch always returns false, so this scan returns null.
 			case "user_quest_detail_history_id":
 				result = GetData (searchOption, searchObject);
 				break;
@@ -224,10 +223,10 @@ namespace Scramble.Game.Master
 			foreach (var item in dictionary) {
 				result = item.Value as WavesMasterData;
 				if (result.IsMatch (searchOption, searchObject)) {
-					break;
+					return result;
 				}
 			}
-			return result;
+			return null;
 		}
 
 		/// <summary>
@@ -236,7 +235,7 @@ namespace Scramble.Game.Master
 		/// </summary>
 		private WavesMasterData[] GetDatas (string searchOption, object searchObject)
 		{
-            WavesMasterData[] result = new WavesMasterData[1];
+            WavesMasterData[] result = new WavesMasterData[0];
 			int index = 0;
 			foreach (var item in dictionary) {
 				if ((item.Value as WavesMasterData).IsMatch (searchOption, searchObject)) {
