@@ -195,15 +195,16 @@ namespace Scramble.Game.Master
 		private int CalcGetLevel( int nowExp )
 		{
 			int level = -1;
+			int maxLevel = -1;
 			ServerDataPool pool = ServerDataPool.Instance;
 			UserExpMasterData[] userExpMasterDatas = pool.GetList(ServerDataPool.eDataType.UserExpMasterData).GetDataAll<UserExpMasterData>();
 			foreach( var data in userExpMasterDatas )
             {
-                // m_maxLevel is only raised from rows visited before the break, so it is complete
+                // maxLevel is only raised from rows visited before the break, so it is complete
                 // only when the scan reaches the end.
-                if (m_maxLevel < data.level)
+                if (maxLevel < data.level)
                 {
-                    m_maxLevel = data.level;
+                    maxLevel = data.level;
                 }
 
 				if( data.exp > nowExp )
@@ -216,7 +217,7 @@ namespace Scramble.Game.Master
 			// No row exceeded nowExp, so the player is treated as being at the highest level seen.
 			if( level < 0 )
 			{
-				level = m_maxLevel;
+				level = maxLevel;
 			}
 			
 			return level;
