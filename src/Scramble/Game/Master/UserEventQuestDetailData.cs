@@ -138,6 +138,12 @@ namespace Scramble.Game.Master
 			default:
 			break;
 			}
+
+			dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in sortList)
+			{
+				dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 
 		#endregion
@@ -176,7 +182,7 @@ namespace Scramble.Game.Master
 
 		UserEventQuestDetailData[] GetDatas(string searchOption, object searchObject)
 		{
-			UserEventQuestDetailData[] datas = new UserEventQuestDetailData[1];
+			UserEventQuestDetailData[] datas = new UserEventQuestDetailData[0];
 			int count = 0;
 			foreach (KeyValuePair<string, AbstractData> pair in dictionary)
 			{
