@@ -140,6 +140,11 @@ namespace Scramble.Game.Master
 			default:
 			break;
 			}
+			dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in sortList)
+			{
+				dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 
 		#endregion
@@ -162,11 +167,11 @@ namespace Scramble.Game.Master
 				data = (UserEventQuestMissionData)pair.Value;
 				if (data.IsMatch(searchOption, searchObject) == true)
 				{
-					break;
+					return data;
 				}
 			}
 			
-			return data;
+			return null;
 		}
 
 		UserEventQuestMissionData[] GetDatas(string searchOption, object searchObject)
