@@ -157,6 +157,11 @@ namespace Scramble.Game.Master
 			default:
 			break;
 			}
+			dictionary.Clear();
+			foreach (KeyValuePair<string, AbstractData> pair in sortList)
+			{
+				dictionary.Add(pair.Key, pair.Value);
+			}
 		}
 
 
@@ -180,16 +185,16 @@ namespace Scramble.Game.Master
 				data = (UserExpMasterData)pair.Value;
 				if (data.IsMatch(searchOption, searchObject) == true)
 				{
-					break;
+					return data;
 				}
 			}
 			
-			return data;
+			return null;
 		}
 
 		UserExpMasterData[] GetDatas(string searchOption, object searchObject)
 		{
-            UserExpMasterData[] datas = new UserExpMasterData[1];
+            UserExpMasterData[] datas = new UserExpMasterData[0];
 			int count = 0;
 			foreach (KeyValuePair<string, AbstractData> pair in dictionary)
 			{
