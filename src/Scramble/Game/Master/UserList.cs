@@ -88,7 +88,7 @@ namespace Scramble.Game.Master
         /// <param name="sortOption">Sort option.</param>
         public override void Sort( ServerDataPool.eSortType sortType, string sortOption )
         {
-            // Sorts a copy of the dictionary entries, so the dictionary itself is not reordered.
+            // Sorts a copy of the dictionary entries, then rebuilds the dictionary in that order.
             List< KeyValuePair<string, AbstractData> > list = new List< KeyValuePair<string, AbstractData> >( this.dictionary );
 
             switch( sortOption )
@@ -105,6 +105,11 @@ namespace Scramble.Game.Master
                     break;
                 default:
                     break;
+            }
+            this.dictionary.Clear();
+            foreach( KeyValuePair<string, AbstractData> pair in list )
+            {
+                this.dictionary.Add( pair.Key, pair.Value );
             }
         }
 
@@ -132,10 +137,10 @@ namespace Scramble.Game.Master
                 userData = (UserData)data.Value;
                 if(userData.IsMatch(searchOption, searchObject))
                 {
-                    break;
+                    return userData;
                 }
             }
-            return userData;
+            return null;
         }
 
         /// <summary>
@@ -146,9 +151,8 @@ namespace Scramble.Game.Master
         /// <param name="searchObject">Search object.</param>
         private UserData[] GetDatas(string searchOption, object searchObject)
         {
-            // Starts at length 1, so the result has at least one slot even when nothing matches.
-            // In that case the single slot is null.
-            UserData[] userDatas = new UserData[1];
+            // Starts empty, so the result is an empty array when nothing matches.
+            UserData[] userDatas = new UserData[0];
             int idx = 0;
 
             foreach (KeyValuePair<string, AbstractData> data in this.dictionary)
