@@ -83,7 +83,7 @@ namespace Scramble.Game.Master
         /// <param name="sortOption">Sort option.</param>
         public override void Sort( ServerDataPool.eSortType sortType, string sortOption )
         {
-            // Sorts a copy of the dictionary entries, so the dictionary itself is not reordered.
+            // Sorts a copy of the dictionary entries, then rebuilds the dictionary in that order.
             List< KeyValuePair<string, AbstractData> > list = new List< KeyValuePair<string, AbstractData> >( this.dictionary );
 
             switch( sortOption )
@@ -96,6 +96,11 @@ namespace Scramble.Game.Master
                 else
                 {
                     list.Sort( this.IdAsceCompare );
+                }
+                this.dictionary.Clear();
+                foreach( KeyValuePair<string, AbstractData> pair in list )
+                {
+                    this.dictionary.Add( pair.Key, pair.Value );
                 }
                 break;
                 default:
