@@ -119,6 +119,10 @@ namespace Scramble.Game.Master
                 } else {
                     sortList.Sort( IdAsceCompare );
                 }
+                dictionary.Clear();
+                foreach (var kv in sortList) {
+                    dictionary.Add( kv.Key, kv.Value );
+                }
                 break;
             default:
                 break;
@@ -148,12 +152,12 @@ namespace Scramble.Game.Master
         /// </param>
         private UserQuestMissionData GetData( string searchOption, object searchObject )
         {
-            UserQuestMissionData data = new UserQuestMissionData();
+            UserQuestMissionData data = null;
             // The scan stops at the first entry whose `IsMatch` is true, in dictionary enumeration
             // order.
             foreach (var d in dictionary) {
-                data = (UserQuestMissionData)d.Value;
-                if (data.IsMatch( searchOption, searchObject )) {
+                if (((UserQuestMissionData)d.Value).IsMatch( searchOption, searchObject )) {
+                    data = (UserQuestMissionData)d.Value;
                     break;
                 }
             }

@@ -112,6 +112,10 @@ namespace Scramble.Game.Master
                 } else {
                     sortList.Sort(IdAsceCompare);
                 }
+                dictionary.Clear();
+                foreach (var kv in sortList) {
+                    dictionary.Add( kv.Key, kv.Value );
+                }
                 break;
 			default:
 				break;
@@ -149,10 +153,10 @@ namespace Scramble.Game.Master
                 data = (UserSubQuestMissionData)d.Value;
 				if( data.IsMatch( searchOption, searchObject ) )
 				{
-					break;
+					return data;
 				}
 			}
-			return data;
+			return null;
 		}
 		
 		/// <summary>
