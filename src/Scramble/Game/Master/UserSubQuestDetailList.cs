@@ -97,6 +97,10 @@ namespace Scramble.Game.Master
                 default:
                     break;
             }
+            dictionary.Clear();
+            foreach (KeyValuePair<string, AbstractData> sorted in sortList) {
+                dictionary.Add(sorted.Key, sorted.Value);
+            }
             return;
         }
 
@@ -152,7 +156,7 @@ namespace Scramble.Game.Master
         /// </param>
         private UserSubQuestDetailData[] GetDatas(string searchOption, object searchObject)
         {
-            UserSubQuestDetailData[] datas = new UserSubQuestDetailData[1];
+            UserSubQuestDetailData[] datas = new UserSubQuestDetailData[0];
             int no = 0;
 
             foreach (var d in dictionary) {
@@ -160,7 +164,7 @@ namespace Scramble.Game.Master
                 if (((UserSubQuestDetailData)d.Value).IsMatch(searchOption, searchObject)) {
                     if (datas.Length <= (no + 1)) {
                         // The array grows one slot per match. After the scan, its length equals
-                        // the number of matches when at least one entry matched.
+                        // the number of matches.
                         Array.Resize(ref datas, (no + 1));
                     }
                     datas[no] = (UserSubQuestDetailData)d.Value;
