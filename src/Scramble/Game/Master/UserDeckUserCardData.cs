@@ -140,6 +140,11 @@ namespace Scramble.Game.Master
                 default:
                     break;
             }
+            dictionary.Clear();
+            foreach (KeyValuePair<string, AbstractData> pair in sortList)
+            {
+                dictionary.Add(pair.Key, pair.Value);
+            }
         }
 
         #endregion

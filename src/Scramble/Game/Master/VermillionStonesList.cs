@@ -170,6 +170,10 @@ namespace Scramble.Game.Master
             default:
                 break;
             }
+            dictionary.Clear();
+            foreach (var pair in sortList) {
+                dictionary.Add( pair.Key, pair.Value );
+            }
         }
 
         // IDの降順の比較

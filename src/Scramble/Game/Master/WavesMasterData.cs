@@ -191,7 +191,7 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// Sorts a local copy of the entries, so the dictionary order itself stays unchanged.
+		/// Sorts a local copy of the entries, then rebuilds the dictionary in that order.
 		/// </summary>
 		public override void Sort (ServerDataPool.eSortType sortType, string sortOption)
 		{
@@ -206,6 +206,10 @@ namespace Scramble.Game.Master
 				break;
 			default:
 				break;
+			}
+			dictionary.Clear ();
+			foreach (var pair in list) {
+				dictionary.Add (pair.Key, pair.Value);
 			}
 		}
 
