@@ -77,8 +77,8 @@ public class WebViewPageList : AbstractList
 		}
 
 		/// <summary>
-		/// When nothing matches, the loop ends holding the last row, not null; callers cannot tell
-		/// a miss from a hit this way.
+		/// When nothing matches, null is returned, so callers can tell
+		/// a miss from a hit.
 		/// </summary>
 		private WebViewPageData GetData (string searchOption, object searchObject)
 		{
@@ -86,10 +86,10 @@ public class WebViewPageList : AbstractList
 			foreach (var item in dictionary) {
 				result = item.Value as WebViewPageData;
 				if (result.IsMatch (searchOption, searchObject)) {
-					break;
+					return result;
 				}
 			}
-			return result;
+			return null;
 		}
 
 		private WebViewPageData[] GetDatas (string searchOption, object searchObject)
