@@ -232,9 +232,9 @@ namespace Scramble.Game.Photon
 
             // 勝数レンジチェック
             var pt = (int)info.CustomProperties[PARAM_NAME_WIN_COUNT];
-            // The range is looked up by the room's win count, not the own one, and then checked
-            // against the own count through IsInner.
-            var range = m_matchingRanges.Where(x => x.win_count == pt).FirstOrDefault(x =>x.phase == phase);
+            // The range is looked up by the own win count, and then the room's count is checked
+            // against it through IsInner.
+            var range = m_matchingRanges.Where(x => x.win_count == m_winCount).FirstOrDefault(x =>x.phase == phase);
             // An id of 0 is rejected in the same way as a missing row.
             if (range == null || range.id==0)
             {
