@@ -41,6 +41,7 @@ namespace Scramble.Game.Result
 
         private int m_nowPoint;
         private int m_prevPoint;
+        private SoundResource m_pointRes;
 
         //-------------------------------------------------------
         // Publicメソッド
@@ -99,6 +100,9 @@ namespace Scramble.Game.Result
             // Stopping the coroutines also skips the final m_endCallback, so the caller must carry
             // on by itself after Skip.
             StopAllCoroutines();
+            if (m_pointRes != null) {
+                SoundSystem.instance.Stop(m_pointRes, true);
+            }
             SetFinishGauge();
         }
 
@@ -156,6 +160,7 @@ namespace Scramble.Game.Result
             // The point sound loops, so every exit path below must stop it before calling
             // m_endCallback.
             SoundSystem.instance.Play(pointRes);
+            m_pointRes = pointRes;
 
             while (workPoint < m_nowPoint) {
                 // Dividing by 1.0 makes one full rank span take one second, whatever the span's
@@ -210,7 +215,7 @@ namespace Scramble.Game.Result
                 }
 
                 m_gauge.fillAmount = Mathf.Lerp(0.0f, 1.0f, t);
-                m_nextRankPointText.text = ((int)Mathf.Lerp(maxPoint, 0, t)).ToString();
+                m_nextRankPointText.text = (maxPoint - workPoint).ToString();
                 yield return null;
             }
 
@@ -235,6 +240,7 @@ namespace Scramble.Game.Result
             SoundResource pointRes = SoundNameList.GetResource(SoundNameList.SE.RESULT_POINT);
             pointRes.isLoop = true;
             SoundSystem.instance.Play(pointRes);
+            m_pointRes = pointRes;
 
             while (m_nowPoint < workPoint) {
                 //１周したので、レートダウンの演出
@@ -299,7 +305,7 @@ namespace Scramble.Game.Result
                 m_rankPointNoText.text = workPoint.ToString();
 
                 m_gauge.fillAmount = Mathf.Lerp(0.0f, 1.0f, t);
-                m_nextRankPointText.text = ((int)Mathf.Lerp(maxPoint, 0, t)).ToString();
+                m_nextRankPointText.text = (maxPoint - workPoint).ToString();
                 yield return null;
             }
 
