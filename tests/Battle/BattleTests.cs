@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using PRIVAVO.Unity.FixedPoint;
 using Scramble.Game.Master;
@@ -54,6 +55,24 @@ namespace Tests.Battle
 			Assert.Equal(4f, ability.GetParameter(1), 2);
 
 			Assert.False(WavesRecord.Create(5).IsAI());
+		}
+
+		[Fact]
+		public void MusicTimingsReadTheMastersDotDecimalsOnACommaDecimalDevice()
+		{
+			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.ConstantMasterData);
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.ConstantMasterData, new ConstantMasterData { key = "ingame_fade_bgm_time", value = "0.5" });
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.ConstantMasterData, new ConstantMasterData { key = "ingame_delay_result_bgm_time", value = "1.5" });
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				var igc = new GameObject("InGameController").AddComponent<InGameController>();
+				igc.SetupBGMManager();
+				Assert.Equal(0.5f, igc.bgmManager.fadeOutBGMTime);
+				Assert.Equal(1.5f, igc.bgmManager.delayResultBGMTime);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		static InGameController CreateController(out Board.EncampmentInfo positive, out Board.EncampmentInfo negative)

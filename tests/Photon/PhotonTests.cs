@@ -118,6 +118,31 @@ namespace Tests.Photon
 			Assert.Equal("{\"actorId\":2}", On(1, () => host.GetRoomCustomProperty("Player_2")));
 		}
 
+		[Fact]
+		public void ColiseumPlayersAreMatchedByTheRangeOfTheSeekersOwnWinCount()
+		{
+			// As MatchingManager makes a coliseum match: the player's arena rank, and a range row per win count and phase.
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UserData, new UserData { arena_rank = 1 });
+			ServerDataPool.Instance.AddData(new ArenaRankData { rank = 1 });
+			ServerDataPool.Instance.AddData(new ColiseumMatchingRangeMasterData[] {
+				new ColiseumMatchingRangeMasterData { id = 1, win_count = 3, phase = 1, lower_offset = 0, upper_offset = 1 },
+				new ColiseumMatchingRangeMasterData { id = 2, win_count = 4, phase = 1, lower_offset = 1, upper_offset = 1 } });
+			try
+			{
+				// A player of 3 wins makes the room; one of 4 wins, whose row reaches one win below, joins it.
+				var host = Match(1, new PhotonMatchingParamColiseum(1, 3, 7));
+				Assert.True(Run(() => On(1, host.IsInRoom)));
+				var guest = Match(2, new PhotonMatchingParamColiseum(2, 4, 7));
+				Assert.True(Run(() => !host.IsRunningMatchingLogic() && !guest.IsRunningMatchingLogic()));
+				Assert.Equal(On(1, host.GetJoinedRoomInfo).Name, On(2, guest.GetJoinedRoomInfo).Name);
+			}
+			finally
+			{
+				foreach (var type in new[] { ServerDataPool.eDataType.UserData, ServerDataPool.eDataType.ArenaRankData, ServerDataPool.eDataType.ColiseumMatchingRangeMasterData })
+					ServerDataPool.Instance.Clear(type);
+			}
+		}
+
 		// Players 1 and 2 of one event matched, and what their battle scenes read: the scene root, the device keys, an empty asset
 		// table (no battle assets are downloaded) and the master rows of a deck (a lord, its spell's card, a servant card).
 		void MatchForBattle()

@@ -38,5 +38,32 @@ namespace Tests.PlayMakerUtage
 			Assert.True(FrameLoop.RunUntil(() => fsm.ActiveStateName == "Done", 10));
 			Assert.True(wait.Finished);
 		}
+
+		[Fact]
+		public void CheckActiveActionWaitsForAnObjectThatIsHiddenWhenTheStateStarts()
+		{
+			var arrow = new GameObject("PmArrow");
+			arrow.transform.SetParent(new GameObject("PmGuide").transform);
+			arrow.SetActive(false);
+			var fsm = new GameObject("Tutorial").AddComponent<PlayMakerFSM>();
+			var check = new Act_CheckGameObjectActive { m_targetSceneName = string.Empty, m_targetGameObjectPath = "PmGuide/PmArrow", m_finishEvent = new FsmEvent("SHOWN") };
+			fsm.Fsm.States = new[]
+			{
+				new FsmState("Wait")
+				{
+					Actions = new FsmStateAction[] { check },
+					Transitions = new[] { new FsmTransition { EventName = "SHOWN", ToState = "Done" } },
+				},
+				new FsmState("Done"),
+			};
+			fsm.Fsm.StartState = "Wait";
+
+			FrameLoop.Step();
+			FrameLoop.Step();
+			Assert.Equal("Wait", fsm.ActiveStateName);
+
+			arrow.SetActive(true);
+			Assert.True(FrameLoop.RunUntil(() => fsm.ActiveStateName == "Done", 10));
+		}
 	}
 }

@@ -127,6 +127,23 @@ namespace Tests.Screens
 		}
 
 		[Fact]
+		public void GiftReceiptSummaryAddsAPlainRewardOnlyOnce()
+		{
+			// What Menu_GiftBox shows after a claim: two boosted gold rewards stay apart, and the plain
+			// gold after the item is added to the first of them only.
+			int gold = (int)RewardMasterData.eRewardType.Gold;
+			var received = new[] {
+				new TreasureBoxData { type = gold, quantity = 100, is_reward_up = true },
+				new TreasureBoxData { type = gold, quantity = 50, is_reward_up = true },
+				new TreasureBoxData { type = (int)RewardMasterData.eRewardType.Item, master_id = 7, quantity = 1 },
+				new TreasureBoxData { type = gold, quantity = 10 } };
+
+			var summary = TreasureBoxData.GetSummaryData(received);
+
+			Assert.Equal(new[] { 110, 50, 1 }, summary.Select(d => d.quantity));
+		}
+
+		[Fact]
 		public void AllReceiveClaimsThePagesMissions()
 		{
 			// The claim request goes to a server on this machine.
@@ -180,6 +197,55 @@ namespace Tests.Screens
 
 				lock (requests) Assert.Equal(new[] { "/api/user_trophies/receive_reward {\"trophy_ids\":[3,5]}" }, requests);
 			}
+		}
+
+		[Fact]
+		public void AGiftReplyCountsATrophyNotYetCachedThatItClears()
+		{
+			var pool = ServerDataPool.Instance;
+			pool.Clear(ServerDataPool.eDataType.TrophyUserData);
+			pool.AddData(ServerDataPool.eDataType.TrophyUserData, new[] { new TrophyUserData { trophy_id = 3, status = "completed" } });
+			pool.Clear(ServerDataPool.eDataType.TrophyCompletedCountData);
+			pool.AddData(ServerDataPool.eDataType.TrophyCompletedCountData, new TrophyCompletedCountData { mission_count = 5 });
+			var reply = JsonUtility.FromJson<UserGiftReceivedResponse>("{\"user\":{\"id\":3},\"updated_user_trophies\":[{\"trophy_id\":9,\"status\":\"completed\"}]}");
+
+			reply.Execute();
+
+			Assert.Equal(6, TrophyCompletedCountData.GetMissionCount());
+			Assert.NotNull(pool.GetList(ServerDataPool.eDataType.TrophyUserData).Search("trophyId", 9));
+		}
+
+		static LoginBonusIconNode DayNode()
+		{
+			var node = Add<LoginBonusIconNode>("Day");
+			Set(node, "m_DayText", Add<Text>("DayText", node.transform));
+			Set(node, "m_BonusItemName", Add<Text>("Name", node.transform));
+			Set(node, "m_GetImage", Add<Image>("Get", node.transform));
+			var icon = Add<MenuParts_ItemIcon>("Icon", node.transform);
+			// The card view stays unused for a reward with no master entry.
+			var card = new GameObject("Card");
+			card.SetActive(false);
+			Set(icon, "m_CardView", card.AddComponent<Scramble.Game.Common.Card.CardView>());
+			Set(icon, "m_IconImage", Add<Image>("IconImage", icon.transform));
+			Set(icon, "m_QuantityObject", new GameObject("Quantity"));
+			Set(node, "m_ItemIcon", icon);
+			return node;
+		}
+
+		[Fact]
+		public void TheSecondWeekOfATenDayBonusShowsItsThreeDays()
+		{
+			var bonus = Add<LoginBonus>("LoginBonus");
+			Set(bonus, "m_LoginBonusMaster", new LoginBonusMasterData { is_loop = false, max_count = 10 });
+			Set(bonus, "m_LoginBonusTableMaster", Enumerable.Range(1, 10).Select(day => new LoginBonusRewardTableMasterData { count = day }).ToArray());
+			Set(bonus, "m_WeekButtons", new[] { Switch(), Switch() });
+			var nodes = Enumerable.Range(0, 7).Select(i => DayNode()).ToArray();
+			Set(bonus, "m_DayBonusNodes", nodes);
+
+			bonus.OnPushWeekButton(1);
+
+			Assert.Equal(new[] { "8", "9", "10" }, nodes.Take(3).Select(n => ((Text)typeof(LoginBonusIconNode).GetField("m_DayText", Any).GetValue(n)).text));
+			Assert.Equal(new[] { true, true, true, false, false, false, false }, nodes.Select(n => n.gameObject.activeSelf));
 		}
 	}
 }

@@ -29,5 +29,23 @@ namespace Tests.Tween
             Assert.Equal(Vector3.one, go.transform.localScale);
             Assert.True(max > 1.01f, "easeOutBack overshoots on the way");
         }
+
+        [Fact]
+        public void PopupAnimWithAnAnimatorReportsItsOpenAndItsClose()
+        {
+            var go = new GameObject("popup");
+            go.SetActive(false);
+            var popup = go.AddComponent<PopupAnim>();
+            popup.animType = PopupAnim.AnimType.animator;
+            popup.animtor = go.AddComponent<Animator>();
+            go.SetActive(true);
+            bool opened = false, closed = false;
+
+            popup.Open(() => opened = true);
+            Assert.True(FrameLoop.RunUntil(() => opened, 60));
+            popup.Close(() => closed = true);
+            Assert.True(FrameLoop.RunUntil(() => closed, 60));
+            Assert.False(go.activeSelf);
+        }
     }
 }

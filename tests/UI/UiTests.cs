@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Scramble.Game.Common.Animation;
+using Scramble.Game.Common.IconList;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -68,6 +70,27 @@ namespace Tests.UI
 		}
 
 		[Fact]
+		public void AutoPlayLoopThatIsNotSynchronizedAdvancesAndWrapsEachFrame()
+		{
+			var go = new GameObject("loop");
+			var image = go.AddComponent<Image>();
+			var anim = go.AddComponent<MenuParts_CurveAnimationAlpha>();
+			var curve = new AnimationCurve();
+			curve.keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } };
+			Set(anim, "m_curve", curve);
+			Set(anim, "m_duration", 1f);
+			Set(anim, "m_autoPlay", true);
+			Set(anim, "m_loop", true);
+
+			// After the last key the loop starts over from the first.
+			foreach (var a in new[] { 0.15625f, 0.5f, 0.84375f, 0f, 0.15625f })
+			{
+				FrameLoop.Step(0.25f);
+				Assert.Equal(a, image.color.a, 4);
+			}
+		}
+
+		[Fact]
 		public void FadeCurveOfATweenerGroupSetsItsPanelsAlpha()
 		{
 			var tweener = new GameObject("popup").AddComponent<AnimationCurveTweener>();
@@ -127,6 +150,127 @@ namespace Tests.UI
 			left.OnPointerUp(Left());
 			FrameLoop.Step();
 			Assert.Equal(360f - 2.2f, model.localEulerAngles.y, 2);
+		}
+
+		[Fact]
+		public void VolumeSliderReleasedFarFromEveryPointReportsNoValue()
+		{
+			new GameObject("sound").AddComponent<Scramble.Lib.Sound.SoundPool>().gameObject.AddComponent<Norberex.BaseSystem.Sound.SoundSystem>();
+			var slider = new GameObject("slider").AddComponent<MenuParts_VolumeSlider>();
+			var knob = new GameObject("knob").AddComponent<Scramble.Lib.UGUI.UGUIDragGameObject>();
+			Set(slider, "m_sliderObject", knob);
+			Set(slider, "m_sliderAreaObject", new GameObject("area").AddComponent<Scramble.Lib.UGUI.UGUIPointerHandler>());
+			Set(slider, "m_effectLineObject", new GameObject("line").AddComponent<Image>());
+			var points = new List<Transform>();
+			for (int i = 0; i <= 10; i++)
+			{
+				points.Add(new GameObject("p" + i).transform);
+				points[i].position = new Vector3(i * 50f, 0f, 0f);
+			}
+			Set(slider, "m_pointList", points);
+			FrameLoop.Step();
+
+			var reported = new List<int>();
+			slider.Setup(reported.Add, reported.Add, 5);
+			knob.transform.position = new Vector3(250f, 300f, 0f);
+			knob.OnEndDrag(Left());
+			Assert.Empty(reported);
+			knob.transform.position = new Vector3(310f, 20f, 0f);
+			knob.OnEndDrag(Left());
+			Assert.Equal(new[] { 6 }, reported);
+		}
+
+		[Fact]
+		public void RapidTapDuringTheScreenOutSlideStillLoadsThePagesOnceTheTapsStop()
+		{
+			var scroll = new GameObject("scroll", typeof(RectTransform)).AddComponent<IconListScroll>();
+			Set(scroll, "m_pos", scroll.gameObject.AddComponent<IconListScrollPosition>());
+			Set(scroll, "m_prevBtn", new GameObject("prev").AddComponent<Button>());
+			Set(scroll, "m_nextBtn", new GameObject("next").AddComponent<Button>());
+			var pages = new List<IconListPage>();
+			for (int i = 0; i < 3; i++)
+			{
+				var page = new GameObject("page" + i, typeof(RectTransform)).AddComponent<IconListPage>();
+				page.ForceSetPositionX((i - 1) * 640f);
+				pages.Add(page);
+			}
+			int loads = 0;
+			scroll.Setup(pages, position => loads++, isNext => { }, isNext => { });
+			var right = Scramble.Game.Common.IconList.IconList.Direction.Right;
+
+			// A tap during the first slide starts the fast mode; a third tap runs the screen-out
+			// slide, and a fourth comes while that slide is still running.
+			scroll.ScrollCallback(right);
+			FrameLoop.Step(0.01f);
+			scroll.ScrollCallback(right);
+			for (int i = 0; i < 15; i++) FrameLoop.Step(0.01f);
+			scroll.ScrollCallback(right);
+			FrameLoop.Step(0.01f);
+			scroll.ScrollCallback(right);
+			for (int i = 0; i < 100; i++) FrameLoop.Step(0.01f);
+
+			Assert.Equal(1, loads);
+		}
+
+		[Fact]
+		public void TipsClosedDuringAPageChangeTurnPagesAgainWhenReopened()
+		{
+			var root = new GameObject("tips", typeof(RectTransform));
+			root.SetActive(false);
+			var tips = root.AddComponent<MenuParts_TipsTutorial>();
+			foreach (var name in new[] { "m_prevBtn", "m_nextBtn", "m_invisibleBtnL", "m_invisibleBtnR" })
+				Set(tips, name, new GameObject(name).AddComponent<Button>());
+			foreach (var name in new[] { "m_prevBtnCanvasGroup", "m_nextBtnCanvasGroup", "m_invisibleBtnLCanvasGroup", "m_invisibleBtnRCanvasGroup" })
+				Set(tips, name, new GameObject(name).AddComponent<CanvasGroup>());
+			foreach (var name in new[] { "m_buttonRoot", "m_pageRoot", "m_frameRoot" })
+				Set(tips, name, new GameObject(name).AddComponent<RectTransform>());
+			foreach (var name in new[] { "m_leftButton", "m_rightButton" })
+			{
+				var button = new GameObject(name);
+				button.SetActive(false);
+				Set(tips, name, button.AddComponent<Scramble.Game.Common.MenuParts_ButtonSwitch>());
+			}
+			Set(tips, "m_nextText", new GameObject("next text"));
+			var title = new GameObject("title").AddComponent<Text>();
+			var window = new GameObject("window").AddComponent<MenuParts_TipsWindow>();
+			Set(window, "m_title", title);
+			Set(window, "m_description", new GameObject("description").AddComponent<Text>());
+			Set(tips, "m_imageOffWindow", window);
+			Set(tips, "m_imageOnWindow", new GameObject("image window").AddComponent<MenuParts_TipsWindow>());
+			var page = new GameObject("page").AddComponent<MenuParts_TipsPage>();
+			var dot = new GameObject("dot").AddComponent<MenuParts_TipsPageSwitch>();
+			Set(dot, "m_image", dot.gameObject.AddComponent<Image>());
+			Set(page, "m_pageBase", dot.gameObject);
+			Set(tips, "m_page", page);
+			var anim = new GameObject("anim");
+			anim.transform.SetParent(root.transform, false);
+			anim.AddComponent<CanvasGroup>();
+			var change = anim.AddComponent<MenuParts_TipsPageChangeAnim>();
+			Set(change, "m_animAlpha", anim.AddComponent<YTweenCanvasGroupAlpha>());
+			Set(change, "m_animPos", anim.AddComponent<YTweenPosition>());
+			foreach (var name in new[] { "m_outToLeft", "m_inFromRight" })
+			{
+				var setting = typeof(MenuParts_TipsPageChangeAnim).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(change);
+				Set(setting, "m_duration", 0.5f);
+			}
+			Set(tips, "m_pageChangeAnim", change);
+			root.SetActive(true);
+			var data = new[] { "one", "two", "three" }.Select(t => new Scramble.Game.Master.TipsMasterData { title = t }).ToArray();
+			var next = (Button)typeof(MenuParts_TipsBase).GetField("m_nextBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tips);
+
+			// The tip is closed while the first page slides out, then opened again.
+			tips.Setup(data);
+			FrameLoop.Step(0.1f);
+			next.onClick.Invoke();
+			FrameLoop.Step(0.1f);
+			tips.StartCoroutine(tips.Deactive());
+			FrameLoop.Step(0.1f);
+			tips.Setup(data);
+			FrameLoop.Step(0.1f);
+			next.onClick.Invoke();
+			for (int i = 0; i < 20; i++) FrameLoop.Step(0.1f);
+
+			Assert.Equal("two", title.text);
 		}
 	}
 }

@@ -46,8 +46,9 @@ namespace Tests.UIFramework
             Assert.Equal(1, closed);
         }
 
-        [Fact]
-        public void AKeptDialogReopenedLeavesTheOpenCountOnceWhenClosedTwice()
+        // A Root with DialogManager and the dialog root prefab's references, put in place of the
+        // loaded one, and a plain dialog prefab at "Test/KeptDialog".
+        static DialogManager DialogRoot()
         {
             var root = new GameObject("Root");
             var dialogs = root.AddComponent<DialogManager>();
@@ -69,6 +70,13 @@ namespace Tests.UIFramework
             prefab.AddComponent<RectTransform>();
             prefab.AddComponent<DialogBase>();
             Resources.Register("Test/KeptDialog", prefab);
+            return dialogs;
+        }
+
+        [Fact]
+        public void AKeptDialogReopenedLeavesTheOpenCountOnceWhenClosedTwice()
+        {
+            var dialogs = DialogRoot();
 
             // As PauseView keeps its windows: hidden on close, shown again with ExecuteOpenAnime.
             var dialog = dialogs.CreateDialog<DialogBase>("Test/KeptDialog");
@@ -87,6 +95,26 @@ namespace Tests.UIFramework
                 Assert.True(FrameLoop.RunUntil(() => !dialog.gameObject.activeSelf, 120));
                 Assert.Equal(0, dialogs.OpenDialogCount);
             }
+        }
+
+        [Fact]
+        public void ADialogKeptThroughASceneChangeHidesTheFadePanelWhenClosed()
+        {
+            var dialogs = DialogRoot();
+            var kept = dialogs.CreateDialog<DialogBase>("Test/KeptDialog");
+            kept.levelloadclear = false;
+            dialogs.CreateDialog<DialogBase>("Test/KeptDialog");
+            Assert.True(FrameLoop.RunUntil(() => kept.IsBtnValid(), 120));
+            dialogs.dialogUIRoot.fadePanel.alpha = 1;
+
+            // A scene change clears the dialogs; one flagged to stay, as Menu_ErrorDialog flags itself, stays open.
+            dialogs.ClearAllDialogs();
+            Assert.Equal(1, dialogs.OpenDialogCount);
+            kept.OnClose();
+            Assert.True(FrameLoop.RunUntil(() => kept == null, 120));
+
+            Assert.Equal(0, dialogs.OpenDialogCount);
+            Assert.Equal(0, dialogs.dialogUIRoot.fadePanel.alpha);
         }
     }
 }

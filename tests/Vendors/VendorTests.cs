@@ -179,5 +179,22 @@ namespace Tests.Vendors
 			for (int i = 0; i < 120; i++) FrameLoop.Step();
 			Assert.Equal(1, posts);
 		}
+
+		[Fact]
+		public void AMemberWhoLeftTheGuildChatIsNotAckedAgain()
+		{
+			ServerURL.SetBaseURL(new ServerURL("test", "http://127.0.0.1/", "http://127.0.0.1/", false, "", 0, "127.0.0.1", false));
+			var chat = new GameObject("Guild").AddComponent<GuildFirebase>();
+			chat.EnterChat("guild_2", "10", "chat_token", () => { });
+			FrameLoop.Step();
+			chat.ExitChat();
+
+			// Past the ack interval (10 s) the member's ack still reads as gone.
+			for (int i = 0; i < 60; i++) FrameLoop.Step(0.25f);
+			string ack = null;
+			FirebaseDatabaseManager.instance.AddCallbackForChildren(ServerURL.GetServerName() + "/guild_2/ack", (type, args) => ack = (string)args.Snapshot.Value);
+			FrameLoop.Step();
+			Assert.Equal("0", ack);
+		}
 	}
 }
