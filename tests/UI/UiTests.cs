@@ -30,6 +30,19 @@ namespace Tests.UI
 
 		static PointerEventData Left() { return new PointerEventData(null) { button = PointerEventData.InputButton.Left }; }
 
+		// An alpha animation on an image, along a curve from 0 at 0 s to 1 at 1 s (flat tangents).
+		static MenuParts_CurveAnimationAlpha AlphaCurveOverOneSecond(string name, out Image image)
+		{
+			var go = new GameObject(name);
+			image = go.AddComponent<Image>();
+			var anim = go.AddComponent<MenuParts_CurveAnimationAlpha>();
+			var curve = new AnimationCurve();
+			curve.keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } };
+			Set(anim, "m_curve", curve);
+			Set(anim, "m_duration", 1f);
+			return anim;
+		}
+
 		[Fact]
 		public void ButtonClickRunsTheListenerItsComponentRegisteredAtStart()
 		{
@@ -48,14 +61,9 @@ namespace Tests.UI
 		[Fact]
 		public void CurveAnimationFadesTheImageAlongItsCurveOverFrames()
 		{
-			var go = new GameObject("fade");
-			var image = go.AddComponent<Image>();
-			var anim = go.AddComponent<MenuParts_CurveAnimationAlpha>();
-			var curve = new AnimationCurve();
-			curve.keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } };
-			Set(anim, "m_curve", curve);
-			Set(anim, "m_duration", 1f);
-			anim.SetTarget(go);
+			Image image;
+			var anim = AlphaCurveOverOneSecond("fade", out image);
+			anim.SetTarget(anim.gameObject);
 
 			anim.PlayOnce();
 			// The coroutine writes the value of the time reached before each frame; flat tangents at
@@ -72,13 +80,8 @@ namespace Tests.UI
 		[Fact]
 		public void AutoPlayLoopThatIsNotSynchronizedAdvancesAndWrapsEachFrame()
 		{
-			var go = new GameObject("loop");
-			var image = go.AddComponent<Image>();
-			var anim = go.AddComponent<MenuParts_CurveAnimationAlpha>();
-			var curve = new AnimationCurve();
-			curve.keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } };
-			Set(anim, "m_curve", curve);
-			Set(anim, "m_duration", 1f);
+			Image image;
+			var anim = AlphaCurveOverOneSecond("loop", out image);
 			Set(anim, "m_autoPlay", true);
 			Set(anim, "m_loop", true);
 
