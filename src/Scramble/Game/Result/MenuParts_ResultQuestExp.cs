@@ -21,6 +21,7 @@ namespace Scramble.Game.Result
         private int m_getExp; // 獲得経験値
         private int m_nowExp; // 合計経験値
         private int m_prevExp; // 直前の合計経験値
+        private System.Action m_stopPointSound; // ポイント音停止処理
 
         /// <summary>
         /// 初期化
@@ -76,9 +77,14 @@ namespace Scramble.Game.Result
         /// </summary>
         public void Skip()
         {
-            // Stopping the coroutine leaves the looping point sound playing, since its Stop call
-            // sits after the loop.
+            // Stopping the coroutine skips its Stop call after the loop, so the looping point
+            // sound is stopped here.
             StopAllCoroutines();
+            if (m_stopPointSound != null)
+            {
+                m_stopPointSound();
+                m_stopPointSound = null;
+            }
             SetFinishGauge();
         }
 
@@ -147,6 +153,7 @@ namespace Scramble.Game.Result
             var pointRes = Sound.SoundNameList.GetResource(Sound.SoundNameList.SE.RESULT_POINT);
             pointRes.isLoop = true;
             SoundSystem.instance.Play(pointRes);
+            m_stopPointSound = () => SoundSystem.instance.Stop(pointRes);
             while (workExp < m_nowExp)
             {
                 // Each full level takes about one second no matter how much experience it needs.
@@ -188,6 +195,7 @@ namespace Scramble.Game.Result
             }
 
             SoundSystem.instance.Stop(pointRes);
+            m_stopPointSound = null;
 
             // 最終的な値を設定
             m_getExpText.text = m_getExp.ToString();
