@@ -57,6 +57,12 @@ namespace Scramble.Game.Result
             {
                 icon.animator.SetTrigger("Get");
             }
+
+            // Skip stops OpenFlow before it adds the close listener, so add it here, once.
+            m_closeBtn.onClick.RemoveAllListeners();
+            m_closeBtn.onClick.AddListener(() => {
+                StartCoroutine(PopupClose());
+            });
         }
 
         void CreateItem()
@@ -90,7 +96,7 @@ namespace Scramble.Game.Result
             }
 
             // The close listener is added only after all icons open, so closing is not possible
-            // mid-sequence. After Skip the coroutine stops and this line never runs.
+            // mid-sequence.
             m_closeBtn.onClick.AddListener(() => {
                 StartCoroutine(PopupClose());
             });
