@@ -327,9 +327,9 @@ namespace Scramble.Game.SelectDeck
 			{
 				OpenStaticSelectDialog();
 			}
-			else if ( m_SceneArg.ContainsKey( "BackDirect" ) == false )
+			else
 			{
-				m_SceneArg.Add( "BackDirect", true );
+				m_SceneArg[ "BackDirect" ] = true;
 				SceneChanger.Instance.Change( "Servant", m_SceneArg );
 			}
 		}		
