@@ -98,7 +98,7 @@ namespace Scramble.Game.Servant.Model
         sortDataDictionary[SortButton.eSortType.Rarity].Add(new SortData(card.id, (int)card.rarity));
         sortDataDictionary[SortButton.eSortType.ManaCost].Add(new SortData(card.id, card.GetCardMaster().cost));
         // Ratio of held to needed materials: 3 held of 10 needed gives 0.3.
-        sortDataDictionary[SortButton.eSortType.Enhanceable].Add(new SortData(card.id, (float)haveCount / (float)required));
+        sortDataDictionary[SortButton.eSortType.Enhanceable].Add(new SortData(card.id, required == 0 ? 0f : (float)haveCount / (float)required));
       }
     }
 
