@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Linq;
+using System.Globalization;
 using UnityEngine;
 
 using Scramble.Game.TalkEngine.Const;
@@ -60,7 +61,7 @@ namespace Scramble.Game.TalkEngine.Common
 		public static float ToFloat(string value, float defaultValue = 0.0f)
 		{
 			Single buffer = 0.0f;
-			if (Single.TryParse(value, out buffer)) {
+			if (Single.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out buffer)) {
 				return buffer;
 			}
 			return defaultValue;

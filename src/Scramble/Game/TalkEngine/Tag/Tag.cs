@@ -95,7 +95,7 @@ namespace Scramble.Game.TalkEngine.Tag {
             else {
                 arg = data[1];
             }
-            m_timeMsec = float.Parse(arg);
+            m_timeMsec = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
         }
         public override string Execute(DisplayManager disp) {
             // 待ち時間を設定
