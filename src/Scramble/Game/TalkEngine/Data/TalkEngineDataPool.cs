@@ -24,9 +24,9 @@ namespace Scramble.Game.TalkEngine.Data
 			int startIndex = lines.IndexOf (Defines.resourceTag);
 			int endIndex = lines.IndexOf (Defines.endResourceTag);
 			
-			// Resource lines are the ones strictly between the tags. If only one tag is present,
-			// GetRange gets bad arguments.
-			List<string> resourceList = (startIndex == -1 && endIndex == -1) ? new List<string> () : lines.GetRange (startIndex + 1, endIndex - (startIndex + 1));
+			// Resource lines are the ones strictly between the tags. If either tag is missing,
+			// the list starts empty.
+			List<string> resourceList = (startIndex == -1 || endIndex == -1) ? new List<string> () : lines.GetRange (startIndex + 1, endIndex - (startIndex + 1));
 			
 			// Any line containing "Voice" anywhere is also registered as a resource, so that voice
 			// keys resolve.
