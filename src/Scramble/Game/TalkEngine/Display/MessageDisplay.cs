@@ -142,10 +142,10 @@ namespace Scramble.Game.TalkEngine.Display
 
         public void AddLineFeed()
         {
-            bodyText.text += "\n";
-            // The line feed is written to the text and copied back into the display string; any
-            // letter growing at that moment is not kept.
-            m_displayString = bodyText.text;
+            m_displayString += "\n";
+            // The line feed is added to the display string and the text is redrawn with open tags
+            // closed; any letter growing at that moment is shown again on the next update.
+            bodyText.text = m_displayString + m_endTags;
         }
 
         public void Clear()
