@@ -40,9 +40,10 @@ namespace Scramble.Game.TalkEngine.Display
                 return;
             }
 
-            // A new loop on a busy channel overwrites its id without stopping the earlier loop.
+            // A new loop on a busy channel stops the earlier loop before taking over its id.
             if (m_loopSe.ContainsKey(channel))
             {
+                m_sound.Stop("se", m_loopSe[channel]);
                 m_loopSe[channel] = mgmtId;
             }
             else
