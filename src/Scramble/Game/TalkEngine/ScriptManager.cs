@@ -101,9 +101,9 @@ namespace Scramble.Game.TalkEngine {
         /// gosub
         /// </summary>
         public void SequenceGosub(string label) {
-            // Saves one past the cursor, which has already been advanced past the gosub, so the
-            // return skips the next command in line.
-            m_gosubStack.Push(m_cursor + 1);
+            // Saves the cursor, which has already been advanced past the gosub, so the
+            // return resumes at the next command in line.
+            m_gosubStack.Push(m_cursor);
             m_cursor = m_labelList[label];
         }
 
