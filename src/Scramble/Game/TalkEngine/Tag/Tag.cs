@@ -33,28 +33,30 @@ namespace Scramble.Game.TalkEngine {
                 return null;
             }
             string str = data.ToLower();
-            // Matches by prefix on the lowercase text, so any plain text starting with a tag name
-            // is taken as that tag.
-            if (str.IndexOf(BrTag.TAG_NAME) == 0) {
+            // Matches the lowercase text when it is exactly a tag name or a tag name followed by ':'.
+            if (IsTagName(str, BrTag.TAG_NAME)) {
                 return new BrTag();
             }
-            if (str.IndexOf(ColorTag.TAG_NAME) == 0) {
+            if (IsTagName(str, ColorTag.TAG_NAME)) {
                 return new ColorTag();
             }
-            if (str.IndexOf(WaitTag.TAG_NAME) == 0) {
+            if (IsTagName(str, WaitTag.TAG_NAME)) {
                 return new WaitTag();
             }
-            if (str.IndexOf(MouthTag.TAG_NAME) == 0) {
+            if (IsTagName(str, MouthTag.TAG_NAME)) {
                 return new MouthTag();
             }
-            if (str.IndexOf(MotionTag.TAG_NAME) == 0) {
+            if (IsTagName(str, MotionTag.TAG_NAME)) {
                 return new MotionTag();
             }
-            if (str.IndexOf(FaceTag.TAG_NAME) == 0) {
+            if (IsTagName(str, FaceTag.TAG_NAME)) {
                 return new FaceTag();
             }
             // Anything not recognised is shown as text.
             return new NotTag();
+        }
+        private static bool IsTagName(string str, string name) {
+            return str == name || str.IndexOf(name + ":") == 0;
         }
     }
 }
