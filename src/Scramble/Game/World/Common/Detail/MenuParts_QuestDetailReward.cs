@@ -63,6 +63,8 @@ namespace Scramble.Game.World.Common.Detail
                 return;
             }
 
+            gameObject.SetActive(true);
+
             if (isConfirm)
             {
                 foreach (TreasureMasterData data in datas)
