@@ -30,6 +30,7 @@ namespace Scramble.Game.World.Common.Skip
 
         public void Open(bool isnotitem,bool isnotticket, System.Action callback)
         {
+            m_callback = callback;
 
 
             // The ticket shortage text replaces the arcana text whenever isnotticket is set.
@@ -57,6 +58,10 @@ namespace Scramble.Game.World.Common.Skip
             m_closeButton.onClick.AddListener(() =>
             {
                 OnClose(m_closeButton.gameObject);
+                if (m_callback != null)
+                {
+                    m_callback();
+                }
             });
 
             // Init is called after the texts are set so the dialog opens with its final content.
