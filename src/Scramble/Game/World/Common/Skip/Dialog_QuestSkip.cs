@@ -62,6 +62,8 @@ namespace Scramble.Game.World.Common.Skip
 				{
 					m_ticketHaveText.text = m_haveTicketCount.ToString();
 					m_ticketUseText.text = (m_haveTicketCount - 1).ToString();
+					m_ticketArrowObj.SetActive(true);
+					m_ticketUseText.gameObject.SetActive(true);
 				}else
 				{
                     //使用済みは0にしておく
@@ -210,7 +212,7 @@ namespace Scramble.Game.World.Common.Skip
                     Menu_CommonDialog dialog = Menu_CommonDialog.CreateInstance.Setup_Return("イベント期間が終了しました。",
                         new System.Action<AbstractDialog>(obj =>
                         {
-                            m_eventFinishedCallback.Invoke();
+                            if (m_eventFinishedCallback != null) m_eventFinishedCallback.Invoke();
                             obj.CloseSelf();
                             OnClose(null);
                         })) as Menu_CommonDialog;
