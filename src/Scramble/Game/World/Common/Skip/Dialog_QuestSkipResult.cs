@@ -37,6 +37,8 @@ namespace Scramble.Game.World.Common.Skip
         private int m_haveTicket; // 所持チケット
         private int m_haveArcanaEnough; // 秘石
         private bool m_isOpen;
+        private int m_useEnergy; // 消費スタミナ
+        private int m_useTicket; // 消費チケット
 
         private void Start()
         {
@@ -92,6 +94,8 @@ namespace Scramble.Game.World.Common.Skip
                     break;
             }
             m_questDetailId = questdetailid;
+            m_useEnergy = useenergy;
+            m_useTicket = useticket;
 
             // Listeners are added on every call and never removed, so opening this dialog again on
             // the same object makes one tap call Close more than once.
@@ -199,15 +203,14 @@ namespace Scramble.Game.World.Common.Skip
         private void OnTapResortie()
         {
             // チケット使用数を見て、枚数が足りなかったらはじく処理
-            var isTicket = m_haveTicket == 0;
-            // With zero tickets the ticket dialog is shown. With tickets but no stamina the
-            // stamina dialog is shown. Negative stamina goes to neither branch, so nothing
-            // happens.
-            var isStamina = m_nowStamina <= 0;
+            var isTicket = m_haveTicket == 0 || m_haveTicket < m_useTicket;
+            // With too few tickets the ticket dialog is shown. With enough tickets but too little
+            // stamina the stamina dialog is shown.
+            var isStamina = m_nowStamina <= 0 || m_nowStamina < m_useEnergy;
             var isNotEnough = m_haveArcanaEnough == 0;
 
             // チケットもスタミナも足りている
-            if (!isTicket && m_nowStamina != 0)
+            if (!isTicket && !isStamina)
             {
                 StartCoroutine(Load(m_reultScrollView.AddResultItem));                
             }
