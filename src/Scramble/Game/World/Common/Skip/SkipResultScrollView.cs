@@ -46,10 +46,10 @@ namespace Scramble.Game.World.Common.Skip
 					}
 				}
 
-				// This overwrites the height chosen above, so even a one-row box gets
-				// twoRowHeight; counts above m_treasuresRowCount * m_treasuresRowMax add no extra
+				// This adds to the height chosen above; counts above
+				// m_treasuresRowCount * m_treasuresRowMax add no extra
 				// rows.
-				m_itemHeight = scrollView.twoRowHeight + scrollView.scrollSize * addRowCount;
+				m_itemHeight += scrollView.scrollSize * addRowCount;
 			}
 		}
 		
@@ -232,10 +232,15 @@ namespace Scramble.Game.World.Common.Skip
 		IEnumerator ScrollToVertiacalTargetPos(float targetScrollPos, float animTime = 0.2f)
 		{
 			// When the content barely overflows there is nothing to scroll, so the loading
-			// indicator is hidden immediately; any stored opening is not played by this path.
+			// indicator is hidden immediately and any stored opening is played right away.
 			if (ScrollPos_Bottom - ScrollPos_Top < 5.0f)
 			{
 				Menu_NowLoading.Instance.Deactive_Connecting();
+				if(m_playAnimeCallBack != null) 
+				{
+					m_playAnimeCallBack();
+					m_playAnimeCallBack = null;
+				}
 				yield break;
 			}
 			
