@@ -148,12 +148,11 @@ namespace Scramble.Game.World.Common
 			string text = string.Empty;
 
 			if(difficulty == QuestDetailMasterData.eDifficulty.Hard){
-				// m_difficultyStr uses only {0}, so the chapter name fills it and the difficulty
-				// label passed second is not shown.
-				text = string.Format(m_difficultyStr, chapterData.name, m_hardStr);
+				// The difficulty label fills {0}; the chapter name is passed second for {1}.
+				text = string.Format(m_difficultyStr, m_hardStr, chapterData.name);
 			}
 			else if(difficulty == QuestDetailMasterData.eDifficulty.Extra){
-				text = string.Format(m_difficultyStr, chapterData.name, m_extra);
+				text = string.Format(m_difficultyStr, m_extra, chapterData.name);
 			}
 			else{
 				// Difficulties other than Hard and Extra open no popup, and closeCB is never
@@ -165,15 +164,15 @@ namespace Scramble.Game.World.Common
 		}
 		public void Setup_SubQuestDifficulty(int clusterId, SubQuestMasterData.eDifficulty difficulty, Action closeCB= null)
 		{
-			// Sub-quest clusters take the place of chapters here; the cluster name fills {0}.
+			// Sub-quest clusters take the place of chapters here; the cluster name fills {1}.
 			var chapterData = SubQuestClusterData.GetWithId(clusterId);
 			string text = string.Empty;
 
 			if(difficulty == SubQuestMasterData.eDifficulty.Hard){
-				text = string.Format(m_difficultyStr, chapterData.name, m_hardStr);
+				text = string.Format(m_difficultyStr, m_hardStr, chapterData.name);
 			}
 			else if(difficulty == SubQuestMasterData.eDifficulty.Extra){
-				text = string.Format(m_difficultyStr, chapterData.name, m_extra);
+				text = string.Format(m_difficultyStr, m_extra, chapterData.name);
 			}
 			else{
 				// As in the story version, other difficulties return without opening the popup or
