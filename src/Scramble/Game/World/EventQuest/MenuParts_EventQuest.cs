@@ -50,7 +50,7 @@ public class MenuParts_EventQuest : MonoBehaviour
 			selectIdCB(data.id);
 		});
 		string str = RealTimeManager.LeftTimeString((ulong)data.closed_at, false);
-		this.m_timeText.text = this.m_timeStr + str;
+		this.m_timeText.text = string.Format(this.m_timeStr, str);
 	}
 
 }
