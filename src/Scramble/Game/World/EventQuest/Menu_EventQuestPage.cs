@@ -234,8 +234,8 @@ namespace Scramble.Game.World.EventQuest
 		{
 			string timeStr = RealTimeManager.LeftTimeString((ulong)data.closed_at, false);
 
-			m_timeText[0].text = m_timeStr + timeStr;
-			m_timeText[1].text = m_timeStr + timeStr;
+			m_timeText[0].text = string.Format(m_timeStr, timeStr);
+			m_timeText[1].text = string.Format(m_timeStr, timeStr);
 		}
 
 		private IEnumerator OpenAnim()
