@@ -166,9 +166,9 @@ namespace Scramble.Game.World
             int max = datas.Select(item => item.open_cost).Max();
 
             // A non-empty campaign cost list replaces the master costs; zero entries are skipped
-            // as "no campaign price". If every entry is zero, Min throws. Example: {0,30,50} gives
-            // "30～50".
-            if (campaignCost != null && campaignCost.Length > 0)
+            // as "no campaign price". If every entry is zero, the master costs are kept. Example:
+            // {0,30,50} gives "30～50".
+            if (campaignCost != null && campaignCost.Any((item) => item != 0))
             {
                 min = campaignCost.Where((item) => item != 0).Min();
                 max = campaignCost.Where((item) => item != 0).Max();
