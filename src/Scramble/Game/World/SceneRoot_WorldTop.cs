@@ -78,6 +78,7 @@ namespace Scramble.Game.World
         private      int                                    m_selectEventQuestClusterId = DEFAULT_NO;
         private      int                                    m_selectEventQuestId = DEFAULT_NO;
         private      int                                    m_eventPoint = DEFAULT_NO;
+        private      int                                    m_storyQuestChapterId = DEFAULT_NO;
 
         private      eState                                 m_prevState = eState.BackHome;
         private      eState                                 m_state = eState.BackHome;
@@ -629,8 +630,9 @@ namespace Scramble.Game.World
             m_menuStoryQuest.gameObject.SetActive(true);
 
             // ## 中身 ##
-            if (m_selectChapterId != m_menuChapter.nowAreaId)
+            if (m_selectChapterId != m_storyQuestChapterId)
             {
+                m_storyQuestChapterId = m_selectChapterId;
                 m_menuStoryQuest.ResetStoryQuest();
                 m_menuStoryQuest.Setup(m_selectChapterId,
                                        m_selectStoryQuestDetailId,
@@ -713,6 +715,7 @@ namespace Scramble.Game.World
                 if(m_state != eState.EventQuestSelect)
                 {
                     m_menuStoryQuest.ResetStoryQuest();
+                    m_storyQuestChapterId = DEFAULT_NO;
                     yield return null;
                 }
 
@@ -809,6 +812,7 @@ namespace Scramble.Game.World
                 if(m_state != eState.SubQuestSelect)
                 {
                     m_menuStoryQuest.ResetStoryQuest();
+                    m_storyQuestChapterId = DEFAULT_NO;
                     yield return null;
                 }
 
@@ -1124,6 +1128,7 @@ namespace Scramble.Game.World
                 m_menuStoryQuest.ResetStoryQuest();
                 break;
             }
+            m_storyQuestChapterId = DEFAULT_NO;
         }
 
 
