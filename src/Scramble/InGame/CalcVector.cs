@@ -20,7 +20,7 @@ namespace Scramble.InGame
 			// A zero-length input has no direction; returning 0 avoids dividing by zero.
 			if (buf == 0f) { return 0f; }
 			
-			float cos = dot / buf;
+			float cos = Mathf.Clamp(dot / buf, -1f, 1f);
 			float rad = Mathf.Acos(cos);
 			// Acos only yields 0..PI, so a positive cross product mirrors the angle into PI..2PI
 			// to give a full turn range.
