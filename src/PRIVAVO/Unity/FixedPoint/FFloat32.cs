@@ -3,7 +3,7 @@ using System;
 namespace PRIVAVO.Unity.FixedPoint
 {
     // * 1/65536=/*0.0000152587890625;
-    public struct FFloat32
+    public struct FFloat32 : IComparable<FFloat32>
     {
         // 固定小数として数値を内部保持
         int _value;
@@ -224,6 +224,11 @@ namespace PRIVAVO.Unity.FixedPoint
         public override int GetHashCode()
         {
             return this.IntValue;
+        }
+
+        public int CompareTo(FFloat32 other)
+        {
+            return _value.CompareTo(other._value);
         }
 
 

@@ -524,10 +524,9 @@ namespace Scramble.InGame.Collision
 			} else if(target.GetInterfaceType() == CollisionInterfaceType.POLY) {
 				var poly = target as PolyRect2DInterface;
 				if (poly != null) {
-					// Max of squared distances is used as the ray length; when that exceeds the
-					// true distance the ray is long enough, but for spans under 1 it falls short
-					// and may return zero. An empty points array throws.
-					FFloat32 length = poly.points.Select(s => F32Vector2.SqrDistance(poly.weightPoint, s)).Max();
+					// The square root of the largest squared distance is used as the ray length,
+					// so the ray reaches the farthest vertex. An empty points array throws.
+					FFloat32 length = Math.Sqrt(poly.points.Select(s => F32Vector2.SqrDistance(poly.weightPoint, s)).Max());
 					F32Vector2 lastPoint = poly.weightPoint + F32Vector2.CreateNormalVectorFromDegree(degree) * length;
 					F32Vector2 se = poly.points[poly.points.Length - 1];
 					for (int i=0; i<poly.points.Length; i++) {
