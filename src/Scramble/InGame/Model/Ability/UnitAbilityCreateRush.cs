@@ -227,7 +227,7 @@ namespace Scramble.InGame.Model.Ability
 								F32V2[] IntersectionPoints = null;
 								// The overlap test uses the target's body radius plus the summon's
 								// width, so a summon placed there does not overlap the target.
-								var intersectionResult = MathCollision.GetIntersectionPoints(out IntersectionPoints, candidate.start, candidate.end, target.position, target.bodyRange + sample.GetCollisionWidth());
+								var intersectionResult = MathCollision.GetIntersectionPoints(out IntersectionPoints, line.start, line.end, target.position, target.bodyRange + sample.GetCollisionWidth());
 								// Only entries present when this target began are scanned, so
 								// segments split off by the same target are not checked against it
 								// again.
