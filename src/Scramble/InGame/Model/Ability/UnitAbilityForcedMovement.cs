@@ -77,21 +77,25 @@ namespace Scramble.InGame.Model.Ability
 			// interval has run out.
 			List<Unit> targetUnits = controller.board.GetUnits(owner.unitAttack.targetTeam);
 			List<Unit> units = UnitAttackBase.GetHitUnits(targetUnits, owner, owner.unitAttack.attackRange, controller);
+			bool isDamage = m_isAttack && m_intervalCount <= 0 && units.Count > 0;
+			if ( isDamage )
+			{
+				m_intervalCount += m_interval;
+			}
 			foreach(var unit in units)
 			{
 				// 所有者との位置関係から移動ベクトルを加える
-				var v = owner.unitBody.position - unit.unitBody.position;
-				// The vector points from the unit toward the owner, so units are pulled toward the
+				var v = unit.unitBody.position - owner.unitBody.position;
+				// The vector points from the owner toward the unit, so units are pushed away from the
 				// owner.
 				v = v.Normalize();
 				v *= this.m_movePower;
 				unit.unitMove.AddMoveVector(v);
 
-				if ( m_isAttack && m_intervalCount <= 0 )
+				if ( isDamage )
 				{
-					// The interval is refilled at the first damaged unit, so in one call only that
-					// unit takes damage and the others in range do not.
-					m_intervalCount += m_interval;
+					// The interval was refilled once before the loop, so every unit in range takes
+					// damage in this call.
 					var data = new Scramble.InGame.Model.DamageData(
 							this.m_damage,
 							controller.time.boardTime.milliSec,
