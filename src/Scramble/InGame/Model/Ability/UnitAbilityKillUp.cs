@@ -58,7 +58,7 @@ namespace Scramble.InGame.Model.Ability
                 case Scramble.Game.Master.UnitAbilityMasterData.StatusUpTarget.HP:
 
                     // 体力はバフ消滅しても回復は残したいので
-                    int plusHp = (owner.unitHelth.GetMaxHpWithBuff(owner) * calcQuantity).IntValue;
+                    int plusHp = (owner.unitHelth.GetMaxHpWithBuff(owner) * (calcQuantity - PRIVAVO.Unity.FixedPoint.FFloat64.kOne)).IntValue;
                     owner.unitHelth.AddHeal(owner, controller, plusHp);
                     break;
                 case Scramble.Game.Master.UnitAbilityMasterData.StatusUpTarget.ATTACK_POWER:
