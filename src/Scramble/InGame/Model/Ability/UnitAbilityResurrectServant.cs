@@ -131,7 +131,7 @@ namespace Scramble.InGame.Model.Ability
                             F32Vector2[] container = null;
                             // Each body is grown by the new unit's width so a point left on a
                             // segment keeps the whole body clear.
-                            var result = Collision.MathCollision.GetIntersectionPoints(out container, seg.start, seg.end, body.position, body.bodyRange + record.GetCollisionWidth());
+                            var result = Collision.MathCollision.GetIntersectionPoints(out container, p.start, p.end, body.position, body.bodyRange + record.GetCollisionWidth());
                             switch (result)
                             {
                                 case Collision.MathCollision.CircleIntersectionResult.ContainsAll:
