@@ -61,7 +61,7 @@ namespace Scramble.InGame.Model.Ability
                 FFloat64 actualHp = (FFloat64)new FFloat32(owner.unitHelth.totalHp);
                 actualHp -= m_damageStorage;
                 // Calls left times 60 is the time left; 5 calls left gives 300.
-                int showTime = ((actualHp / m_rate).IntValue * 60);
+                int showTime = ((actualHp / (owner.unitHelth.GetTotalMaxHpWithBuff(owner) * m_rate)).IntValue * 60);
                 // The outgoing buff may last at most 50 beyond the owner's remaining life, and it
                 // is only ever shortened.
                 if (owner.unitAttack.addBuffData.originTime > showTime + 50)
