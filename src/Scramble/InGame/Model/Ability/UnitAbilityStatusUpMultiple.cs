@@ -42,8 +42,8 @@ namespace Scramble.InGame.Model.Ability
 
                 //直接HPを編集
                 case UnitAbilityMasterData.StatusUpTarget.HP:
-                    // Heals by max HP times the multiplier, e.g. 1000 max HP with 20 heals 1200.
-                    int healValue = (owner.unitHelth.GetMaxHpWithBuff(owner) * magnification).IntValue;
+                    // Heals by max HP times the percent, e.g. 1000 max HP with 20 heals 200.
+                    int healValue = (owner.unitHelth.GetMaxHpWithBuff(owner) * (m_quantity / 100)).IntValue;
                     owner.unitHelth.AddHeal(owner, controller, healValue);
                     break;
 
