@@ -122,11 +122,11 @@ namespace Scramble.InGame.Model.Ability
 			{
 				return F32Vector2.kZero;
 			}
-			// For example, index 10 becomes 9, giving ring count 1 and slot 1, which is a quarter
+			// For example, index 10 becomes 9, giving ring count 2 and slot 1, which is half a unit
 			// to the right.
 			index--;
-			int count = index / 8; 
-			index -= count * 8;
+			int count = index / 8 + 1; 
+			index %= 8;
 			switch( index )
 			{
 			case 0:
