@@ -82,7 +82,7 @@ namespace Scramble.InGame.Model
                 }
             }
            
-			else if( !m_isAttackGround && !target.unitBody.isMoveSky )
+			else if( !m_isAttackGround && !isMoveSky && !target.unitBody.isMoveSky )
 			{
 				return 0;
 			}
