@@ -45,7 +45,9 @@ namespace Scramble.InGame.Model
 			}
 
 			m_lordSpellCard.InitializeView(lsCardView);
-			lsCardView.manaCostGaugeView = deckView.manaCostGaugeView;
+			if (deckView != null) {
+				lsCardView.manaCostGaugeView = deckView.manaCostGaugeView;
+			}
 		}
 
 		public LSCard lordSpellCard { get { return m_lordSpellCard; } }
