@@ -275,7 +275,7 @@ namespace Scramble.InGame.Model
 							reverseSpawnPos.z = reverseLaneLimit + towerRangeBias - cut;
 						}
 					}
-					if(F32Vector3.DistanceSq(outSpawnPosition, orgSpawnPos) > F32Vector3.DistanceSq(outSpawnPosition, reverseSpawnPos)) {
+					if(F32Vector3.DistanceSq(orgSpawnPos, outSpawnPosition) > F32Vector3.DistanceSq(orgSpawnPos, reverseSpawnPos)) {
 						outSpawnPosition = reverseSpawnPos;
 						isOverflow = true;
 					}
