@@ -40,7 +40,7 @@ namespace Scramble.InGame.Model
 			// Half the field of view in radians, for 60 degrees it is about 0.524.
 			float dCamHalfRad = m_footerCamera.fieldOfView * 0.5f / 180.0f * Mathf.PI;
 			float canvasHeight = m_uiCanvasScaler.referenceResolution.y;
-			m_distanceCameraToCanvas = canvasHeight / Mathf.Tan(dCamHalfRad);
+			m_distanceCameraToCanvas = canvasHeight * 0.5f / Mathf.Tan(dCamHalfRad);
 
 			// Ratio between distance at card depth and distance at canvas depth. With distance
 			// 1000 it is (1000+300)/1000 = 1.3.
