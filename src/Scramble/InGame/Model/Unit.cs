@@ -454,6 +454,7 @@ namespace Scramble.InGame.Model {
 
             // Death forces a state change on every think, and dead units in the dead list keep
             // thinking until they are deleted.
+            UnitStateBase prevState = m_currentState;
             if (m_currentState.IsChangeNext() || unitHelth.isDead ) {
                 m_currentState = ChangeState(controller);
             }
@@ -461,10 +462,12 @@ namespace Scramble.InGame.Model {
             // 死んだら実行しない
             if (unitHelth.isDead)
 					return;
-            // Runs on every think of a live unit, not only on calls where the state actually
-            // changed.
-            abilityManager.SolveMatchAbility(Game.Master.UnitAbilityMasterData.AbilityTimming.STATE_CHANGE,
-                this, controller);
+            // Runs only on calls where the state actually changed; NextState hands back the same
+            // instance while the state type stays.
+            if (m_currentState != prevState) {
+                abilityManager.SolveMatchAbility(Game.Master.UnitAbilityMasterData.AbilityTimming.STATE_CHANGE,
+                    this, controller);
+            }
         }
 
         /// <summary>
