@@ -170,7 +170,9 @@ namespace Scramble.InGame.Model
                     targetPos = owner.unitAttack.GetTargetPosition(owner, owner.unitAttack.targetUnit);
 
                 }
-                owner.unitViewInfo.view.SetLineEffectPosition(targetPos);
+                if (owner.unitViewInfo.view != null) {
+                    owner.unitViewInfo.view.SetLineEffectPosition(targetPos);
+                }
 
             }
 
