@@ -107,7 +107,9 @@ namespace Scramble.InGame
 								}
 
 								m_isFrozen = true;
-								m_stageAnimator.SetBool ("frozen", true);
+								if (m_stageAnimator != null) {
+										m_stageAnimator.SetBool ("frozen", true);
+								}
 
 								if (m_frozenTime < time) {
 										m_frozenTime = time;
@@ -129,7 +131,9 @@ namespace Scramble.InGame
 								}
 
 								m_isMelt = true;
-								m_stageAnimator.SetBool ("frozen", false);
+								if (m_stageAnimator != null) {
+										m_stageAnimator.SetBool ("frozen", false);
+								}
 
 								if (m_meltTime < time) {
 										m_meltTime = time;
@@ -151,7 +155,9 @@ namespace Scramble.InGame
 												// stage keeps its permanent freeze.
 												if (board.stageType == BgSoundSetData.StageType.NONE) {
 														m_isFrozen = false;
-														m_stageAnimator.SetBool ("frozen", false);
+														if (m_stageAnimator != null) {
+																m_stageAnimator.SetBool ("frozen", false);
+														}
 												}
 										}
 								}
@@ -165,7 +171,9 @@ namespace Scramble.InGame
 												// When the melt ends on a FROZEN stage the frozen
 												// look returns; m_isFrozen was never cleared.
 												if (board.stageType == BgSoundSetData.StageType.FROZEN) {
-														m_stageAnimator.SetBool ("frozen", true);
+														if (m_stageAnimator != null) {
+																m_stageAnimator.SetBool ("frozen", true);
+														}
 												}
 										}
 								}
@@ -258,8 +266,8 @@ namespace Scramble.InGame
 										m_stageAnimator = controller.viewManager.stageObject.GetComponent<Animator> ();
 								}
 
-								// These rects use m_halfWidth before it is reassigned below, so
-								// they take whatever value halfWidth held beforehand.
+								// These rects use the river half width read from master data.
+								m_halfWidth = riverWidth / 2;
 								m_riverRect = new Rect2D[riverRectNum];
 								var pos = new F32Vector2 (new FFloat32 (-3), m_halfWidth);
 								var size = new F32Vector2 (-2 - m_bridgeHalfWidth, -m_halfWidth);
@@ -287,7 +295,9 @@ namespace Scramble.InGame
 								// bridge collision units exist there.
 								if (controller.bgSoundSetRecord.GetStageType () == BgSoundSetData.StageType.FROZEN) {
 										m_isFrozen = true;
-										m_stageAnimator.SetBool ("frozen", true);
+										if (m_stageAnimator != null) {
+												m_stageAnimator.SetBool ("frozen", true);
+										}
 										return;
 								}
 
