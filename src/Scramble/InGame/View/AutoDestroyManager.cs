@@ -34,8 +34,7 @@ namespace Scramble.InGame.View
 			}
 		}
 		/// <summary>
-		/// Entries are expected in rising destroy time, because expired ones are only removed from
-		/// the front.
+		/// Entries are kept in insertion order; expired ones are removed wherever they stand.
 		/// </summary>
 		private Queue<UnitPreviewContainer> m_unitPrevList = new Queue<UnitPreviewContainer>();
 		private ObjectPoolManager m_pool;
@@ -81,27 +80,24 @@ namespace Scramble.InGame.View
 		}
 
 		/// <summary>
-		/// Deletes every expired unit but dequeues only as many entries as expired, from the front.
-		/// With times 100, 300, 200 and time 250, units 100 and 200 are deleted while entries 100
-		/// and 300 are dequeued.
+		/// Deletes every expired unit and removes its entry, keeping the other entries in order.
+		/// With times 100, 300, 200 and time 250, units 100 and 200 are deleted and their entries
+		/// removed while entry 300 stays queued.
 		/// </summary>
 		public void UpdateDestroy(BoardTime time)
 		{
 			if(m_unitPrevList.Count == 0)
 				return;
 
-			int count = 0;
-			foreach(var uc in m_unitPrevList)
-			{
-				if(uc.m_destroyTime <= time.milliSec)
-				{
-					uc.m_units.DeleteUnit(m_pool);
-					count ++;
-				}
-			}
-
+			int count = m_unitPrevList.Count;
 			for(int i=0; i<count; i++)
-				m_unitPrevList.Dequeue();
+			{
+				var uc = m_unitPrevList.Dequeue();
+				if(uc.m_destroyTime <= time.milliSec)
+					uc.m_units.DeleteUnit(m_pool);
+				else
+					m_unitPrevList.Enqueue(uc);
+			}
 		}
 
 		/// <summary>
