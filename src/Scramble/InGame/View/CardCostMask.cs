@@ -100,7 +100,7 @@ namespace Scramble.InGame.View
             // Fill uses fractional mana; cost 4 with 1 mana gives 0.75.
             m_appliedMask.fillAmount = 1f - manaValue / (float)m_cost;
 
-            if (m_enoughCostVal != (int)manaValue)
+            if (m_enoughText.text != m_enoughCostVal.ToString())
             {
                 m_enoughText.text = m_enoughCostVal.ToString();
             }
