@@ -595,9 +595,12 @@ namespace Scramble.InGame.View
 				return;
 			}
 
-			// Assumes a preview exists whenever a card is selected; if CreatePreviewUnit returned
-			// null this is reached with m_previewUnits null.
-			m_previewUnits.HideTargetIconAllUnit(m_controller);
+			// A card can be selected without a preview when CreatePreviewUnit returned null, so
+			// m_previewUnits may be null here.
+			if (m_previewUnits != null)
+			{
+				m_previewUnits.HideTargetIconAllUnit(m_controller);
+			}
 
 			m_selectCardView.transform.parent.SetParent(m_handCardTargetTrans);
 
