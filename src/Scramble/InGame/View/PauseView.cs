@@ -152,6 +152,8 @@ namespace Scramble.InGame.View
 			m_pauseMainWindow.cardInfoOff.isOn = ! data.cardInfoVisible;
 
 			// ボリューム
+			// The maximum is raised to MAX_VOLUME, before the value, only when a callback is given.
+			m_pauseMainWindow.voiceVolume.maxValue = data.voice.onVolumeChanged != null ? MAX_VOLUME : m_pauseMainWindow.voiceVolume.maxValue;
 			m_pauseMainWindow.voiceVolume.value = data.voice.firstVolume;
 			if ( data.voice.onVolumeChanged != null )
 			{
@@ -159,23 +161,20 @@ namespace Scramble.InGame.View
 				// Each call to Setup adds another listener that is never removed, so after N opens
 				// the callback runs N times per change.
 				m_pauseMainWindow.voiceVolume.onValueChanged.AddListener( ( v )=>{ changed ( v ); } );
-				// The maximum is raised to MAX_VOLUME only when a callback is given; if it is set
-				// after the value, a first volume above the old maximum has already been clamped.
-				m_pauseMainWindow.voiceVolume.maxValue = MAX_VOLUME;
 			}
+			m_pauseMainWindow.seVolume.maxValue = data.se.onVolumeChanged != null ? MAX_VOLUME : m_pauseMainWindow.seVolume.maxValue;
 			m_pauseMainWindow.seVolume.value = data.se.firstVolume;
 			if ( data.se.onVolumeChanged != null )
 			{
 				var changed = data.se.onVolumeChanged;
 				m_pauseMainWindow.seVolume.onValueChanged.AddListener( ( v )=>{ changed ( v ); } );
-				m_pauseMainWindow.seVolume.maxValue = MAX_VOLUME;
 			}
+			m_pauseMainWindow.bgmVolume.maxValue = data.bgm.onVolumeChanged != null ? MAX_VOLUME : m_pauseMainWindow.bgmVolume.maxValue;
 			m_pauseMainWindow.bgmVolume.value = data.bgm.firstVolume;
 			if ( data.bgm.onVolumeChanged != null )
 			{
 				var changed = data.bgm.onVolumeChanged;
 				m_pauseMainWindow.bgmVolume.onValueChanged.AddListener( ( v )=>{ changed ( v ); } );
-				m_pauseMainWindow.bgmVolume.maxValue = MAX_VOLUME;
 			}
 			
 			// Test sounds are turned on only here, after the starting values are applied;
@@ -329,7 +328,7 @@ namespace Scramble.InGame.View
 				m_pauseMainWindow.OnClose(null);
 			});
 			// The flag is set only after the close animation finishes, not on the button press.
-			m_pauseMainWindow.OnCloseCompleteCallback += () => { ClosePauseMenu(); };
+			m_pauseMainWindow.OnCompleteCloseCallback += () => { ClosePauseMenu(); };
 			m_pauseMainWindow.isNotDestroyWhenCompleteClose = true;
 
 		}
