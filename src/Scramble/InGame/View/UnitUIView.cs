@@ -54,6 +54,7 @@ namespace Scramble.InGame.View
         private UnityEngine.UI.Image m_Lv001;
         [SerializeField]
         private UnityEngine.UI.Image m_Lv010;
+        private Vector3 m_lv001DefaultPos;
 
         private enum UnitTypeKind {
             None = -1,
@@ -87,6 +88,9 @@ namespace Scramble.InGame.View
         {
             m_animator = GetComponent<Animator>();
             m_rectTransform = GetComponent<RectTransform>();
+            if (m_Lv001 != null) {
+                m_lv001DefaultPos = m_Lv001.transform.localPosition;
+            }
         }
 
         private int m_prevHp = 0;
@@ -112,6 +116,11 @@ namespace Scramble.InGame.View
             m_isDead = false;
             m_isDamaged = false;
             m_isHpBarAnimating = false;
+            m_hpGaugeForceHide = false;
+            ShowHpGauge();
+            if( m_lvRoot != null ) {
+                m_lvRoot.SetActive( true );
+            }
 
             if( m_hpBarObject ) {
                 m_hpBarObject.SetActive( false );
@@ -192,8 +201,7 @@ namespace Scramble.InGame.View
         }
 
         /// <summary>
-        /// Nothing shown here clears m_hpGaugeForceHide, so ShowHpGauge does nothing from this
-        /// point on.
+        /// Until the next Initialize clears m_hpGaugeForceHide, ShowHpGauge does nothing.
         /// </summary>
         public void DisableUI() {
             m_hpGaugeForceHide = true;
@@ -266,7 +274,7 @@ namespace Scramble.InGame.View
 
             // The name view is a separate object, so it copies this canvas group's alpha in order
             // to fade with the overlay.
-            if (m_nameCanvasGroup != null) {
+            if (m_nameCanvasGroup != null && m_nameView != null) {
                 m_nameView.SetAlpha(m_nameCanvasGroup.alpha);
             }
 
@@ -373,6 +381,7 @@ namespace Scramble.InGame.View
                     m_prevHpMax = maxHp;
                     if( m_hpBarImage != null ) {
                         m_hpBarImage.gameObject.SetActive( true );
+                        m_hpBarImage.fillAmount = (float)currentHp / (float)maxHp;
                     }
                     
                     if( m_barrierHpGauge != null ) {
@@ -537,6 +546,9 @@ namespace Scramble.InGame.View
             // take its place.
             if(lvDec == 0) {
                 m_Lv001.transform.localPosition = new Vector3(-13, 0, 0);
+            }
+            else {
+                m_Lv001.transform.localPosition = m_lv001DefaultPos;
             }
             m_Lv001.sprite = viewManager.GetUnitHpNumFont(level);
         }
