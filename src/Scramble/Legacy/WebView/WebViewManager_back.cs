@@ -143,7 +143,7 @@ namespace Scramble.Legacy.WebView
         {
             // A second manager, e.g. from reloading its scene, destroys itself so the first one
             // and its web view survive.
-            if (_instance != null) {
+            if (_instance != null && _instance != this) {
                 Destroy(gameObject);
                 return;
             }
