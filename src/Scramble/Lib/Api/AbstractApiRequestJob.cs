@@ -83,7 +83,7 @@ public abstract class AbstractApiRequestJob<T>: AbstractHttpJob where T : Abstra
 			}
 			// 通信失敗. メッセージ出力
 			// Json不正なレスポンス
-			if (!m_isSkipOnJsonError) {
+			else if (!m_isSkipOnJsonError) {
 				HttpManager.Instance.StartCoroutine (Menu_ErrorDialog.CreateInstance.Setup_Login("E30001", string.Empty));
 				responceError = true;
 			}
@@ -130,6 +130,7 @@ public abstract class AbstractApiRequestJob<T>: AbstractHttpJob where T : Abstra
 		// 失敗した場合呼ばれる
 		if (error == null) {
 			httpMgr.StartCoroutine (Menu_ErrorDialog.CreateInstance.Setup_Retry ());
+			return;
 		}
 
 		WWW hc = (WWW)error;
