@@ -60,10 +60,15 @@ namespace Scramble.Lib.Device
 		}
 
 		/// <summary>
-		/// Throws NullReferenceException unless CreateUUID or SetUUID has already filled the cache.
+		/// A recorded takeover ID wins, as in CreateUUID. Otherwise throws NullReferenceException
+		/// unless CreateUUID or SetUUID has already filled the cache.
 		/// </summary>
 		public static string GetUUID()
 		{
+			if (m_takeOverData != null && m_takeOverData.IsTakeOver && !string.IsNullOrEmpty(m_takeOverData.TakeOver_UUID))
+			{
+				return m_takeOverData.TakeOver_UUID;
+			}
 			return m_deviceInfo.m_uuid;
 		}
 
