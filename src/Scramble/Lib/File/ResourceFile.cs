@@ -352,6 +352,10 @@ namespace Scramble.Lib.File {
 				// After a failed write, the state is set to NotExist so the file is not treated as
 				// a usable cache.
 				existState = FileExistState.NotExist;
+				// 呼び出し元のデータを元に戻す（再試行時に再度マスクされるため）
+				if (isMask && nonAlloc) {
+					ByteUtil.GetMaskedBytesNonAlloc(data, m_mask);
+				}
 			}
 		}
 
