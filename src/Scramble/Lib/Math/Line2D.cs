@@ -62,7 +62,8 @@ namespace Scramble.Lib.Math
         }
 
         /// <summary>
-        /// This builds a*x + b*y + c = 0 through its two axis intercepts. For example a = 1, b = 2,
+        /// This builds a*x + b*y + c = 0 through its two axis intercepts, or through the origin and
+        /// (b, -a) when c is zero. For example a = 1, b = 2,
         /// c = -4 gives (0, 2) and (4, 0). A zero a or b divides by zero and gives infinite or NaN
         /// points.
         /// </summary>
@@ -71,7 +72,7 @@ namespace Scramble.Lib.Math
             var l = new Line2D(LineType.LINE);
             l.InitWith2Points(
                 new Vector2(0, -c / b),
-                new Vector2(-c / a, 0));
+                c == 0f ? new Vector2(b, -a) : new Vector2(-c / a, 0));
             return l;
         }
 
@@ -189,11 +190,11 @@ namespace Scramble.Lib.Math
                     if (lineType == LineType.RAY && l.lineType == LineType.RAY)
                     {
                         // （両線が半直線の場合）
-                        if (0f < Mathf.Sign(dir.x) * Mathf.Sign(l.dir.x))
+                        if (0f < dir.x * l.dir.x)
                         {
                             return true;
                         }
-                        if (0f < Mathf.Sign(dir.y) * Mathf.Sign(l.dir.y))
+                        if (0f < dir.y * l.dir.y)
                         {
                             return true;
                         }
@@ -360,11 +361,11 @@ namespace Scramble.Lib.Math
                         // l2のp1がl1のp1と一致している場合
                         // l2のp1が有効になる（＝有効な交差がある）のは
                         // l1.dirとl2.dirの伸びる方向が逆になっているとき
-                        if (0f < Mathf.Sign(l1.dir.x) * Mathf.Sign(l2.dir.x))
+                        if (0f < l1.dir.x * l2.dir.x)
                         {
                             return true;
                         }
-                        if (0f < Mathf.Sign(l1.dir.y) * Mathf.Sign(l2.dir.y))
+                        if (0f < l1.dir.y * l2.dir.y)
                         {
                             return true;
                         }
@@ -411,11 +412,11 @@ namespace Scramble.Lib.Math
                     }
                     else if (NearlyEquals(l1.p2, l2.p2))
                     {
-                        if (0f < Mathf.Sign(l1.dir.x) * Mathf.Sign(l2.dir.x))
+                        if (0f < l1.dir.x * l2.dir.x)
                         {
                             return true;
                         }
-                        if (0f < Mathf.Sign(l1.dir.y) * Mathf.Sign(l2.dir.y))
+                        if (0f < l1.dir.y * l2.dir.y)
                         {
                             return true;
                         }
@@ -435,10 +436,14 @@ namespace Scramble.Lib.Math
 
         /// <summary>
         /// Returns whether target lies on the dir side of origin along one axis. If dir is zero,
-        /// the comparison is reversed, so target must be &lt;= origin (or &lt; when eq is false).
+        /// this axis gives no bound, so the result is true.
         /// </summary>
         private static bool IsValidSide(float origin, float target, float dir, bool eq)
         {
+            if (dir == 0f)
+            {
+                return true;
+            }
             float smaller, bigger;
             if (0f < dir)
             {
