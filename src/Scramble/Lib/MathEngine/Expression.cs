@@ -106,9 +106,9 @@ namespace Scramble.Lib.MathEngine
                     if (count == 0)
                     {
                         inner = outer.Substring(a, i - a);
-                        // Replace substitutes every identical "(inner)" in the string, so a
-                        // repeated bracket shares one child index.
-                        outer = outer.Replace("(" + inner + ")", "#" + suffix);
+                        // Only this bracket pair is substituted, so a repeated bracket gets its
+                        // own child index.
+                        outer = outer.Substring(0, a - 1) + "#" + suffix + outer.Substring(i + 1);
                         return true;
                     }
                 }
@@ -207,13 +207,14 @@ namespace Scramble.Lib.MathEngine
                 // left-to-right order.
                 exQueue = new Queue<string>(new Stack<string>(exStack));
             }
-            return int.Parse(exQueue.Dequeue());
+            return int.Parse(ParseSub(exQueue.Dequeue()));
         }
 
         private string ParseSub(string expression)
         {
             // Operands starting with '#' are replaced by the result of the child expression at
             // that index. An empty operand throws here.
+            expression = expression.Trim();
             if (expression[0] == '#')
             {
                 return m_subResultList[int.Parse(expression.Substring(1))].ToString();
