@@ -450,8 +450,8 @@ namespace Scramble.Lib.Photon{
                 case ClientState.ConnectingToNameServer:
                 case ClientState.ConnectedToNameServer:
                 case ClientState.QueuedComingFromGameserver:
-                case ClientState.ConnectedToMaster:
                     return eStatus.ConnectingServer;
+                case ClientState.ConnectedToMaster:
                 case ClientState.ConnectedToGameserver:
                 case ClientState.JoinedLobby:
                     return eStatus.ConnectedServer;
@@ -509,7 +509,9 @@ namespace Scramble.Lib.Photon{
         }
 
         void OnPhotonCustomRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable propertiesThatChanged){
-            m_roomPropertys = propertiesThatChanged;    // 更新
+            foreach (var key in propertiesThatChanged.Keys.ToList()) {
+                m_roomPropertys[key] = propertiesThatChanged[key];    // 更新
+            }
         }
 #endif
         #endregion
