@@ -68,11 +68,11 @@ namespace Scramble.Lib.Sound{
 		}
 
 		/// <summary>
-		/// The cache key is built from assetType, not category, so two categories with the same
-		/// assetType and filename share one entry, e.g. "singleassets/jump".
+		/// The cache key is built from assetType and category, so two categories with the same
+		/// assetType and filename keep separate entries, e.g. "singleassets/se/jump".
 		/// </summary>
 		public SoundResource GetResource(string filename, string category, string assetType = "singleassets") {
-			string key = GetKey(filename, assetType);
+			string key = GetKey(filename, assetType + "/" + category);
 			SoundResource sound;
 			// 利用可能な音源を検索
 			if (m_permanentSound.TryGetValue(key, out sound)) {
@@ -122,7 +122,7 @@ namespace Scramble.Lib.Sound{
 		/// <param name="assetType"> アセットタイプ </param>
 		/// <returns> bool」成功か </returns>
 		private bool LoadFromAssetBundle(string filename, string category = "singleassets", bool isPermanent = false, string assetType = "singleassets") {
-			string key = GetKey(filename, assetType);
+			string key = GetKey(filename, assetType + "/" + category);
 			Dictionary<string, SoundResource> target = isPermanent ? m_permanentSound : m_instantSound;
 
 			// An existing key in this dictionary counts as success without reloading. A key held
@@ -131,9 +131,9 @@ namespace Scramble.Lib.Sound{
 				return true;
 			}
 
-			// The bundle lookup uses the key itself as the asset path, so assetType doubles as the
-			// path prefix.
-			string filenameExt = key;
+			// The bundle lookup uses assetType and filename as the asset path, so assetType doubles
+			// as the path prefix.
+			string filenameExt = GetKey(filename, assetType);
 
             AudioClip com = null;
             // Any exception from the bundle lookup is treated the same as a missing clip.
@@ -159,7 +159,7 @@ namespace Scramble.Lib.Sound{
 		/// <param name="isPermanent"> 常駐するか </param>
 		/// <returns> bool」成功か </returns>
 		private bool LoadFromResources(string filename, string category, bool isPermanent = false, string assetType = "singleassets") {
-			string key = GetKey(filename, assetType);
+			string key = GetKey(filename, assetType + "/" + category);
 			Dictionary<string, SoundResource> target = isPermanent ? m_permanentSound : m_instantSound;
 
 			if (target.ContainsKey(key)) {
