@@ -110,9 +110,8 @@ namespace Scramble.Lib.UGUI
 
         public void MoveToPoint(Vector3 screenPoistion)
         {
-            // Both offsets are added to y, so the touch point moves vertically by their sum and x
-            // is never shifted.
-            screenPoistion.y +=m_TouchOffsetX;
+            // Each offset is added to its own axis of the touch point.
+            screenPoistion.x +=m_TouchOffsetX;
  
             screenPoistion.y +=m_TouchOffsetY ;
 
