@@ -31,11 +31,13 @@ namespace Scramble.Lib.Util
 		public void Clear()
 		{
 			// Moves every active object by always taking index 0; the count is captured first
-			// because actives_ shrinks on each pass. Objects stay enabled here, unlike Remove.
+			// because actives_ shrinks on each pass. Objects are disabled here, as in Remove.
 			for (int i = 0, count = actives_.Count; i < count; ++i)
 			{
-				inactives_.Add(actives_[0]);
+				Type obj = actives_[0];
+				inactives_.Add(obj);
 				actives_.RemoveAt(0);
+				obj.gameObject.SetActive(false);
 			}
 		}
 
