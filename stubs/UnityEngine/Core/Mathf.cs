@@ -46,6 +46,15 @@ namespace UnityEngine
 		public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
+		// The shortest turn from current to target, in degrees, from -180 to 180.
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = (float)((target - current) % 360.0);
+			if (delta > 180f) delta -= 360f;
+			else if (delta <= -180f) delta += 360f;
+			return delta;
+		}
+
 		public static bool Approximately(float a, float b)
 		{
 			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);

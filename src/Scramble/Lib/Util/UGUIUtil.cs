@@ -169,9 +169,10 @@ namespace Scramble.Lib.Util
             float minAngle = baseAngle - halfWidth ;
             float maxAngle = baseAngle + halfWidth ;
 
-            // Both bounds are exclusive and there is no wrap at 0/360. For Left with width 40 the
-            // range is -20 to 20, so only angles just above 0 match, and angles near 360 never do.
-            return ( maxAngle > angle && angle > minAngle ) ;
+            // Both bounds are exclusive and the comparison wraps at 0/360. For Left with width 40 the
+            // range is -20 to 20, so angles just above 0 and just below 360 both match.
+            float delta = Mathf.DeltaAngle( baseAngle , angle ) ;
+            return ( maxAngle > baseAngle + delta && baseAngle + delta > minAngle ) ;
         }
 
 
