@@ -17,6 +17,8 @@ public class ScrambleMaskImage : Image
 	[SerializeField]
 	public bool grayscaleMode = false;
 
+	private Material createdMaterial;
+
 	protected override void Awake()
 	{
 		base.Awake();
@@ -35,7 +37,13 @@ public class ScrambleMaskImage : Image
 		if (alpha && alpha.texture && useAlphaTexture)
 		{
 			// A new material every call, so the grayscale keyword is set on this image alone.
-			material = new Material(Shader.Find("LovCustom/UI/HighPrecisionAlphaUI"));
+			if (createdMaterial != null)
+			{
+				if (Application.isPlaying) { Destroy(createdMaterial); }
+				else { DestroyImmediate(createdMaterial); }
+			}
+			createdMaterial = new Material(Shader.Find("LovCustom/UI/HighPrecisionAlphaUI"));
+			material = createdMaterial;
 
 			if (grayscaleMode) { material.EnableKeyword("GRAYSCALE_MODE"); }
 			else { material.DisableKeyword("GRAYSCALE_MODE"); }
