@@ -117,6 +117,7 @@ public class ServerSyncTimeUtil : MonoBehaviour
 			isParseOK = true;
 		} catch (FormatException) {
 			// Retry with single-digit day ("d") for dates such as "Mon, 1 Sep 2015".
+			try {
 			string dtFormat = string.Empty;
 			if (gmt.IndexOf("+0") != -1) {  //+0 means hour like +02, +0530
 				//replate gmt text to ignore value inalid exception.
@@ -133,6 +134,10 @@ public class ServerSyncTimeUtil : MonoBehaviour
 				gmt_datetime = Convert.ToDateTime(gmt);
 			}
 			isParseOK = true;
+			} catch {
+				//the retry also failed.
+				isParseOK = false;
+			}
 
 		}	catch {
 			//sometimes cannot convert gmt to local UTC.
