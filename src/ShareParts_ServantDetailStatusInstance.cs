@@ -77,6 +77,6 @@ public class ShareParts_ServantDetailStatusInstance : MonoBehaviour {
         if (m_CloseCallBack != null) {
             m_CloseCallBack();
         }
-        FadeManager.Instance.FadeIn(m_FadeTime, () => { m_RaycastBlocker.SetActive(false); });
+        FadeManager.Instance.FadeIn(m_FadeTime, () => { if (m_RaycastBlocker != null) { m_RaycastBlocker.SetActive(false); } });
     }
 }
