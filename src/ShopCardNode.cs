@@ -58,6 +58,7 @@ public class ShopCardNode : MonoBehaviour
     private CardView m_cardView = null;
     private CardPricesData[] m_priceList = null;
     private string m_initCountText = string.Empty;
+    private string m_initPriceOffText = string.Empty;
 
     /// <summary>
     /// 初期化
@@ -289,9 +290,13 @@ public class ShopCardNode : MonoBehaviour
             m_saleObj.SetActive(isSale);
             if (isSale)
             {
-                // Replaces "n" in the label's current text, so after the first call the
-                // placeholder is gone and later sale percentages are not shown.
-                m_priceOffText.text = m_priceOffText.text.Replace("n", data.bargain_percent.ToString());
+                // The label's first text is cached as the template, so each call replaces "n"
+                // in the template rather than in an already-filled percentage.
+                if (string.IsNullOrEmpty(m_initPriceOffText))
+                {
+                    m_initPriceOffText = m_priceOffText.text;
+                }
+                m_priceOffText.text = m_initPriceOffText.Replace("n", data.bargain_percent.ToString());
             }
             m_priceText.color = isSale ? Color.yellow : Color.white;
             m_materialIcon.gameObject.SetActive(true);
