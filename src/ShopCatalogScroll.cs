@@ -77,7 +77,7 @@ public class ShopCatalogScroll : MonoBehaviour
         TimeSpan span = endDateTime - todayDate;
 
         // TotalDays is fractional, so the text can contain a decimal day count such as "あと1.5日".
-        if (span.TotalDays > 0)
+        if (span.TotalDays >= 1)
         {
             return "あと" + span.TotalDays + "日";
         }
