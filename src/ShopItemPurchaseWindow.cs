@@ -11,6 +11,7 @@ public class ShopItemPurchaseWindow : MonoBehaviour
     private Text m_PriceTenText = null;
     [SerializeField]
     private Text m_HaveCountText = null;
+    private string m_HaveCountFormat = null;
 
     [SerializeField]
     private Text m_ItemNameText = null;
@@ -72,9 +73,10 @@ public class ShopItemPurchaseWindow : MonoBehaviour
         m_DetailText.text = _data.description;
 
         var userData = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserData).GetAtIdx(0) as UserData;//セーブデータ
-        // Replaces the "9999" placeholder in the label's current text, so it only takes effect the
-        // first time the window is opened this way.
-        m_HaveCountText.text = m_HaveCountText.text.Replace("9999", userData.vermillion_stone.ToString());
+        // Replaces the "9999" placeholder in the label's original text, so the count is refreshed
+        // every time the window is opened this way.
+        if (m_HaveCountFormat == null) m_HaveCountFormat = m_HaveCountText.text;
+        m_HaveCountText.text = m_HaveCountFormat.Replace("9999", userData.vermillion_stone.ToString());
     }
 
     void Close()
