@@ -21,7 +21,7 @@ public class ShopItemSetDetailWindow : MonoBehaviour
 		[SerializeField] private Transform m_ContentRoot = null;
 		[SerializeField] private ScrollRect m_ScrollRect = null;
 		/// <summary>
-		/// Created lazily by AddItem and never cleared, so each SetItemList call adds more rows.
+		/// Created lazily by AddItem; SetItemList destroys and clears the old rows before adding new ones.
 		/// </summary>
 		private List<ShopItemSetDetailNode> m_ShopSetItemNodeList = null;   // アイテム選別用セット.
 
@@ -242,6 +242,15 @@ public class ShopItemSetDetailWindow : MonoBehaviour
 				m_TitleText.text = "セットアイテムタイトル";
 				// Fixed placeholder text; the itemData and buyCB parameters are not read.
 				m_PriceText.text = "1XXX";
+
+				if (m_ShopSetItemNodeList != null)
+				{
+						foreach (var node in m_ShopSetItemNodeList)
+						{
+								Destroy(node.gameObject);
+						}
+						m_ShopSetItemNodeList.Clear();
+				}
 
 				// アイテムセットの登録.
 				AddItem("スタミナ回復薬", "stamina");
