@@ -10,8 +10,9 @@ public class ShopScrollGold : ShopScrollItem
 {
 	private void OnEnable()
 	{
-		// A listener is added on every enable and never removed, so repeated enables stack
-		// handlers.
+		// Any listener from an earlier enable is removed before adding, so repeated enables keep
+		// a single handler.
+		this.m_detailButton.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.OpenDialog));
 		this.m_detailButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OpenDialog));
 	}
 

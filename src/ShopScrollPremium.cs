@@ -11,6 +11,7 @@ public class ShopScrollPremium : ShopScrollItem
 {
 	private void OnEnable()
 	{
+		this.m_detailButton.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.OpenPremiumShop));
 		this.m_detailButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OpenPremiumShop));
 	}
 
