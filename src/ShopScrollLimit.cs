@@ -21,6 +21,7 @@ public class ShopScrollLimit : ShopScrollItem
 
 	private void OnEnable()
 	{
+		this.m_detailButton.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.OpenPackShop));
 		this.m_detailButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OpenPackShop));
 	}
 
