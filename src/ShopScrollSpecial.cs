@@ -10,6 +10,7 @@ public class ShopScrollSpecial : ShopScrollItem
 {
 	private void OnEnable()
 	{
+		this.m_detailButton.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.OpenDialog));
 		this.m_detailButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OpenDialog));
 	}
 
