@@ -10,6 +10,7 @@ public class ShopScrollStone : ShopScrollItem
 {
 	private void OnEnable()
 	{
+		this.m_detailButton.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.OpenStoneShop));
 		this.m_detailButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OpenStoneShop));
 	}
 
