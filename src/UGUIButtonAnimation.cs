@@ -116,6 +116,7 @@ public class UGUIButtonAnimation : MonoBehaviour ,
 
         //再生
         m_anim.Play( ANIM_PUSH ) ;
+        yield return null ;
 
 
         //再生終了を待機
@@ -150,6 +151,7 @@ public class UGUIButtonAnimation : MonoBehaviour ,
 
         //再生
         m_anim.Play( ANIM_REREASE ) ;
+        yield return null ;
 
 
         //再生終了を待機
