@@ -57,8 +57,8 @@ public class UIComponent_BattleReplay_PlayerInfoUI
         group_userGuild.SetActive(false);
 
         #region Deck View        
-        // CreateDeckCards replaces deckCardViewList with new instances and does not destroy the
-        // previous ones, so each call adds another card under every slot.
+        // CreateDeckCards destroys the previous instances and replaces deckCardViewList with new
+        // ones, so each slot holds a single card.
         CreateDeckCards(deckCardPrefabRef);
         int deckCardCountFromData = viewData.user_deck_detail.user_cards.Length;
         CardMasterList cardMasterList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.CardMasterData) as CardMasterList;
@@ -130,6 +130,16 @@ public class UIComponent_BattleReplay_PlayerInfoUI
 
     private void CreateDeckCards(CardView deckCardPrefabRef)
     {
+        if (deckCardViewList != null)
+        {
+            foreach (CardView oldCardView in deckCardViewList)
+            {
+                if (oldCardView != null)
+                {
+                    UnityEngine.Object.Destroy(oldCardView.gameObject);
+                }
+            }
+        }
         deckCardViewList = new List<CardView>();
         for (int i = 0; i < deckCardViewParentList.Count; i++)
         {
