@@ -273,6 +273,10 @@ public class UIComponent_Guild_Create : MonoBehaviour
         input_needApply.isOn = false;
         input_noNeedApply.isOn = true;
         iconSelect.Init(1, guildIconSelectViewRef.iconSpriteListRef);
+        if (postData != null)
+        {
+            postData.emblem_id = 1;
+        }
     }
 
     void SetPostDataToView()
