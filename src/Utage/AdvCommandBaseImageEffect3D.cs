@@ -55,13 +55,14 @@ namespace Utage
             {
                 AdvGraphicObject chara = engine.GraphicManager.CharacterManager.FindObject(m_targetCharaName);
 
-                GameObject target = chara.RenderTextureSpace.gameObject;
+                GameObject target = (chara != null && chara.RenderTextureSpace) ? chara.RenderTextureSpace.gameObject : null;
 
                 OnEffect(engine, thread, target);
                 return;
             }
 
             var characterGObjects = engine.GraphicManager.CharacterManager.AllGraphics();
+            bool anyTarget = false;
 
             foreach (AdvGraphicObject item in characterGObjects)
             {
@@ -71,8 +72,14 @@ namespace Utage
                 {
                     GameObject target = render.gameObject;
 
+                    anyTarget = true;
                     OnEffect(engine, thread, target);
                 }
+            }
+
+            if (!anyTarget)
+            {
+                OnComplete(thread);
             }
         }
 
