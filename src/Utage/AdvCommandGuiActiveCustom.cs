@@ -31,7 +31,7 @@ namespace Utage
 		}
 
 		/// <summary>
-		/// An unknown GUI name returns without calling OnComplete.
+		/// An unknown GUI name completes the command at once.
 		/// </summary>
 		protected override void OnStart(AdvEngine engine, AdvScenarioThread thread)
 		{
@@ -39,6 +39,7 @@ namespace Utage
 
 			if(!engine.UiManager.GuiManager.TryGet(m_name, out gui))
 			{
+                OnComplete(thread);
                 return;
 			}
 
