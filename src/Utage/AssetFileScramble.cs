@@ -183,7 +183,7 @@ namespace Utage
                     case AssetFileType.Texture:      //テクスチャとして読み込む
                         AdvGraphicInfo texture = SettingData as AdvGraphicInfo;
                         Sprite sprite = AssetManager.Instance.GetAsset(texture.FileName, typeof(Sprite)) as Sprite;
-                        Texture = sprite.texture;
+                        Texture = (sprite != null) ? sprite.texture : null;
                         if (null == Texture)
                         {
                             SetLoadError("LoadResource Error");
@@ -365,7 +365,7 @@ namespace Utage
                 case AssetFileType.Texture:      //テクスチャとして読み込む
                     AdvGraphicInfo texture = SettingData as AdvGraphicInfo;
                     Sprite sprite = AssetManager.Instance.GetAsset(texture.FileName, typeof(Sprite)) as Sprite;
-                    Texture = sprite.texture;
+                    Texture = (sprite != null) ? sprite.texture : null;
                     if (null == Texture)
                     {
                         SetLoadError("LoadResource Error");
