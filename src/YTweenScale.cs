@@ -34,11 +34,11 @@ public class YTweenScale : YTween
     {
         // Snaps to fromScale first so every play, reversed ones included, starts from its own
         // start value.
-        transform.localScale = fromScale;
+        Trans.localScale = fromScale;
 
         switch (LoopTypeEnum) {
         case LoopType.Once:
-            m_Tw = transform.DOScale (toScale, duration)
+            m_Tw = Trans.DOScale (toScale, duration)
                 .SetDelay (Delay)
                 .SetEase (Curve)
                 .OnComplete (FinishEventAct);
@@ -46,13 +46,13 @@ public class YTweenScale : YTween
         // -1 repeats forever, so Loop and PingPong never fire FinishEventAct; only Once attaches
         // it.
         case LoopType.Loop:
-            m_Tw = transform.DOScale (toScale, duration)
+            m_Tw = Trans.DOScale (toScale, duration)
                 .SetDelay (Delay)
                 .SetLoops (-1, DG.Tweening.LoopType.Restart)
                 .SetEase (Curve);
             break;
         case LoopType.PingPong:
-            m_Tw = transform.DOScale (toScale, duration)
+            m_Tw = Trans.DOScale (toScale, duration)
                 .SetDelay (Delay)
                 .SetLoops (-1, DG.Tweening.LoopType.Yoyo)
                 .SetEase (Curve);
