@@ -1,4 +1,6 @@
 using System;
+using Scramble.Lib.Api;
+using Scramble.Lib.Device;
 using Scramble.Lib.Util.ThreadUtil;
 using Scramble.SaveData;
 using UnityEngine;
@@ -30,6 +32,35 @@ namespace Tests.IO
 			// The read boards come back through the array (the working list is a property, not saved).
 			Assert.False(guild.AddViewedChatBoard(7, 3, "guild"));
 			Assert.True(guild.AddViewedChatBoard(7, 5, "guild"));
+		}
+
+		// A take-over recorded at the last start (Menu_TakeOver) gives the device id until it is dropped, as a login that
+		// found no user drops it (Apis.Api_LoginFlow); then the device's own id is used.
+		[Fact]
+		public void ARecordedTakeOverIdIsTheDeviceIdUntilTheTakeOverIsDropped()
+		{
+			ServerURL.SetBaseURL(new ServerURL("takeover", "http://127.0.0.1/", "http://127.0.0.1/", false, "127.0.0.1", 0, "127.0.0.1", false));
+			DeviceManager.ClearUUID();
+			DeviceManager.LoadTakeOverData();
+			DeviceManager.takeOverData.IsTakeOver = true;
+			DeviceManager.takeOverData.TakeOver_UUID = "taken-over";
+			DeviceManager.SaveTakeOverData();
+			try
+			{
+				Assert.Equal("taken-over", DeviceManager.CreateUUID());
+				Assert.Equal("taken-over", DeviceManager.GetUUID());
+
+				DeviceManager.takeOverData.TakeOver_UUID = null;
+				DeviceManager.SaveTakeOverData();
+				var own = DeviceManager.CreateUUID();
+				Assert.NotEqual("taken-over", own);
+				Assert.Equal(own, DeviceManager.GetUUID());
+			}
+			finally
+			{
+				DeviceManager.ClearUUID();
+				DeviceManager.ClearTakeOverData();
+			}
 		}
 	}
 }

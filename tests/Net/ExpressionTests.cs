@@ -18,5 +18,17 @@ namespace Tests.Net
             Assert.Equal(VariableList.TRUE, new Expression("x*2>=8", vars).Execute());
             Assert.Equal(VariableList.FALSE, new Expression("x<3", vars).Execute());
         }
+
+        [Fact]
+        public void ARepeatedBracketInsideALaterBracketGetsItsOwnResult()
+        {
+            Assert.Equal(18, new Expression("(1+2)*((1+2)+3)").Execute());
+        }
+
+        [Fact]
+        public void ASpaceBeforeABracketKeepsItsResult()
+        {
+            Assert.Equal(3, new Expression("1 + (2)").Execute());
+        }
     }
 }

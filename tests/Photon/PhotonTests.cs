@@ -242,5 +242,22 @@ namespace Tests.Photon
 			Assert.Equal(4, order.deckIndex);
 			Assert.Equal(TakeOrder(first).scheduledTime.milliSec, order.scheduledTime.milliSec);
 		}
+
+		// Both matched players share their data at once, as MatchingManager.SetSelfData does: each keeps the other's and its own.
+		[Fact]
+		public void RoomDataSetByBothPlayersAtOnceIsKeptByBoth()
+		{
+			var host = Match(1, new PhotonMatchingParamSingleEvent(101, 0, 7));
+			Assert.True(Run(() => On(1, host.IsInRoom)));
+			var guest = Match(2, new PhotonMatchingParamSingleEvent(102, 0, 7));
+			Assert.True(Run(() => !host.IsRunningMatchingLogic() && !guest.IsRunningMatchingLogic()));
+
+			On(1, () => { host.SetRoomCustomProperty("Player_1", "{\"actorId\":1}"); return 0; });
+			On(2, () => { guest.SetRoomCustomProperty("Player_2", "{\"actorId\":2}"); return 0; });
+			FrameLoop.Step();
+			foreach (var (id, manager) in new[] { (1, host), (2, guest) })
+				Assert.Equal(new object[] { "{\"actorId\":1}", "{\"actorId\":2}" },
+					On(id, () => new[] { manager.GetRoomCustomProperty("Player_1"), manager.GetRoomCustomProperty("Player_2") }));
+		}
 	}
 }

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using CommonLib.UI.UGUILibrary;
+using Norberex.BaseSystem.AB;
 using Norberex.BaseSystem.Http;
 using Scramble.Game.Api;
 using Scramble.Game.Common;
@@ -14,7 +16,16 @@ using Scramble.Game.Gacha.Top;
 using Scramble.Game.Home;
 using Scramble.Game.Home.Trophy;
 using Scramble.Game.ItemTrade;
+using Scramble.Game.World;
+using Scramble.Game.World.Common;
+using Scramble.Game.World.Common.Skip;
+using Scramble.Game.World.EventQuest;
 using Scramble.Game.Master;
+using Scramble.Game.Result;
+using Scramble.Game.TalkEngine;
+using Scramble.Game.TalkEngine.Common;
+using Scramble.Game.TalkEngine.Data;
+using Scramble.Game.TalkEngine.Display;
 using Scramble.Lib.Api;
 using UnityEngine;
 using UnityEngine.UI;
@@ -246,6 +257,257 @@ namespace Tests.Screens
 
 			Assert.Equal(new[] { "8", "9", "10" }, nodes.Take(3).Select(n => ((Text)typeof(LoginBonusIconNode).GetField("m_DayText", Any).GetValue(n)).text));
 			Assert.Equal(new[] { true, true, true, false, false, false, false }, nodes.Select(n => n.gameObject.activeSelf));
+		}
+
+		[Fact]
+		public void TheRewardPopupSkippedWhileOpeningClosesOnceOnItsButton()
+		{
+			var item = Add<MenuParts_ResultQuestItem>("Item");
+			var popup = Add<PopupAnim>("Popup", item.transform);
+			popup.animType = PopupAnim.AnimType.scale_normal;
+			var close = Add<Button>("Close", item.transform);
+			Set(item, "m_popupAnim", popup);
+			Set(item, "m_closeBtn", close);
+			Set(item, "m_itemList", new List<MenuParts_ResultItemIcon>());
+			int ended = 0;
+
+			// Skip tapped twice while the popup opens, then the close button.
+			item.StartOpenAnim(() => ended++);
+			item.Skip();
+			item.Skip();
+			close.onClick.Invoke();
+
+			Assert.Equal(1, ended);
+		}
+
+		[Fact]
+		public void AScenarioWithAnOpenResourceTagOnlyStillLoads()
+		{
+			var pool = TalkEngineDataPool.Create("#res\nMessage('Hello');\n", "", "");
+
+			Assert.NotNull(pool.scriptDataList);
+		}
+
+		[Fact]
+		public void PlainTextStartingWithATagNameIsShownAsText()
+		{
+			// "<br>brown fox" splits into the tag "br" and the text "brown fox".
+			Assert.IsType<Scramble.Game.TalkEngine.Tag.NotTag>(TagFactory.GetTag("brown fox"));
+		}
+
+		[Fact]
+		public void ALineFeedInsideAColourKeepsTheTextWhole()
+		{
+			var go = new GameObject("Message");
+			go.SetActive(false);
+			var message = go.AddComponent<MessageDisplay>();
+			var body = Add<Text>("Body", go.transform);
+			Set(message, "m_bodyText", body);
+			go.SetActive(true);
+			// As TextManager runs the tags of "<color:red>ab<br>c".
+			var chunks = new Func<string>[] { () => { message.changeColor("red"); return ""; }, () => "ab", () => { message.AddLineFeed(); return ""; }, () => "c", () => null };
+			int next = 0;
+			bool finished = false;
+
+			message.StartMessage(() => chunks[next++](), () => finished = true);
+			Assert.True(FrameLoop.RunUntil(() => finished, 120));
+
+			Assert.Equal("<color=red>ab\nc</color>", body.text);
+		}
+
+		[Fact]
+		public void AScriptPivotReadsTheSameOnADeviceWithDecimalCommas()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				// As FrontImageCommand reads its pivot.
+				Assert.Equal(0.5f, TalkEngineUtility.ToFloat("0.5", 1f));
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
+		}
+
+		[Fact]
+		public void AQuestNodeWithNoCampaignPriceShowsTheBoxCosts()
+		{
+			var node = Add<MenuParts_QuestNode>("QuestNode");
+			var cost = Add<Text>("Cost", node.transform);
+			Set(node, "m_openCostText", cost);
+
+			// Every box of the campaign list at zero: none has a campaign price.
+			Call(node, "SetOpenCost", new[] { new TreasureBoxMasterData { open_cost = 10 }, new TreasureBoxMasterData { open_cost = 20 } }, new[] { 0, 0 });
+
+			Assert.Equal("10～20", cost.text);
+		}
+
+		[Fact]
+		public void AnEventPageShowsItsTimeInTheTemplate()
+		{
+			var page = Add<Menu_EventQuestPage>("EventPage");
+			var texts = new[] { Add<Text>("Time0", page.transform), Add<Text>("Time1", page.transform) };
+			Set(page, "m_timeText", texts);
+			var closedAt = (int)DateTimeOffset.UtcNow.AddDays(3).ToUnixTimeSeconds();
+
+			Call(page, "SetTime", new EventQuestClusterData { closed_at = closedAt });
+
+			var expected = "終了まであと" + RealTimeManager.LeftTimeString((ulong)closedAt, false);
+			Assert.Equal(new[] { expected, expected }, texts.Select(t => t.text));
+		}
+
+		[Fact]
+		public void AHardUnlockNamesTheDifficulty()
+		{
+			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.ChapterMasterData);
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.ChapterMasterData, new[] { new ChapterMasterData { id = 4, name = "第四章" } });
+			var popup = Add<WorldPopup>("WorldPopup");
+			Set(popup, "m_popupAnim", Add<PopupAnim>("Anim", popup.transform));
+			Set(popup, "m_closeBtn", Switch());
+			var text = Add<Text>("Text", popup.transform);
+			Set(popup, "m_text", text);
+
+			popup.Setup_StoryQuestDifficulty(4, QuestDetailMasterData.eDifficulty.Hard);
+
+			Assert.Equal("難易度ハードがアンロックされました。", text.text);
+		}
+
+		[Fact]
+		public void ASecondSkipResultThatFitsInTheViewPlaysItsOpening()
+		{
+			// What the opening and the list reach: the asset table, the loading overlay with its
+			// fade, and the header (no user yet, so its reload does nothing).
+			typeof(AssetManager).GetField("m_table", Any).SetValue(Add<AssetManager>("AssetManager"), new ABTable());
+			var fade = Add<CanvasGroup>("Fade");
+			fade.gameObject.AddComponent<YTweenCanvasGroupAlpha>();
+			typeof(FadeManager).GetField("m_inst", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, fade.gameObject.AddComponent<FadeManager>());
+			var loading = Add<Menu_NowLoading>("Menu_NowLoading");
+			Set(loading, "m_connecting", new GameObject("Connecting"));
+			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.UserData);
+			var headerObj = new GameObject("Menu_Header");
+			headerObj.SetActive(false);
+			var header = headerObj.AddComponent<Menu_Header>();
+			Set(header, "m_Header", Add<MenuParts_Header>("Header", headerObj.transform));
+			typeof(Menu_Header).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, header);
+
+			// A result box holding one reward icon, and a view tall enough for several boxes.
+			var icon = GameObject.CreatePrefab("Icon").AddComponent<MenuParts_SkipResultItemIcon>();
+			Set(icon, "m_nameText", Add<Text>("Name", icon.transform));
+			Set(icon, "m_animator", Add<Animator>("Animator", icon.transform));
+			Set(icon, "m_particleObj", Add<RectTransform>("Particle", icon.transform).gameObject);
+			var item = Add<MenuParts_ItemIcon>("Item", icon.transform);
+			var card = new GameObject("Card");
+			card.SetActive(false);
+			Set(item, "m_CardView", card.AddComponent<Scramble.Game.Common.Card.CardView>());
+			Set(item, "m_IconImage", Add<Image>("IconImage", item.transform));
+			Set(item, "m_QuantityObject", new GameObject("Quantity"));
+			Set(icon, "m_item", item);
+			var box = GameObject.CreatePrefab("Box").AddComponent<RectTransform>();
+			var node = box.gameObject.AddComponent<QuestSkipResultNode>();
+			Set(node, "m_trans", box);
+			Set(node, "m_parentTrans", box);
+			Set(node, "m_remunerationCountText", Add<Text>("Count", box));
+			Set(node, "m_titleAnime", box.gameObject.AddComponent<Animation>());
+			Set(node, "m_itemIconPrefab", icon);
+			var root = new GameObject("Result", typeof(RectTransform));
+			root.SetActive(false);
+			var scrollRect = root.AddComponent<ScrollRect>();
+			scrollRect.viewport = Add<RectTransform>("Viewport", root.transform);
+			scrollRect.viewport.sizeDelta = new Vector2(600f, 3000f);
+			scrollRect.content = Add<RectTransform>("Content", scrollRect.viewport);
+			var list = root.AddComponent<SkipResultScrollView>();
+			list.prefab = box.gameObject;
+			Set(list, "m_maskObj", new GameObject("Mask"));
+			root.SetActive(true);
+			int itemType = (int)RewardMasterData.eRewardType.Equip;
+			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.ItemSummaryData);
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.ItemSummaryData, new[] { new ItemSummariesMasterData { id = 1, item_type = itemType, item_type_name = "装備" } });
+			Func<SkipTreasuresData[]> rewards = () => new[] { new SkipTreasuresData { type = itemType, master_id = 7, quantity = 1 } };
+			Action play = () => { for (int i = 0; i < 120 && !list.isEndAnimation; i++) FrameLoop.Step(); };
+			list.InitializeList(rewards(), new SkipTreasureBoxData());
+			play();
+			Assert.True(list.isEndAnimation);
+
+			// A re-skip: QuestSkipResult waits for the end flag before it frees its buttons.
+			list.isEndAnimation = false;
+			list.AddResultItem(rewards(), new SkipTreasureBoxData());
+			play();
+
+			Assert.True(list.isEndAnimation);
+		}
+
+		[Fact]
+		public void ASoulShopCardGivenANewSaleShowsItsNewPercentage()
+		{
+			var node = Add<ShopCardNode>("Node");
+			Set(node, "m_priceText", Add<Text>("Price", node.transform));
+			var off = Add<Text>("PriceOff", node.transform);
+			off.text = "n%OFF";
+			Set(node, "m_priceOffText", off);
+			Set(node, "m_saleObj", new GameObject("Sale"));
+			Set(node, "m_materialIcon", Add<Image>("Icon", node.transform));
+			Set(node, "m_priceList", new[] { new CardPricesData { price = 100 } });
+			Set(node, "m_cardData", new ShopCardData());
+
+			// As Init does for the first list, then again after a refresh.
+			Call(node, "SetPrice", new ShopCardData { is_sale = true, bargain_percent = 10 });
+			Call(node, "SetPrice", new ShopCardData { is_sale = true, bargain_percent = 30 });
+
+			Assert.Equal("30%OFF", off.text);
+		}
+
+		[Fact]
+		public void ResettingTheGuildFormSendsTheEmblemItShows()
+		{
+			var inactive = new GameObject("Inactive");
+			inactive.SetActive(false);
+			var form = Add<UIComponent_Guild_Create>("GuildCreate", inactive.transform);
+			form.guildIconSelectViewRef = Add<GuildIconSelectListView>("IconList", inactive.transform);
+			form.input_guildName = Add<InputField>("Name");
+			form.input_pointLimit = Add<InputField>("PointLimit");
+			form.input_guildDescption = Add<InputField>("Description");
+			form.input_dropdown_guildType = Add<Dropdown>("Type");
+			form.input_guildLocation = Add<Dropdown>("Location");
+			form.input_needApply = Add<Toggle>("NeedApply");
+			form.input_noNeedApply = Add<Toggle>("NoNeedApply");
+			form.iconSelect = Add<ListItemGuildIconSelect>("Emblem");
+			form.iconSelect.icon = Add<Image>("Icon");
+			form.iconSelect.info = Add<Text>("Info");
+			form.postData = new GuildsCreateRequestJob.ReqParam();
+			var chosen = Add<ListItemGuildIconSelect>("Chosen");
+			chosen.id = 5;
+			form.OnIconSelect(chosen);
+
+			form.ResetUserInput();
+
+			Assert.Equal(1, form.iconSelect.id);
+			Assert.Equal(1, form.postData.emblem_id);
+		}
+
+		[Fact]
+		public void AReplayShownAgainKeepsOneCardInEachSlot()
+		{
+			typeof(Norberex.BaseSystem.AB.AssetManager).GetField("m_table", Any).SetValue(Add<Norberex.BaseSystem.AB.AssetManager>("Root"), new Norberex.BaseSystem.AB.ABTable());
+			var icon = Add<UserIcon>("UserIcon");
+			Set(icon, "m_IconButton", Add<Norberex.UI.Button.CBOScale>("IconButton").gameObject.AddComponent<Button>());
+			var slot = new GameObject("Slot").transform;
+			var info = new UIComponent_BattleReplay_PlayerInfoUI
+			{
+				img_battleResult = Add<Image>("Result"), img_userLord = Add<Image>("Lord"), img_guildEmblem = Add<Image>("Emblem"), userIcon = icon,
+				txt_userName = Add<Text>("Name"), txt_userLevel = Add<Text>("Level"), txt_userLordLevel = Add<Text>("LordLevel"), txt_guildName = Add<Text>("Guild"), txt_trophyCount = Add<Text>("Trophy"),
+				group_userGuild = new GameObject("GuildGroup"), group_userLordLevel = new GameObject("LordGroup"),
+				deckCardViewParentList = new List<Transform> { slot },
+			};
+			var prefab = new GameObject("Card");
+			prefab.SetActive(false);
+			prefab.AddComponent<RectTransform>();
+			var cardPrefab = prefab.AddComponent<Scramble.Game.Common.Card.CardView>();
+			var history = new BattleHistoryData { user_deck_detail = new HistoryDeckDetailData { user_cards = new HistoryDeckDetailData.HistoryUserCardData[0] } };
+
+			info.InitDataAndView(history, cardPrefab, 1, 1, "guild", null);
+			info.InitDataAndView(history, cardPrefab, 1, 1, "guild", null);
+			FrameLoop.Step();
+
+			Assert.Single(slot.GetComponentsInChildren<Scramble.Game.Common.Card.CardView>(true));
 		}
 	}
 }

@@ -83,5 +83,20 @@ namespace Tests.Tween
             Assert.Equal(1, called);
             Assert.Equal(new Vector3(10f, 0f, 0f), child.transform.localPosition);
         }
+
+        // The prefab may point the scale tween at another object than its own.
+        [Fact]
+        public void ScaleTweensTheTargetTransformItIsGiven()
+        {
+            var target = new GameObject("target").transform;
+            var tween = new GameObject("scale").AddComponent<YTweenScale>();
+            typeof(YTweenScale).GetField("__Trans", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tween, target);
+            tween.To = Vector3.one * 2f;
+            tween.duration = 0.5f;
+            tween.ResetTween();
+            Run(0.6f);
+            Assert.Equal(Vector3.one * 2f, target.localScale);
+            Assert.Equal(Vector3.one, tween.transform.localScale);
+        }
     }
 }

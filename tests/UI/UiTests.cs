@@ -275,5 +275,29 @@ namespace Tests.UI
 
 			Assert.Equal("two", title.text);
 		}
+
+		// A card's hold direction Left (width 40, as MenuConfig_OutGameCard sets it): a drag straight or slightly up to
+		// the left is held, one upward is not.
+		[Fact]
+		public void ADragStraightOrSlightlyUpToTheLeftIsHeldByTheLeftDirection()
+		{
+			var left = new[] { new Scramble.Lib.Util.UGUIUtil.HoldAngleInfo { dir = Scramble.Lib.Util.UGUIUtil.eDirection.Left, angleWidth = 40f } };
+			Assert.True(Scramble.Lib.Util.UGUIUtil.IsHoldAngle(Vector3.zero, new Vector3(-10f, 0f, 0f), left));
+			Assert.True(Scramble.Lib.Util.UGUIUtil.IsHoldAngle(Vector3.zero, new Vector3(-10f, 1f, 0f), left));
+			Assert.False(Scramble.Lib.Util.UGUIUtil.IsHoldAngle(Vector3.zero, new Vector3(0f, 10f, 0f), left));
+		}
+
+		// A sound effect and a voice of one file name are two clips (Sound/SE/ and Sound/Voice/), each played for its own.
+		[Fact]
+		public void ASoundEffectAndAVoiceOfOneNameKeepTheirOwnClips()
+		{
+			var se = new AudioClip();
+			var voice = new AudioClip();
+			Resources.Register("Sound/SE/same_name", se);
+			Resources.Register("Sound/Voice/same_name", voice);
+			var pool = new GameObject("sound").AddComponent<Scramble.Lib.Sound.SoundPool>();
+			Assert.Same(se, pool.GetResource("same_name", "se").audioClip);
+			Assert.Same(voice, pool.GetResource("same_name", "voice").audioClip);
+		}
 	}
 }
