@@ -13,22 +13,29 @@ namespace Tests.PlayMakerUtage
 		public PlayMakerTests() { FrameLoop.Reset(); }
 		public void Dispose() { FrameLoop.Reset(); }
 
-		[Fact]
-		public void WaitSceneActionMovesItsStateOnWhenTheSceneAndObjectAreThere()
+		// A tutorial FSM whose state Wait runs the action and moves to Done on the event.
+		static PlayMakerFSM WaitingFsm(FsmStateAction action, string eventName)
 		{
-			SceneManager.RegisterBuilder("PmHome", scene => new GameObject("PmHomeRoot"));
 			var fsm = new GameObject("Tutorial").AddComponent<PlayMakerFSM>();
-			var wait = new Act_WaitScene { m_sceneName = "PmHome", m_findGameObject = "PmHomeRoot", m_sendEvent = new FsmEvent("LOADED") };
 			fsm.Fsm.States = new[]
 			{
 				new FsmState("Wait")
 				{
-					Actions = new FsmStateAction[] { wait },
-					Transitions = new[] { new FsmTransition { EventName = "LOADED", ToState = "Done" } },
+					Actions = new FsmStateAction[] { action },
+					Transitions = new[] { new FsmTransition { EventName = eventName, ToState = "Done" } },
 				},
 				new FsmState("Done"),
 			};
 			fsm.Fsm.StartState = "Wait";
+			return fsm;
+		}
+
+		[Fact]
+		public void WaitSceneActionMovesItsStateOnWhenTheSceneAndObjectAreThere()
+		{
+			SceneManager.RegisterBuilder("PmHome", scene => new GameObject("PmHomeRoot"));
+			var wait = new Act_WaitScene { m_sceneName = "PmHome", m_findGameObject = "PmHomeRoot", m_sendEvent = new FsmEvent("LOADED") };
+			var fsm = WaitingFsm(wait, "LOADED");
 
 			FrameLoop.Step();
 			FrameLoop.Step();
@@ -45,18 +52,8 @@ namespace Tests.PlayMakerUtage
 			var arrow = new GameObject("PmArrow");
 			arrow.transform.SetParent(new GameObject("PmGuide").transform);
 			arrow.SetActive(false);
-			var fsm = new GameObject("Tutorial").AddComponent<PlayMakerFSM>();
 			var check = new Act_CheckGameObjectActive { m_targetSceneName = string.Empty, m_targetGameObjectPath = "PmGuide/PmArrow", m_finishEvent = new FsmEvent("SHOWN") };
-			fsm.Fsm.States = new[]
-			{
-				new FsmState("Wait")
-				{
-					Actions = new FsmStateAction[] { check },
-					Transitions = new[] { new FsmTransition { EventName = "SHOWN", ToState = "Done" } },
-				},
-				new FsmState("Done"),
-			};
-			fsm.Fsm.StartState = "Wait";
+			var fsm = WaitingFsm(check, "SHOWN");
 
 			FrameLoop.Step();
 			FrameLoop.Step();

@@ -486,7 +486,7 @@ namespace Tests.Screens
 		[Fact]
 		public void AReplayShownAgainKeepsOneCardInEachSlot()
 		{
-			typeof(Norberex.BaseSystem.AB.AssetManager).GetField("m_table", Any).SetValue(Add<Norberex.BaseSystem.AB.AssetManager>("Root"), new Norberex.BaseSystem.AB.ABTable());
+			typeof(AssetManager).GetField("m_table", Any).SetValue(Add<AssetManager>("Root"), new ABTable());
 			var icon = Add<UserIcon>("UserIcon");
 			Set(icon, "m_IconButton", Add<Norberex.UI.Button.CBOScale>("IconButton").gameObject.AddComponent<Button>());
 			var slot = new GameObject("Slot").transform;
