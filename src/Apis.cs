@@ -255,8 +255,8 @@ public class Apis
 
 	public static IEnumerator Api_GetToken()
 	{
-		Norberex.DaltalorUtil.Util001.TIOJNEMIM();
-		Norberex.DaltalorUtil.Util001.TIGYRYREMIM(true);
+		Norberex.DaltalorUtil.CryptUtil.SkipNextEncryptKey();
+		Norberex.DaltalorUtil.CryptUtil.SetSkipDecryptKey(true);
 
 		// The token request is sent with hash checking off. The previous setting is restored
 		// afterwards, and the global error callback is cleared.
@@ -265,7 +265,7 @@ public class Apis
 
 		yield return SendAPIJobBasic(new AccountGetTokenRequestJob(), null, false);
 
-		Norberex.DaltalorUtil.Util001.TIGYRYREMIM(false);
+		Norberex.DaltalorUtil.CryptUtil.SetSkipDecryptKey(false);
 		Norberex.BaseSystem.Http.HttpManager.Instance.SetErrorCallback(null);
 		WWWFactory.isHashCheck = oldCheck;
 	}
@@ -315,7 +315,7 @@ public class Apis
 
 	public static IEnumerator Api_UserLogin()
 	{
-		Norberex.DaltalorUtil.Util001.TIOJNEMIM();
+		Norberex.DaltalorUtil.CryptUtil.SkipNextEncryptKey();
 
 		var httpMng = HttpManager.Instance;
 
@@ -341,7 +341,7 @@ public class Apis
 
 	public static IEnumerator Api_UserCreate(string userName)
 	{
-		Norberex.DaltalorUtil.Util001.TIOJNEMIM();
+		Norberex.DaltalorUtil.CryptUtil.SkipNextEncryptKey();
 
 		// Uses the session ID from the most recent Api_ConnectBridge call.
 		var bridgeData = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.DALTALORSessionData).GetAtIdx(0) as Scramble.Game.Master.DALTALORSessionData;

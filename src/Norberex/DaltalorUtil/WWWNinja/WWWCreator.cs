@@ -27,8 +27,8 @@ namespace Norberex.DaltalorUtil.WWWNinja
             headers[Apis.USER_LOGIN_TIME_KEY] = Apis.USER_LOGIN_TIME;
 
             string securityKey = null;
-            // With no session entry the key stays null, and Ngasriughog then falls back to the key
-            // stored in Util001.
+            // With no session entry the key stays null, and Encrypt then falls back to the key
+            // stored in CryptUtil.
             DALTALORSessionData data = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.DALTALORSessionData).GetAtIdx(0) as DALTALORSessionData;
             if (data != null)
             {
@@ -52,7 +52,7 @@ namespace Norberex.DaltalorUtil.WWWNinja
             else
             {
                 //暗号化する
-                requestPost = Util001.Ngasriughog(postData, passBytes);
+                requestPost = CryptUtil.Encrypt(postData, passBytes);
             }
 
             // Set after the caller's headers, so it overrides any Content-Type passed in.

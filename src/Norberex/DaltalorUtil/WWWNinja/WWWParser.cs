@@ -38,14 +38,14 @@ namespace Norberex.DaltalorUtil.WWWNinja
                 passBytes = System.Text.Encoding.ASCII.GetBytes(securityKey);
             }
 
-            // Null means decryption failed and mvariuhgra has logged the result code. Otherwise
+            // Null means decryption failed and Decrypt has logged the result code. Otherwise
             // the bytes are decoded as UTF-8.
-            byte[] tmpBytes = Util001.mvariuhgra(www.bytes, passBytes);
+            byte[] tmpBytes = CryptUtil.Decrypt(www.bytes, passBytes);
 
             string responseString = null;
             if (tmpBytes != null)
             {
-                responseString = Util001.BytesToString(tmpBytes);
+                responseString = CryptUtil.BytesToString(tmpBytes);
                 return responseString;
             }
 

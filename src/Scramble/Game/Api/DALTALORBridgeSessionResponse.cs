@@ -25,7 +25,7 @@ namespace Scramble.Game.Api
 			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.DALTALORSessionData, tmpList);
 
             // 生成したセッションをSqexUtilに渡す
-            Norberex.DaltalorUtil.Util001.byString = sharedSecurityKey;
+            Norberex.DaltalorUtil.CryptUtil.KeyString = sharedSecurityKey;
         }
 	}
 

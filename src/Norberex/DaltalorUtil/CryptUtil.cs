@@ -10,7 +10,7 @@ namespace Norberex.DaltalorUtil
     /// Static wrapper over the native library. It holds the session key and returns encrypted or
     /// decrypted copies of byte arrays.
     /// </summary>
-    public class Util001
+    public class CryptUtil
     {
 
         //Double Security--------------------------------
@@ -76,7 +76,7 @@ namespace Norberex.DaltalorUtil
         private static extern unsafe bool NativeProcessB(Byte* postData, int postSize);
         //--------------------------------------
 
-        public static string byString
+        public static string KeyString
         {
             get { return m_keyString; }
             set
@@ -92,7 +92,7 @@ namespace Norberex.DaltalorUtil
                 }
             }
         }
-        public static byte[] byBytes
+        public static byte[] KeyBytes
         {
             get { return m_keyBytes; }
             set
@@ -104,33 +104,33 @@ namespace Norberex.DaltalorUtil
         private static byte[] m_keyBytes;
 
         /// <summary>
-        /// The encrypt flag clears itself on the next Ngasriughog call. The decrypt flag stays set
-        /// until TIGYRYREMIM(false).
+        /// The encrypt flag clears itself on the next Encrypt call. The decrypt flag stays set
+        /// until SetSkipDecryptKey(false).
         /// </summary>
         private static bool m_skipEncryptKey = false;
         private static bool m_skipDecryptKey = false;
 
         //Double Security
-        public static void TIOJNEMIM()
+        public static void SkipNextEncryptKey()
         {
             m_skipEncryptKey = true;
         }
 
         //Double Security
-        public static void TIGYRYREMIM(bool b)
+        public static void SetSkipDecryptKey(bool skip)
         {
-            m_skipDecryptKey = b;
+            m_skipDecryptKey = skip;
         }
 
         /// <summary>
         /// Returns an encrypted copy of src, or null when the native call fails. Without passSeed
         /// the stored key bytes are used. src must not be null because its Length is read.
         /// </summary>
-        public static unsafe byte[] Ngasriughog(byte[] src, byte[] passSeed=null)
+        public static unsafe byte[] Encrypt(byte[] src, byte[] passSeed=null)
         {
             if (passSeed == null)
             {
-                passSeed = byBytes;
+                passSeed = KeyBytes;
             }
 
             //Double Security
@@ -168,13 +168,13 @@ namespace Norberex.DaltalorUtil
         }
 
         /// <summary>
-        /// Same contract as Ngasriughog, except that a failure also logs the native result code.
+        /// Same contract as Encrypt, except that a failure also logs the native result code.
         /// </summary>
-        public static unsafe byte[] mvariuhgra(byte[] src, byte[] passSeed = null)
+        public static unsafe byte[] Decrypt(byte[] src, byte[] passSeed = null)
         {
             if (passSeed == null)
             {
-                passSeed = byBytes;
+                passSeed = KeyBytes;
             }
 
             //Double Security
