@@ -68,7 +68,7 @@ namespace CommonLib.UI.UGUILibrary
                 // Clamped so the last frame lands exactly on toValue and the loop can end.
                 float rate = Mathf.Clamp01 (eclipsedTime / animTime);
 
-                float currentValue = (float)rate * (toValue - fromValue) + fromValue;
+                float currentValue = rate * (toValue - fromValue) + fromValue;
                 slider.value = currentValue;
                 int currentIntValue = Mathf.FloorToInt (currentValue);
 
