@@ -87,7 +87,7 @@ namespace PRIVAVO.Unity.FixedPoint
             {
                 case eValueType.PI:
                     // As in FFloat64: half of the 32768-raw full turn that Sin works in.
-                    this._value = (1 << 14);
+                    this._value = Math.kF_Pi;
                     break;
 
                 case eValueType.EPSILON:
