@@ -71,7 +71,7 @@ namespace PRIVAVO.Unity.FixedPoint
                 case eValueType.PI:
                     // Raw 16384 is half of the 32768-raw full turn that Sin works in. As a 16.16
                     // number it reads as 0.25, not 3.14159.
-                    this._value = (1 << 14);
+                    this._value = Math.kF_Pi;
                     break;
 
                 default:
