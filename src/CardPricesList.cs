@@ -41,24 +41,21 @@ public class CardPricesList : AbstractList
 
 	public override AbstractData[] SearchAll(string searchOption, object searchObject)
 	{
-		CardPricesData[] datas = this.GetDatas(searchOption, searchObject);
-		return datas;
+		return this.GetDatas(searchOption, searchObject);
 	}
 
 	public AbstractData[] SearchAll(string searchOption1, object searchObject1, string searchOption2, object searchObject2)
 	{
-		CardPricesData[] datas = this.GetDatas(searchOption1, searchObject1, searchOption2, searchObject2);
-		return datas;
+		return this.GetDatas(searchOption1, searchObject1, searchOption2, searchObject2);
 	}
 
 	private CardPricesData GetData(string searchOption, object searchObject)
 	{
 		CardPricesData cardPricesData = new CardPricesData();
-		foreach (KeyValuePair<string, AbstractData> current in (System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, AbstractData>>)this.dictionary)
+		foreach (KeyValuePair<string, AbstractData> current in this.dictionary)
 		{
 			cardPricesData = (current.Value as CardPricesData);
-			bool flag = cardPricesData.IsMatch(searchOption, searchObject);
-			if (flag)
+			if (cardPricesData.IsMatch(searchOption, searchObject))
 			{
 				return cardPricesData;
 			}
@@ -73,28 +70,23 @@ public class CardPricesList : AbstractList
 	private CardPricesData[] GetDatas(string searchOption1, object searchObject1, string searchOption2, object searchObject2)
 	{
 		CardPricesData[] array = new CardPricesData[1];
-		int num = 0;
-		bool flag = false;
-		foreach (KeyValuePair<string, AbstractData> current in (System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, AbstractData>>)this.dictionary)
+		int count = 0;
+		bool found = false;
+		foreach (KeyValuePair<string, AbstractData> current in this.dictionary)
 		{
-			bool flag2 = (current.Value as CardPricesData).IsMatch(searchOption1, searchObject1) && (current.Value as CardPricesData).IsMatch(searchOption2, searchObject2);
-			bool flag3 = flag2;
-			if (flag3)
+			if ((current.Value as CardPricesData).IsMatch(searchOption1, searchObject1) && (current.Value as CardPricesData).IsMatch(searchOption2, searchObject2))
 			{
-				flag = true;
-				bool flag4 = array.Length <= num + 1;
-				bool flag5 = flag4;
-				if (flag5)
+				found = true;
+				if (array.Length <= count + 1)
 				{
-					Array.Resize<CardPricesData>(ref array, num + 1);
+					Array.Resize<CardPricesData>(ref array, count + 1);
 				}
-				array[num] = (current.Value as CardPricesData);
-				num++;
+				array[count] = (current.Value as CardPricesData);
+				count++;
 			}
 		}
-		bool flag6 = !flag;
 		CardPricesData[] result;
-		if (flag6)
+		if (!found)
 		{
 			result = null;
 		}
@@ -112,28 +104,23 @@ public class CardPricesList : AbstractList
 	private CardPricesData[] GetDatas(string searchOption, object searchObject)
 	{
 		CardPricesData[] array = new CardPricesData[1];
-		int num = 0;
-		bool flag = false;
-		foreach (KeyValuePair<string, AbstractData> current in (System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, AbstractData>>)this.dictionary)
+		int count = 0;
+		bool found = false;
+		foreach (KeyValuePair<string, AbstractData> current in this.dictionary)
 		{
-			bool flag2 = (current.Value as CardPricesData).IsMatch(searchOption, searchObject);
-			bool flag3 = flag2;
-			if (flag3)
+			if ((current.Value as CardPricesData).IsMatch(searchOption, searchObject))
 			{
-				flag = true;
-				bool flag4 = array.Length <= num + 1;
-				bool flag5 = flag4;
-				if (flag5)
+				found = true;
+				if (array.Length <= count + 1)
 				{
-					Array.Resize<CardPricesData>(ref array, num + 1);
+					Array.Resize<CardPricesData>(ref array, count + 1);
 				}
-				array[num] = (current.Value as CardPricesData);
-				num++;
+				array[count] = (current.Value as CardPricesData);
+				count++;
 			}
 		}
-		bool flag6 = !flag;
 		CardPricesData[] result;
-		if (flag6)
+		if (!found)
 		{
 			result = null;
 		}
