@@ -112,7 +112,7 @@ public class Dialog_GuildEvent_MembersRanking : DialogBase {
 				// 12 members at 105 gives 1260 + 10 = 1270.
 				this.scrollRect.content.sizeDelta = new Vector2( this.scrollRect.content.sizeDelta.x, ( memberCount * this.listItemHeight ) + ( this.headerSpace * 2) );
 				
-				GuildEventMemberListItem[] hoge = this.listItemParent.GetComponentsInChildren<GuildEventMemberListItem>(false);
+				GuildEventMemberListItem[] activeItems = this.listItemParent.GetComponentsInChildren<GuildEventMemberListItem>(false);
 
 			}
 		}
