@@ -36,8 +36,8 @@ public class GuildEventInfo_BonusBlock_Ranking : MonoBehaviour {
 			txt_rankinRange.text = string.Empty;
 		}
 		
-		// Reward slots that have no matching reward are reset and hidden. rewardIcon must be a
-		// MenuParts_ItemIcon when data is present.
+		// Reward slots that have no matching reward are reset and hidden. rewardIcon must be
+		// assigned when data is present.
 		for ( int i = 0; i < rewardUIGroups.Count; i++ )
 		{
 	        if (pViewData != null && pViewData.masterRef_rewards != null && i < pViewData.masterRef_rewards.Count)
@@ -45,7 +45,7 @@ public class GuildEventInfo_BonusBlock_Ranking : MonoBehaviour {
 		        RewardMasterData rewardData = pViewData.masterRef_rewards [i];
                 rewardUIGroups[i].txt_rewardName.text = (string.Empty + rewardData.name);
 		        rewardUIGroups[i].txt_rewardCount.text = ("x" + rewardData.quantity);
-		        MenuParts_ItemIcon menuParts_ItemIcon = rewardUIGroups[i].rewardIcon as MenuParts_ItemIcon;
+		        MenuParts_ItemIcon menuParts_ItemIcon = rewardUIGroups[i].rewardIcon;
 		        menuParts_ItemIcon.SetupIconWithRewardMasterData(rewardData);
 	        }
 	        else
