@@ -16,9 +16,9 @@ public class IOSSafeArea : MonoBehaviour {
         // The simulated rect is fixed in pixels and does not follow the real screen size.
         if (SimulateIPhoneX) {
             positionX = 0;
-            positionY = (float)102;
-            width = (float)1125;
-            height = (float)2202;
+            positionY = 102;
+            width = 1125;
+            height = 2202;
         } else {
             positionX = 0;
             positionY = 0;
