@@ -30,8 +30,8 @@ public class Dialog_ShopTreasureBoxDetail : DialogBase
         TreasureMasterList treasureData = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.TreasureMasterData) as TreasureMasterList;
         // The cast gives null if the search result is not a TreasureMasterData array, and the next
         // line then throws.
-        TreasureMasterData[] data2 = treasureData.SearchAll("treasure_box_id", treasureBoxId) as TreasureMasterData[];
-        TreasureMasterData[] treasureList = data2.Where((item) => item.is_fixed).ToArray();
+        TreasureMasterData[] boxTreasures = treasureData.SearchAll("treasure_box_id", treasureBoxId) as TreasureMasterData[];
+        TreasureMasterData[] treasureList = boxTreasures.Where((item) => item.is_fixed).ToArray();
         m_confirmReward.Setup(treasureList, true);
         // The fixed reward section is hidden when the box has no fixed rewards.
         m_confirmObj.SetActive(treasureList.Length > 0);
