@@ -39,13 +39,13 @@ public class Dialog_SoulRefreshConfirmation : CommonLib.UI.UGUILibrary.DialogBas
 
     Dictionary<int, string> m_materialNameDic = new Dictionary<int, string>()
     {
-        {1,"皇石" },
-        {2,"ゴールド" },
+        {(int)MaterialKind.SOTNE,"皇石" },
+        {(int)MaterialKind.GOLD,"ゴールド" },
     };
     Dictionary<int, string> m_materialUnitDic = new Dictionary<int, string>()
     {
-        {1,"個" },
-        {2,"枚" },
+        {(int)MaterialKind.SOTNE,"個" },
+        {(int)MaterialKind.GOLD,"枚" },
     };
 
 
