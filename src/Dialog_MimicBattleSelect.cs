@@ -51,7 +51,7 @@ public class Dialog_MimicBattleSelect : CommonLib.UI.UGUILibrary.DialogBase
     {
         // Only battles whose event type is Simulation are listed; a null or empty result shows the
         // no-data text instead of items.
-        this.mimicBattleDataList = (List<BattleMasterData>)ServerDataPool.Instance.GetList(ServerDataPool.eDataType.BattleMasterData).GetDataAll<BattleMasterData>
+        this.mimicBattleDataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.BattleMasterData).GetDataAll<BattleMasterData>
         (
             (x) =>
             {
