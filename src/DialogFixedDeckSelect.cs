@@ -28,7 +28,7 @@ public class DialogFixedDeckSelect : DialogBase
 
 		foreach( var suitableDeckData in staticDeckData )
 		{
-			var fixedDeckPlate = ((GameObject)GameObject.Instantiate( m_fixedDeckPlatePrefab, m_plateAnchor ) ).GetComponent<FixedDeckPlate>();
+			var fixedDeckPlate = GameObject.Instantiate( m_fixedDeckPlatePrefab, m_plateAnchor ).GetComponent<FixedDeckPlate>();
 			fixedDeckPlate.Setup( suitableDeckData,
 				( deck ) => 
 				{
