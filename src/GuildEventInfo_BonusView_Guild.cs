@@ -37,7 +37,7 @@ public class GuildEventInfo_BonusView_Guild : MonoBehaviour {
 			{
 				// The clone goes under the template's parent, and its transform is reset so it
 				// keeps none of the parent's offset.
-				GuildEventInfo_BonusBlock_Guild newObj = GameObject.Instantiate( bonusBlocks[ 0 ] ) as GuildEventInfo_BonusBlock_Guild;
+				GuildEventInfo_BonusBlock_Guild newObj = GameObject.Instantiate( bonusBlocks[ 0 ] );
 				newObj.transform.SetParent( bonusBlocks[ 0 ].transform.parent );
 				newObj.transform.localScale = Vector3.one;
 				newObj.transform.localEulerAngles = Vector3.zero;
