@@ -35,7 +35,7 @@ public class GuildEventInfo_BonusView_Self : MonoBehaviour {
 		{
 			for ( int i = bonusBlocks.Count; i < blockDatas.Count; i++ )
 			{
-				GuildEventInfo_BonusBlock_Self newObj = GameObject.Instantiate( bonusBlocks[ 0 ] ) as GuildEventInfo_BonusBlock_Self;
+				GuildEventInfo_BonusBlock_Self newObj = GameObject.Instantiate( bonusBlocks[ 0 ] );
 				newObj.transform.SetParent( bonusBlocks[ 0 ].transform.parent );
 				newObj.transform.localScale = Vector3.one;
 				newObj.transform.localEulerAngles = Vector3.zero;
