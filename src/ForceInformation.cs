@@ -442,8 +442,8 @@ public class ForceInformation
   private void Save()
   {
     // Every call rewrites the whole record list under one key.
-    string string_ = JsonUtility.ToJson(m_infoStrageData);
-    SettingOnStrage.instance.SetValue(StrageKey, string_);
+    string json = JsonUtility.ToJson(m_infoStrageData);
+    SettingOnStrage.instance.SetValue(StrageKey, json);
   }
   #endregion // Methods
 }
