@@ -410,7 +410,7 @@ public class FingerChasePageArea : MonoBehaviour
 	private void AddObj( int offset, Transform anchor )
 	{
 		// Requires m_prefabChild. Direct pages are added through AddObjInner in Start instead.
-		GameObject instObj = (GameObject)Instantiate( m_prefabChild.gameObject );
+		GameObject instObj = Instantiate( m_prefabChild.gameObject );
 		FingerChasePage instFCP = instObj.GetComponent<FingerChasePage>();
 
 		AddObjInner( offset, instFCP, anchor );
@@ -659,7 +659,7 @@ public class FingerChasePageArea : MonoBehaviour
 					// The target offset is the one that puts the chased page's current position at
 					// this object's position.
 					Vector3 tgtPos = m_tr.position + m_nowOffset;
-					m_lastChasePositionTo = tgtPos - (Vector3)m_lastChaseTarget.NowPosition;
+					m_lastChasePositionTo = tgtPos - m_lastChaseTarget.NowPosition;
 					m_lastChasePositionFrom = m_nowOffset;
 					//吸いつき判定には｢squareMagnitude｣は当てない
 					float error = 0.0f;
