@@ -382,7 +382,7 @@ public class DailyShopNode : ShopBaseNode
 	private void AllObjRayCastOff(GameObject parentObj)
 	{
 		// 子要素を取得
-		var children = new List<GameObject>() as List<GameObject>;	// 子要素を格納する配列
+		var children = new List<GameObject>();	// 子要素を格納する配列
 		GetAllObj(parentObj, ref children);	// 子要素を取得
 		foreach (GameObject CardPartsObj in children)
 		{
@@ -656,7 +656,7 @@ public class DailyShopNode : ShopBaseNode
 
     // Greys every descendant; images switch to grayscale and texts turn grey, so coloured rich
     // text tags are stripped below to keep them grey as well.
-    List<GameObject> children = new List<GameObject>() as List<GameObject>;	// 子要素を格納する配列
+    List<GameObject> children = new List<GameObject>();	// 子要素を格納する配列
     GameObject icon = m_materialIcon.gameObject;
     icon.SetActive(false);
     if (m_detailData.m_isCompensationStone)
