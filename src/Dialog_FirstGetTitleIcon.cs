@@ -32,11 +32,11 @@ public class Dialog_FirstGetTitleIcon : DialogBase
 	#region 定数
 	const string titleStr		= "称号";
 	const string iconStr		= "アイコン";
-	const string getCardStr1	= "未所持のカード";
-	const string getCardStr2	= "獲得";
+	const string getCardTargetStr	= "未所持のカード";
+	const string getCardActionStr	= "獲得";
 	const string clearMissionStr= "達成";
-	const string questStr1		= "クエストクリア";
-	const string questStr2		= "初回報酬";
+	const string questTargetStr		= "クエストクリア";
+	const string questActionStr		= "初回報酬";
 	#endregion
 
 	[System.Serializable]
@@ -110,8 +110,8 @@ public class Dialog_FirstGetTitleIcon : DialogBase
 
 		switch(type){
 			case eGetType.GET_CARD:
-				targetStr = getCardStr1;
-				actionStr = getCardStr2;
+				targetStr = getCardTargetStr;
+				actionStr = getCardActionStr;
 				break;
 			case eGetType.MISSION_CLEAR:
 				// Only mission clears use the caller's title; card and quest cases ignore
@@ -120,8 +120,8 @@ public class Dialog_FirstGetTitleIcon : DialogBase
 				actionStr = clearMissionStr;
 				break;
 			case eGetType.QUEST_CLEAR:
-				targetStr = questStr1;
-				actionStr = questStr2;
+				targetStr = questTargetStr;
+				actionStr = questActionStr;
 				break;
 		}
 		
