@@ -200,8 +200,8 @@ public class Dialog_PremiumShop : DialogBase
             int haveItem = 0;
 
             // The owned count stays 0 when the user has none of this item.
-            UserItemData[] userData2 = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserItemData).GetDataAll<UserItemData>();
-            foreach (var item in userData2)
+            UserItemData[] userItems = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserItemData).GetDataAll<UserItemData>();
+            foreach (var item in userItems)
             {
                 if (data.item_id == item.item_id)
                 {
