@@ -257,8 +257,8 @@ public class MenuParts_EtherConvert : MonoBehaviour
         {
             // Stops before the total would reach ether_max. This uses >=, so the total always
             // stays below the cap.
-            bool isEtherValid = m_ConvertAfterEtherNum + recoveryNum * (isPlus ? 1 : -1) >= ConstantMasterData.GetInt("ether_max");
-            if(isEtherValid)
+            bool isEtherMaxReached = m_ConvertAfterEtherNum + recoveryNum * (isPlus ? 1 : -1) >= ConstantMasterData.GetInt("ether_max");
+            if(isEtherMaxReached)
             {
                 break;
             }
