@@ -44,7 +44,7 @@ public class Menu_LordDetail : MonoBehaviour
         // value enables it again.
         if (!string.IsNullOrEmpty(setParam))
         {
-            str.text = setParam.ToString();
+            str.text = setParam;
             str.enabled = true;
         }
         else
