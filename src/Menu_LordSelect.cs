@@ -228,17 +228,17 @@ public class Menu_LordSelect : MonoBehaviour
         {
             LordData data = new LordData();
 
-            LordMasterData userdata = lordMasterData.FirstOrDefault(x => x.id == m_LordIds[i]);
-            if (userdata == null)
+            LordMasterData lordMaster = lordMasterData.FirstOrDefault(x => x.id == m_LordIds[i]);
+            if (lordMaster == null)
             {
                 continue;
             }
 
-            data.id = userdata.id;
-            data.description = userdata.description;
-            data.condition = userdata.unlock_condition;
+            data.id = lordMaster.id;
+            data.description = lordMaster.description;
+            data.condition = lordMaster.unlock_condition;
             // A lord counts as obtained exactly when the player's lord data has an entry for it.
-            data.obtained = userLordsData.GetUserLoadData(userdata.id) != null ? true : false;
+            data.obtained = userLordsData.GetUserLoadData(lordMaster.id) != null ? true : false;
             data.lordBanner = m_Lords[i];
             m_LordData.Add(data);
         }
