@@ -110,7 +110,7 @@ public class Menu_Ranking : DialogBase
         // The view always returns to the first tab before loading, whichever type is shown.
         m_tabView.ChangeTabPanel(0);
 
-        if (type == 0) {
+        if (type == (int)ShowType.Individual) {
             // 個人戦
             StartCoroutine(LoadIndividualData());
         } else {
