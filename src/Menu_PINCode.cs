@@ -67,8 +67,8 @@ public class Menu_PINCode : MonoBehaviour
 
 	private void SetActiveErrorObjs(bool isActive)
 	{
-		int numInputObj = m_errorObjs.Length;
-		for (int i = 0; i < numInputObj; ++i)
+		int numErrorObj = m_errorObjs.Length;
+		for (int i = 0; i < numErrorObj; ++i)
 			m_errorObjs[i].gameObject.SetActive(isActive);
 	}
 }
