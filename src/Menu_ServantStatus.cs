@@ -147,14 +147,14 @@ public class Menu_ServantStatus : MonoBehaviour {
       .GetDataAll<UserSkinData>();
 
     //スキンマスターデータの取得
-    var IsSkinMaster = SkinMasterData.GetMasterALL().Where(w => w.card_id == userData.card_id);
+    var cardSkinMasters = SkinMasterData.GetMasterALL().Where(w => w.card_id == userData.card_id);
 
     // Finds a skin of this card whose user skin entry is still marked new; any such skin shows the
     // badge.
-    var CardData = IsSkinMaster.FirstOrDefault(f => 
+    var newSkin = cardSkinMasters.FirstOrDefault(f => 
       userSkinData.FirstOrDefault(userSkin => {if (userSkin.skin_id == f.id) return userSkin.isNewAdding;return false;}) != null);
 
-    if (CardData == null)
+    if (newSkin == null)
     {
       m_newSkinBadge.SetActive(false);
     }
@@ -284,10 +284,10 @@ public class Menu_ServantStatus : MonoBehaviour {
     m_cardMenu.gameObject.SetActive(true);
     m_cardMenu.Setup(this.m_nowUserData, this.m_nowMasterData, MenuConfig_OutGameCard.Instance, CloseCardDisplay, OnChangeSkin);
 
-    var IdUserSkinData = SkinMasterData.GetMasterALL().Where(w => w.card_id == m_nowUserData.card_id);
+    var cardSkinMasters = SkinMasterData.GetMasterALL().Where(w => w.card_id == m_nowUserData.card_id);
 
     // Opening the card view clears the new mark of every skin of this card, so the badge goes too.
-    foreach (var item in IdUserSkinData)
+    foreach (var item in cardSkinMasters)
     {
       UserSkinData.RemoveNewAddingUserSkinId(item.id);
     }
