@@ -26,7 +26,7 @@ public class PackDetailNode : ScrollItem
         {
             //皇石の場合
             this.m_itemNameText.text = "皇石(有償)";
-            rData.type = 1;
+            rData.type = (int)RewardMasterData.eRewardType.RedStone;
             rData.quantity = data.getStoneCount;
         }
         else
