@@ -57,37 +57,37 @@ public class PremiumLoginNode : ScrollItem
             LoginRewardMasterList loginList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.LoginRewardMasterData) as LoginRewardMasterList;
             if (loginList != null)
             {
-                LoginRewardMasterData temp = loginList.Search("login_reward_table_id" , data.login_reward_table_id) as LoginRewardMasterData;
-                if (temp != null)
+                LoginRewardMasterData loginReward = loginList.Search("login_reward_table_id" , data.login_reward_table_id) as LoginRewardMasterData;
+                if (loginReward != null)
                 {
                     int masterCount = 0;
                     // Up to five reward slots; the first found overwrites the description, and
                     // each later one is appended on a new line.
-                    RewardMasterData master = RewardMasterData.GetMaster(temp.reward_id1);
+                    RewardMasterData master = RewardMasterData.GetMaster(loginReward.reward_id1);
                     if (master != null)
                     {
                         m_itemListText.text = master.name + "×" + master.quantity;
                         masterCount++;
                     }
-                    RewardMasterData master2 = RewardMasterData.GetMaster(temp.reward_id2);
+                    RewardMasterData master2 = RewardMasterData.GetMaster(loginReward.reward_id2);
                     if(master2 != null)
                     {
                         m_itemListText.text = m_itemListText.text + "\n" + master2.name + "×" + master2.quantity;
                         masterCount++;
                     }
-                    RewardMasterData master3 = RewardMasterData.GetMaster(temp.reward_id3);
+                    RewardMasterData master3 = RewardMasterData.GetMaster(loginReward.reward_id3);
                     if(master3 != null)
                     {
                         m_itemListText.text = m_itemListText.text + "\n" + master3.name + "×" + master3.quantity;
                         masterCount++;
                     }
-                    RewardMasterData master4 = RewardMasterData.GetMaster(temp.reward_id4);
+                    RewardMasterData master4 = RewardMasterData.GetMaster(loginReward.reward_id4);
                     if(master4 != null)
                     {
                         m_itemListText.text = m_itemListText.text + "\n" + master4.name + "×" + master4.quantity;
                         masterCount++;
                     }
-                    RewardMasterData master5 = RewardMasterData.GetMaster(temp.reward_id5);
+                    RewardMasterData master5 = RewardMasterData.GetMaster(loginReward.reward_id5);
                     if(master5 != null)
                     {
                         m_itemListText.text = m_itemListText.text + "\n" + master5.name + "×" + master5.quantity;
