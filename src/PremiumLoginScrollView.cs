@@ -25,13 +25,13 @@ public class PremiumLoginScrollView : DynamicScrollView {
         // With a null or empty master list the view ends up empty but still refreshes its height.
         if(loginList != null && loginList.Length > 0)
         {
-            foreach (PremiumLoginBonusesDetailsMasterData temp in loginList)
+            foreach (PremiumLoginBonusesDetailsMasterData detail in loginList)
             {
                 ScrollItem item = InitializeNewItem("Item");
 
                 PremiumLoginNode node = item.GetComponent<PremiumLoginNode>();
 
-                node.Init(temp, null);
+                node.Init(detail, null);
 
                 itemList.Add(item);
             }
@@ -63,12 +63,12 @@ public class PremiumLoginScrollView : DynamicScrollView {
 
         if(loginList != null && loginList.Length > 0)
         {
-            foreach (PremiumLoginBonusesDetailsMasterData temp in loginList)
+            foreach (PremiumLoginBonusesDetailsMasterData detail in loginList)
             {
-                ScrollItem item2 = InitializeNewItem("Item");
-                PremiumLoginNode node2 = item2.GetComponent<PremiumLoginNode>();
-                node2.Init(temp, gachaPass);
-                itemList.Add(item2);
+                ScrollItem detailItem = InitializeNewItem("Item");
+                PremiumLoginNode detailNode = detailItem.GetComponent<PremiumLoginNode>();
+                detailNode.Init(detail, gachaPass);
+                itemList.Add(detailItem);
             }
         }
 
