@@ -31,7 +31,7 @@ public class SceneRoot_Guild_Search_InfinityScrollView : CommonLib.UI.UGUILibrar
 
         MultiDataList guildBaseData; 
         // The guild list mode reads the recommendation pool; any other mode reads search results.
-        if((int)this.guildView_search_Ref.viewMode == (int)SceneRoot_GuildView_Search.ListViewMode.recommand)
+        if(this.guildView_search_Ref.viewMode == SceneRoot_GuildView_Search.ListViewMode.recommand)
         {
             guildBaseData = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GuildListRecommendData) as MultiDataList;
         }
