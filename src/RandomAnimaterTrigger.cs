@@ -89,13 +89,13 @@ public class RandomAnimaterTrigger : MonoBehaviour
     /// True when a roll from 1 to 99 is at or below the value. So 0 never passes, and 99 or more
     /// always passes.
     /// </summary>
-    public bool RandomChackInt(int Int_Val)
+    public bool RandomChackInt(int percent)
     {
         bool returnFlag = false;
 
-        int RandInt = UnityEngine.Random.Range(1, 100);
+        int roll = UnityEngine.Random.Range(1, 100);
 
-        if(RandInt <= Int_Val)
+        if(roll <= percent)
         {
             returnFlag = true;
         }
