@@ -70,7 +70,7 @@ public class RankingScrollView : InfinityScrollView
         }
 
         int cnt = 0;
-        int tg_cnt = -1;
+        int playerRowIndex = -1;
 
         // Every entry reads the height from the same prefab, so all rows share one height. For
         // example, a 120-high prefab and 50 entries give a content length of 6000 plus the header
@@ -89,11 +89,11 @@ public class RankingScrollView : InfinityScrollView
 
             m_rankingItemList.Add(item);
 
-            if (tg_cnt == -1)
+            if (playerRowIndex == -1)
             {
                 if (item.IsPlayer ==true)
                 {
-                    tg_cnt = cnt;
+                    playerRowIndex = cnt;
                 }
             }
 
@@ -109,7 +109,7 @@ public class RankingScrollView : InfinityScrollView
         if(m_isPlayerRanking == true)
         {
             RectTransform rect = prefab.GetComponent<RectTransform>();
-            PlayerScrollHeight = (float)tg_cnt * rect.GetHeight();
+            PlayerScrollHeight = (float)playerRowIndex * rect.GetHeight();
 
             Vector2 pos = new Vector2(0, PlayerScrollHeight);
             scrollRect.content.anchoredPosition = pos;
@@ -147,7 +147,7 @@ public class RankingScrollView : InfinityScrollView
 
         // Records the last row whose guild matches, unlike the individual list, which keeps the
         // first.
-        int update_startCnt = -1;
+        int playerRowIndex = -1;
 
         foreach (RankingGuildData data in datalist)
         {
@@ -161,7 +161,7 @@ public class RankingScrollView : InfinityScrollView
 
             if (item.IsPlayer == true)
             {
-                update_startCnt = cnt;
+                playerRowIndex = cnt;
             }
 
 
