@@ -61,10 +61,10 @@ public class RealTimeManager : MonoBehaviour
         var nowDateTime = ServerSyncTimeUtil.ChangeDateTime(m_serverTime);
 
         // ｍｓミリS秒からDateTime化
-        DateTime dateTimeStart = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
+        DateTime dateTimeEnd = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
 
         // 残り時間を計算
-        TimeSpan spanSecond = dateTimeStart - nowDateTime;
+        TimeSpan spanSecond = dateTimeEnd - nowDateTime;
         // With isEndLine the two largest units are shown, and under one minute it returns empty;
         // otherwise one unit is shown and the last seconds read as one minute.
         if (isEndLine)
@@ -108,11 +108,11 @@ public class RealTimeManager : MonoBehaviour
     // 終了日はサーバー補正した時刻と比べて終了したかどうか判定する時に使ってください
     public static bool LeftTimeBool(ulong endUnixTime)
     {
-        DateTime dateTimeStart = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
+        DateTime dateTimeEnd = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
 
         var nowDataTime = ServerSyncTimeUtil.ChangeDateTime(m_serverTime);
 
-        TimeSpan spanSecond = dateTimeStart - nowDataTime;
+        TimeSpan spanSecond = dateTimeEnd - nowDataTime;
         // Counts as ended once the remaining time is zero or negative.
         return spanSecond.TotalMinutes <= 0;
 
@@ -128,10 +128,10 @@ public class RealTimeManager : MonoBehaviour
         var nowDateTime = ServerSyncTimeUtil.ChangeDateTime(m_serverTime);
 
         // ｍｓミリS秒からDateTime化
-        DateTime dateTimeStart = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
+        DateTime dateTimeEnd = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
 
         // 残り時間を計算
-        TimeSpan spanSecond = dateTimeStart - nowDateTime;
+        TimeSpan spanSecond = dateTimeEnd - nowDateTime;
 
         return spanSecond;
     }
