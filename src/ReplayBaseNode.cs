@@ -264,7 +264,7 @@ public class ReplayBaseNode : CommonLib.UI.UGUILibrary.ScrollItem
     /// <summary>
     /// 再生処理
     /// </summary>
-    protected void OnView(string refererPage, int replayId, int selectArena = 0)
+    protected void OnView(string refererPage, int replayReturn, int selectArena = 0)
     {
         if(!this.m_isViewPossible)
         {
@@ -272,13 +272,13 @@ public class ReplayBaseNode : CommonLib.UI.UGUILibrary.ScrollItem
             return;
         }
 
-        StartCoroutine(ViewApi(refererPage, replayId, selectArena));
+        StartCoroutine(ViewApi(refererPage, replayReturn, selectArena));
     }
 
-    protected IEnumerator ViewApi(string refererPage, int replayId, int selectArena = 0)
+    protected IEnumerator ViewApi(string refererPage, int replayReturn, int selectArena = 0)
     {
         Menu_NowLoading.Instance.Setup_Connecting();
-        // The view is reported with the stored replay_id, not the replayId argument, which only
+        // The view is reported with the stored replay_id, not the replayReturn argument, which only
         // sets the return screen.
         yield return Apis.Api_ViewReplay(m_serverData.replay_id, refererPage);
         Menu_NowLoading.Instance.Deactive_Connecting(true);
@@ -353,7 +353,7 @@ public class ReplayBaseNode : CommonLib.UI.UGUILibrary.ScrollItem
 
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("replayData", replayData);
-        param.Add("replayReturn", replayId);
+        param.Add("replayReturn", replayReturn);
 
         // バトル画面に渡すユーザー情報
         var userDataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.BattleUserData) as BattleUserList;
