@@ -72,9 +72,9 @@ public class ReplayScrollItem : ReplayBaseNode
 
         this.m_viewButton.onClick.AddListener( () =>
         {
-            // "replay_list" skips device view recording; 1 is the replayReturn value and 0 the
+            // "replay_list" skips device view recording; HOME is the replayReturn value and 0 the
             // arena rank.
-            OnView("replay_list", 1, 0);
+            OnView("replay_list", (int)ReplayReturnPage.HOME, 0);
         } );
 
         // Unlike the pick-up item, this one always shows the local user's result and the enemy's
