@@ -225,22 +225,22 @@ public class ReplayBaseNode : CommonLib.UI.UGUILibrary.ScrollItem
     /// </summary>
     protected void SetPlayerData()
     {
-        var wk = new BattleUserData();
-        wk.name       = m_playerHistoryData.user_name;
-        wk.userId     = m_playerHistoryData.user_id;
-        wk.level      = m_playerHistoryData.user_level;
-        wk.SetDeck(m_playerHistoryData.user_deck_detail);
-        m_playerBattleData = wk;
+        var battleData = new BattleUserData();
+        battleData.name       = m_playerHistoryData.user_name;
+        battleData.userId     = m_playerHistoryData.user_id;
+        battleData.level      = m_playerHistoryData.user_level;
+        battleData.SetDeck(m_playerHistoryData.user_deck_detail);
+        m_playerBattleData = battleData;
     }
 
     protected void SetOpponentData()
     {
-        var wk = new BattleUserData();
-        wk.name       = m_opponentHistoryData.user_name;
-        wk.userId     = m_opponentHistoryData.user_id;
-        wk.level      = m_opponentHistoryData.user_level;
-        wk.SetDeck(m_opponentHistoryData.user_deck_detail);
-        m_opponentBattleData = wk;
+        var battleData = new BattleUserData();
+        battleData.name       = m_opponentHistoryData.user_name;
+        battleData.userId     = m_opponentHistoryData.user_id;
+        battleData.level      = m_opponentHistoryData.user_level;
+        battleData.SetDeck(m_opponentHistoryData.user_deck_detail);
+        m_opponentBattleData = battleData;
     }
 
     /// <summary>
@@ -321,9 +321,9 @@ public class ReplayBaseNode : CommonLib.UI.UGUILibrary.ScrollItem
         }
         
 
-        byte[] m_downLoadData = job.data;
+        byte[] downLoadData = job.data;
 
-        string mastersDataStr = StringUtil.ArrayToUtf8( m_downLoadData );
+        string mastersDataStr = StringUtil.ArrayToUtf8( downLoadData );
 
         // シリアライズ出来なくなるため
         mastersDataStr = mastersDataStr.Replace("\n", string.Empty);
@@ -461,14 +461,14 @@ public class ReplayBaseNode : CommonLib.UI.UGUILibrary.ScrollItem
 		if (masterData != null)
 		{
 			// まずチャット用のアイコンを取得します
-			Sprite wkSprite = AssetManager.Instance.GetAsset("singleassets/" + masterData.guild_chat_image_name, typeof(Sprite)) as Sprite;
-			if (wkSprite == null)
+			Sprite sprite = AssetManager.Instance.GetAsset("singleassets/" + masterData.guild_chat_image_name, typeof(Sprite)) as Sprite;
+			if (sprite == null)
 			{
 				// ※チャット用のアイコンが取得できない（Assetにない場合、通常のものを取得）
 				string replacedImageName = masterData.image_name.Replace("icon_player_", "guild_imitation_");
-				wkSprite = AssetManager.Instance.GetAsset("singleassets/" + replacedImageName, typeof(Sprite)) as Sprite;
+				sprite = AssetManager.Instance.GetAsset("singleassets/" + replacedImageName, typeof(Sprite)) as Sprite;
 			}
-			return wkSprite;
+			return sprite;
 		}
 		return null;
 	}
