@@ -83,10 +83,10 @@ public class ReplayScrollItem : ReplayBaseNode
 
         var lordMaster = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.LordMasterData).GetDataAll<LordMasterData>();
 
-        var whereRet = lordMaster.FirstOrDefault(x => x.id == data.enemy_battle_history.user_deck_detail.lord_id);
+        var enemyLord = lordMaster.FirstOrDefault(x => x.id == data.enemy_battle_history.user_deck_detail.lord_id);
         // Puts the lord's name in place of the "ロード名" placeholder; an unknown lord leaves the
         // placeholder text as it is.
-        if (whereRet != null) m_lordPlayText.text = m_lordPlayText.text.Replace("ロード名", whereRet.name);
+        if (enemyLord != null) m_lordPlayText.text = m_lordPlayText.text.Replace("ロード名", enemyLord.name);
 
         m_opponentLordIcon.Setup(data.enemy_battle_history.user_icon_id, (id) =>
         {
