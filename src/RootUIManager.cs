@@ -263,16 +263,16 @@ public class RootUIManager : MonoBehaviour
     /// <summary>
     /// リプレイ表示
     /// </summary>
-    /// <param name="m_serverData"></param>
-    /// <param name="m_playerBattleData"></param>
-    /// <param name="m_opponentBattleData"></param>
+    /// <param name="serverData"></param>
+    /// <param name="playerBattleData"></param>
+    /// <param name="opponentBattleData"></param>
     /// <param name="replayReturnPage"></param>
-    public void ShowReplay(UserReplayData m_serverData, BattleUserData m_playerBattleData, BattleUserData m_opponentBattleData, ReplayReturnPage replayReturnPage)
+    public void ShowReplay(UserReplayData serverData, BattleUserData playerBattleData, BattleUserData opponentBattleData, ReplayReturnPage replayReturnPage)
     {
         /// 前回マスターバージョンチェックで取得したデータ
         CheckMasterVersionData checkMasterVersionData = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.CheckMasterVersionData).GetAtIdx(0) as CheckMasterVersionData;
         /// 取得したマスターより古ければATTENTION
-        if (m_serverData.master_version != checkMasterVersionData.version)
+        if (serverData.master_version != checkMasterVersionData.version)
         {
             // A replay recorded under a different master version is refused before any network
             // request is made.
@@ -281,20 +281,20 @@ public class RootUIManager : MonoBehaviour
         }
 
         /// リプレイ視聴
-        StartCoroutine(Instance.ViewApi(m_serverData, m_playerBattleData, m_opponentBattleData, replayReturnPage));
+        StartCoroutine(Instance.ViewApi(serverData, playerBattleData, opponentBattleData, replayReturnPage));
     }
 
-    public IEnumerator ViewApi(UserReplayData m_serverData, BattleUserData m_playerBattleData, BattleUserData m_opponentBattleData, ReplayReturnPage replayReturnPage)
+    public IEnumerator ViewApi(UserReplayData serverData, BattleUserData playerBattleData, BattleUserData opponentBattleData, ReplayReturnPage replayReturnPage)
     {
         Menu_NowLoading.Instance.Setup_Connecting();
         // The page passed to the server depends on where the replay was opened from.
         if (replayReturnPage == ReplayReturnPage.GUILD)
         {
-            yield return Apis.Api_ViewReplay(m_serverData.replay_id, "guild_chat");
+            yield return Apis.Api_ViewReplay(serverData.replay_id, "guild_chat");
         }
         else
         {
-            yield return Apis.Api_ViewReplay(m_serverData.replay_id, "replay_list");
+            yield return Apis.Api_ViewReplay(serverData.replay_id, "replay_list");
         }
         Menu_NowLoading.Instance.Deactive_Connecting(true);
 
@@ -321,9 +321,9 @@ public class RootUIManager : MonoBehaviour
             yield return null;
         }
 
-        byte[] m_downLoadData = job.data;
+        byte[] downLoadData = job.data;
 
-        string mastersDataStr = StringUtil.ArrayToUtf8(m_downLoadData);
+        string mastersDataStr = StringUtil.ArrayToUtf8(downLoadData);
         
         // Newlines are removed from the downloaded text before it is parsed.
         mastersDataStr = mastersDataStr.Replace("\n", string.Empty);
@@ -344,8 +344,8 @@ public class RootUIManager : MonoBehaviour
         ReplayLogData[] replayList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ReplayLogData).GetDataAll<ReplayLogData>();
         ReplayDataPack replayData = ReplayDataPack.CreateData(replayList);
         // The seed and battle id come from the server record, not from the downloaded log.
-        replayData.randSeed = m_serverData.rand_seed;
-        replayData.battleId = m_serverData.battle_id;
+        replayData.randSeed = serverData.rand_seed;
+        replayData.battleId = serverData.battle_id;
 
         Dictionary<string, object> arg = new Dictionary<string, object>();
         arg.Add("replayData", replayData);
@@ -354,8 +354,8 @@ public class RootUIManager : MonoBehaviour
         BattleUserList userDataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.BattleUserData) as BattleUserList;
         // The home and visitor users must be set before the scene change, because the InGame scene
         // reads them from this list.
-        userDataList.SetReplayHomeUser(m_playerBattleData);
-        userDataList.SetReplayVisitorUser(m_opponentBattleData);
+        userDataList.SetReplayHomeUser(playerBattleData);
+        userDataList.SetReplayVisitorUser(opponentBattleData);
 
         SceneChanger.Instance.Change("InGame", arg);
         yield break;
