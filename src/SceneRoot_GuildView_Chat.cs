@@ -151,12 +151,12 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 	/// </summary>
 	private int GetOnlineMemberCount()
 	{
-		int num = 1;
+		int onlineCount = 1;
 		if (sceneRoot_GuildRef != null && sceneRoot_GuildRef.guildFireBase != null)
 		{
-			num = sceneRoot_GuildRef.guildFireBase.GetActiveUserCount();
+			onlineCount = sceneRoot_GuildRef.guildFireBase.GetActiveUserCount();
 		}
-		return (num <= 0) ? 1 : num;
+		return (onlineCount <= 0) ? 1 : onlineCount;
 	}
 
 	private void Start()
@@ -199,7 +199,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 
 	private void Update()
 	{
-		if (!(sceneRoot_GuildRef == null) && !sceneRoot_GuildRef.isProessingShowTabView)
+		if (sceneRoot_GuildRef != null && !sceneRoot_GuildRef.isProessingShowTabView)
 		{
 			UpdateUI_ScrollBtn();
 			UpdateOnlineUserCount();
@@ -231,22 +231,22 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 			}
 			else
 			{
-				lbl_guildMemberInfo.text = string.Concat(string.Empty, onlineMemberCount, "/", myGuildInfo.member_count);
+				lbl_guildMemberInfo.text = string.Empty + onlineMemberCount + "/" + myGuildInfo.member_count;
 			}
 		}
 	}
 
 	private void UpdateUI_ScrollBtn()
 	{
-		bool flag = infinityScrollView_chat.IsVaildData() && !infinityScrollView_chat.IsTop();
-		if (btn_ScrollToTop.gameObject.activeSelf != flag)
+		bool showScrollToTop = infinityScrollView_chat.IsVaildData() && !infinityScrollView_chat.IsTop();
+		if (btn_ScrollToTop.gameObject.activeSelf != showScrollToTop)
 		{
-			btn_ScrollToTop.gameObject.SetActive(flag);
+			btn_ScrollToTop.gameObject.SetActive(showScrollToTop);
 		}
-		bool flag2 = infinityScrollView_chat.IsVaildData() && !infinityScrollView_chat.IsBottom();
-		if (btn_ScrollToBottom.gameObject.activeSelf != flag2)
+		bool showScrollToBottom = infinityScrollView_chat.IsVaildData() && !infinityScrollView_chat.IsBottom();
+		if (btn_ScrollToBottom.gameObject.activeSelf != showScrollToBottom)
 		{
-			btn_ScrollToBottom.gameObject.SetActive(flag2);
+			btn_ScrollToBottom.gameObject.SetActive(showScrollToBottom);
 		}
 	}
 
@@ -270,7 +270,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 		}
 		lastUpdateTime_Donate = Time.time;
 		TimeSpan timeSpan = default(TimeSpan);
-		bool flag = true;
+		bool canRequest = true;
 		UserData data = GuildBase.GetMyUserData();
 		if (data == null)
 		{
@@ -278,26 +278,26 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 		}
 		// Expiry is stored in seconds; times 1000 matches the millisecond value compared with
 		// server time.
-		ulong num2 = (ulong)(data.last_card_request_expire_at * 1000);
-		if (num2 == 0L)
+		ulong requestExpireAt = (ulong)(data.last_card_request_expire_at * 1000);
+		if (requestExpireAt == 0L)
 		{
 			MultiDataList multiDataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GuildDonateInfosData) as MultiDataList;
 			if (multiDataList != null)
 			{
-				GuildDonateData data2 = multiDataList.GetData<GuildDonateData>((AbstractData obj) => (obj as GuildDonateData).user_id == GuildBase.GetMyUserData().id);
-				if (data2 != null)
+				GuildDonateData myDonateData = multiDataList.GetData<GuildDonateData>((AbstractData obj) => (obj as GuildDonateData).user_id == GuildBase.GetMyUserData().id);
+				if (myDonateData != null)
 				{
-					num2 = (ulong)(data2.expire_at * 1000);
+					requestExpireAt = (ulong)(myDonateData.expire_at * 1000);
 				}
 			}
 		}
 		ulong nowUtcTime_Server = ServerSyncTimeUtil.GetNowUtcTime_Server();
-		timeSpan = ServerSyncTimeUtil.ChangeDateTime(num2) - ServerSyncTimeUtil.ChangeDateTime(nowUtcTime_Server);
+		timeSpan = ServerSyncTimeUtil.ChangeDateTime(requestExpireAt) - ServerSyncTimeUtil.ChangeDateTime(nowUtcTime_Server);
 		// A non-negative remainder means a request is still open; the first tick after it expires
 		// reloads the chat once so the finished request leaves the list.
 		if (timeSpan.Ticks >= 0L)
 		{
-			flag = false;
+			canRequest = false;
 			isWaitingNextCardRequest = true;
 		}
 		else if (isWaitingNextCardRequest)
@@ -306,7 +306,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 			isWaitingNextCardRequest = false;
 		}
 
-		if (flag)
+		if (canRequest)
 		{
 			GuildMember[] selfGuildMembers = GuildBase.GetSelfGuildMembers();
 			// A team of one cannot receive donations, so the button stays off; a null member list
@@ -327,7 +327,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 
 		if (!ServerSyncTimeUtil.UseServerSyncTime)
 		{
-			lbl_donate.text = UnixTime.compareTimeString(UnixTime.DateTimeNow, UnixTime.FromUnixTime((long)(num2 / 1000)));
+			lbl_donate.text = UnixTime.compareTimeString(UnixTime.DateTimeNow, UnixTime.FromUnixTime((long)(requestExpireAt / 1000)));
 		}
 		else
 		{
@@ -396,8 +396,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 		});
 		// Height and position are fixed in code, and placeholder and text colours are cleared, so
 		// the field does not show its own text.
-		RectTransform component = chatMsgInput.GetComponent<RectTransform>();
-		CommonLib.UI.UGUILibrary.RectTransformExtensions.SetHeight(component, 50f);
+		CommonLib.UI.UGUILibrary.RectTransformExtensions.SetHeight(chatMsgInput.GetComponent<RectTransform>(), 50f);
 		chatMsgInput.GetComponent<RectTransform>().anchoredPosition = new Vector2(260f, 20f);
 		chatMsgInput.placeholder.color = Color.clear;
 		chatMsgInput.textComponent.color = Color.clear;
@@ -657,7 +656,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 		{
 			// Selects posts whose nonzero expiry has passed, so they are hidden only while the
 			// chat tab is shown.
-			List<GuildBoard> chatBoardDatas_expire = chatBoardDatas.GetDataAll<GuildBoard>((AbstractData obj) => ((obj as GuildBoard).expire_at == 0L || (obj as GuildBoard).expire_at > UnixTime.FromDateTime(DateTime.Now)) ? false : true);
+			List<GuildBoard> chatBoardDatas_expire = chatBoardDatas.GetDataAll<GuildBoard>((AbstractData obj) => !((obj as GuildBoard).expire_at == 0L || (obj as GuildBoard).expire_at > UnixTime.FromDateTime(DateTime.Now)));
 			if (chatBoardDatas_expire != null && chatBoardDatas_expire.Count > 0)
 			{
 				yield return StartCoroutine(sceneRoot_GuildRef.view_chat.infinityScrollView_chat.OnHiddenListCR(chatBoardDatas_expire.ToArray(), 0.2f, isForceUpdate));
@@ -707,7 +706,7 @@ public class SceneRoot_GuildView_Chat : GuildTabPanel
 		{
 			DialogBase dlg = ScrambleDialogUtil.ShowCommonDialog_Simple(dilaogTitle_refreh_noNewChat, dilaogMessage_refreh_noNewChat, "閉じる");
 			yield return new WaitForSeconds(dilaogTime_refreh_noNewChat);
-			if ((bool)dlg)
+			if (dlg)
 			{
 				dlg.OnClose();
 			}
