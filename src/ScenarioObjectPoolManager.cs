@@ -39,7 +39,7 @@ public class ScenarioObjectPoolManager
 		{
 			// A new pool is created for an unseen prefab name; a known name only reserves num more
 			// objects.
-			ObjectPool<Transform> _pool = new ObjectPool<Transform>(num, prefab, m_defaultParent) as ObjectPool<Transform>;
+			ObjectPool<Transform> _pool = new ObjectPool<Transform>(num, prefab, m_defaultParent);
 			m_pools.Add(_pool);
 			pool = _pool;
 		}
@@ -105,7 +105,7 @@ public class ScenarioObjectPoolManager
 		}
 
 		// インスタンス化する
-		GameObject instance = (pool.Create() as Transform).gameObject;
+		GameObject instance = pool.Create().gameObject;
 		// The clone is renamed to the prefab name so SearchPool can find its pool later in
 		// DestroyObject.
 		instance.name = prefab.name;
