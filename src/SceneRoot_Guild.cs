@@ -255,7 +255,7 @@ public class SceneRoot_Guild : AbstractSceneRoot
         {
             // The tab index in the scene arguments is boxed as an int; if it is missing, 0 is
             // used, which is Chat, and that leads to the non-Event path.
-            int tabState = (int)this.GetValue(this.m_arg, SceneArgKey_ActiveTabIndex, (int)0);
+            int tabState = (int)this.GetValue(this.m_arg, SceneArgKey_ActiveTabIndex, 0);
             if (tabState == (int)TabState.Event)
             {
                 this.initData.isEventActive = true;
