@@ -166,7 +166,7 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
     }
 
     void AddListItemInstance(int index) {
-        GuildEventMemberListItem _item = (GuildEventMemberListItem)Instantiate(listItem_prefabRef);
+        GuildEventMemberListItem _item = Instantiate(listItem_prefabRef);
         _item.transform.SetParent( listItemParent );
         _item.transform.localEulerAngles = Vector3.zero;
         _item.transform.localScale = Vector3.one;
@@ -890,16 +890,16 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
 
                 for (int i = 0; i < allPhase_guildRewards.Count; i++)
                 {
-                    int tmpPhase = allPhase_guildRewards[i].phase;
+                    int phase = allPhase_guildRewards[i].phase;
                     int phaseStartPoint = Mathf.Clamp(allPhase_guildRewards[i].lower_point, 1, allPhase_guildRewards[i].lower_point);
                     int phaseSEndPoint = allPhase_guildRewards[i].upper_point;
                     // Phases below the old phase are skipped, and the loop stops after the new
                     // phase.
-                    if (guildRewardPhaseOld > tmpPhase)
+                    if (guildRewardPhaseOld > phase)
                     {
                         continue;
                     }
-                    if (guildRewardPhaseNew < tmpPhase)
+                    if (guildRewardPhaseNew < phase)
                     {
                         break;
                     }
@@ -912,11 +912,11 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
                     // The starting phase animates from the old score and the final phase up to the
                     // new score; every phase in between fills completely. Example for lower 101
                     // and old score 150: the bar starts at 49.
-                    if (guildRewardPhaseOld == tmpPhase)
+                    if (guildRewardPhaseOld == phase)
                     {
                         sliderValueFrom = guildRewardPhaseScoreOld - phaseStartPoint;
                     }
-                    else if (guildRewardPhaseNew == tmpPhase)
+                    else if (guildRewardPhaseNew == phase)
                     {
                         sliderValueTo = guildRewardPhaseScoreNew - phaseStartPoint;
                     }
@@ -1023,10 +1023,10 @@ public class SceneRoot_GuildView_Event : GuildTabPanel {
             {
                 continue;
             }
-            TreasureBoxData[] tmpRewads = rewadGroupDatas[i].rewards;
-            if (tmpRewads != null && tmpRewads.Length > 0)
+            TreasureBoxData[] groupRewards = rewadGroupDatas[i].rewards;
+            if (groupRewards != null && groupRewards.Length > 0)
             {
-                rewadDatas_all.AddRange(tmpRewads);
+                rewadDatas_all.AddRange(groupRewards);
             }
         }
 
