@@ -401,9 +401,9 @@ public class SceneRoot_Guild_Chat_Board_StoneRequest : SceneRoot_Guild_Chat_Boar
         int myDonationCount_restTime = selfMember.donation_amount_today; // 1日の試行回数
         // A newer donate result overrides the member's count, so the display reflects a donation
         // made after the member list was fetched.
-        GuildDonateResultData tmpDonateATResultData = GuildBase.GuildDonateResultData(); 
-        if(tmpDonateATResultData != null ){
-            myDonationCount_restTime = tmpDonateATResultData.donation_amount_today;
+        GuildDonateResultData donateResultData = GuildBase.GuildDonateResultData(); 
+        if(donateResultData != null ){
+            myDonationCount_restTime = donateResultData.donation_amount_today;
         }
 
         int myDonationMaxCount = donationData.donation_daily_max_count;
