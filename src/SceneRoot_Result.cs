@@ -600,7 +600,7 @@ public class SceneRoot_Result : Norberex.BaseSystem.Scene.AbstractSceneRoot
                 ///情報ある場合クリアしてゴールド連盟に戻る
                 Scramble.SaveData.UserSaveDataUtil.userTempSaveData.guild.ClearPlayerBattleInfo_GuildEvent();
                 var newarg = new Dictionary<string, object>();
-                newarg.Add(SceneRoot_Guild.SceneArgKey_ActiveTabIndex, 3);
+                newarg.Add(SceneRoot_Guild.SceneArgKey_ActiveTabIndex, (int)SceneRoot_Guild.TabState.Event);
                 Norberex.BaseSystem.Scene.SceneChanger.Instance.Change("Guild", newarg);
             }
             else
