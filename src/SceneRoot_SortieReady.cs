@@ -277,8 +277,7 @@ public class SceneRoot_SortieReady : AbstractSceneRoot
 			break;
 		case eBattleType.GuildEventBattle:
 			var guildArg = new Dictionary<string, object> ();
-			// Tab index 3 of the guild scene is the tab this battle mode returns to.
-			guildArg.Add ( SceneRoot_Guild.SceneArgKey_ActiveTabIndex, 3 );
+			guildArg.Add ( SceneRoot_Guild.SceneArgKey_ActiveTabIndex, (int)SceneRoot_Guild.TabState.Event );
 			SceneChanger.Instance.Change ( "Guild", guildArg );
 			break;
 		case eBattleType.EventBattle:
