@@ -27,7 +27,7 @@ public static class ScrambleTimeManager
 
         // The day boundary is moved later by this many hours, so times just after midnight still
         // count as the previous day.
-        long jpNewDateChangeSecond = UnixTime.NEWDATE_CHECK_JAP_HOUR * 60 * 60; //数時間余裕を持たせて新しい日に切り替える
+        long jpNewDateChangeSecond = UnixTime.NEWDATE_CHECK_JAP_HOUR * BaseCommonConst.ConstTime.HOUR_SEC; //数時間余裕を持たせて新しい日に切り替える
 
         //utcのまま計算するとデイリークエストが日本時間20時に切り替わる
         DateTime nowDateImo = utObjNew.Date.AddHours(UnixTime.JAP_TIMEZONE_HOUR).AddSeconds(-jpNewDateChangeSecond);
