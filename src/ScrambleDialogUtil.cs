@@ -1755,8 +1755,8 @@ public class ScrambleDialogUtil
 
 		// The first four entries of the overflow array are passed as separate counts, so
 		// GetOverflowSoulsNum must return at least four elements or indexing throws.
-		int[] array = overflowData.GetOverflowSoulsNum();
-		dlg.Setup(array[0],array[1],array[2],array[3], overflowData.total_exchanged_ether);
+		int[] overflowSoulsNum = overflowData.GetOverflowSoulsNum();
+		dlg.Setup(overflowSoulsNum[0],overflowSoulsNum[1],overflowSoulsNum[2],overflowSoulsNum[3], overflowData.total_exchanged_ether);
 		// Assigning this directly replaces any earlier close callback. A null closeCallback clears
 		// it.
 		dlg.OnCloseCompleteCallback = closeCallback;
