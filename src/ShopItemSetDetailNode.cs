@@ -26,13 +26,13 @@ public class ShopItemSetDetailNode : MonoBehaviour
 				// アイテム名.
 				SetStringParameter(m_ItemNameText, title);
 				// アイテム.
-				MenuParts_ItemBase m_ItemData =	MenuParts_ItemBase.Generate(itemType, quantity, itemMasterId, m_ItemBase);
+				MenuParts_ItemBase itemBase =	MenuParts_ItemBase.Generate(itemType, quantity, itemMasterId, m_ItemBase);
 				// 生成場所、サイズ.
-				m_ItemData.transform.SetParent(m_ItemAnchor);
+				itemBase.transform.SetParent(m_ItemAnchor);
 				// The icon is centred on the anchor at unit scale, whatever its transform held
 				// after SetParent.
-				m_ItemData.transform.localPosition = Vector3.zero;
-				m_ItemData.transform.localScale = Vector3.one;
+				itemBase.transform.localPosition = Vector3.zero;
+				itemBase.transform.localScale = Vector3.one;
 		}
 
 		/// <summary>
