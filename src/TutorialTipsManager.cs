@@ -73,7 +73,7 @@ public class TutorialTipsManager : MonoBehaviour
     /// <returns>取得したデータ配列</returns>
     TipsMasterData[] GetTipsData(int[] id)
     {
-        List<TipsMasterData> array = new List<TipsMasterData>();
+        List<TipsMasterData> tipsList = new List<TipsMasterData>();
         // Tips設定
         for (int i = 0; i < id.Length; i++)
         {
@@ -82,10 +82,10 @@ public class TutorialTipsManager : MonoBehaviour
 
             if (data != null)
             {
-                array.Add(data);
+                tipsList.Add(data);
             }
         }
-        return array.ToArray();
+        return tipsList.ToArray();
     }
 
     /// <summary>
