@@ -296,10 +296,10 @@ public class TutorialManager : MonoBehaviour
         CheckInstance();
 
         // Viewの初期化
-        GameObject gameObject = Instantiate(m_tutorialUIObj, tutorialCanvas.transform);
+        GameObject tutorialUI = Instantiate(m_tutorialUIObj, tutorialCanvas.transform);
         // The prefab root must carry TutorialUIView, or tutorialUIView stays null and the mask
         // code in StartFirstTutorial throws.
-        tutorialUIView = gameObject.GetComponent<TutorialUIView>();
+        tutorialUIView = tutorialUI.GetComponent<TutorialUIView>();
     }
 
     /// <summary>
