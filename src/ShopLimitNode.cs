@@ -229,18 +229,18 @@ public class ShopLimitNode : ShopBaseNode
 			RewardMasterData rewardMasterData = new RewardMasterData();
 			rewardMasterData.type = 1;
 			rewardMasterData.quantity = data.getStoneCount;
-			MenuParts_ItemIcon menuParts_ItemIcon = UnityEngine.Object.Instantiate<MenuParts_ItemIcon>(this.m_itemIcon);
-			MenuParts_ItemIcon component = menuParts_ItemIcon.GetComponent<MenuParts_ItemIcon>();
-			component.SetupIconWithRewardMasterData(rewardMasterData);
-			component.ButtonPushSummary = false;
-			UGUIUtil.BindTransform(this.m_parentTrans, menuParts_ItemIcon.gameObject.transform);
+			MenuParts_ItemIcon iconInstance = UnityEngine.Object.Instantiate<MenuParts_ItemIcon>(this.m_itemIcon);
+			MenuParts_ItemIcon icon = iconInstance.GetComponent<MenuParts_ItemIcon>();
+			icon.SetupIconWithRewardMasterData(rewardMasterData);
+			icon.ButtonPushSummary = false;
+			UGUIUtil.BindTransform(this.m_parentTrans, iconInstance.gameObject.transform);
 		}
 	}
 
 	private void SetItemIcon(ShopPackData data, ShopPackData.PackDetails detail, int number)
 	{
-		MenuParts_ItemIcon menuParts_ItemIcon = UnityEngine.Object.Instantiate<MenuParts_ItemIcon>(this.m_itemIcon);
-		MenuParts_ItemIcon component = menuParts_ItemIcon.GetComponent<MenuParts_ItemIcon>();
+		MenuParts_ItemIcon iconInstance = UnityEngine.Object.Instantiate<MenuParts_ItemIcon>(this.m_itemIcon);
+		MenuParts_ItemIcon icon = iconInstance.GetComponent<MenuParts_ItemIcon>();
 		RewardMasterData rewardMasterData = new RewardMasterData();
 		rewardMasterData.type = detail.type;
 		rewardMasterData.master_id = detail.master_id;
@@ -252,9 +252,9 @@ public class ShopLimitNode : ShopBaseNode
 			// Stone entries show the pack's bonus stones folded into their quantity.
 			rewardMasterData.quantity += data.getStoneCount;
 		}
-		component.SetupIconWithRewardMasterData(rewardMasterData);
-		component.ButtonPushSummary = false;
-		UGUIUtil.BindTransform(this.m_parentTrans, menuParts_ItemIcon.gameObject.transform);
+		icon.SetupIconWithRewardMasterData(rewardMasterData);
+		icon.ButtonPushSummary = false;
+		UGUIUtil.BindTransform(this.m_parentTrans, iconInstance.gameObject.transform);
 	}
 
 	public override void UpdateView(object viewData = null)
