@@ -21,7 +21,7 @@ namespace Scramble.Game.Master
 		{
 			get
 			{
-				return this.key.ToString();
+				return this.key;
 			}
 		}
 
@@ -42,12 +42,10 @@ namespace Scramble.Game.Master
 		/// </summary>
 		public static string GetValue(string key)
 		{
-			ConstantMasterData constantMasterData = null;
 			ConstantMasterList constantMasterList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ConstantMasterData) as ConstantMasterList;
-			constantMasterData = (constantMasterList.Search(key) as ConstantMasterData);
-			bool flag = constantMasterData == null;
+			ConstantMasterData constantMasterData = constantMasterList.Search(key) as ConstantMasterData;
 			string result;
-			if (flag)
+			if (constantMasterData == null)
 			{
 				result = null;
 			}
@@ -65,19 +63,17 @@ namespace Scramble.Game.Master
 		public static float GetFloat(string key)
 		{
 			string value = ConstantMasterData.GetValue(key);
-			bool flag = string.IsNullOrEmpty(value);
 			float result;
-			if (flag)
+			if (string.IsNullOrEmpty(value))
 			{
 				result = float.NaN;
 			}
 			else
 			{
-				float num;
-				bool flag2 = float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
-				if (flag2)
+				float parsed;
+				if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsed))
 				{
-					result = num;
+					result = parsed;
 				}
 				else
 				{
@@ -93,19 +89,17 @@ namespace Scramble.Game.Master
 		public static int GetInt(string key)
 		{
 			string value = ConstantMasterData.GetValue(key);
-			bool flag = string.IsNullOrEmpty(value);
 			int result;
-			if (flag)
+			if (string.IsNullOrEmpty(value))
 			{
 				result = 0;
 			}
 			else
 			{
-				int num;
-				bool flag2 = int.TryParse(value, out num);
-				if (flag2)
+				int parsed;
+				if (int.TryParse(value, out parsed))
 				{
-					result = num;
+					result = parsed;
 				}
 				else
 				{
@@ -121,26 +115,23 @@ namespace Scramble.Game.Master
 		public static bool GetBool(string key)
 		{
 			string value = ConstantMasterData.GetValue(key);
-			bool flag = string.IsNullOrEmpty(value);
 			bool result;
-			if (flag)
+			if (string.IsNullOrEmpty(value))
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = "true" == value.ToLower();
-				if (flag2)
+				if ("true" == value.ToLower())
 				{
 					result = true;
 				}
 				else
 				{
-					int num;
-					bool flag3 = int.TryParse(value, out num);
-					if (flag3)
+					int parsed;
+					if (int.TryParse(value, out parsed))
 					{
-						result = (0 != num);
+						result = (0 != parsed);
 					}
 					else
 					{
@@ -153,16 +144,15 @@ namespace Scramble.Game.Master
 
 		public static int GetPhotonRoomListWaitTime()
 		{
-			int num = 0;
+			int waitTime = 0;
 			ConstantMasterData constantMasterData = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ConstantMasterData).Search("get_photon_roomlist_wait_time") as ConstantMasterData;
-			bool flag = constantMasterData != null;
 			int result;
-			if (flag)
+			if (constantMasterData != null)
 			{
 				// int.Parse throws on a non-numeric value. The clamp forces a minimum of 1, and a
 				// missing row defaults to 5.
-				num = int.Parse(constantMasterData.value);
-				result = Mathf.Clamp(num, 1, 2147483647);
+				waitTime = int.Parse(constantMasterData.value);
+				result = Mathf.Clamp(waitTime, 1, int.MaxValue);
 			}
 			else
 			{
