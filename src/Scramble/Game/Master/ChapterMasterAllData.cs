@@ -49,10 +49,10 @@ namespace Scramble.Game.Master
 		/// </summary>
 		public static int GetAllQuestLength(int chapterId)
 		{
-			int allQuestLengthWithDifficulty = ChapterMasterAllData.GetAllQuestLengthWithDifficulty(QuestDetailMasterData.eDifficulty.Normal, chapterId);
-			int allQuestLengthWithDifficulty2 = ChapterMasterAllData.GetAllQuestLengthWithDifficulty(QuestDetailMasterData.eDifficulty.Hard, chapterId);
-			int allQuestLengthWithDifficulty3 = ChapterMasterAllData.GetAllQuestLengthWithDifficulty(QuestDetailMasterData.eDifficulty.Extra, chapterId);
-			return allQuestLengthWithDifficulty + allQuestLengthWithDifficulty2 + allQuestLengthWithDifficulty3;
+			int normalLength = ChapterMasterAllData.GetAllQuestLengthWithDifficulty(QuestDetailMasterData.eDifficulty.Normal, chapterId);
+			int hardLength = ChapterMasterAllData.GetAllQuestLengthWithDifficulty(QuestDetailMasterData.eDifficulty.Hard, chapterId);
+			int extraLength = ChapterMasterAllData.GetAllQuestLengthWithDifficulty(QuestDetailMasterData.eDifficulty.Extra, chapterId);
+			return normalLength + hardLength + extraLength;
 		}
 
 		/// <summary>
@@ -61,37 +61,29 @@ namespace Scramble.Game.Master
 		/// </summary>
 		public static int GetAllQuestLengthWithDifficulty(QuestDetailMasterData.eDifficulty difficulty, int chapterId)
 		{
-			int num = 0;
+			int count = 0;
 			ServerDataPool instance = ServerDataPool.Instance;
-			QuestMasterAllData[] array = instance.GetList(ServerDataPool.eDataType.QuestMasterAllData).SearchAll("chapter_id", chapterId) as QuestMasterAllData[];
-			QuestMasterAllData[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			QuestMasterAllData[] quests = instance.GetList(ServerDataPool.eDataType.QuestMasterAllData).SearchAll("chapter_id", chapterId) as QuestMasterAllData[];
+			for (int i = 0; i < quests.Length; i++)
 			{
-				QuestMasterAllData questMasterAllData = array2[i];
-				bool flag = questMasterAllData == null;
-				bool flag2 = !flag;
-				if (flag2)
+				QuestMasterAllData questMasterAllData = quests[i];
+				if (questMasterAllData != null)
 				{
-					QuestDetailMasterAllData[] array3 = instance.GetList(ServerDataPool.eDataType.QuestDetailMasterAllData).SearchAll("quest_id", questMasterAllData.id) as QuestDetailMasterAllData[];
-					QuestDetailMasterAllData[] array4 = array3;
-					for (int j = 0; j < array4.Length; j++)
+					QuestDetailMasterAllData[] details = instance.GetList(ServerDataPool.eDataType.QuestDetailMasterAllData).SearchAll("quest_id", questMasterAllData.id) as QuestDetailMasterAllData[];
+					for (int j = 0; j < details.Length; j++)
 					{
-						QuestDetailMasterAllData questDetailMasterAllData = array4[j];
-						bool flag3 = questDetailMasterAllData == null;
-						bool flag4 = !flag3;
-						if (flag4)
+						QuestDetailMasterAllData questDetailMasterAllData = details[j];
+						if (questDetailMasterAllData != null)
 						{
-							bool flag5 = questDetailMasterAllData.difficulty_enum == difficulty;
-							bool flag6 = flag5;
-							if (flag6)
+							if (questDetailMasterAllData.difficulty_enum == difficulty)
 							{
-								num++;
+								count++;
 							}
 						}
 					}
 				}
 			}
-			return num;
+			return count;
 		}
 
 		/// <summary>
@@ -119,13 +111,13 @@ namespace Scramble.Game.Master
 		{
 			ServerDataPool instance = ServerDataPool.Instance;
 			QuestMasterAllData[] dataAll = instance.GetList(ServerDataPool.eDataType.QuestMasterAllData).GetDataAll<QuestMasterAllData>();
-			int num = dataAll.Where((QuestMasterAllData item) => item.chapter_id < this.id).Count<QuestMasterAllData>();
-			int num2 = dataAll.Where((QuestMasterAllData item) => item.chapter_id == this.id).Count<QuestMasterAllData>();
+			int earlierCount = dataAll.Where((QuestMasterAllData item) => item.chapter_id < this.id).Count<QuestMasterAllData>();
+			int chapterCount = dataAll.Where((QuestMasterAllData item) => item.chapter_id == this.id).Count<QuestMasterAllData>();
 			return string.Concat(new object[]
 			{
-				num + 1,
+				earlierCount + 1,
 				"～",
-				num + num2,
+				earlierCount + chapterCount,
 				"話"
 			});
 		}
@@ -145,8 +137,7 @@ namespace Scramble.Game.Master
 		public override bool IsMatch(string searchObject, object obj)
 		{
 			bool result = false;
-			string key;
-			switch (key = searchObject)
+			switch (searchObject)
 			{
 			default:
 				result = false;
