@@ -67,8 +67,7 @@ namespace Scramble.Game.Master
 			get
 			{
 				string result;
-				bool flag = this.order_text == null || string.Empty == this.order_text;
-				if (flag)
+				if (this.order_text == null || string.Empty == this.order_text)
 				{
 					result = this.GetMaster().order_text;
 				}
@@ -145,61 +144,52 @@ namespace Scramble.Game.Master
 		/// </summary>
 		private void SetCampaignData()
 		{
-			List<int> list = new List<int>();
-			List<CampaignData.CardCampaignData> list2 = new List<CampaignData.CardCampaignData>();
+			List<int> ids = new List<int>();
+			List<CampaignData.CardCampaignData> cards = new List<CampaignData.CardCampaignData>();
 			ServerDataPool instance = ServerDataPool.Instance;
-			QuestMasterData[] array = instance.GetList(ServerDataPool.eDataType.QuestMasterData).SearchAll("chapter_id", this.id) as QuestMasterData[];
+			QuestMasterData[] quests = instance.GetList(ServerDataPool.eDataType.QuestMasterData).SearchAll("chapter_id", this.id) as QuestMasterData[];
 			// With no quests the arrays stay null, so campaign_ids and campaign_cards can return
 			// null.
-			bool flag = array == null || array.Length == 0;
-			if (!flag)
+			if (quests != null && quests.Length != 0)
 			{
-				QuestMasterData[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				for (int i = 0; i < quests.Length; i++)
 				{
-					QuestMasterData questMasterData = array2[i];
-					QuestDetailMasterData[] array3 = instance.GetList(ServerDataPool.eDataType.QuestDetailMasterData).SearchAll("quest_id", questMasterData.id) as QuestDetailMasterData[];
-					bool flag2 = array3 == null || array3.Length == 0;
-					if (!flag2)
+					QuestMasterData questMasterData = quests[i];
+					QuestDetailMasterData[] details = instance.GetList(ServerDataPool.eDataType.QuestDetailMasterData).SearchAll("quest_id", questMasterData.id) as QuestDetailMasterData[];
+					if (details != null && details.Length != 0)
 					{
-						QuestDetailMasterData[] array4 = array3;
-						for (int j = 0; j < array4.Length; j++)
+						for (int j = 0; j < details.Length; j++)
 						{
-							QuestDetailMasterData questDetailMasterData = array4[j];
-							QuestRewardMasterData withId = QuestRewardMasterData.GetWithId(questDetailMasterData.quest_reward_id);
-							bool flag3 = withId == null;
-							if (!flag3)
+							QuestDetailMasterData questDetailMasterData = details[j];
+							QuestRewardMasterData reward = QuestRewardMasterData.GetWithId(questDetailMasterData.quest_reward_id);
+							if (reward != null)
 							{
-								bool flag4 = withId.is_campaign || withId.is_crush_fort_campaign;
-								if (flag4)
+								if (reward.is_campaign || reward.is_crush_fort_campaign)
 								{
 									this.isCampaign = true;
 								}
-								bool flag5 = withId.campaign_ids != null && withId.campaign_ids.Length != 0;
-								if (flag5)
+								if (reward.campaign_ids != null && reward.campaign_ids.Length != 0)
 								{
-									int[] campaign_ids = withId.campaign_ids;
+									int[] campaign_ids = reward.campaign_ids;
 									for (int k = 0; k < campaign_ids.Length; k++)
 									{
 										int item = campaign_ids[k];
-										bool flag6 = !list.Contains(item);
-										if (flag6)
+										if (!ids.Contains(item))
 										{
-											list.Add(item);
+											ids.Add(item);
 										}
 									}
 								}
-								bool flag7 = withId.campaign_cards != null && withId.campaign_cards.Length != 0;
-								if (flag7)
+								if (reward.campaign_cards != null && reward.campaign_cards.Length != 0)
 								{
-									list2.AddRange(withId.campaign_cards);
+									cards.AddRange(reward.campaign_cards);
 								}
 							}
 						}
 					}
 				}
-				this.campaignIds = list.ToArray();
-				this.campaignCards = list2.ToArray();
+				this.campaignIds = ids.ToArray();
+				this.campaignCards = cards.ToArray();
 			}
 		}
 
@@ -217,8 +207,7 @@ namespace Scramble.Game.Master
 		public override bool IsMatch(string searchObject, object obj)
 		{
 			bool result = false;
-			string key;
-			switch (key = searchObject)
+			switch (searchObject)
 			{
 			default:
 				result = false;
