@@ -48,17 +48,16 @@ namespace Scramble.Game.Master
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
 			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
-			string key;
-			switch (key = sortOption)
+			switch (sortOption)
 			{
 			case "id":
 				if (sortType == ServerDataPool.eSortType.DescendingOrder)
 				{
-					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdDescCompare));
+					list.Sort(this.IdDescCompare);
 				}
 				else
 				{
-					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdAsceCompare));
+					list.Sort(this.IdAsceCompare);
 				}
 				break;
 			}
@@ -83,8 +82,7 @@ namespace Scramble.Game.Master
 			foreach (var current in this.dictionary)
 			{
 				result = (current.Value as ConstantMasterData);
-				bool flag = result.IsMatch(searchOption, searchObject);
-				if (flag)
+				if (result.IsMatch(searchOption, searchObject))
 				{
 					break;
 				}
@@ -95,21 +93,17 @@ namespace Scramble.Game.Master
 		private ConstantMasterData[] GetDatas(string searchOption, object searchObject)
 		{
 			ConstantMasterData[] array = new ConstantMasterData[1];
-			int num = 0;
+			int count = 0;
             foreach (var current in this.dictionary)
             {
-				bool flag = (current.Value as ConstantMasterData).IsMatch(searchOption, searchObject);
-				bool flag2 = flag;
-				if (flag2)
+				if ((current.Value as ConstantMasterData).IsMatch(searchOption, searchObject))
 				{
-					bool flag3 = array.Length <= num + 1;
-					bool flag4 = flag3;
-					if (flag4)
+					if (array.Length <= count + 1)
 					{
-						Array.Resize<ConstantMasterData>(ref array, num + 1);
+						Array.Resize<ConstantMasterData>(ref array, count + 1);
 					}
-					array[num] = (current.Value as ConstantMasterData);
-					num++;
+					array[count] = (current.Value as ConstantMasterData);
+					count++;
 				}
 			}
 			return array;
