@@ -48,8 +48,7 @@ namespace Scramble.Game.Master
                 case "id":
                 case "area_id":
                 {
-                    ChapterMasterData[] datas = this.GetDatas(searchOption, searchObject);
-                    result = datas;
+                    result = this.GetDatas(searchOption, searchObject);
                     return result;
                 }
                 default:
@@ -62,17 +61,16 @@ namespace Scramble.Game.Master
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
 			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
-			string key;
-			switch (key = sortOption)
+			switch (sortOption)
 			{
 			case "id":
 				if (sortType == ServerDataPool.eSortType.DescendingOrder)
 				{
-					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdDescCompare));
+					list.Sort(this.IdDescCompare);
 				}
 				else
 				{
-					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdAsceCompare));
+					list.Sort(this.IdAsceCompare);
 				}
 				break;
 			}
@@ -91,11 +89,10 @@ namespace Scramble.Game.Master
 		private ChapterMasterData GetData(string searchOption, object searchObject)
 		{
 			ChapterMasterData chapterMasterData = new ChapterMasterData();
-            foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
+            foreach (var current in this.dictionary)
             {
                 chapterMasterData = (current.Value as ChapterMasterData);
-				bool flag = chapterMasterData.IsMatch(searchOption, searchObject);
-				if (flag)
+				if (chapterMasterData.IsMatch(searchOption, searchObject))
 				{
 					return chapterMasterData;
 				}
@@ -109,21 +106,17 @@ namespace Scramble.Game.Master
 		private ChapterMasterData[] GetDatas(string searchOption, object searchObject)
 		{
 			ChapterMasterData[] array = new ChapterMasterData[0];
-			int num = 0;
-            foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
+			int count = 0;
+            foreach (var current in this.dictionary)
             {
-                bool flag = (current.Value as ChapterMasterData).IsMatch(searchOption, searchObject);
-                bool flag2 = flag;
-                if (flag2)
+                if ((current.Value as ChapterMasterData).IsMatch(searchOption, searchObject))
                 {
-                    bool flag3 = array.Length <= num + 1;
-                    bool flag4 = flag3;
-                    if (flag4)
+                    if (array.Length <= count + 1)
                     {
-                        Array.Resize<ChapterMasterData>(ref array, num + 1);
+                        Array.Resize<ChapterMasterData>(ref array, count + 1);
                     }
-                    array[num] = (current.Value as ChapterMasterData);
-                    num++;
+                    array[count] = (current.Value as ChapterMasterData);
+                    count++;
                 }
             }
 			return array;
