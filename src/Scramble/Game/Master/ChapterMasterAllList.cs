@@ -47,8 +47,7 @@ namespace Scramble.Game.Master
                 case "id":
                 case "area_id":
 				{
-					ChapterMasterAllData[] datas = this.GetDatas(searchOption, searchObject);
-					result = datas;
+					result = this.GetDatas(searchOption, searchObject);
                     return result;
 				}
                 default:
@@ -65,17 +64,16 @@ namespace Scramble.Game.Master
 		public override void Sort(ServerDataPool.eSortType sortType, string sortOption)
 		{
 			List<KeyValuePair<string, AbstractData>> list = new List<KeyValuePair<string, AbstractData>>(this.dictionary);
-			string key;
-			switch (key = sortOption)
+			switch (sortOption)
 			{
 			case "id":
 				if (sortType == ServerDataPool.eSortType.DescendingOrder)
 				{
-					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdDescCompare));
+					list.Sort(this.IdDescCompare);
 				}
 				else
 				{
-					list.Sort(new Comparison<KeyValuePair<string, AbstractData>>(this.IdAsceCompare));
+					list.Sort(this.IdAsceCompare);
 				}
 				break;
 			}
@@ -94,11 +92,10 @@ namespace Scramble.Game.Master
 		private ChapterMasterAllData GetData(string searchOption, object searchObject)
 		{
 			ChapterMasterAllData chapterMasterAllData = new ChapterMasterAllData();
-            foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
+            foreach (var current in this.dictionary)
             {
                 chapterMasterAllData = (current.Value as ChapterMasterAllData);
-				bool flag = chapterMasterAllData.IsMatch(searchOption, searchObject);
-				if (flag)
+				if (chapterMasterAllData.IsMatch(searchOption, searchObject))
 				{
 					return chapterMasterAllData;
 				}
@@ -112,21 +109,17 @@ namespace Scramble.Game.Master
 		private ChapterMasterAllData[] GetDatas(string searchOption, object searchObject)
 		{
 			ChapterMasterAllData[] array = new ChapterMasterAllData[0];
-			int num = 0;
-            foreach (var current in (System.Collections.Generic.IEnumerable<KeyValuePair<string, AbstractData>>)this.dictionary)
+			int count = 0;
+            foreach (var current in this.dictionary)
             {
-                bool flag = (current.Value as ChapterMasterAllData).IsMatch(searchOption, searchObject);
-                bool flag2 = flag;
-                if (flag2)
+                if ((current.Value as ChapterMasterAllData).IsMatch(searchOption, searchObject))
                 {
-                    bool flag3 = array.Length <= num + 1;
-                    bool flag4 = flag3;
-                    if (flag4)
+                    if (array.Length <= count + 1)
                     {
-                        Array.Resize<ChapterMasterAllData>(ref array, num + 1);
+                        Array.Resize<ChapterMasterAllData>(ref array, count + 1);
                     }
-                    array[num] = (current.Value as ChapterMasterAllData);
-                    num++;
+                    array[count] = (current.Value as ChapterMasterAllData);
+                    count++;
                 }
             }
 			return array;
