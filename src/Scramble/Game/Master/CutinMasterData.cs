@@ -39,8 +39,7 @@ namespace Scramble.Game.Master
 		public override bool IsMatch(string searchObject, object obj)
 		{
 			bool result = false;
-			string key;
-			switch (key = searchObject)
+			switch (searchObject)
 			{
 			default:
 				result = false;
