@@ -36,8 +36,7 @@ namespace Scramble.Game.Master
 		public override bool IsMatch(string searchObject, object obj)
 		{
 			bool result = false;
-			string key;
-			switch (key = searchObject)
+			switch (searchObject)
 			{
 			default:
 				result = false;
@@ -91,9 +90,8 @@ namespace Scramble.Game.Master
 		/// </summary>
 		private bool IsInner(int distance)
 		{
-			bool flag = distance < 0;
 			bool result;
-			if (flag)
+			if (distance < 0)
 			{
 				result = (-distance <= this.lower_offset);
 			}
