@@ -96,10 +96,10 @@ public class WebViewPageList : AbstractList
 		{
 			WebViewPageData[] result = new WebViewPageData[1];
 			int index = 0;
-			bool flag = false;
+			bool matched = false;
 			foreach (var item in dictionary) {
 				if ((item.Value as WebViewPageData).IsMatch (searchOption, searchObject)) {
-					flag = true;
+					matched = true;
 					if (result.Length <= index + 1) {
 						System.Array.Resize (ref result, index + 1);
 					}
@@ -108,7 +108,7 @@ public class WebViewPageList : AbstractList
 				}
 			}
 			// A null return means no row matched; any match gives a non-null array.
-			if (!flag) {
+			if (!matched) {
 				return null;
 			}
 			return result;
