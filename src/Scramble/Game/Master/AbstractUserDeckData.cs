@@ -85,16 +85,16 @@ namespace Scramble.Game.Master
 				string text = string.Empty;
 				UserCardData[] cards = GetCardList();
 				
-				bool flag = false;
+				bool hasOtherLordCard = false;
 				foreach(UserCardData data in cards) {
 					CardMasterData mData = data.GetCardMaster();
 					if(mData.lord_id != 0 && mData.lord_id != lord_id) {
-						flag = true;
+						hasOtherLordCard = true;
 					}
 				}
 				
 				// Only one message is produced, however many cards break the rule.
-				if(flag)
+				if(hasOtherLordCard)
 					text += "他ロード専用カードが入っています";
 				
 				return text;
