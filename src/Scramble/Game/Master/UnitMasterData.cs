@@ -540,11 +540,11 @@ namespace Scramble.Game.Master
 				UnitAbilityMasterData ability = serverDataPool.GetList(ServerDataPool.eDataType.UnitAbilityMasterData).Search(array[i].ToString()) as UnitAbilityMasterData;
 				if( ability == null ) continue;// マスタデータが存在しないケース
 
-				bool flag = category == ability.ability_category_enum;
+				bool isSameCategory = category == ability.ability_category_enum;
 				// When a real category is requested, this returns true at the first matching
 				// ability. When NONE is requested, this returns false at the first ability whose
 				// category is not NONE.
-				if( flag == wantCategoryFlag ){ return flag; }
+				if( isSameCategory == wantCategoryFlag ){ return isSameCategory; }
 			}
 			// Reached when nothing decided the result. A real category gives false and NONE gives
 			// true, so a unit with no resolvable abilities counts as having none.
