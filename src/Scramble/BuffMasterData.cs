@@ -66,10 +66,10 @@ namespace Scramble
         /// </summary>
         public int GetHealValue(int unitLevel)
         {
-          FFloat64 num = new FFloat64(this.m_healMin);
+          FFloat64 heal = new FFloat64(this.m_healMin);
           for (int count = unitLevel - 1, index = 0; index < count; ++index)
-            num *= Scramble.Game.Master.UnitMasterData.LEVEL_UP_STATUS_RATE;
-          return num.Round();
+            heal *= Scramble.Game.Master.UnitMasterData.LEVEL_UP_STATUS_RATE;
+          return heal.Round();
         }
 
         public BuffKind GetBuffKind()
