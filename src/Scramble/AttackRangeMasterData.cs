@@ -77,9 +77,9 @@ namespace Scramble
 					// A null record becomes a single 1 by 1 circle with id 0.
 					if (data == null)
 					{
-						AttackRangeMasterData tempMaster01 = new AttackRangeMasterData(0, RangeShapeType.CIRCLE,0,0,1,1, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0);
+						AttackRangeMasterData fallbackMaster = new AttackRangeMasterData(0, RangeShapeType.CIRCLE,0,0,1,1, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0, RangeShapeType.CIRCLE,0,0,0,0);
 						
-						return tempMaster01;
+						return fallbackMaster;
 					}
 					// Shape types are cast from raw ints without checks, so a value the enum does
 					// not name passes through unchanged.
