@@ -160,12 +160,12 @@ namespace Scramble.Game.Master
 		{
 			// Subtraction gives the sign the comparer expects: a larger id on arg2 gives a
 			// positive result, so arg2 sorts first.
-			return (int)(arg2.Value as QuestDetailMasterAllData).id - (arg1.Value as QuestDetailMasterAllData).id;
+			return (arg2.Value as QuestDetailMasterAllData).id - (arg1.Value as QuestDetailMasterAllData).id;
 		}
 		// Id基準の昇順ソート
 		private int IdAsceCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
 		{
-			return (int)(arg1.Value as QuestDetailMasterAllData).id - (arg2.Value as QuestDetailMasterAllData).id;
+			return (arg1.Value as QuestDetailMasterAllData).id - (arg2.Value as QuestDetailMasterAllData).id;
 		}
 	}
 }
