@@ -154,12 +154,12 @@ namespace Scramble.Game.Master
 		private int IdDescCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
 		{
 			// A positive result places arg1 after arg2, which gives descending id order.
-			return (int)(arg2.Value as QuestDetailMasterData).id - (arg1.Value as QuestDetailMasterData).id;
+			return (arg2.Value as QuestDetailMasterData).id - (arg1.Value as QuestDetailMasterData).id;
 		}
 		// Id基準の昇順ソート
 		private int IdAsceCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
 		{
-			return (int)(arg1.Value as QuestDetailMasterData).id - (arg2.Value as QuestDetailMasterData).id;
+			return (arg1.Value as QuestDetailMasterData).id - (arg2.Value as QuestDetailMasterData).id;
 		}
 	}
 }
