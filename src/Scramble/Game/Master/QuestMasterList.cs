@@ -137,12 +137,12 @@ namespace Scramble.Game.Master
 		private int IdDescCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
 		{
 			// Descending order by id.
-			return (int)(arg2.Value as QuestMasterData).id - (arg1.Value as QuestMasterData).id;
+			return (arg2.Value as QuestMasterData).id - (arg1.Value as QuestMasterData).id;
 		}
 		// Id基準の昇順ソート
 		private int IdAsceCompare(KeyValuePair<string, AbstractData> arg1, KeyValuePair<string, AbstractData> arg2)
 		{
-			return (int)(arg1.Value as QuestMasterData).id - (arg2.Value as QuestMasterData).id;
+			return (arg1.Value as QuestMasterData).id - (arg2.Value as QuestMasterData).id;
 		}
 	}
 }
