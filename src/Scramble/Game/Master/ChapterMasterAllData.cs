@@ -111,15 +111,9 @@ namespace Scramble.Game.Master
 		{
 			ServerDataPool instance = ServerDataPool.Instance;
 			QuestMasterAllData[] dataAll = instance.GetList(ServerDataPool.eDataType.QuestMasterAllData).GetDataAll<QuestMasterAllData>();
-			int earlierCount = dataAll.Where((QuestMasterAllData item) => item.chapter_id < this.id).Count<QuestMasterAllData>();
-			int chapterCount = dataAll.Where((QuestMasterAllData item) => item.chapter_id == this.id).Count<QuestMasterAllData>();
-			return string.Concat(new object[]
-			{
-				earlierCount + 1,
-				"～",
-				earlierCount + chapterCount,
-				"話"
-			});
+			int earlierCount = dataAll.Where((QuestMasterAllData item) => item.chapter_id < this.id).Count();
+			int chapterCount = dataAll.Where((QuestMasterAllData item) => item.chapter_id == this.id).Count();
+			return (earlierCount + 1) + "～" + (earlierCount + chapterCount) + "話";
 		}
 
 		public override string PrimaryKey
