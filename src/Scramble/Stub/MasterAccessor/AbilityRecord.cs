@@ -186,7 +186,7 @@ namespace Scramble.Stub.MasterAccessor
 		{
 			// Nine parameters exist; higher indexes return zero, but negative indexes still reach
 			// GetParam.
-			if (index >= 9)
+			if (index >= AbilityMasterData.PARAM_NUM)
 			{
 				return 0.0f;
 			}
@@ -196,7 +196,7 @@ namespace Scramble.Stub.MasterAccessor
 
 		public FFloat64 GetParameterFx(int index)
 		{
-			if (index >= 9)
+			if (index >= AbilityMasterData.PARAM_NUM)
 			{
 				return FFloat64.kZero;
 			}
