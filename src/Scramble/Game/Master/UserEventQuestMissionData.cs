@@ -4,7 +4,6 @@ namespace Scramble.Game.Master
     using System.Collections.Generic;
     using Scramble.Lib.Api;
     using UnityEngine;
-    using Lib.Api;
 
     /// <summary>
 	/// ユーザーイベントクエストミッションデータ
