@@ -190,12 +190,12 @@ namespace Scramble.Lib.MathEngine
                     {
                         var opLeft = exStack.Pop();
                         var opRight = exQueue.Dequeue();
-                        var xxxx = op.Carculate(ParseSub(opLeft), ParseSub(opRight), m_vList);
+                        var opResult = op.Carculate(ParseSub(opLeft), ParseSub(opRight), m_vList);
                         if (m_debug)
                         {
-                            Logger.LogDebugResult("[op.Carculate]: " + opLeft + " " + exStr + " " + opRight + " = " + xxxx);
+                            Logger.LogDebugResult("[op.Carculate]: " + opLeft + " " + exStr + " " + opRight + " = " + opResult);
                         }
-                        exStack.Push(xxxx.ToString());
+                        exStack.Push(opResult.ToString());
                     }
                     else
                     {
