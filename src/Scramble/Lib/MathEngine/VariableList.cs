@@ -9,9 +9,9 @@ namespace Scramble.Lib.MathEngine
         /// <summary>
         /// True is -1 (all bits set), and any nonzero value reads as true.
         /// </summary>
-        public const int TRUE = (int)-1;
+        public const int TRUE = -1;
 
-        public const int FALSE = (int)0;
+        public const int FALSE = 0;
 
         public VariableList()
         {
