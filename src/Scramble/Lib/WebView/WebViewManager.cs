@@ -57,9 +57,9 @@ namespace Scramble.Lib.WebView
 	    private string m_nowShowPageUrl = string.Empty;
 
 		/// <summary>
-		/// isLoading添加
+		/// isLoaded添加
 		/// </summary>
-		private bool m_isLoading = false;
+		private bool m_isLoaded = false;
 
 		/// <summary>
 		/// isLoadError添加
@@ -253,7 +253,7 @@ namespace Scramble.Lib.WebView
 			// ページ表示処理が終わった時に呼ばれるスクリプトを設定する
 			m_webViewObject.EvaluateJS("window.addEventListener('load', function() {   Unity.call('load');   window.addEventListener('click', function() {       Unity.call('clicked');   }, false);}, false);");
 
-			m_isLoading = false;
+			m_isLoaded = false;
 			// Both flags are reset before the load starts so results from an earlier page are not
 			// carried over.
 			m_isLoadError = false;
@@ -286,7 +286,7 @@ namespace Scramble.Lib.WebView
 
 	        // Resumes on the "finished" native callback, the JS "load" message or the 15 s
 	        // timeout; failure only shows up through m_isLoadError.
-	        yield return new WaitUntil(() => m_isLoading);
+	        yield return new WaitUntil(() => m_isLoaded);
 
 
 	        yield return new WaitForSeconds(0.1f);
@@ -295,9 +295,9 @@ namespace Scramble.Lib.WebView
 		private IEnumerator LoadedCallbackTimeout()
 		{
 			yield return new WaitForSeconds(LOAD_TIMEOUT_TIME);
-			if (false == m_isLoading)
+			if (false == m_isLoaded)
 			{
-				m_isLoading = true;
+				m_isLoaded = true;
 				m_isLoadError = true;
 			}
 		}
@@ -326,7 +326,7 @@ namespace Scramble.Lib.WebView
 			{
 				// "finished" marks the end of loading even after "error"; m_isLoadError keeps the
 				// error.
-				m_isLoading = true;
+				m_isLoaded = true;
 			}
 		}
 
@@ -340,7 +340,7 @@ namespace Scramble.Lib.WebView
 			// JSページが開かれた
 			if (str == "load")
 			{
-				m_isLoading = true;
+				m_isLoaded = true;
 			}
 
 
