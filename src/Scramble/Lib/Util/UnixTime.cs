@@ -177,9 +177,9 @@ namespace Scramble.Lib.Util
 		{
 			DateTime datetimeOwner = UnixTime.DateTimeNow;
 			// endUnixTime is in seconds here, unlike the millisecond server values used below.
-			DateTime dateTimeStart = UnixTime.FromUnixTime(endUnixTime); // 終了時間 
+			DateTime dateTimeEnd = UnixTime.FromUnixTime(endUnixTime); // 終了時間 
 
-			TimeSpan spanSecond = dateTimeStart - datetimeOwner;
+			TimeSpan spanSecond = dateTimeEnd - datetimeOwner;
 			if (isEndLine)
 			{
 				if (spanSecond.Days > 0)
@@ -226,10 +226,10 @@ namespace Scramble.Lib.Util
 			DateTime nowDateTime = ServerSyncTimeUtil.ChangeDateTime(nowUtc);
 
 			// ｍｓミリS秒からDateTime化
-			DateTime dateTimeStart = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
+			DateTime dateTimeEnd = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
 
 			// 残り時間を計算
-			TimeSpan spanSecond = dateTimeStart - nowDateTime;
+			TimeSpan spanSecond = dateTimeEnd - nowDateTime;
 			if (isEndLine)
 			{
 				if (spanSecond.Days > 0)
@@ -275,9 +275,9 @@ namespace Scramble.Lib.Util
 		public static bool LeftTimeBool(long endUnixTime)
 		{
 			DateTime datetimeOwner = UnixTime.DateTimeNow;
-			DateTime dateTimeStart = UnixTime.FromUnixTime(endUnixTime);
+			DateTime dateTimeEnd = UnixTime.FromUnixTime(endUnixTime);
 
-			TimeSpan spanSecond = dateTimeStart - datetimeOwner;
+			TimeSpan spanSecond = dateTimeEnd - datetimeOwner;
 			// TotalMinutes keeps fractions, so any positive remaining time, even one second,
 			// counts as not ended.
 			return spanSecond.TotalMinutes <= 0;
@@ -288,9 +288,9 @@ namespace Scramble.Lib.Util
 			ulong nowUtc = ServerSyncTimeUtil.GetNowUtcTime_Server();
 			DateTime datetimeOwner = ServerSyncTimeUtil.ChangeDateTime(nowUtc);
 			// Seconds are scaled to milliseconds before conversion.
-			DateTime dateTimeStart = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
+			DateTime dateTimeEnd = ServerSyncTimeUtil.ChangeDateTime(endUnixTime * 1000);
 
-			TimeSpan spanSecond = dateTimeStart - datetimeOwner;
+			TimeSpan spanSecond = dateTimeEnd - datetimeOwner;
 			return spanSecond.TotalMinutes <= 0;
 		}
 
