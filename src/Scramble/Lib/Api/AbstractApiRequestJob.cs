@@ -62,15 +62,15 @@ public abstract class AbstractApiRequestJob<T>: AbstractHttpJob where T : Abstra
 		try {
 			// Any exception from here through the callbacks, including one thrown inside Execute,
 			// is handled as a bad JSON response.
-			var tmp = JsonUtility.FromJson<CommonResponse<T>> (str);
+			var response = JsonUtility.FromJson<CommonResponse<T>> (str);
             if (this.OnResponseExcuteReady != null)
             {
-                this.OnResponseExcuteReady(tmp.Data);
+                this.OnResponseExcuteReady(response.Data);
             }
-			tmp.Data.Execute();
+			response.Data.Execute();
             if (this.OnResponseExcuteComplete != null)
             {
-                this.OnResponseExcuteComplete(tmp.Data);
+                this.OnResponseExcuteComplete(response.Data);
             }
         }
 		catch (System.Exception) {
@@ -135,7 +135,7 @@ public abstract class AbstractApiRequestJob<T>: AbstractHttpJob where T : Abstra
 
 		WWW hc = (WWW)error;
 
-		CommonResponse<ErrorHnaderResponse> tmp;
+		CommonResponse<ErrorHnaderResponse> response;
 
 		// 不明なエラー
 		try {
@@ -143,11 +143,11 @@ public abstract class AbstractApiRequestJob<T>: AbstractHttpJob where T : Abstra
 			bool isValid;
 			string str = WWWFactory.ParseBytesToString (hc, out isValid);
 
-			tmp = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>> (str);
+			response = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>> (str);
 
 			// Setting false on a non-error response turns it into E30002, so a bad hash still
 			// reaches the default dialog.
-			tmp.isValidHash = isValid;
+			response.isValidHash = isValid;
 		} catch (Exception) {
 			// Json不正なレスポンス
 			if (!m_isSkipOnJsonError) {
@@ -160,31 +160,31 @@ public abstract class AbstractApiRequestJob<T>: AbstractHttpJob where T : Abstra
 
 		// JsonUtility leaves missing string fields null, so a body without message or error_code
 		// falls back to the generic E30000 dialog.
-		if (tmp == null || tmp.Message == null || tmp.ErrorCode == null) {
+		if (response == null || response.Message == null || response.ErrorCode == null) {
 			httpMgr.StartCoroutine (Menu_ErrorDialog.CreateInstance.Setup_Login ("E30000", "サーバとの通信に失敗しました。\n通信環境の良いところで通信を行ってください。"));
 		} else {
-			message = tmp.Message;
-			switch (tmp.ErrorCode) {
+			message = response.Message;
+			switch (response.ErrorCode) {
 			case "E10010":
-				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_ApplicationUpdate(message, tmp.Data));
+				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_ApplicationUpdate(message, response.Data));
 				break;
 			case "E11001":
-				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Maintenance (tmp.Data));
+				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Maintenance (response.Data));
 				break;
 			case "E09999":
-				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Login(tmp.ErrorCode, string.Empty));
+				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Login(response.ErrorCode, string.Empty));
 				break;
 			case "E10003":
-				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Ban(tmp.Data));
+				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Ban(response.Data));
 				break;
 			case "E20101":
-				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_TakeOver(tmp.Data));
+				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_TakeOver(response.Data));
 				break;
 			case "E20402":
 				ScrambleDialogUtil.ShowDialog_CompetitionMaintenance(message);
 				break;
 			default:
-				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Login(tmp.ErrorCode, message));
+				httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Login(response.ErrorCode, message));
 				break;
 			}
 		}
