@@ -44,29 +44,29 @@ namespace Scramble.Game.Api {
 			Apis.m_isNotFoundUser = false ;
 			var hc = (WWW)error;
 
-			CommonResponse<ErrorHnaderResponse> tmp ;
+			CommonResponse<ErrorHnaderResponse> response ;
 
 			// 不明なエラー
 			try {
 				bool isValid ;
 				string str = WWWFactory.ParseBytesToString(hc, out isValid);
-				tmp = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>>(str) ;
-				tmp.isValidHash = isValid ;
+				response = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>>(str) ;
+				response.isValidHash = isValid ;
 			} catch (Exception) {
                 base.OnErrorResponce(error) ;
                 return ;
 			}
 			
-			if (tmp != null && tmp.Message != null && tmp.ErrorCode != null)
+			if (response != null && response.Message != null && response.ErrorCode != null)
             {
                 HttpManager httpMgr = HttpManager.Instance;
-				switch (tmp.ErrorCode){
+				switch (response.ErrorCode){
                     // The player is no longer in a guild: local guild data is cleared and the
                     // request aborted before the login-style dialog is shown.
                     case "E21202":// ギルドに入っていない場合
 						GuildBase.ClearMyGuildAllInfo(true) ;
 						HttpManager.Instance.Abort();
-						httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Login(tmp.ErrorCode, tmp.Message));
+						httpMgr.StartCoroutine(Menu_ErrorDialog.CreateInstance.Setup_Login(response.ErrorCode, response.Message));
                         return;
 				}
 			}
