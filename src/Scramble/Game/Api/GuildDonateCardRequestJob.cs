@@ -42,22 +42,22 @@ namespace Scramble.Game.Api {
 			Apis.m_isNotFoundUser = false ;
 			var hc = (WWW)error;
 			
-			CommonResponse<ErrorHnaderResponse> tmp;
+			CommonResponse<ErrorHnaderResponse> response;
 			
 			// 不明なエラー
 			try {
 				bool isValid;
 				string str = WWWFactory.ParseBytesToString(hc, out isValid);
-				tmp = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>>(str);
-				tmp.isValidHash = isValid;
+				response = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>>(str);
+				response.isValidHash = isValid;
 			} catch (Exception) {
 				base.OnErrorResponce(error);
 				return;
 			}
 			
-			if (tmp != null && tmp.Message != null && tmp.ErrorCode != null) {
+			if (response != null && response.Message != null && response.ErrorCode != null) {
 				HttpManager httpMgr = HttpManager.Instance;
-				switch (tmp.ErrorCode){
+				switch (response.ErrorCode){
 					// Each listed donation refusal shows the server message and aborts, without a
 					// retry or a login dialog.
 					case "E21207":  // 寄付できない時間です
@@ -67,14 +67,14 @@ namespace Scramble.Game.Api {
 					case "E21219":  // 一度に寄付できる素材数超える
 					case "E21218":  // 素材の日付寄付限界数超える
 					case "E21236":  // 寄付できない文言と同じ
-                        ScrambleDialogUtil.Setup_NormalError(tmp.ErrorCode, tmp.Message);
+                        ScrambleDialogUtil.Setup_NormalError(response.ErrorCode, response.Message);
 						HttpManager.Instance.Abort();
 						return;
 
 					// Handled the same way as the group above.
 					case "E21215":  // ギルドを脱退しているため、寄付できない時間がある
 
-						ScrambleDialogUtil.Setup_NormalError(tmp.ErrorCode, tmp.Message);
+						ScrambleDialogUtil.Setup_NormalError(response.ErrorCode, response.Message);
 						HttpManager.Instance.Abort();
 						return;
 				}
