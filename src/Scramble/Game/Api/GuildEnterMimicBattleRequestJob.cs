@@ -38,29 +38,29 @@ namespace Scramble.Game.Api
         {
             var hc = (WWW)error;
 
-			CommonResponse<ErrorHnaderResponse> tmp ;
+			CommonResponse<ErrorHnaderResponse> response ;
 
 			// 不明なエラー
 			try {
 				bool isValid ;
 				string str = WWWFactory.ParseBytesToString(hc, out isValid);
-				tmp = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>>(str) ;
-				tmp.isValidHash = isValid ;
+				response = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>>(str) ;
+				response.isValidHash = isValid ;
 			} catch (Exception) {
                 base.OnErrorResponce(error) ;
                 return ;
 			}
 			
-			if (tmp != null && tmp.Message != null && tmp.ErrorCode != null)
+			if (response != null && response.Message != null && response.ErrorCode != null)
             {
                 HttpManager httpMgr = HttpManager.Instance;
-				switch (tmp.ErrorCode){
+				switch (response.ErrorCode){
                     // Covers being already in the room, joining during a battle, and the guild
                     // award limit; each shows the server message and aborts.
                     case "E21227":  // 擬態の襲撃イベントに入室できない（既に入室している）
                     case "E21229":  // 擬態のバトル中に入室できない
                     case "E21228":  // ギルドの活躍の受賞回数が最大値に達しているため、ギルドバトルができない
-                        ScrambleDialogUtil.Setup_NormalError(tmp.ErrorCode, tmp.Message);
+                        ScrambleDialogUtil.Setup_NormalError(response.ErrorCode, response.Message);
                         HttpManager.Instance.Abort();
                         return;
 				}
