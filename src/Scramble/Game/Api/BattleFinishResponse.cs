@@ -43,10 +43,10 @@ namespace Scramble.Game.Api
 
             // 差分を別途保存する
             // 結果画面で　獲得:999 -> 999999999になることがあるとの報告があり
-            UserData tmpUser = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserData).GetAtIdx(0) as UserData;
+            UserData previousUser = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserData).GetAtIdx(0) as UserData;
             // The gold must be read before the user entry is replaced below; afterwards only the
             // new value remains.
-            var tmpGold = tmpUser.gold;
+            var previousGold = previousUser.gold;
 
 			// ユーザー情報を差し替え
 			serverData.Clear(ServerDataPool.eDataType.UserData);
@@ -54,9 +54,9 @@ namespace Scramble.Game.Api
             
             GoldBonusesData bonusesData = new GoldBonusesData();
             // For example, 1200 gold before and 1500 after gives a gain of 300.
-            bonusesData.gold_count = user.gold - tmpGold;
+            bonusesData.gold_count = user.gold - previousGold;
             // A gain of zero is treated as having reached the gold bonus limit.
-            bonusesData.is_limit_over = user.gold - tmpGold == 0;
+            bonusesData.is_limit_over = user.gold - previousGold == 0;
             // arena_info must be present, or this line throws.
             bonusesData.gold_bonus_count = arena_info.gold_bonus_count;
 			serverData.Clear(ServerDataPool.eDataType.GoldBonusesData);
