@@ -91,32 +91,32 @@ namespace Scramble.Game.Api
             var list = new List<GachaMasterData>( );
             list.AddRange( masters );
 
-			GachaMasterData todo = GachaMasterData.GetWithId( gachaId );
+			GachaMasterData gachaMaster = GachaMasterData.GetWithId( gachaId );
 
-			if (todo == null)
+			if (gachaMaster == null)
 			{
 				return;
 			}
             
 			// The edited entry is removed and added back, so it moves to the end of the stored
 			// list.
-			list.Remove( todo );
+			list.Remove( gachaMaster );
 
 			// Every detail with a matching id gets the counts; none matching leaves the entry
 			// unchanged apart from its new position.
-			for(int i = 0; i < todo.card_gacha_details.Length; i++)
+			for(int i = 0; i < gachaMaster.card_gacha_details.Length; i++)
 			{
-				if( todo.card_gacha_details[i].id != gachaDetailId )
+				if( gachaMaster.card_gacha_details[i].id != gachaDetailId )
 				{
 					continue;
 				}
 
-				todo.card_gacha_details[i].remaining_count = this.remaining_count;
-				todo.card_gacha_details[i].daily_remaining_count = this.daily_remaining_count;
-				todo.card_gacha_details[i].next_daily_limit_reset_at = this.next_daily_limit_reset_at;
+				gachaMaster.card_gacha_details[i].remaining_count = this.remaining_count;
+				gachaMaster.card_gacha_details[i].daily_remaining_count = this.daily_remaining_count;
+				gachaMaster.card_gacha_details[i].next_daily_limit_reset_at = this.next_daily_limit_reset_at;
 			}
 
-            list.Add( todo );
+            list.Add( gachaMaster );
             
             pool.Clear( ServerDataPool.eDataType.GachaData );
 			pool.AddData( ServerDataPool.eDataType.GachaData, list.ToArray() );
@@ -130,12 +130,12 @@ namespace Scramble.Game.Api
 		{
 			UserCardData[] list = UserCardData.GetDataAll();
 
-            var list2 = new List<UserCardData>( );
-            list2.AddRange( list );
+            var cardList = new List<UserCardData>( );
+            cardList.AddRange( list );
                         
 			foreach ( UserCardData newData in user_cards)
 			{
-				UserCardData[] duplicates = list2.Where(delegate(UserCardData item)
+				UserCardData[] duplicates = cardList.Where(delegate(UserCardData item)
 				{
 					return item.card_id==newData.card_id;
 				}).ToArray();
@@ -143,18 +143,18 @@ namespace Scramble.Game.Api
 				// Where never returns null; only the empty check matters here.
 				if(duplicates==null || duplicates.Length == 0)
                 {
-					list2.Add( newData );
+					cardList.Add( newData );
 				}
 				else
 				{
-                    list2.Remove( duplicates[0] );
-                    list2.Add( newData );
+                    cardList.Remove( duplicates[0] );
+                    cardList.Add( newData );
 				}
 			}
 
 			ServerDataPool p = ServerDataPool.Instance;
 			p.Clear(ServerDataPool.eDataType.UserCardData);
-			p.AddData(ServerDataPool.eDataType.UserCardData, list2.ToArray());
+			p.AddData(ServerDataPool.eDataType.UserCardData, cardList.ToArray());
 		}
 
 		/// <summary>
@@ -164,30 +164,30 @@ namespace Scramble.Game.Api
 		{
 			UserMaterialData[] list = UserMaterialData.GetDataAll();
 
-			var list2 = new List<UserMaterialData>( );
-			list2.AddRange( list );
+			var materialList = new List<UserMaterialData>( );
+			materialList.AddRange( list );
 				
 			foreach ( UserMaterialData newData in user_materials)
 			{
-				UserMaterialData[] duplicates = list2.Where(delegate(UserMaterialData item)
+				UserMaterialData[] duplicates = materialList.Where(delegate(UserMaterialData item)
 				{
 					return item.card_id==newData.card_id;
 				}).ToArray();
 				
 				if(duplicates==null || duplicates.Length == 0)
 				{
-					list2.Add( newData );
+					materialList.Add( newData );
 				}
 				else
 				{
-					list2.Remove( duplicates[0] );
-					list2.Add( newData );
+					materialList.Remove( duplicates[0] );
+					materialList.Add( newData );
 				}
 			}
 
 			ServerDataPool p = ServerDataPool.Instance;
 			p.Clear(ServerDataPool.eDataType.UserMaterialData);
-			p.AddData(ServerDataPool.eDataType.UserMaterialData, list2.ToArray());
+			p.AddData(ServerDataPool.eDataType.UserMaterialData, materialList.ToArray());
 		}
 
 		/// <summary>
@@ -203,7 +203,7 @@ namespace Scramble.Game.Api
 			var list = new List<GachaRollData>();
 			foreach (GachaRollData gachaRollData in gacha_results)
 			{
-				var todo = new List<GachaCardData>();
+				var rolledCards = new List<GachaCardData>();
 
 				int defaultIndex = 0;
 
@@ -214,16 +214,16 @@ namespace Scramble.Game.Api
 
 					if (gacha.is_new)
 					{
-						todo.Add(gacha);
+						rolledCards.Add(gacha);
 
 						continue;
 					}
 
 					bool duplication = false;
 
-					foreach (GachaCardData todoData in todo)
+					foreach (GachaCardData rolledCard in rolledCards)
 					{
-						if (todoData.master_id != gacha.master_id)
+						if (rolledCard.master_id != gacha.master_id)
 						{
 							continue;
 						}
@@ -253,10 +253,10 @@ namespace Scramble.Game.Api
 					gacha.prev_limit_exp = preLimitExp;
 					gacha.now_limit_exp = nowLimitExp;
 
-					todo.Add(gacha);
+					rolledCards.Add(gacha);
 				}
 				
-				gachaRollData.result = todo.ToArray();
+				gachaRollData.result = rolledCards.ToArray();
 
 				list.Add(gachaRollData);
 			}
