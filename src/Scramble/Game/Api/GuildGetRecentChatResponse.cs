@@ -86,7 +86,7 @@ namespace Scramble.Game.Api
 				if (this.refresh_info.guild_card_requests != null && this.refresh_info.guild_card_requests.Length > 0)// カード勧請
 				{
 					// endtime expire statusいれかえーの
-					MultiDataList tDonationList = (object)Scramble.Lib.Api.ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GuildDonateInfosData) as MultiDataList;
+					MultiDataList tDonationList = Scramble.Lib.Api.ServerDataPool.Instance.GetList(ServerDataPool.eDataType.GuildDonateInfosData) as MultiDataList;
 					int tDonationLen = tDonationList.GetCount();
 					System.Collections.Generic.Dictionary<string, AbstractData> tDic = tDonationList.GetDataDictionaryRef();
 					// Entries are overwritten by id only when they are already in the donation
@@ -115,7 +115,7 @@ namespace Scramble.Game.Api
 			{
 				// endtime expire statusいれかえーの
 
-				MultiDataList tChatList = (object)Scramble.Lib.Api.ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ChatBoardData) as MultiDataList;
+				MultiDataList tChatList = Scramble.Lib.Api.ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ChatBoardData) as MultiDataList;
 				// There is nothing to expire when the chat pool is missing or empty.
 				if (tChatList != null && tChatList.GetCount() > 0)
 				{
