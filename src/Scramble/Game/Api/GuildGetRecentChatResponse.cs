@@ -132,10 +132,10 @@ namespace Scramble.Game.Api
 						string tStrID = guildBoad.id.ToString();
 						if (tDic.ContainsKey(tStrID))
 						{
-							GuildBoard tech = tDic[tStrID] as GuildBoard;
+							GuildBoard cachedBoard = tDic[tStrID] as GuildBoard;
 							// Clone writes the expiry fields into the cached board in place, so
 							// every existing reference to that board sees the change.
-							tech.Clone(guildBoad);//cloneで期限切れの情報を更新
+							cachedBoard.Clone(guildBoad);//cloneで期限切れの情報を更新
 						}
 					}
 
