@@ -21,9 +21,9 @@ namespace Scramble.Game.Api{
 			
 			HttpManager manager = HttpManager.Instance;
 			
-			bool flg = false;
+			bool isError = false;
 			if( !string.IsNullOrEmpty(www.error) ){
-				flg = true;
+				isError = true;
 			}else{
 				try{
 					bool isValidHash;
@@ -32,12 +32,12 @@ namespace Scramble.Game.Api{
 					CommonResponse<ErrorHnaderResponse> response = JsonUtility.FromJson<CommonResponse<ErrorHnaderResponse>>(WWWFactory.ParseBytesToString(www, out isValidHash));
 					response.isValidHash = isValidHash;
 					if( response.IsError ){
-						flg = true;
+						isError = true;
 					}
 				}catch{
 				}
 			}
-			return flg;
+			return isError;
 		}
 		
 		public override void Timeout(){
