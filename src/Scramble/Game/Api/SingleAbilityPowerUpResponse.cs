@@ -25,12 +25,12 @@ namespace Scramble.Game.Api {
 		public override void Execute() {
 			Scramble.Lib.Api.ServerDataPool serverDataPool = Scramble.Lib.Api.ServerDataPool.Instance;
 			serverDataPool.AddData(Scramble.Lib.Api.ServerDataPool.eDataType.UserData
-				, (Scramble.Game.Master.AbstractData)this.user);
+				, this.user);
 			serverDataPool.AddData(Scramble.Lib.Api.ServerDataPool.eDataType.UserCardData
-				, (Scramble.Game.Master.AbstractData[])this.user_cards);
+				, this.user_cards);
 			// This overload takes no data type, so the pool has to work out the type from the
 			// array itself.
-			serverDataPool.AddData((Scramble.Game.Master.AbstractData[])this.user_single_ability_materials);
+			serverDataPool.AddData(this.user_single_ability_materials);
 		}
 	}
 }
