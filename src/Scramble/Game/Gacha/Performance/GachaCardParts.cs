@@ -201,21 +201,21 @@ namespace Scramble.Game.Gacha.Performance
 				m_effectObjs.Add(obj);
 			}
 
-			UnityEngine.GameObject obj2 = null;
+			UnityEngine.GameObject growEffect = null;
 
 			if(type == CardMasterData.eCardType.ARTIFACT)
-				obj2 = GetAsset("card_grow_r_tw");
+				growEffect = GetAsset("card_grow_r_tw");
 			else if(type == CardMasterData.eCardType.MAGIC)
-				obj2 = GetAsset("card_grow_r_mg");
+				growEffect = GetAsset("card_grow_r_mg");
 			else
-				obj2 = GetAsset("card_grow_r_sv");
+				growEffect = GetAsset("card_grow_r_sv");
 
-			if(obj2 == null)
+			if(growEffect == null)
 				return;
 
-			UGUIUtil.BindTransform(m_afterOpeningAnchor, obj2.transform);
-			m_effectObjs.Add(obj2);
-			m_afterOpeningEffect = obj2;
+			UGUIUtil.BindTransform(m_afterOpeningAnchor, growEffect.transform);
+			m_effectObjs.Add(growEffect);
+			m_afterOpeningEffect = growEffect;
 		}
 
 		void CreateSuperRareEffect(CardMasterData.eCardType type)
@@ -228,29 +228,29 @@ namespace Scramble.Game.Gacha.Performance
 				m_effectObjs.Add(obj);
 			}
 
-			var obj2 = GetAsset("s_flash");
+			var flashEffect = GetAsset("s_flash");
 
-			if(obj2 != null)
+			if(flashEffect != null)
 			{
-				UGUIUtil.BindTransform(m_beforeOpeningAnchor, obj2.transform);
-				m_effectObjs.Add(obj2);
+				UGUIUtil.BindTransform(m_beforeOpeningAnchor, flashEffect.transform);
+				m_effectObjs.Add(flashEffect);
 			}
 
-			UnityEngine.GameObject obj3 = null;
+			UnityEngine.GameObject growEffect = null;
 
 			if(type == CardMasterData.eCardType.ARTIFACT)
-				obj3 = GetAsset("card_grow_s_tw");
+				growEffect = GetAsset("card_grow_s_tw");
 			else if(type == CardMasterData.eCardType.MAGIC)
-				obj3 = GetAsset("card_grow_s_mg");
+				growEffect = GetAsset("card_grow_s_mg");
 			else
-				obj3 = GetAsset("card_grow_s_sv");
+				growEffect = GetAsset("card_grow_s_sv");
 
-			if(obj3 == null)
+			if(growEffect == null)
 				return;
 
-			UGUIUtil.BindTransform(m_afterOpeningAnchor, obj3.transform);
-			m_effectObjs.Add(obj3);
-			m_afterOpeningEffect = obj3;
+			UGUIUtil.BindTransform(m_afterOpeningAnchor, growEffect.transform);
+			m_effectObjs.Add(growEffect);
+			m_afterOpeningEffect = growEffect;
 		}
 
 		void CreateLegendRareEffect(CardMasterData.eCardType type, bool isHide)
@@ -266,32 +266,32 @@ namespace Scramble.Game.Gacha.Performance
 			// Hidden legend cards skip the pre-open flash, so the rarity is not revealed early.
 			if(!isHide)
 			{
-				var obj2 = GetAsset("u_flash");
+				var flashEffect = GetAsset("u_flash");
 
-				if(obj2 != null)
+				if(flashEffect != null)
 				{
-					UGUIUtil.BindTransform(m_beforeOpeningAnchor, obj2.transform);
-					m_effectObjs.Add(obj2);
+					UGUIUtil.BindTransform(m_beforeOpeningAnchor, flashEffect.transform);
+					m_effectObjs.Add(flashEffect);
 				}
 			}
 
-			UnityEngine.GameObject obj3 = null;
+			UnityEngine.GameObject growEffect = null;
 
 			// Any type that is not ARTIFACT or MAGIC falls back to the sv variant, the same as in
 			// the other rarity effects.
 			if(type == CardMasterData.eCardType.ARTIFACT)
-				obj3 = GetAsset("card_grow_u_tw");
+				growEffect = GetAsset("card_grow_u_tw");
 			else if(type == CardMasterData.eCardType.MAGIC)
-				obj3 = GetAsset("card_grow_u_mg");
+				growEffect = GetAsset("card_grow_u_mg");
 			else
-				obj3 = GetAsset("card_grow_u_sv");
+				growEffect = GetAsset("card_grow_u_sv");
 
-			if(obj3 == null)
+			if(growEffect == null)
 				return;
 
-			UGUIUtil.BindTransform(m_afterOpeningAnchor, obj3.transform);
-			m_effectObjs.Add(obj3);
-			m_afterOpeningEffect = obj3;
+			UGUIUtil.BindTransform(m_afterOpeningAnchor, growEffect.transform);
+			m_effectObjs.Add(growEffect);
+			m_afterOpeningEffect = growEffect;
 		}
 
 	    void ActiveEffect()
