@@ -205,10 +205,10 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       UserMaterialData material = ((IEnumerable<UserMaterialData>) list).FirstOrDefault<UserMaterialData>((Func<UserMaterialData, bool>) (item => item.card_id == card.userCardData.card_id && item.type == UserMaterialData.eType.PowerupMaterial));
       CardCompositeTablesMasterDataList cardCompos = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.CardCompositeTablesMasterData) as CardCompositeTablesMasterDataList;
       CardCompositeTablesMasterData nextLevelTable = cardCompos.GetNextLevelTable(card.userCardData);
-      int num1 = material == null ? 0 : material.quantity;
+      int materialQuantity = material == null ? 0 : material.quantity;
       // With no next-level table the medal need is 0, so the material check passes. The level-cap
       // test below still blocks the highlight.
-      int num2 = nextLevelTable == null ? 0 : nextLevelTable.need_medal;
+      int needMedal = nextLevelTable == null ? 0 : nextLevelTable.need_medal;
       var userData = UserData.GetData();
       // At the current upper limit the cap level itself is looked up, so GetData is never asked
       // for the level past the limit.
@@ -217,9 +217,9 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
 
       // The highlight needs all of these: enough material, room below the cap, a popup not opened
       // detail-only, and enough gold.
-      bool flag = num1 >= num2 && card.userCardData.NowUpperLimitLevel > card.userCardData.level && !isDetailOnly && cardAbilityLevelIsEnoughGold;
-      this.m_PowerUpEffect.SetActive(flag);
-      this.m_DescriptionPowerUpButtonText.text = flag ? "強化" : "性能";
+      bool canPowerUp = materialQuantity >= needMedal && card.userCardData.NowUpperLimitLevel > card.userCardData.level && !isDetailOnly && cardAbilityLevelIsEnoughGold;
+      this.m_PowerUpEffect.SetActive(canPowerUp);
+      this.m_DescriptionPowerUpButtonText.text = canPowerUp ? "強化" : "性能";
       // Makes this the last sibling so it draws above the grid cells.
       this.cachedTransform.SetAsLastSibling();
     }
