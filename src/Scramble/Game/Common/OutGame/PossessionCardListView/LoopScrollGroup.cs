@@ -159,27 +159,27 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       Vector3 localPosition = this.scrollRect.InverseTransformPoint(this.cachedRectTransform.position);
       // The row count comes from how far the content has moved inside the viewport. For example, a
       // y of 530 with a 250 cell and a 15 spacing gives row 2.
-      int num1 = (int) ((double) localPosition.y / ((double) this.m_cellSize.y + (double) this.m_spacing.y));
+      int line = (int) ((double) localPosition.y / ((double) this.m_cellSize.y + (double) this.m_spacing.y));
       // Negative rows, such as overscroll above the top, never recycle.
-      if (num1 < 0 || num1 == this.currentLine)
+      if (line < 0 || line == this.currentLine)
         return;
       // Each crossed row moves one row of cells. The topmost cells by world y go to the end when
       // scrolling down, and the bottom ones go before the start when scrolling up.
-      bool flag = num1 - this.currentLine > 0;
-      int num2 = Mathf.Abs(num1 - this.currentLine);
-      this.currentLine = num1;
+      bool isScrollingDown = line - this.currentLine > 0;
+      int crossedLines = Mathf.Abs(line - this.currentLine);
+      this.currentLine = line;
       int x = (int) this.m_maxCount.x;
-      for (int index1 = 0; index1 < num2; ++index1)
+      for (int index1 = 0; index1 < crossedLines; ++index1)
       {
-        if (flag)
+        if (isScrollingDown)
         {
           RectTransform[] array = this.childs.OrderByDescending<RectTransform, float>((Func<RectTransform, float>) (item => item.position.y)).Take<RectTransform>(x).ToArray<RectTransform>();
           int length = array.Length;
           for (int index2 = 0; index2 < length; ++index2)
           {
-            int index3 = this.lastIndex + 1 + index2;
-            this.SetPosition(index3, array[index2]);
-            this.onChangeItem.Invoke(index3, array[index2]);
+            int itemIndex = this.lastIndex + 1 + index2;
+            this.SetPosition(itemIndex, array[index2]);
+            this.onChangeItem.Invoke(itemIndex, array[index2]);
           }
           this.firstIndex += length;
           this.lastIndex += length;
@@ -192,9 +192,9 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
           {
             // Indices below 0 pass through onChangeItem but SetPosition ignores them, leaving the
             // cell where it was.
-            int index3 = this.firstIndex - 1 - index2;
-            this.SetPosition(index3, array[index2]);
-            this.onChangeItem.Invoke(index3, array[index2]);
+            int itemIndex = this.firstIndex - 1 - index2;
+            this.SetPosition(itemIndex, array[index2]);
+            this.onChangeItem.Invoke(itemIndex, array[index2]);
           }
           this.firstIndex -= length;
           this.lastIndex -= length;
@@ -208,15 +208,15 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
         return;
       // Index to grid cell. With maxCount.x of 5, index 12 lands in column 2, row 2; rows grow
       // downward from a top-left pivot.
-      float f = (float) index % this.m_maxCount.x;
-      int num1 = Mathf.FloorToInt((float) index / this.m_maxCount.x);
+      float column = (float) index % this.m_maxCount.x;
+      int row = Mathf.FloorToInt((float) index / this.m_maxCount.x);
       item.sizeDelta = this.m_cellSize;
       item.pivot = Vector2.up;
       item.anchorMax = Vector2.up;
       item.anchorMin = Vector2.up;
-      float num2 = f * (this.m_cellSize.x + this.m_spacing.x);
-      float num3 = (float) num1 * -(this.m_cellSize.y + this.m_spacing.y);
-      item.anchoredPosition = new Vector2(num2, num3);
+      float posX = column * (this.m_cellSize.x + this.m_spacing.x);
+      float posY = (float) row * -(this.m_cellSize.y + this.m_spacing.y);
+      item.anchoredPosition = new Vector2(posX, posY);
     }
 
     /// <summary>
