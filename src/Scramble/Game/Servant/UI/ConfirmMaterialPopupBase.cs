@@ -229,24 +229,24 @@ namespace Scramble.Game.Servant.UI
 				targetLevel = this.m_MaxLevel;
 			}
 			UserData data = UserData.GetData();
-			int num;
+			int currentMaterialCount;
 			if (isUseSoul)
 			{
-				num = ((userMaterialData != null) ? userMaterialData.quantity : 0);
+				currentMaterialCount = ((userMaterialData != null) ? userMaterialData.quantity : 0);
 				this.needMaterialCount = this.GetNeedMaterialCalc(nowLevel, targetLevel, (int)card.rarity);
-				this.m_MaterialParameter.Setup(Parts_ExchangeParameter.UseItemType.Soul, num, this.needMaterialCount, card.card_id);
+				this.m_MaterialParameter.Setup(Parts_ExchangeParameter.UseItemType.Soul, currentMaterialCount, this.needMaterialCount, card.card_id);
 			}
 			else
 			{
-				num = data.ether;
+				currentMaterialCount = data.ether;
 				this.needMaterialCount = this.GetNeedEtherCalc(nowLevel, targetLevel, (int)card.rarity);
-				this.m_MaterialParameter.Setup(Parts_ExchangeParameter.UseItemType.Ether, num, this.needMaterialCount, 0);
+				this.m_MaterialParameter.Setup(Parts_ExchangeParameter.UseItemType.Ether, currentMaterialCount, this.needMaterialCount, 0);
 			}
 			this.needGoldCount = this.GetNeedGoldCalc(nowLevel, targetLevel, (int)card.rarity);
 			this.m_GoldParameter.Setup(Parts_ExchangeParameter.UseItemType.Gold, data.gold, this.needGoldCount, 0);
 			this.GetExp = this.GetExpGetCalc(nowLevel, targetLevel, (int)card.rarity);
 			this.m_GetExpText.text = this.GetExp.ToString();
-			this.CheckCanPowerUp(nowLevel, targetLevel, num, isUseSoul);
+			this.CheckCanPowerUp(nowLevel, targetLevel, currentMaterialCount, isUseSoul);
 			this.m_TargetLevel = targetLevel;
 			this.m_TargetLevelText.text = targetLevel.ToString();
 			this.CheckLevelControllButton(this.m_TargetLevel);
@@ -254,7 +254,7 @@ namespace Scramble.Game.Servant.UI
 			this.m_RaycastBlockerObj.SetActive(false);
 			base.Open(false);
 			// Example: 30 needed, 12 owned returns 18.
-			return this.needMaterialCount - num;
+			return this.needMaterialCount - currentMaterialCount;
 		}
 
 		/// <summary>
@@ -262,12 +262,12 @@ namespace Scramble.Game.Servant.UI
 		/// </summary>
 		public virtual int Setup(UserCardData card, bool isUseSoul)
 		{
-			int num = card.level + 1;
+			int targetLevel = card.level + 1;
 			if (card.level >= card.NowUpperLimitLevel)
 			{
-				num = card.level;
+				targetLevel = card.level;
 			}
-			return this.Setup(card, card.level, num, isUseSoul);
+			return this.Setup(card, card.level, targetLevel, isUseSoul);
 		}
 
 		/// <summary>
@@ -321,24 +321,24 @@ namespace Scramble.Game.Servant.UI
 		protected void CheckCanPowerUp(int nowLevel, int targetLevel, int currentMaterialCount, bool isSoul)
 		{
 			UserData data = UserData.GetData();
-			bool flag = this.needMaterialCount <= currentMaterialCount;
-			bool flag2 = this.needGoldCount <= data.gold;
-			bool flag3 = !this.m_nowUserCardData.IsUpperLimitLevel;
-			this.m_executeButton.IsActiveButton = (flag && flag2 && flag3);
+			bool hasEnoughMaterial = this.needMaterialCount <= currentMaterialCount;
+			bool hasEnoughGold = this.needGoldCount <= data.gold;
+			bool isBelowUpperLimit = !this.m_nowUserCardData.IsUpperLimitLevel;
+			this.m_executeButton.IsActiveButton = (hasEnoughMaterial && hasEnoughGold && isBelowUpperLimit);
 			this.m_EtherCaution = false;
-			if (!flag3)
+			if (!isBelowUpperLimit)
 			{
 				this.m_CannotMessage = "レベル上限です";
 			}
-			else if (!flag || !flag2)
+			else if (!hasEnoughMaterial || !hasEnoughGold)
 			{
-				if (!flag)
+				if (!hasEnoughMaterial)
 				{
 					this.m_CannotMessage = "素材が足りません";
 				}
 				else
 				{
-					if (!flag2)
+					if (!hasEnoughGold)
 					{
 						this.m_CannotMessage = "ゴールドが足りません";
 					}
