@@ -90,7 +90,7 @@ namespace Scramble.Game.Servant.UI
 			CardMasterData master = CardMasterData.GetMaster(UltimateSpellMasterData.GetMaster(lordMasterData.ultimate_spell_id).card_id);
 			UserLordMaterialsData dataWithLordID = UserLordMaterialsData.GetDataWithLordID(lordId);
 			LordPowerUpTableMasterData lordPowerUpTableMasterData = LordPowerUpTableMasterData.GetDataAtLevelAndLord(lordMasterData.id, userLoadData.level + 1);
-			bool flag = true;
+			bool hasNextLevel = true;
 			// No table row for the next level means the leader is at the maximum level. The
 			// current-level row is reused with zero costs so the display shows nothing to pay.
 			if (lordPowerUpTableMasterData == null)
@@ -99,7 +99,7 @@ namespace Scramble.Game.Servant.UI
 				// This writes into the row object returned by the master lookup.
 				lordPowerUpTableMasterData.pay_gold = 0;
 				lordPowerUpTableMasterData.need_memo = 0;
-				flag = false;
+				hasNextLevel = false;
 			}
 			this.m_ParameterView.SetParameter(master, userLoadData.level, true);
 			this.m_CommonItemIconPrefab.SetupIconLordPowerUp(10000, 0);
@@ -108,27 +108,26 @@ namespace Scramble.Game.Servant.UI
 			this.m_OnlyItemIconPrefab.QuantityRender = false;
 			this.m_CommonItemName.text = this.m_CommonItemIconPrefab.ItemName;
 			this.m_OnlyItemName.text = this.m_OnlyItemIconPrefab.ItemName;
-			int num = (dataWithLordID != null) ? dataWithLordID.quantity : 0;
+			int onlyHaveCount = (dataWithLordID != null) ? dataWithLordID.quantity : 0;
 			int need_memo = lordPowerUpTableMasterData.need_memo;
 			// Own items used = min(need, owned). Example: need 10, own 4 gives 4 own and 6 common.
-			int num2 = Mathf.Clamp(need_memo, 0, num);
+			int onlyUseCount = Mathf.Clamp(need_memo, 0, onlyHaveCount);
 			UserLordMaterialsData commonMaterialData = UserLordMaterialsData.GetCommonMaterialData();
-			int num3 = (commonMaterialData != null) ? commonMaterialData.quantity : 0;
-			int num4 = Mathf.Clamp(need_memo - num, 0, need_memo);
-			int num5 = num4;
-			this.m_CommonItemHaveNum.text = num3.ToString("#,0");
-			this.m_CommonItemUseNum.text = num5.ToString("#,0");
-			this.m_OnlyItemHaveNum.text = num.ToString("#,0");
-			this.m_OnlyItemUseNum.text = num2.ToString("#,0");
+			int commonHaveCount = (commonMaterialData != null) ? commonMaterialData.quantity : 0;
+			int commonUseCount = Mathf.Clamp(need_memo - onlyHaveCount, 0, need_memo);
+			this.m_CommonItemHaveNum.text = commonHaveCount.ToString("#,0");
+			this.m_CommonItemUseNum.text = commonUseCount.ToString("#,0");
+			this.m_OnlyItemHaveNum.text = onlyHaveCount.ToString("#,0");
+			this.m_OnlyItemUseNum.text = onlyUseCount.ToString("#,0");
 			this.m_ItemCostNum.text = need_memo.ToString("#,0");
 			UserData data = UserData.GetData();
 			int pay_gold = lordPowerUpTableMasterData.pay_gold;
 			this.m_GoldParameter.Setup(Parts_ExchangeParameter.UseItemType.Gold, data.gold, pay_gold, 0);
 			// Affordable when own plus common items cover the need, even though the common use
 			// shown is not capped by the common stock.
-			bool flag2 = need_memo - (num + num3) <= 0;
-			bool flag3 = pay_gold <= data.gold;
-			this.m_PowerUpButton.IsActiveButton = (flag2 && flag3 && flag);
+			bool hasEnoughMaterial = need_memo - (onlyHaveCount + commonHaveCount) <= 0;
+			bool hasEnoughGold = pay_gold <= data.gold;
+			this.m_PowerUpButton.IsActiveButton = (hasEnoughMaterial && hasEnoughGold && hasNextLevel);
 			this.m_LordBackGroundImage.sprite = (AssetManager.Instance.GetSingleAsset("enhance_load_plate_" + lordMasterData.model_asset, typeof(Sprite)) as Sprite);
 			this.m_CloseCallBack = closeCallBack;
 			// Listeners are added on every Setup call, so calling it repeatedly stacks handlers.
@@ -143,15 +142,15 @@ namespace Scramble.Game.Servant.UI
 			string cannotMessage = string.Empty;
 			// Gold shortage takes priority over material shortage, which takes priority over max
 			// level.
-			if (!flag3)
+			if (!hasEnoughGold)
 			{
 				cannotMessage = this.m_EnoughGoldMessage;
 			}
-			else if (!flag2)
+			else if (!hasEnoughMaterial)
 			{
 				cannotMessage = this.m_EnoughMaterialMessage;
 			}
-			else if (!flag)
+			else if (!hasNextLevel)
 			{
 				cannotMessage = this.m_EnoughLevelMaxMessage;
 			}
