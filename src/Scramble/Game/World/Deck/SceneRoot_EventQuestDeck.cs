@@ -79,26 +79,25 @@ public class SceneRoot_EventQuestDeck : AbstractSceneRootDeck
 				new QuestDetailDataText.Value(this.m_eventQuestData.name)
 			};
 			// A tip id of 0 is stored as -1, which QuestData takes to mean no tip.
-			int num = this.m_eventQuestDetailData.tip_id;
-			num = ((num != 0) ? num : -1);
+			int tipId = this.m_eventQuestDetailData.tip_id;
+			tipId = ((tipId != 0) ? tipId : -1);
 			// Event quests never require a specific leader; only sub quests take fixed_lord_id
 			// from their cluster.
 			int fixedLordId = -1;
-			this.m_questData = new AbstractSceneRootDeck.QuestData(values, fixedLordId, num);
+			this.m_questData = new AbstractSceneRootDeck.QuestData(values, fixedLordId, tipId);
 		}
 		else
 		{
-			object obj = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.SubQuestClusterData).Search(this.m_subQuestData.event_quest_cluster_id.ToString());
-			SubQuestClusterData subQuestClusterData = obj as SubQuestClusterData;
-			QuestDetailDataText.Value[] values2 = new QuestDetailDataText.Value[]
+			SubQuestClusterData subQuestClusterData = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.SubQuestClusterData).Search(this.m_subQuestData.event_quest_cluster_id.ToString()) as SubQuestClusterData;
+			QuestDetailDataText.Value[] values = new QuestDetailDataText.Value[]
 			{
 				new QuestDetailDataText.Value("サブクエスト"),
 				new QuestDetailDataText.Value(subQuestClusterData.name),
 				new QuestDetailDataText.Value(this.m_subQuestData.name)
 			};
-			int num2 = this.m_subQuestDetailData.tip_id;
-			num2 = ((num2 != 0) ? num2 : -1);
-			this.m_questData = new AbstractSceneRootDeck.QuestData(values2, subQuestClusterData.fixed_lord_id, num2);
+			int tipId = this.m_subQuestDetailData.tip_id;
+			tipId = ((tipId != 0) ? tipId : -1);
+			this.m_questData = new AbstractSceneRootDeck.QuestData(values, subQuestClusterData.fixed_lord_id, tipId);
 		}
 		base.OnInit();
 	}
