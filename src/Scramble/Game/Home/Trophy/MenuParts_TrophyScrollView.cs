@@ -32,9 +32,9 @@ namespace Scramble.Game.Home.Trophy
             this.m_isEnableBtn = isEnable;
             // The button state is stored as well so that rows bound later in Reload receive it
             // too.
-            foreach (UnityEngine.GameObject obj2 in this.listItem)
+            foreach (UnityEngine.GameObject item in this.listItem)
             {
-                obj2.GetComponent<MenuParts_Trophy>().isEnableBtn = isEnable;
+                item.GetComponent<MenuParts_Trophy>().isEnableBtn = isEnable;
             }
             this.list_skip_Object[0].GetComponent<MenuParts_TrophyDailyProgress>().isEnableBtn = isEnable;
         }
@@ -45,24 +45,24 @@ namespace Scramble.Game.Home.Trophy
         /// </summary>
         private void SetHeaderSize(bool isDispRemainingTime, bool isDaily)
         {
-            int num = 0;
+            int headerSize = 0;
             if (isDispRemainingTime && isDaily)
             {
-                num = -180;
+                headerSize = -180;
             }
             else if (isDispRemainingTime && !isDaily)
             {
-                num = -305;
+                headerSize = -305;
             }
             else if (!isDispRemainingTime && isDaily)
             {
-                num = -175;
+                headerSize = -175;
             }
             else
             {
-                num = -355;
+                headerSize = -355;
             }
-            this.listHeaderSize = num;
+            this.listHeaderSize = headerSize;
         }
 
         public void SetRemainingTime(long closeAt)
