@@ -89,10 +89,10 @@ public class SceneRoot_QuestDeck : AbstractSceneRootDeck
 			new QuestDetailDataText.Value(this.m_lastSelectQuestData.order_text),
 			new QuestDetailDataText.Value(this.m_lastSelectQuestData.name)
 		};
-		int num = this.m_lastSelectQuestDetailData.tip_id;
-		num = ((num != 0) ? num : -1);
+		int tipId = this.m_lastSelectQuestDetailData.tip_id;
+		tipId = ((tipId != 0) ? tipId : -1);
 		int fixedLordId = -1;
-		this.m_questData = new AbstractSceneRootDeck.QuestData(values, fixedLordId, num);
+		this.m_questData = new AbstractSceneRootDeck.QuestData(values, fixedLordId, tipId);
 		base.OnInit();
 	}
 
