@@ -110,12 +110,12 @@ namespace Scramble.Game.Servant.UI
 				UnitCardParameterData item = array[i];
 				// Values are compared at two decimals, scaled by 100 and floored, so sub-0.01
 				// differences count as unchanged and are not shown.
-				int num = Mathf.FloorToInt(item.GetParameterFloat(level + 1, 25) * 100f);
-				int num2 = Mathf.FloorToInt(item.GetParameterFloat(level, 25) * 100f);
-				if (num2 != num)
+				int nextValue = Mathf.FloorToInt(item.GetParameterFloat(level + 1, 25) * 100f);
+				int nowValue = Mathf.FloorToInt(item.GetParameterFloat(level, 25) * 100f);
+				if (nowValue != nextValue)
 				{
-					float diff = (float)(num - num2) / 100f;
-					this.m_effectsParams[count].Setup(item.title, (float)num2 / 100f, diff, item.is_float_calc);
+					float diff = (float)(nextValue - nowValue) / 100f;
+					this.m_effectsParams[count].Setup(item.title, (float)nowValue / 100f, diff, item.is_float_calc);
 					count++;
 					// Stops once every effect slot is filled; any further changed stats are
 					// dropped.
