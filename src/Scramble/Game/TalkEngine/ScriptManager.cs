@@ -20,14 +20,14 @@ namespace Scramble.Game.TalkEngine {
         public void SetData(ScriptDataList list) {
             // Commands the factory cannot build are dropped, so indices refer to the filtered
             // array.
-            List<AbstractCommand> list2 = new List<AbstractCommand>();
+            List<AbstractCommand> commands = new List<AbstractCommand>();
             foreach (ScriptData item in list.list) {
                 AbstractCommand com = CommandFactory.GetCommand(item);
                 if (com != null) {
-                    list2.Add(com);
+                    commands.Add(com);
                 }
             }
-            m_commandList = list2.ToArray();
+            m_commandList = commands.ToArray();
             
             // labelを登録
             m_labelList = new Dictionary<string, int>();
