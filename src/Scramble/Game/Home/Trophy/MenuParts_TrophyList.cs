@@ -70,10 +70,10 @@ namespace Scramble.Game.Home.Trophy
             this.m_listLength = maxList;
             // If the scene already has enough rows, nothing is instantiated, and m_allList may
             // hold more rows than maxList.
-            int num2 = maxList - this.m_baseList.Length;
-            if (num2 > 0)
+            int addCount = maxList - this.m_baseList.Length;
+            if (addCount > 0)
             {
-                for (int i = 0; i < num2; i++)
+                for (int i = 0; i < addCount; i++)
                 {
                     GameObject item = UnityEngine.Object.Instantiate<GameObject>(this.m_list);
                     UGUIUtil.BindTransform(this.m_anchor, item.transform);
