@@ -61,16 +61,16 @@ namespace Scramble.Game.Home.Trophy
             // A required_count_disp of zero gives a non-finite gauge value rather than an
             // exception.
             this.m_gauge.value = ((float) count) / ((float) required_count_disp);
-            RewardMasterData data2 = RewardMasterData.GetMaster(data.reward_id);
-            int num3 = data2.quantity;
-            this.m_rewardCountText.text = num3.ToString();
+            RewardMasterData rewardData = RewardMasterData.GetMaster(data.reward_id);
+            int rewardCount = rewardData.quantity;
+            this.m_rewardCountText.text = rewardCount.ToString();
             this.m_completeObj.SetActive(data.isClear);
             if (data.isClear)
             {
                 // The completion text shows the required count, e.g. a requirement of 5 gives the
                 // format filled with 5.
                 this.m_completeText.text = string.Format(this.m_completeStr, required_count_disp);
-                this.m_completeRewardCountText.text = num3.ToString();
+                this.m_completeRewardCountText.text = rewardCount.ToString();
             }
         }
 
