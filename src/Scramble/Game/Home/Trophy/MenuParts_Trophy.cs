@@ -74,8 +74,8 @@ namespace Scramble.Game.Home.Trophy
             this.m_rewardCount[index].text = this.rewardData.quantity.ToString();
             // Progress text is capped at the requirement, e.g. count 7 of 5 shows "5/5", while the
             // gauge below still divides the raw count.
-            int num2 = (this.userData.required_count_disp < this.userData.count) ? this.userData.required_count_disp : this.userData.count;
-            this.m_achievement[index].text = num2 + "/" + this.userData.required_count_disp;
+            int achievedCount = (this.userData.required_count_disp < this.userData.count) ? this.userData.required_count_disp : this.userData.count;
+            this.m_achievement[index].text = achievedCount + "/" + this.userData.required_count_disp;
             // A required_count_disp of zero makes this float division yield infinity or NaN rather
             // than throwing.
             this.m_gauge.value = ((float) this.userData.count) / ((float) this.userData.required_count_disp);
