@@ -178,8 +178,8 @@ namespace Scramble.Game.Home.StoryView {
 		private bool GetIsClear(EventQuestMasterData data){
 			var evQuestDetailDatas = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.EventQuestDetailMasterData).SearchAll ("id", data.event_quest_detail_id.ToString ()) as EventQuestDetailMasterData[];
 
-			foreach (var data2 in evQuestDetailDatas) {
-				var detaielDatas	= 	ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserEventQuestDetailData).SearchAll ("event_quest_id", data2.id) as UserEventQuestDetailData[];
+			foreach (var evQuestDetailData in evQuestDetailDatas) {
+				var detaielDatas	= 	ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserEventQuestDetailData).SearchAll ("event_quest_id", evQuestDetailData.id) as UserEventQuestDetailData[];
 
 				foreach (var detaiel in detaielDatas) {
 					if (detaiel == null) {
