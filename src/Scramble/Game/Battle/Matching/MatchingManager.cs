@@ -178,11 +178,11 @@ namespace Scramble.Game.Battle.Matching {
 			// Waits for the room to exist before its properties are read, because the setup
 			// callback can fire before PhotonNetwork.room is set.
 			this.StartCoroutine(this.GetRoom( (info) => {
-				object obj = null;
-				info.CustomProperties.TryGetValue("RoomId", out obj);
-				object obj2 = null;
-				info.CustomProperties.TryGetValue("Rule", out obj2);
-				this.onReadyRoom.Invoke((string)obj, (obj2 != null) ? ((eRule)obj2) : eRule.None );
+				object roomId = null;
+				info.CustomProperties.TryGetValue("RoomId", out roomId);
+				object rule = null;
+				info.CustomProperties.TryGetValue("Rule", out rule);
+				this.onReadyRoom.Invoke((string)roomId, (rule != null) ? ((eRule)rule) : eRule.None );
 				// Milliseconds since startup. GameStart subtracts this to report the matching
 				// duration, for example 12000 - 4500 = 7500 ms.
 				this.m_startMatchingTime = (int)(UnityEngine.Time.realtimeSinceStartup*1000);
