@@ -242,7 +242,7 @@ namespace Scramble.Game.World.Common
 					// Matching is done against the old snapshot only, so Hard rows added to
 					// several quests of the same chapter in one fetch are each recorded for the
 					// same chapter and difficulty.
-					var items = oldStoryQuestDetailDatas.Where(item2 => item2.quest_id == item.id).ToArray().Where(item3 => item3.difficulty == newDetailData.difficulty);
+					var items = oldStoryQuestDetailDatas.Where(oldDetail => oldDetail.quest_id == item.id).ToArray().Where(oldDetail => oldDetail.difficulty == newDetailData.difficulty);
 					if(items != null && items.Count() != 0){
 						isOpened = true;
 						break;
