@@ -34,17 +34,17 @@ namespace Scramble.Game.SortieReady.Top
 			base.Setup(sceneArg);
 
 			//モードの遷移
-			object tempObject;
-			if (sceneArg.TryGetValue("mode", out tempObject))
+			object modeValue;
+			if (sceneArg.TryGetValue("mode", out modeValue))
 			{
-				m_battleMode = (int)tempObject;
+				m_battleMode = (int)modeValue;
 			}
 
 			//マスタの渡し込み
-			object tempObject1;
-			if (sceneArg.TryGetValue("battleMasterData", out tempObject1))
+			object masterValue;
+			if (sceneArg.TryGetValue("battleMasterData", out masterValue))
 			{
-				m_data = (EventBattleData)tempObject1;
+				m_data = (EventBattleData)masterValue;
 			}
 
 			StartCoroutine(SetupQuestInfo());
