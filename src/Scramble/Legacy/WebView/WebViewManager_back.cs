@@ -131,8 +131,7 @@ namespace Scramble.Legacy.WebView
                     _instance = (WebViewManager_back)FindObjectOfType(typeof(WebViewManager_back));
                     if( _instance == null )
                     {
-                        Exception exception = new Exception( "WebViewManagerオブジェクトがシーン中に存在しません" );
-                        throw exception;
+                        throw new Exception( "WebViewManagerオブジェクトがシーン中に存在しません" );
                     }
                 }
                 return _instance;
