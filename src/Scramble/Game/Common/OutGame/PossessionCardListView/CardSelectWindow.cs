@@ -74,7 +74,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     {
       get
       {
-        if (this.m_cachedGameObject == (UnityEngine.Object) null)
+        if (this.m_cachedGameObject == null)
           this.m_cachedGameObject = this.gameObject;
         return this.m_cachedGameObject;
       }
@@ -84,7 +84,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     {
       get
       {
-        if (this.m_cachedTransform == (UnityEngine.Object) null)
+        if (this.m_cachedTransform == null)
           this.m_cachedTransform = this.transform;
         return this.m_cachedTransform;
       }
@@ -94,7 +94,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     {
       get
       {
-        if (this.m_cachedRectTransform == (UnityEngine.Object) null)
+        if (this.m_cachedRectTransform == null)
           this.m_cachedRectTransform = this.GetComponent<RectTransform>();
         return this.m_cachedRectTransform;
       }
@@ -126,14 +126,14 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     private void Update()
     {
       // If the inspector reference is empty, this falls back to the first child named "bg".
-      if ((UnityEngine.Object) this.m_blackMask == (UnityEngine.Object) null)
+      if (this.m_blackMask == null)
       {
         Transform child = this.transform.Find("bg");
-        if ((UnityEngine.Object) child != (UnityEngine.Object) null)
+        if (child != null)
           this.m_blackMask = child.GetComponent<RectTransform>();
       }
       // Nothing happens until Open has supplied the plate's scroll rect.
-      if (!((UnityEngine.Object) this.m_blackMask != (UnityEngine.Object) null) || !((UnityEngine.Object) this.m_possessionPlateScrollRect != (UnityEngine.Object) null))
+      if (this.m_blackMask == null || this.m_possessionPlateScrollRect == null)
         return;
       // Moves the mask against the scroll content and this window's own offset so it stays fixed
       // while the content scrolls. For example, content y 300 and window y -120 give a mask y of
@@ -202,7 +202,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       var materialList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserMaterialData);
       var list = materialList.GetDataAll<UserMaterialData>();
       // Only this card's power-up material counts. With no entry the quantity is treated as 0.
-      UserMaterialData material = ((IEnumerable<UserMaterialData>) list).FirstOrDefault<UserMaterialData>((Func<UserMaterialData, bool>) (item => item.card_id == card.userCardData.card_id && item.type == UserMaterialData.eType.PowerupMaterial));
+      UserMaterialData material = list.FirstOrDefault<UserMaterialData>(item => item.card_id == card.userCardData.card_id && item.type == UserMaterialData.eType.PowerupMaterial);
       CardCompositeTablesMasterDataList cardCompos = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.CardCompositeTablesMasterData) as CardCompositeTablesMasterDataList;
       CardCompositeTablesMasterData nextLevelTable = cardCompos.GetNextLevelTable(card.userCardData);
       int materialQuantity = material == null ? 0 : material.quantity;
@@ -247,15 +247,15 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
 
     public void SetSelectButtonText(string buttonTextStr)
     {
-      if (!((UnityEngine.Object) this.m_selectButton != (UnityEngine.Object) null))
+      if (this.m_selectButton == null)
         return;
       // Expects a child named "Text" holding a Text component and does nothing if either is
       // absent.
-      Transform textTransform = ((Component) this.m_selectButton).transform.Find("Text");
-      if ((UnityEngine.Object) textTransform == (UnityEngine.Object) null)
+      Transform textTransform = this.m_selectButton.transform.Find("Text");
+      if (textTransform == null)
         return;
-      Text component = ((Component) textTransform).GetComponent<Text>();
-      if (!((UnityEngine.Object) component != (UnityEngine.Object) null))
+      Text component = textTransform.GetComponent<Text>();
+      if (component == null)
         return;
       component.text = buttonTextStr;
     }
