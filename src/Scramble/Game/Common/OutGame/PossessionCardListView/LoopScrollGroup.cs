@@ -98,7 +98,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     {
       get
       {
-        if (this.m_cachedGameObject == (UnityEngine.Object) null)
+        if (this.m_cachedGameObject == null)
           this.m_cachedGameObject = this.gameObject;
         return this.m_cachedGameObject;
       }
@@ -108,7 +108,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     {
       get
       {
-        if (this.m_cachedRectTransform == (UnityEngine.Object) null)
+        if (this.m_cachedRectTransform == null)
           this.m_cachedRectTransform = this.GetComponent<RectTransform>();
         return this.m_cachedRectTransform;
       }
@@ -154,7 +154,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
 
     private void Update()
     {
-      if ((UnityEngine.Object) this.m_scrollRect == (UnityEngine.Object) null || !this.isInitialized)
+      if (this.m_scrollRect == null || !this.isInitialized)
         return;
       Vector3 localPosition = this.scrollRect.InverseTransformPoint(this.cachedRectTransform.position);
       // The row count comes from how far the content has moved inside the viewport. For example, a
@@ -173,7 +173,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       {
         if (isScrollingDown)
         {
-          RectTransform[] array = this.childs.OrderByDescending<RectTransform, float>((Func<RectTransform, float>) (item => item.position.y)).Take<RectTransform>(x).ToArray<RectTransform>();
+          RectTransform[] array = this.childs.OrderByDescending<RectTransform, float>(item => item.position.y).Take<RectTransform>(x).ToArray<RectTransform>();
           int length = array.Length;
           for (int index2 = 0; index2 < length; ++index2)
           {
@@ -186,7 +186,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
         }
         else
         {
-          RectTransform[] array = this.childs.OrderBy<RectTransform, float>((Func<RectTransform, float>) (item => item.position.y)).ThenByDescending<RectTransform, float>((Func<RectTransform, float>) (item => item.position.x)).Take<RectTransform>(x).ToArray<RectTransform>();
+          RectTransform[] array = this.childs.OrderBy<RectTransform, float>(item => item.position.y).ThenByDescending<RectTransform, float>(item => item.position.x).Take<RectTransform>(x).ToArray<RectTransform>();
           int length = array.Length;
           for (int index2 = 0; index2 < length; ++index2)
           {
