@@ -53,7 +53,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     {
       get
       {
-        if ((UnityEngine.Object) this.m_cachedGameObject == (UnityEngine.Object) null)
+        if (this.m_cachedGameObject == null)
           this.m_cachedGameObject = this.gameObject;
         return this.m_cachedGameObject;
       }
@@ -63,7 +63,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     {
       get
       {
-        if ((UnityEngine.Object) this.m_cachedTransform == (UnityEngine.Object) null)
+        if (this.m_cachedTransform == null)
           this.m_cachedTransform = this.transform;
         return this.m_cachedTransform;
       }
@@ -83,9 +83,9 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
     {
       // Uses UnityEngine.Object's bool conversion, so a popup that was already destroyed is
       // skipped.
-      if (!((UnityEngine.Object) this.m_detailStatus))
+      if (!this.m_detailStatus)
         return;
-      UnityEngine.Object.DestroyImmediate((UnityEngine.Object) ((Component) this.m_detailStatus).gameObject);
+      UnityEngine.Object.DestroyImmediate(this.m_detailStatus.gameObject);
     }
 
     /// <summary>
@@ -117,7 +117,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       UserCardData[] userCardAll = list.GetUserCardAll();
       // Cards are excluded when they are contained in the deck's card list, compared with
       // UserCardData equality.
-      return ((System.Collections.Generic.IEnumerable<UserCardData>) userCardAll).Where<UserCardData>((Func<UserCardData, bool>) (item => !((System.Collections.Generic.IEnumerable<UserCardData>) deckCards).Contains<UserCardData>(item))).ToArray<UserCardData>();
+      return userCardAll.Where<UserCardData>(item => !deckCards.Contains<UserCardData>(item)).ToArray<UserCardData>();
     }
 
     public void Init(UserCardData[] viewCards = null, bool useCacheCard = true)
