@@ -129,7 +129,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       // Setting initializeStop before Start lets a caller delay creating cells. Update does
       // nothing until isInitialized is set.
       while (this.initializeStop)
-        yield return (object) null;
+        yield return null;
       int num=0;
       while (num < this.m_firstInstanceItemCount)
       {
@@ -144,7 +144,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
         // In interval mode one cell is spawned per frame, so initialisation takes as many frames
         // as there are cells.
         if (this.enableIntervalInitializeMode)
-          yield return (object) null;
+          yield return null;
         ++num;
       }
       this.firstIndex = 0;
@@ -208,14 +208,14 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
         return;
       // Index to grid cell. With maxCount.x of 5, index 12 lands in column 2, row 2; rows grow
       // downward from a top-left pivot.
-      float column = (float) index % this.m_maxCount.x;
-      int row = Mathf.FloorToInt((float) index / this.m_maxCount.x);
+      float column = index % this.m_maxCount.x;
+      int row = Mathf.FloorToInt(index / this.m_maxCount.x);
       item.sizeDelta = this.m_cellSize;
       item.pivot = Vector2.up;
       item.anchorMax = Vector2.up;
       item.anchorMin = Vector2.up;
       float posX = column * (this.m_cellSize.x + this.m_spacing.x);
-      float posY = (float) row * -(this.m_cellSize.y + this.m_spacing.y);
+      float posY = row * -(this.m_cellSize.y + this.m_spacing.y);
       item.anchoredPosition = new Vector2(posX, posY);
     }
 
