@@ -129,8 +129,8 @@ public class Menu_EventQuest : MonoBehaviour
 			{
 				yield break;
 			}
-			Animator animator2 = this.m_objs[j].GetComponent<MenuParts_EventQuest>().animator;
-			animator2.speed = 1f;
+			Animator animator = this.m_objs[j].GetComponent<MenuParts_EventQuest>().animator;
+			animator.speed = 1f;
 		}
 		WorldMask.Instance.SetActive(false);
 		yield break;
