@@ -148,11 +148,11 @@ namespace Scramble.Game.Common
 
 			yield return ResourceFileList.instance.DownloadAll();
 			string finishedText = ResourceFileList.instance.downloadTasks == 0 ? m_noneDownloadText : m_finishedDownloadText;
-			Menu_CommonDialog commonDlg2 = Menu_CommonDialog.CreateInstance;
-			commonDlg2.SetNoAsFirstSibling();
-			commonDlg2.Setup_Return(finishedText, (AbstractDialog a) =>
+			Menu_CommonDialog finishedDlg = Menu_CommonDialog.CreateInstance;
+			finishedDlg.SetNoAsFirstSibling();
+			finishedDlg.Setup_Return(finishedText, (AbstractDialog a) =>
 			{
-				commonDlg2.CloseSelf();
+				finishedDlg.CloseSelf();
 			}, TextAnchor.MiddleCenter, string.Empty);
 		}
 
