@@ -187,17 +187,17 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       this.m_card.card.image.color = Color.white;
       this.m_card.card.frameImage.color = Color.white;
       CardMasterData cardMasterData = card.cardMasterData;
-      UnitCardParameterData masterFromDetailIdAnd1 = UnitCardParameterData.GetMasterFromDetailIDAndInGameIndex(cardMasterData.id, 1);
-      UnitCardParameterData masterFromDetailIdAnd2 = UnitCardParameterData.GetMasterFromDetailIDAndInGameIndex(cardMasterData.id, 2);
-      UnitCardParameterData masterFromDetailIdAnd3 = UnitCardParameterData.GetMasterFromDetailIDAndInGameIndex(cardMasterData.id, 3);
+      UnitCardParameterData param1 = UnitCardParameterData.GetMasterFromDetailIDAndInGameIndex(cardMasterData.id, 1);
+      UnitCardParameterData param2 = UnitCardParameterData.GetMasterFromDetailIDAndInGameIndex(cardMasterData.id, 2);
+      UnitCardParameterData param3 = UnitCardParameterData.GetMasterFromDetailIDAndInGameIndex(cardMasterData.id, 3);
       // Missing parameter rows are blanked rather than hidden. This keeps stale text from a
       // previously opened card from showing.
-      this.m_paramaterNames[0].text = masterFromDetailIdAnd1 == null ? string.Empty : masterFromDetailIdAnd1.title;
-      this.m_parameterValues[0].text = masterFromDetailIdAnd1 == null ? string.Empty : masterFromDetailIdAnd1.GetParameter(card.userCardData.level, 25);
-      this.m_paramaterNames[1].text = masterFromDetailIdAnd2 == null ? string.Empty : masterFromDetailIdAnd2.title;
-      this.m_parameterValues[1].text = masterFromDetailIdAnd2 == null ? string.Empty : masterFromDetailIdAnd2.GetParameter(card.userCardData.level, 25);
-      this.m_paramaterNames[2].text = masterFromDetailIdAnd3 == null ? string.Empty : masterFromDetailIdAnd3.title;
-      this.m_parameterValues[2].text = masterFromDetailIdAnd3 == null ? string.Empty : masterFromDetailIdAnd3.GetParameter(card.userCardData.level, 25);
+      this.m_paramaterNames[0].text = param1 == null ? string.Empty : param1.title;
+      this.m_parameterValues[0].text = param1 == null ? string.Empty : param1.GetParameter(card.userCardData.level, 25);
+      this.m_paramaterNames[1].text = param2 == null ? string.Empty : param2.title;
+      this.m_parameterValues[1].text = param2 == null ? string.Empty : param2.GetParameter(card.userCardData.level, 25);
+      this.m_paramaterNames[2].text = param3 == null ? string.Empty : param3.title;
+      this.m_parameterValues[2].text = param3 == null ? string.Empty : param3.GetParameter(card.userCardData.level, 25);
 
       var materialList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.UserMaterialData);
       var list = materialList.GetDataAll<UserMaterialData>();
