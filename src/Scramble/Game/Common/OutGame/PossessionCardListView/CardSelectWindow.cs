@@ -168,10 +168,10 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       this.SetVisible(true);
       // The window is placed over the tapped card, and posOffset is added in world space.
       this.m_cachedTransform.position = card.cachedRectTransform.position + this.posOffset;
-      float num = this.transform.parent.GetComponentInParent<RectTransform>().sizeDelta.x / 2f;
+      float halfParentWidth = this.transform.parent.GetComponentInParent<RectTransform>().sizeDelta.x / 2f;
       // When the window sits in the right half of its parent, the left layout is used so the panel
       // opens toward the centre. For example, a parent width of 1080 gives a threshold x of 540.
-      if ((double) num < (double) this.cachedRectTransform.anchoredPosition.x)
+      if (halfParentWidth < this.cachedRectTransform.anchoredPosition.x)
       {
         this.m_bg.SetParent(this.m_leftLayout.bgAnchor, false);
         this.m_info.SetParent(this.m_leftLayout.infoAnchor, false);
