@@ -16,10 +16,10 @@ namespace Scramble.Game.SortieReady.Top
 		public void Setup(EventBattleData battleData, UserColiseumData userColiseumData)
 		{
 			int win_limit = battleData.win_limit;
-			int num = (userColiseumData != null) ? userColiseumData.win_count : 0;
+			int winCount = (userColiseumData != null) ? userColiseumData.win_count : 0;
 			this.SetScale(win_limit);
-			this.m_gauge.fillAmount = ((float)num / (float)win_limit);
-			this.m_progressText.text = string.Format(this.m_progressStr, num, win_limit);
+			this.m_gauge.fillAmount = ((float)winCount / (float)win_limit);
+			this.m_progressText.text = string.Format(this.m_progressStr, winCount, win_limit);
 		}
 
 		/// <summary>
