@@ -25,14 +25,14 @@ namespace Scramble.Game.SelectDeck
 		{
 			m_deckCount = staticDeckData.Length;
 			m_staticdeckData = staticDeckData;
-			int num = 0;
+			int index = 0;
 			// Background slots beyond the deck count are hidden, so with 3 decks and 5 slots only
 			// the first 3 show.
 			foreach (var gameObject in m_selectBgIcons)
 			{
-				gameObject.SetActive((num < m_deckCount));
+				gameObject.SetActive((index < m_deckCount));
 
-				num++;
+				index++;
 			}
 
 			ChangeSelectIcon(activeIndex);
