@@ -423,8 +423,8 @@ namespace Scramble.Game.Home.Trophy
                     continue;
                 }
 
-                int num = datas.Where(item => item.is_new == true).Count();
-                if (num > 0)
+                int newCount = datas.Where(item => item.is_new == true).Count();
+                if (newCount > 0)
                 {
                     categorys.Add(openCategory);
                 }
