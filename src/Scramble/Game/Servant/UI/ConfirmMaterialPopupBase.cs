@@ -107,10 +107,10 @@ namespace Scramble.Game.Servant.UI
 				// The 10 extra seconds push a limit that lands exactly on a day boundary into the
 				// next whole day before Days truncates. Example: 86390 + 10 = 86400 seconds shows
 				// 1 day.
-				int num = ConstantMasterData.GetInt("next_ether_powerup_second");
-				num += 10;
+				int lockSeconds = ConstantMasterData.GetInt("next_ether_powerup_second");
+				lockSeconds += 10;
 				DateTime now = Scramble.Lib.Util.UnixTime.DateTimeNow;
-				now = now.AddSeconds((double)num);
+				now = now.AddSeconds(lockSeconds);
 				TimeSpan timeSpan = now - Scramble.Lib.Util.UnixTime.DateTimeNow;
 				int days = timeSpan.Days;
 				ScrambleDialogUtil.ShowCommonDialog_Confirm("プレイヤーレベル制限", "このレベルアップ操作を実行すると<color=#FFE400>" + days + "日後</color>まで、\nエーテルでのプレイヤーレベルを超える\n使い魔のレベルアップは行えなくなります。\n\nよろしいですか。", "はい", delegate(GameObject obj)
