@@ -83,9 +83,9 @@ namespace Scramble.Game.Common.IconList
 
             // スクロール
             m_iconScroll.Setup(m_pages, (pos) => StartCoroutine(LoadAllPage(pos)), SetNowPage, LoadPageCallback);
-            // Page numbers start at 1 to match MIN_PAGE; the counter text is set here because
+            // Page numbers start at MIN_PAGE; the counter text is set here because
             // SetNowPage only runs after a scroll.
-            m_nowPage = 1;
+            m_nowPage = MIN_PAGE;
             m_nowPageText.text = m_nowPage.ToString();
         }
         public void Reload()
