@@ -350,8 +350,7 @@ namespace Scramble.Game.Servant.UI
 				// past, or a single step. That case sets the confirmation caution; anything
 				// further is blocked.
 				int level = data.level;
-				bool isEtherPowerUpOK = data.isEtherPowerUpOK;
-				if (isEtherPowerUpOK)
+				if (data.isEtherPowerUpOK)
 				{
 					if (level < targetLevel)
 					{
