@@ -164,7 +164,7 @@ namespace Scramble.Game.Result
                 workExp = (int)Mathf.Lerp(minExp, maxExp, t);
                 if (m_nowExp < workExp)
                 {
-                    workExp = (int)m_nowExp;
+                    workExp = m_nowExp;
                 }
 
                 m_getExpText.text = (workExp - m_prevExp).ToString();
