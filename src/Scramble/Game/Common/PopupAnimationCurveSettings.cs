@@ -164,12 +164,12 @@ namespace Scramble.Game.Common
 		/// </summary>
 		AnimationCurve GetDurationSettingAnimationCurve(AnimationCurve curve, float duration)
 		{
-			AnimationCurve tmpCurve = new AnimationCurve();
+			AnimationCurve scaledCurve = new AnimationCurve();
 			foreach (var key in curve.keys)
 			{
-				tmpCurve.AddKey(key.time * duration, key.value);
+				scaledCurve.AddKey(key.time * duration, key.value);
 			}
-			return tmpCurve;
+			return scaledCurve;
 		}
 
 		string GetPropertyName(TweenCurveData.TweenType type)
