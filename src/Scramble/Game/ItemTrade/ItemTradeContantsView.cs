@@ -177,10 +177,10 @@ namespace Scramble.Game.ItemTrade
             GetAllObj(gameObject, ref objList);
             foreach (var obj in objList)
             { 
-                var tmpScrImage = obj.GetComponent<ScrambleImage>();
-                if (tmpScrImage != null)
+                var scrambleImage = obj.GetComponent<ScrambleImage>();
+                if (scrambleImage != null)
                 {
-                    tmpScrImage.grayscaleMode = true;
+                    scrambleImage.grayscaleMode = true;
                     continue;
                 }
 
