@@ -142,7 +142,7 @@ namespace Scramble.Game.Servant.UI
 
         private void SetDescribe()
         {
-            var tempBuilder = new System.Text.StringBuilder();
+            var describeBuilder = new System.Text.StringBuilder();
                 
             var firstReference = m_fromParameters.FirstOrDefault();
 
@@ -155,17 +155,17 @@ namespace Scramble.Game.Servant.UI
                 if (firstReference != item)
                 {
                     // 道具評と道具の間に挿入する
-                    tempBuilder.Append("と");
+                    describeBuilder.Append("と");
                 }
                 
                 var parameterColor = ColorUtility.ToHtmlStringRGB(item.possessionPlate.spriteData.textColor);
-                tempBuilder.Append(item.data.GetCategolyName());
+                describeBuilder.Append(item.data.GetCategolyName());
             }
             
             var targetColor = ColorUtility.ToHtmlStringRGB(m_toParamater.spriteData.textColor);
-            tempBuilder.Append("を使って\n").Append(targetMaterial.GetUniqueName()).Append("を作成します。");
+            describeBuilder.Append("を使って\n").Append(targetMaterial.GetUniqueName()).Append("を作成します。");
             
-            m_describeText.text = tempBuilder.ToString();
+            m_describeText.text = describeBuilder.ToString();
         }
 
         public void Init()
