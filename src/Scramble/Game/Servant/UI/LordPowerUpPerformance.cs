@@ -104,10 +104,9 @@ namespace Scramble.Game.Servant.UI
 			int count = 0;
 			int paramCount = cardParamData.Length;
 			int level = nowLevel;
-			UnitCardParameterData[] array = cardParamData;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < cardParamData.Length; i++)
 			{
-				UnitCardParameterData item = array[i];
+				UnitCardParameterData item = cardParamData[i];
 				// Values are compared at two decimals, scaled by 100 and floored, so sub-0.01
 				// differences count as unchanged and are not shown.
 				int nextValue = Mathf.FloorToInt(item.GetParameterFloat(level + 1, 25) * 100f);
