@@ -168,7 +168,7 @@ namespace Scramble.Game.Battle.Matching {
 			// Mirrors the flow state into the FSM every frame so PlayMaker transitions can branch
 			// on it.
 			FsmEnum fsmEnum = this.m_fsm.FsmVariables.GetFsmEnum("MatchingState");
-			fsmEnum.Value = (Enum)this.m_photonMatchingFlow.state;
+			fsmEnum.Value = this.m_photonMatchingFlow.state;
 		}
 
 		//=============================================================================
