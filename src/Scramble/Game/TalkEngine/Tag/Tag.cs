@@ -107,19 +107,19 @@ namespace Scramble.Game.TalkEngine.Tag {
     }
     public class MouthTag : AbstractTag {
         public const string TAG_NAME = "mouth";
-        private bool m_flag;
+        private bool m_isMouthMove;
         protected override void SetData(string[] data) {
             if (data.Length == 1) {
                 // 引数なしは有効の意味とする
-                m_flag = true;
+                m_isMouthMove = true;
             }
             else {
-                m_flag = BoolConst.ToBool(data[1]);
+                m_isMouthMove = BoolConst.ToBool(data[1]);
             }
         }
         public override string Execute(DisplayManager disp) {
             // 口パク状態を設定
-            disp.window.message.ChangeMouthMove(m_flag);
+            disp.window.message.ChangeMouthMove(m_isMouthMove);
             return string.Empty;
         }
     }
