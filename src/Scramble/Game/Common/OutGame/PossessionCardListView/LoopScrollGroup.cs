@@ -168,12 +168,12 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       bool isScrollingDown = line - this.currentLine > 0;
       int crossedLines = Mathf.Abs(line - this.currentLine);
       this.currentLine = line;
-      int x = (int) this.m_maxCount.x;
+      int columnCount = (int) this.m_maxCount.x;
       for (int index1 = 0; index1 < crossedLines; ++index1)
       {
         if (isScrollingDown)
         {
-          RectTransform[] array = this.childs.OrderByDescending<RectTransform, float>(item => item.position.y).Take<RectTransform>(x).ToArray<RectTransform>();
+          RectTransform[] array = this.childs.OrderByDescending<RectTransform, float>(item => item.position.y).Take<RectTransform>(columnCount).ToArray<RectTransform>();
           int length = array.Length;
           for (int index2 = 0; index2 < length; ++index2)
           {
@@ -186,7 +186,7 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
         }
         else
         {
-          RectTransform[] array = this.childs.OrderBy<RectTransform, float>(item => item.position.y).ThenByDescending<RectTransform, float>(item => item.position.x).Take<RectTransform>(x).ToArray<RectTransform>();
+          RectTransform[] array = this.childs.OrderBy<RectTransform, float>(item => item.position.y).ThenByDescending<RectTransform, float>(item => item.position.x).Take<RectTransform>(columnCount).ToArray<RectTransform>();
           int length = array.Length;
           for (int index2 = 0; index2 < length; ++index2)
           {
