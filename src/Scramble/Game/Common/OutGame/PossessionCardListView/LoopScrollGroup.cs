@@ -169,32 +169,32 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       int crossedLines = Mathf.Abs(line - this.currentLine);
       this.currentLine = line;
       int columnCount = (int) this.m_maxCount.x;
-      for (int index1 = 0; index1 < crossedLines; ++index1)
+      for (int step = 0; step < crossedLines; ++step)
       {
         if (isScrollingDown)
         {
-          RectTransform[] array = this.childs.OrderByDescending<RectTransform, float>(item => item.position.y).Take<RectTransform>(columnCount).ToArray<RectTransform>();
-          int length = array.Length;
-          for (int index2 = 0; index2 < length; ++index2)
+          RectTransform[] rowCells = this.childs.OrderByDescending<RectTransform, float>(item => item.position.y).Take<RectTransform>(columnCount).ToArray<RectTransform>();
+          int length = rowCells.Length;
+          for (int cell = 0; cell < length; ++cell)
           {
-            int itemIndex = this.lastIndex + 1 + index2;
-            this.SetPosition(itemIndex, array[index2]);
-            this.onChangeItem.Invoke(itemIndex, array[index2]);
+            int itemIndex = this.lastIndex + 1 + cell;
+            this.SetPosition(itemIndex, rowCells[cell]);
+            this.onChangeItem.Invoke(itemIndex, rowCells[cell]);
           }
           this.firstIndex += length;
           this.lastIndex += length;
         }
         else
         {
-          RectTransform[] array = this.childs.OrderBy<RectTransform, float>(item => item.position.y).ThenByDescending<RectTransform, float>(item => item.position.x).Take<RectTransform>(columnCount).ToArray<RectTransform>();
-          int length = array.Length;
-          for (int index2 = 0; index2 < length; ++index2)
+          RectTransform[] rowCells = this.childs.OrderBy<RectTransform, float>(item => item.position.y).ThenByDescending<RectTransform, float>(item => item.position.x).Take<RectTransform>(columnCount).ToArray<RectTransform>();
+          int length = rowCells.Length;
+          for (int cell = 0; cell < length; ++cell)
           {
             // Indices below 0 pass through onChangeItem but SetPosition ignores them, leaving the
             // cell where it was.
-            int itemIndex = this.firstIndex - 1 - index2;
-            this.SetPosition(itemIndex, array[index2]);
-            this.onChangeItem.Invoke(itemIndex, array[index2]);
+            int itemIndex = this.firstIndex - 1 - cell;
+            this.SetPosition(itemIndex, rowCells[cell]);
+            this.onChangeItem.Invoke(itemIndex, rowCells[cell]);
           }
           this.firstIndex -= length;
           this.lastIndex -= length;
@@ -231,12 +231,12 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       this.currentLine = _lineIndex;
       this.firstIndex = _lineIndex * (int) this.m_maxCount.x;
       this.lastIndex = this.firstIndex + this.m_firstInstanceItemCount - 1;
-      int index1 = 0;
-      for (int index2 = this.firstIndex; index2 < this.lastIndex + 1; ++index2)
+      int childIndex = 0;
+      for (int itemIndex = this.firstIndex; itemIndex < this.lastIndex + 1; ++itemIndex)
       {
-        this.SetPosition(index2, this.childs[index1]);
-        this.onChangeItem.Invoke(index2, this.childs[index1]);
-        ++index1;
+        this.SetPosition(itemIndex, this.childs[childIndex]);
+        this.onChangeItem.Invoke(itemIndex, this.childs[childIndex]);
+        ++childIndex;
       }
     }
 
