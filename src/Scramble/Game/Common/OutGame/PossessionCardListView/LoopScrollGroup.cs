@@ -130,22 +130,22 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
       // nothing until isInitialized is set.
       while (this.initializeStop)
         yield return null;
-      int num=0;
-      while (num < this.m_firstInstanceItemCount)
+      int itemIndex=0;
+      while (itemIndex < this.m_firstInstanceItemCount)
       {
         RectTransform rectTransform = UnityEngine.Object.Instantiate<RectTransform>(this.m_instanceObject, this.cachedRectTransform, false);
         rectTransform.sizeDelta = this.m_cellSize;
         rectTransform.pivot = Vector2.up;
         rectTransform.anchorMax = Vector2.up;
         rectTransform.anchorMin = Vector2.up;
-        this.SetPosition(num, rectTransform);
+        this.SetPosition(itemIndex, rectTransform);
         this.childs.Add(rectTransform);
-        this.onChangeItem.Invoke(num, rectTransform);
+        this.onChangeItem.Invoke(itemIndex, rectTransform);
         // In interval mode one cell is spawned per frame, so initialisation takes as many frames
         // as there are cells.
         if (this.enableIntervalInitializeMode)
           yield return null;
-        ++num;
+        ++itemIndex;
       }
       this.firstIndex = 0;
       this.lastIndex = this.m_firstInstanceItemCount - 1;
