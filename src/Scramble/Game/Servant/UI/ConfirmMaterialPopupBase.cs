@@ -276,42 +276,42 @@ namespace Scramble.Game.Servant.UI
 		/// </summary>
 		protected int GetNeedGoldCalc(int nowLevel, int targetLevel, int rarity)
 		{
-			int num = 0;
+			int total = 0;
 			for (int i = nowLevel + 1; i <= targetLevel; i++)
 			{
-				num += CardCompositeTablesMasterData.GetData(i, rarity).pay_gold;
+				total += CardCompositeTablesMasterData.GetData(i, rarity).pay_gold;
 			}
-			return num;
+			return total;
 		}
 
 		protected int GetNeedMaterialCalc(int nowLevel, int targetLevel, int rarity)
 		{
-			int num = 0;
+			int total = 0;
 			for (int i = nowLevel + 1; i <= targetLevel; i++)
 			{
-				num += CardCompositeTablesMasterData.GetData(i, rarity).need_medal;
+				total += CardCompositeTablesMasterData.GetData(i, rarity).need_medal;
 			}
-			return num;
+			return total;
 		}
 
 		protected int GetNeedEtherCalc(int nowLevel, int targetLevel, int rarity)
 		{
-			int num = 0;
+			int total = 0;
 			for (int i = nowLevel + 1; i <= targetLevel; i++)
 			{
-				num += CardCompositeTablesMasterData.GetData(i, rarity).need_ether;
+				total += CardCompositeTablesMasterData.GetData(i, rarity).need_ether;
 			}
-			return num;
+			return total;
 		}
 
 		protected int GetExpGetCalc(int nowLevel, int targetLevel, int rarity)
 		{
-			int num = 0;
+			int total = 0;
 			for (int i = nowLevel + 1; i <= targetLevel; i++)
 			{
-				num += CardCompositeTablesMasterData.GetData(i, rarity).gain_exp;
+				total += CardCompositeTablesMasterData.GetData(i, rarity).gain_exp;
 			}
-			return num;
+			return total;
 		}
 
 		/// <summary>
