@@ -1,4 +1,4 @@
-// Stands in for Unity's engine core: UnityEngine.Application (the paths are the io part's, in its own file).
+// Stands in for Unity's engine core: UnityEngine.Application (the paths are in Application.Paths.cs).
 namespace UnityEngine
 {
 	public enum RuntimePlatform
