@@ -423,28 +423,28 @@ namespace Scramble.InGame.Model
 		/// </summary>
 		private void RegistryPoolBuffs(Unit owner, InGameController controller)
 		{
-			bool flag = false;
+			bool blockDebuffs = false;
 			foreach (UnitBuff.BuffData current in this.m_buffPool)
 			{
 				if (current.invalidDebuff)
 				{
-					flag = true;
+					blockDebuffs = true;
 					break;
 				}
 			}
 			// Immunity already on the unit also blocks new debuffs, not just immunity arriving in
 			// this same batch.
-			flag |= this.HasInvalidDebuff();
+			blockDebuffs |= this.HasInvalidDebuff();
 			foreach (UnitBuff.BuffData current2 in this.m_buffPool)
 			{
-				if (flag && current2.buffKind == BuffKind.DEBUFF)
+				if (blockDebuffs && current2.buffKind == BuffKind.DEBUFF)
 				{
 					continue;
 				}
 				UnitBuff.Buff buff = new UnitBuff.Buff(current2);
 				this.AddBuff(buff, owner, controller);
 			}
-			if (flag)
+			if (blockDebuffs)
 			{
 				for (int i = this.m_buffs.Count - 1; i >= 0; i--)
 				{
@@ -523,7 +523,7 @@ namespace Scramble.InGame.Model
 				text += "\n";
 				InGameDebugLog.PutLog(text);
 			}
-			bool flag = false;
+			bool isReplaced = false;
 			if (buff.buffData.id != 0)
 			{
 				for (int i = this.m_buffs.Count - 1; i >= 0; i--)
@@ -531,7 +531,7 @@ namespace Scramble.InGame.Model
 					if (this.m_buffs[i].buffData.id == buff.buffData.id)
 					{
 						this.m_buffs.Remove(this.m_buffs[i]);
-						flag = true;
+						isReplaced = true;
 					}
 				}
 			}
@@ -556,7 +556,7 @@ namespace Scramble.InGame.Model
 					owner.unitHelth.FullHpDirect(owner);
 				}
 			}
-			if (flag)
+			if (isReplaced)
 			{
 				return;
 			}
