@@ -202,51 +202,51 @@ namespace Scramble.InGame.Model
 				this.m_buffKind = buffRecord.GetBuffKind();
 				this.m_ownerType = ownerSide;
 				this.m_contents = new List<UnitBuff.BuffContentData>();
-				// The attack ratio and heal value come back as raw numbers and are wrapped here.
+				// The attack quantity and heal value come back as raw numbers and are wrapped here.
 				// The other ratios already come back as FFloat64.
-				FFloat64 right = new FFloat64(buffRecord.GetAttackRaito());
-				if (right != FFloat64.kOne)
+				FFloat64 quantity = new FFloat64(buffRecord.GetAttackRaito());
+				if (quantity != FFloat64.kOne)
 				{
 					BuffTargetStatus type = BuffTargetStatus.ATTACK_POWER;
-					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, right, BuffCalcOperator.INTEGRATION);
+					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, quantity, BuffCalcOperator.INTEGRATION);
 					this.m_contents.Add(item);
 				}
-				right = buffRecord.GetDestructionRaitoFx();
-				if (right != FFloat64.kOne)
+				quantity = buffRecord.GetDestructionRaitoFx();
+				if (quantity != FFloat64.kOne)
 				{
 					BuffTargetStatus type = BuffTargetStatus.BREAK_POWER;
-					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, right, BuffCalcOperator.INTEGRATION);
+					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, quantity, BuffCalcOperator.INTEGRATION);
 					this.m_contents.Add(item);
 				}
-				right = buffRecord.GetAttackSpeedRaitoFx();
-				if (right != FFloat64.kOne)
+				quantity = buffRecord.GetAttackSpeedRaitoFx();
+				if (quantity != FFloat64.kOne)
 				{
 					BuffTargetStatus type = BuffTargetStatus.ATTACK_SPEED;
-					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, right, BuffCalcOperator.INTEGRATION);
+					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, quantity, BuffCalcOperator.INTEGRATION);
 					this.m_contents.Add(item);
 				}
-				right = buffRecord.GetSpeedRaitoFx();
-				if (right != FFloat64.kOne)
+				quantity = buffRecord.GetSpeedRaitoFx();
+				if (quantity != FFloat64.kOne)
 				{
 					BuffTargetStatus type = BuffTargetStatus.MOVE_SPEED;
-					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, right, BuffCalcOperator.INTEGRATION);
+					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, quantity, BuffCalcOperator.INTEGRATION);
 					this.m_contents.Add(item);
 				}
-				right = new FFloat64(buffRecord.GetHealValue());
-				if (right != FFloat64.kZero)
+				quantity = new FFloat64(buffRecord.GetHealValue());
+				if (quantity != FFloat64.kZero)
 				{
 					BuffTargetStatus type = BuffTargetStatus.HEAL;
-					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, right, BuffCalcOperator.ADDITION);
+					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, quantity, BuffCalcOperator.ADDITION);
 					this.m_contents.Add(item);
 					// Marks the buff as regen so that UpdateHeal runs and AddBuff sets the REGEN
 					// loop effect bit.
 					this.m_healBuff = true;
 				}
-				right = buffRecord.GetDamageCutRatioFx();
-				if (right != FFloat64.kZero)
+				quantity = buffRecord.GetDamageCutRatioFx();
+				if (quantity != FFloat64.kZero)
 				{
 					BuffTargetStatus type = BuffTargetStatus.DAMAGE_CUT;
-					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, right, BuffCalcOperator.INTEGRATION);
+					UnitBuff.BuffContentData item = new UnitBuff.BuffContentData(type, quantity, BuffCalcOperator.INTEGRATION);
 					this.m_contents.Add(item);
 				}
 			}
@@ -670,22 +670,22 @@ namespace Scramble.InGame.Model
 		/// </summary>
 		public FFloat64 GetBuffQuantity(BuffTargetStatus buffType, BuffCalcOperator calcOperator, bool skipNoEffect = false)
 		{
-			FFloat64 left = default(FFloat64);
-			FFloat64 fFloat = default(FFloat64);
-			FFloat64 fFloat2 = default(FFloat64);
-			FFloat64 fFloat3 = default(FFloat64);
+			FFloat64 result = default(FFloat64);
+			FFloat64 buffPart = default(FFloat64);
+			FFloat64 debuffPart = default(FFloat64);
+			FFloat64 specialPart = default(FFloat64);
 			if (calcOperator == BuffCalcOperator.INTEGRATION)
 			{
-				left = 1;
-				fFloat = 1;
-				fFloat2 = 1;
-				fFloat3 = 1;
+				result = 1;
+				buffPart = 1;
+				debuffPart = 1;
+				specialPart = 1;
 			}
 			// The damage-cut buff part starts at zero rather than one, so only a positive cut
 			// raises it above the baseline.
 			if (buffType == BuffTargetStatus.DAMAGE_CUT)
 			{
-				fFloat = 0;
+				buffPart = 0;
 			}
 			foreach (UnitBuff.Buff current in this.m_buffs)
 			{
@@ -699,25 +699,25 @@ namespace Scramble.InGame.Model
 							switch (current.buffData.buffKind)
 							{
 							case BuffKind.BUFF:
-								if (current2.quantity > fFloat)
+								if (current2.quantity > buffPart)
 								{
-									fFloat = current2.quantity;
+									buffPart = current2.quantity;
 								}
 								break;
 							case BuffKind.DEBUFF:
-								if (current2.quantity < fFloat2)
+								if (current2.quantity < debuffPart)
 								{
-									fFloat2 = current2.quantity;
+									debuffPart = current2.quantity;
 								}
 								break;
 							case BuffKind.SPECIAL:
 								if (calcOperator == BuffCalcOperator.ADDITION)
 								{
-									fFloat3 += current2.quantity;
+									specialPart += current2.quantity;
 								}
 								else
 								{
-									fFloat3 *= current2.quantity;
+									specialPart *= current2.quantity;
 								}
 								break;
 							}
@@ -727,13 +727,13 @@ namespace Scramble.InGame.Model
 			}
 			if (calcOperator == BuffCalcOperator.ADDITION)
 			{
-				left = fFloat + fFloat2 + fFloat3;
+				result = buffPart + debuffPart + specialPart;
 			}
 			else
 			{
-				left = fFloat * fFloat2 * fFloat3;
+				result = buffPart * debuffPart * specialPart;
 			}
-			return left;
+			return result;
 		}
 		public bool IsUpBuff(BuffTargetStatus type)
 		{
@@ -779,13 +779,13 @@ namespace Scramble.InGame.Model
 		/// </summary>
 		public FFloat64 GetTotalBuffQuantity()
 		{
-			FFloat64 fFloat = new FFloat64(1);
-			fFloat *= this.GetBuffQuantity(BuffTargetStatus.ATTACK_POWER, BuffCalcOperator.INTEGRATION, true);
-			fFloat *= this.GetBuffQuantity(BuffTargetStatus.ATTACK_SPEED, BuffCalcOperator.INTEGRATION, true);
-			fFloat *= this.GetBuffQuantity(BuffTargetStatus.BREAK_POWER, BuffCalcOperator.INTEGRATION, true);
-			fFloat *= this.GetBuffQuantity(BuffTargetStatus.MOVE_SPEED, BuffCalcOperator.INTEGRATION, true);
-			FFloat64 right = 1 + this.GetBuffQuantity(BuffTargetStatus.DAMAGE_CUT, BuffCalcOperator.INTEGRATION, true) * 2;
-			return fFloat *= right;
+			FFloat64 total = new FFloat64(1);
+			total *= this.GetBuffQuantity(BuffTargetStatus.ATTACK_POWER, BuffCalcOperator.INTEGRATION, true);
+			total *= this.GetBuffQuantity(BuffTargetStatus.ATTACK_SPEED, BuffCalcOperator.INTEGRATION, true);
+			total *= this.GetBuffQuantity(BuffTargetStatus.BREAK_POWER, BuffCalcOperator.INTEGRATION, true);
+			total *= this.GetBuffQuantity(BuffTargetStatus.MOVE_SPEED, BuffCalcOperator.INTEGRATION, true);
+			FFloat64 damageCutFactor = 1 + this.GetBuffQuantity(BuffTargetStatus.DAMAGE_CUT, BuffCalcOperator.INTEGRATION, true) * 2;
+			return total *= damageCutFactor;
 		}
 		public UnitView.LoopBuffEffectBit GetBuffEffectBits()
 		{
