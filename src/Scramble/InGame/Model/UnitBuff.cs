@@ -424,9 +424,9 @@ namespace Scramble.InGame.Model
 		private void RegistryPoolBuffs(Unit owner, InGameController controller)
 		{
 			bool blockDebuffs = false;
-			foreach (UnitBuff.BuffData current in this.m_buffPool)
+			foreach (UnitBuff.BuffData pooled in this.m_buffPool)
 			{
-				if (current.invalidDebuff)
+				if (pooled.invalidDebuff)
 				{
 					blockDebuffs = true;
 					break;
@@ -435,13 +435,13 @@ namespace Scramble.InGame.Model
 			// Immunity already on the unit also blocks new debuffs, not just immunity arriving in
 			// this same batch.
 			blockDebuffs |= this.HasInvalidDebuff();
-			foreach (UnitBuff.BuffData current2 in this.m_buffPool)
+			foreach (UnitBuff.BuffData pooled in this.m_buffPool)
 			{
-				if (blockDebuffs && current2.buffKind == BuffKind.DEBUFF)
+				if (blockDebuffs && pooled.buffKind == BuffKind.DEBUFF)
 				{
 					continue;
 				}
-				UnitBuff.Buff buff = new UnitBuff.Buff(current2);
+				UnitBuff.Buff buff = new UnitBuff.Buff(pooled);
 				this.AddBuff(buff, owner, controller);
 			}
 			if (blockDebuffs)
@@ -549,9 +549,9 @@ namespace Scramble.InGame.Model
 			{
 				buff.buffEffectBits |= UnitView.LoopBuffEffectBit.REGEN;
 			}
-			foreach (UnitBuff.BuffContentData current in buff.buffData.contents)
+			foreach (UnitBuff.BuffContentData content in buff.buffData.contents)
 			{
-				if (current.targetStatusType == BuffTargetStatus.HP)
+				if (content.targetStatusType == BuffTargetStatus.HP)
 				{
 					owner.unitHelth.FullHpDirect(owner);
 				}
@@ -578,12 +578,12 @@ namespace Scramble.InGame.Model
 			{
 				Utility.PlaySE(SoundNameList.SE.STATUS_DOWN, 0f);
 			}
-			foreach (UnitBuff.BuffContentData current2 in buff.buffData.contents)
+			foreach (UnitBuff.BuffContentData content in buff.buffData.contents)
 			{
 				UnitView.OnceBuffEffectType type = UnitView.OnceBuffEffectType.NONE;
-				if (this.IsBuff(current2))
+				if (this.IsBuff(content))
 				{
-					switch (current2.targetStatusType)
+					switch (content.targetStatusType)
 					{
 					case BuffTargetStatus.ATTACK_POWER:
 						// One-shot effects are skipped for stats the unit cannot use: attack stats
@@ -616,7 +616,7 @@ namespace Scramble.InGame.Model
 				}
 				else
 				{
-					switch (current2.targetStatusType)
+					switch (content.targetStatusType)
 					{
 					case BuffTargetStatus.ATTACK_POWER:
 						if (owner.unitAttack is UnitAttackNone)
@@ -687,37 +687,37 @@ namespace Scramble.InGame.Model
 			{
 				buffPart = 0;
 			}
-			foreach (UnitBuff.Buff current in this.m_buffs)
+			foreach (UnitBuff.Buff buff in this.m_buffs)
 			{
 				// When skipNoEffect is set, buffs whose effect is hidden are left out.
-				if (current.buffData.isShowEffect || !skipNoEffect)
+				if (buff.buffData.isShowEffect || !skipNoEffect)
 				{
-					foreach (UnitBuff.BuffContentData current2 in current.buffData.contents)
+					foreach (UnitBuff.BuffContentData content in buff.buffData.contents)
 					{
-						if (current2.targetStatusType == buffType && current2.calcOperator == calcOperator)
+						if (content.targetStatusType == buffType && content.calcOperator == calcOperator)
 						{
-							switch (current.buffData.buffKind)
+							switch (buff.buffData.buffKind)
 							{
 							case BuffKind.BUFF:
-								if (current2.quantity > buffPart)
+								if (content.quantity > buffPart)
 								{
-									buffPart = current2.quantity;
+									buffPart = content.quantity;
 								}
 								break;
 							case BuffKind.DEBUFF:
-								if (current2.quantity < debuffPart)
+								if (content.quantity < debuffPart)
 								{
-									debuffPart = current2.quantity;
+									debuffPart = content.quantity;
 								}
 								break;
 							case BuffKind.SPECIAL:
 								if (calcOperator == BuffCalcOperator.ADDITION)
 								{
-									specialPart += current2.quantity;
+									specialPart += content.quantity;
 								}
 								else
 								{
-									specialPart *= current2.quantity;
+									specialPart *= content.quantity;
 								}
 								break;
 							}
@@ -737,17 +737,17 @@ namespace Scramble.InGame.Model
 		}
 		public bool IsUpBuff(BuffTargetStatus type)
 		{
-			foreach (UnitBuff.Buff current in this.m_buffs)
+			foreach (UnitBuff.Buff buff in this.m_buffs)
 			{
 				// IsUpBuff checks the per-instance bits, while IsDownBuff checks the bits on the
 				// shared data. The 1.01 and 0.99 margins ignore ratios close to one.
-				if (current.buffEffectBits == (UnitView.LoopBuffEffectBit)0)
+				if (buff.buffEffectBits == (UnitView.LoopBuffEffectBit)0)
 				{
 					continue;
 				}
-				foreach (UnitBuff.BuffContentData current2 in current.buffData.contents)
+				foreach (UnitBuff.BuffContentData content in buff.buffData.contents)
 				{
-					if (current2.targetStatusType == type && current2.quantity.FloatValue > 1.0099999904632568f)
+					if (content.targetStatusType == type && content.quantity.FloatValue > 1.0099999904632568f)
 					{
 						return true;
 					}
@@ -757,15 +757,15 @@ namespace Scramble.InGame.Model
 		}
 		public bool IsDownBuff(BuffTargetStatus type)
 		{
-			foreach (UnitBuff.Buff current in this.m_buffs)
+			foreach (UnitBuff.Buff buff in this.m_buffs)
 			{
-				if (current.buffData.buffEffectBits == (UnitView.LoopBuffEffectBit)0)
+				if (buff.buffData.buffEffectBits == (UnitView.LoopBuffEffectBit)0)
 				{
 					continue;
 				}
-				foreach (UnitBuff.BuffContentData current2 in current.buffData.contents)
+				foreach (UnitBuff.BuffContentData content in buff.buffData.contents)
 				{
-					if (current2.targetStatusType == type && current2.quantity.FloatValue < 0.99000000953674316f)
+					if (content.targetStatusType == type && content.quantity.FloatValue < 0.99000000953674316f)
 					{
 						return true;
 					}
@@ -790,17 +790,17 @@ namespace Scramble.InGame.Model
 		public UnitView.LoopBuffEffectBit GetBuffEffectBits()
 		{
 			UnitView.LoopBuffEffectBit loopBuffEffectBit = (UnitView.LoopBuffEffectBit)0;
-			foreach (UnitBuff.Buff current in this.m_buffs)
+			foreach (UnitBuff.Buff buff in this.m_buffs)
 			{
-				loopBuffEffectBit |= current.buffEffectBits;
+				loopBuffEffectBit |= buff.buffEffectBits;
 			}
 			return loopBuffEffectBit;
 		}
 		public bool IsStan()
 		{
-			foreach (UnitBuff.Buff current in this.m_buffs)
+			foreach (UnitBuff.Buff buff in this.m_buffs)
 			{
-				if (current.buffData.isStan)
+				if (buff.buffData.isStan)
 				{
 					return true;
 				}
@@ -809,9 +809,9 @@ namespace Scramble.InGame.Model
 		}
 		public bool HasInvalidDebuff()
 		{
-			foreach (UnitBuff.Buff current in this.m_buffs)
+			foreach (UnitBuff.Buff buff in this.m_buffs)
 			{
-				if (current.buffData.invalidDebuff)
+				if (buff.buffData.invalidDebuff)
 				{
 					return true;
 				}
@@ -820,9 +820,9 @@ namespace Scramble.InGame.Model
 		}
 		public bool HasForcedRemoval()
 		{
-			foreach (UnitBuff.Buff current in this.m_buffs)
+			foreach (UnitBuff.Buff buff in this.m_buffs)
 			{
-				if (current.buffData.forcedRemoval)
+				if (buff.buffData.forcedRemoval)
 				{
 					return true;
 				}
@@ -831,11 +831,11 @@ namespace Scramble.InGame.Model
 		}
 		public UnitBuff.Buff GetForcedRemovalBuff()
 		{
-			foreach (UnitBuff.Buff current in this.m_buffs)
+			foreach (UnitBuff.Buff buff in this.m_buffs)
 			{
-				if (current.buffData.forcedRemoval)
+				if (buff.buffData.forcedRemoval)
 				{
-					return current;
+					return buff;
 				}
 			}
 			return null;
