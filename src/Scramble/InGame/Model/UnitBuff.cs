@@ -747,7 +747,7 @@ namespace Scramble.InGame.Model
 				}
 				foreach (UnitBuff.BuffContentData content in buff.buffData.contents)
 				{
-					if (content.targetStatusType == type && content.quantity.FloatValue > 1.0099999904632568f)
+					if (content.targetStatusType == type && content.quantity.FloatValue > 1.01f)
 					{
 						return true;
 					}
@@ -765,7 +765,7 @@ namespace Scramble.InGame.Model
 				}
 				foreach (UnitBuff.BuffContentData content in buff.buffData.contents)
 				{
-					if (content.targetStatusType == type && content.quantity.FloatValue < 0.99000000953674316f)
+					if (content.targetStatusType == type && content.quantity.FloatValue < 0.99f)
 					{
 						return true;
 					}
