@@ -839,7 +839,7 @@ namespace Scramble.InGame.View
 			FFloat32 SpawnPositionSearchError = new FFloat32(0.001f);
 
 			F32Vector3 tempUnitPosForCalc;
-			bool flag = false;
+			bool isNearTower = false;
 			foreach (var p in intersectPoses)
 			{
 				tempUnitPosForCalc = new F32Vector3(p.x, FFloat32.kZero, p.y);
@@ -847,7 +847,7 @@ namespace Scramble.InGame.View
 				{
 					continue;
 				}
-				flag = false;
+				isNearTower = false;
 				foreach (var tower in activeTowerBodyList)
 				{
 					distanceX = p.x - tower.position.x;
@@ -857,12 +857,12 @@ namespace Scramble.InGame.View
 					towerSpawnCircleRange = tower.bodyRange + GameDefines.TOWER_RANGE_BIAS + previewUnitSpawnRange - SpawnPositionSearchError;
 					if ((distanceX * distanceX + distanceY * distanceY) <= ( towerSpawnCircleRange * towerSpawnCircleRange) )
 					{
-						flag = true;
+						isNearTower = true;
 						break;
 					}
 				}
 
-				if (flag)
+				if (isNearTower)
 				{
 					continue;
 				}
