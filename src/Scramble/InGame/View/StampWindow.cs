@@ -29,10 +29,10 @@ namespace Scramble.InGame.View
 		/// <summary>
 		/// スタンプをセットアップ
 		/// </summary>
-		public void SetupStamp( string f001 )
+		public void SetupStamp( string lordAssetId )
 		{
 			// Three sprites are loaded from one prefix, with the suffixes _01, _02 and _03.
-			string assetPath = "singleassets/loadicon_" + f001;
+			string assetPath = "singleassets/loadicon_" + lordAssetId;
 			var sprite01 = AssetManager.Instance.GetAssetSprite(assetPath + "_01");
 			this.m_image01.sprite = sprite01;
 
