@@ -33,10 +33,10 @@ namespace Scramble.InGame.Controller
 			}
 
 			// カットイン用表示オブジェクト生成
-			GameObject obj1 = AssetManager.Instance.GetAsset("multiassets/TutorialMovieDisplay", typeof(GameObject)) as GameObject;
+			GameObject movieDisplayPrefab = AssetManager.Instance.GetAsset("multiassets/TutorialMovieDisplay", typeof(GameObject)) as GameObject;
 			// The movie display is parented next to cutinDisplay so it shares that display's
 			// canvas.
-			GameObject turoialObj = Object.Instantiate<GameObject>(obj1, igc.viewManager.cutinDisplay.transform.parent);
+			GameObject turoialObj = Object.Instantiate<GameObject>(movieDisplayPrefab, igc.viewManager.cutinDisplay.transform.parent);
 			igc.viewManager.turoialMovie = turoialObj.GetComponent<TutorialMovieView>();
 
 			// 再生するアセットバンドル名
@@ -56,7 +56,7 @@ namespace Scramble.InGame.Controller
 
 
 			// 再生するシーケンスの実態を生成してFSMを取り出す
-			GameObject obj2 = AssetManager.Instance.GetAsset("multiassets/"+sequenceName, typeof(GameObject)) as GameObject;
+			GameObject sequencePrefab = AssetManager.Instance.GetAsset("multiassets/"+sequenceName, typeof(GameObject)) as GameObject;
 
 			// チュートリアルに必要なオブジェクト生成
 			if( igc.IsBeginnerQuest() == true )
@@ -66,7 +66,7 @@ namespace Scramble.InGame.Controller
 				TutorialManager.Instance.StartBeginnerQuest();
 			}
 
-			GameObject infoObj = Object.Instantiate<GameObject>(obj2, igc.viewManager.systemUICanvas.transform );
+			GameObject infoObj = Object.Instantiate<GameObject>(sequencePrefab, igc.viewManager.systemUICanvas.transform );
 			// The FSM is stored so that pause or retire can send it to its "End" state.
 			igc.tutorialSequenceFSM = infoObj.GetComponent<PlayMakerFSM>();
 			infoObj.SetActive( true );
