@@ -134,14 +134,14 @@ namespace Scramble.InGame.View
             else
             {
                 // The display drops the last digit, e.g. 1234 becomes 123.
-                hp = (int)(hp / 10);
+                hp = hp / 10;
             }
 
             // Counts the digits shown. It starts at 1 because the ones digit is always visible.
             int digit = 1;
 
             // 千の位
-            int thousands = (int)(hp / 1000);
+            int thousands = hp / 1000;
             // The scaled HP must stay below 10000, or the thousands digit goes past the nine
             // sprites.
             if (thousands == 0)
@@ -158,7 +158,7 @@ namespace Scramble.InGame.View
             hp -= thousands * 1000;
 
             // 百の位
-            int hundred = (int)(hp / 100);
+            int hundred = hp / 100;
             // Leading zeros are hidden, but a zero between non-zero digits is still shown, e.g.
             // 1023 shows "1023".
             if (thousands == 0 && hundred == 0)
@@ -175,7 +175,7 @@ namespace Scramble.InGame.View
             hp -= hundred * 100;
 
             // 十の位
-            int tens = (int)(hp / 10);
+            int tens = hp / 10;
             if (thousands == 0 && hundred == 0 && tens == 0)
             {
                 m_hpNumber[1].gameObject.SetActive(false);
@@ -213,13 +213,13 @@ namespace Scramble.InGame.View
             }
             else
             {
-                power = (int)(power / 10);
+                power = power / 10;
             }
 
             int digit = 1;
 
             // 百の位
-            int hundred = (int)(power / 100);
+            int hundred = power / 100;
             // The scaled power must stay below 1000 for the hundreds digit to stay in the range 0
             // to 9.
             if (hundred == 0)
@@ -236,7 +236,7 @@ namespace Scramble.InGame.View
             power -= hundred * 100;
 
             // 十の位
-            int tens = (int)(power / 10);
+            int tens = power / 10;
             if (hundred == 0 && tens == 0)
             {
                 m_powerNumber[1].gameObject.SetActive(false);
