@@ -172,7 +172,7 @@ namespace Scramble.InGame.View
 		            int cost = m_card.GetCost();
 		        	// The clamped mask is never used; the fill below takes the raw ratio, and a
 		        	// cost of zero divides by zero.
-		        	float mask = 1.0f - (float)manaValue / cost;
+		        	float mask = 1.0f - manaValue / cost;
 		        	if( mask < 0.0f )
 		        	{
 		        		mask = 0.0f;
@@ -180,7 +180,7 @@ namespace Scramble.InGame.View
 
 		        	// Example: 3 mana toward cost 4 leaves a fill of 0.25; the Image clamps values
 		        	// above 1.
-		        	m_manaMask.fillAmount = 1 - (float)manaValue / cost;
+		        	m_manaMask.fillAmount = 1 - manaValue / cost;
                 }
             }
 
