@@ -783,7 +783,7 @@ namespace Scramble.InGame.Controller
         }
       }
 
-      UseCard((F32Vector3)spawnPosition, (Player.ConnectionType)orderUse.ownerType, cardRecord, level, singleAbilityLevel, false, 0, card.unitId);
+      UseCard(spawnPosition, orderUse.ownerType, cardRecord, level, singleAbilityLevel, false, 0, card.unitId);
     }
 
     public void UseCard(F32Vector3 spawnBasePos, Player.ConnectionType ownerType, CardRecord cardRecord, int level, int singleAbilityLevel, bool bossFlag, int replaceHp, int skinUnitId = 0)
