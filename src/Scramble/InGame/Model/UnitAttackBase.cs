@@ -966,7 +966,7 @@ namespace Scramble.InGame.Model
 
             // Additive buffs are applied before multiplicative ones. For example, a power of 100
             // with +20 and ×1.5 gives (100 + 20) × 1.5 = 180, rounded.
-            actualPower = (int)((actualPower + addBuffQuantity) * integBuffQuantity).Round();
+            actualPower = ((actualPower + addBuffQuantity) * integBuffQuantity).Round();
 
             //全体加算計算
             return actualPower;
@@ -984,7 +984,7 @@ namespace Scramble.InGame.Model
             FFloat64 addBuffQuantity = unit.unitBuff.GetBuffQuantity(Stub.MasterDataModel.BuffTargetStatus.BREAK_POWER, Stub.MasterDataModel.BuffCalcOperator.ADDITION, false);
             FFloat64 integBuffQuantity = unit.unitBuff.GetBuffQuantity(Stub.MasterDataModel.BuffTargetStatus.BREAK_POWER, Stub.MasterDataModel.BuffCalcOperator.INTEGRATION, false);
 
-            actualPower = (int)((actualPower + addBuffQuantity) * integBuffQuantity).Round();
+            actualPower = ((actualPower + addBuffQuantity) * integBuffQuantity).Round();
 
             //全体加算計算
             return actualPower;
