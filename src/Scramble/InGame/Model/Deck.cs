@@ -237,10 +237,10 @@ namespace Scramble.InGame.Model
 				string lordId = userData.deck.lordMaster.lord_spell_asset;
 				int level = userData.deck.lordLevel;
 
-				LSCard card2 = new LSCard();
-				card2.InitializeLS(cardId, level, lordId, deck.m_deckCardNumberMax);
+				LSCard lsCard = new LSCard();
+				lsCard.InitializeLS(cardId, level, lordId, deck.m_deckCardNumberMax);
 
-				deck.m_lordSpellCard = card2;
+				deck.m_lordSpellCard = lsCard;
 
 				deck.AddCard(deck.m_lordSpellCard);
 				
@@ -290,9 +290,9 @@ namespace Scramble.InGame.Model
 					Game.Master.UserCardData[] cards = userData.shuffleCards;
 					for (int i = 0; i < cards.Length; i++) {
 						if (!deck.Contains(cards[i].card_id) ) {
-							Card card2 = new Card();
-							card2.InitializeCard(cards[i].card_id, cards[i].level, 0, cards[i].skin_id);
-							deck.AddCard(card2);
+							Card card = new Card();
+							card.InitializeCard(cards[i].card_id, cards[i].level, 0, cards[i].skin_id);
+							deck.AddCard(card);
 
 							if (deck.m_deckData.Count >= deck.m_deckCardNumberMax) {
 								break;
@@ -311,13 +311,13 @@ namespace Scramble.InGame.Model
 				units = null;
 				tutorialDeckSettings = null;
 
-				LSCard card3 = new LSCard();
+				LSCard lsCard = new LSCard();
 				UltimateSpellMasterData spellData = UltimateSpellMasterData.GetMaster(userData.deck.lordSpellId);
-				int cardId2 = spellData.card_id;
+				int cardId = spellData.card_id;
 				// The tutorial lord spell always uses level 1.
-				card3.InitializeLS(cardId2, 1, userData.deck.lordMaster.lord_spell_asset, deck.m_deckCardNumberMax);
+				lsCard.InitializeLS(cardId, 1, userData.deck.lordMaster.lord_spell_asset, deck.m_deckCardNumberMax);
 
-				deck.m_lordSpellCard = card3;
+				deck.m_lordSpellCard = lsCard;
 
 				deck.AddCard(deck.m_lordSpellCard);
 				
@@ -359,10 +359,10 @@ namespace Scramble.InGame.Model
 					string lordId = "";
 					int level = 1;
 
-					LSCard card2 = new LSCard();
-					card2.InitializeLS(cardId, level, lordId, deck.m_deckCardNumberMax);
+					LSCard lsCard = new LSCard();
+					lsCard.InitializeLS(cardId, level, lordId, deck.m_deckCardNumberMax);
 
-					deck.m_lordSpellCard = card2;
+					deck.m_lordSpellCard = lsCard;
 
 					deck.AddCard(deck.m_lordSpellCard);
 				}
