@@ -22,20 +22,20 @@ namespace Scramble.InGame.View
 
             int power = value;
             // 1桁目を切り捨てする
-            int value1 = power / 10;
+            int wholePart = power / 10;
 
             // 1桁目を決める
             string hight = string.Empty;
             // Below 10 the whole part is left out and only the small tenths digit is shown, e.g. 7
             // shows a small "7".
-            if (value1 > 0)
+            if (wholePart > 0)
             {
-                hight = value1.ToString();
+                hight = wholePart.ToString();
             }
 
             // 2桁目を決める（小数点1桁目）
-            int value2 = power % 10;
-            string low = value2.ToString();
+            int tenthsDigit = power % 10;
+            string low = tenthsDigit.ToString();
 
             // 最終パラメータ格納
             m_valueText.text = hight + string.Format("<size=15>{0}</size>", low);
@@ -50,18 +50,18 @@ namespace Scramble.InGame.View
             int power = unit.unitAttack.GetAttackPower(unit);
 
             // 1桁目を切り捨てする
-            int value1 = power / 10;
+            int wholePart = power / 10;
 
             // 1桁目を決める
             string hight = string.Empty;
-            if (value1 > 0)
+            if (wholePart > 0)
             {
-                hight = value1.ToString();
+                hight = wholePart.ToString();
             }
 
             // 2桁目を決める（小数点1桁目）
-            int value2 = power % 10;
-            string low = value2.ToString();
+            int tenthsDigit = power % 10;
+            string low = tenthsDigit.ToString();
 
             // 最終パラメータ格納
             m_valueText.text = hight + string.Format("<size=15>{0}</size>", low);
