@@ -359,9 +359,9 @@ namespace Scramble.InGame.Model
 
         public Int32[] GetUsedCardData()
         {
-            // Fixed size of 9, matching DECK_LENGTH. Unused slots stay 0. If InitUsedCardDataArray
+            // Fixed size of DECK_LENGTH. Unused slots stay 0. If InitUsedCardDataArray
             // ran more than once, entries past the ninth are ignored.
-            int[] charArray = new int[9];
+            int[] charArray = new int[DECK_LENGTH];
 
             int i = 0;
             foreach (UsedCardData data in usedCardDataList)
