@@ -361,18 +361,18 @@ namespace Scramble.InGame.Model
         {
             // Fixed size of DECK_LENGTH. Unused slots stay 0. If InitUsedCardDataArray
             // ran more than once, entries past the ninth are ignored.
-            int[] charArray = new int[DECK_LENGTH];
+            int[] usedCounts = new int[DECK_LENGTH];
 
             int i = 0;
             foreach (UsedCardData data in usedCardDataList)
             {
-                charArray[i] = data.count;
+                usedCounts[i] = data.count;
                 i++;
                 if (i >= DECK_LENGTH)
                     break;
             }
 
-            return charArray;
+            return usedCounts;
         }
 
         //陣地へ攻撃してＯＫフラグ
