@@ -664,8 +664,7 @@ namespace Scramble.InGame.View
 				F32Vector2 movedUnitSpawnPos = UnitBody.CalcPushVector(raycastPos2d, new FFloat32(0.2f), unit.unitBody.position, unit.unitBody.bodyRange);
 				if (movedUnitSpawnPos.IsZeroVector() == false)
 				{
-					var temp = raycastPos + new F32Vector3(movedUnitSpawnPos.x, FFloat32.kZero, movedUnitSpawnPos.y);
-					return temp;
+					return raycastPos + new F32Vector3(movedUnitSpawnPos.x, FFloat32.kZero, movedUnitSpawnPos.y);
 				}
 			}
 
