@@ -152,16 +152,16 @@ namespace Scramble.InGame.Model
             var targetTeam = m_prevUnit.master.GetTargetTeam();
             if(targetTeam == UnitMasterData.AttackTargetTeam.FRIEND)
             {
-                var tmpF = controller.board.GetMyTeamPlayers();
-                foreach(var player in tmpF)
+                var myTeamPlayers = controller.board.GetMyTeamPlayers();
+                foreach(var player in myTeamPlayers)
                 {
                     targetUnits.AddRange(player.unitPool.units);
                 }
             }
             else if(targetTeam == UnitMasterData.AttackTargetTeam.ENEMY)
             {
-                var tmpF = controller.board.GetRivalTeamPlayers();
-                foreach (var player in tmpF)
+                var rivalTeamPlayers = controller.board.GetRivalTeamPlayers();
+                foreach (var player in rivalTeamPlayers)
                 {
                     targetUnits.AddRange(player.unitPool.units);
                 }
@@ -226,8 +226,8 @@ namespace Scramble.InGame.Model
         {
             var searcherUnitRecord = searcher.master;
             var targetUnits = new List<Unit>().ToList();
-            var tmpE = controller.board.GetRivalTeamPlayers();
-            foreach (var player in tmpE)
+            var rivalTeamPlayers = controller.board.GetRivalTeamPlayers();
+            foreach (var player in rivalTeamPlayers)
             {
                 targetUnits.AddRange(player.unitPool.units);
             }
@@ -266,16 +266,16 @@ namespace Scramble.InGame.Model
             // Any target team other than FRIEND is treated here as the rival team.
             if (m_prevUnit.master.GetTargetTeam() == UnitMasterData.AttackTargetTeam.FRIEND)
             {
-                var tmpF = controller.board.GetMyTeamPlayers();
-                foreach (var player in tmpF)
+                var myTeamPlayers = controller.board.GetMyTeamPlayers();
+                foreach (var player in myTeamPlayers)
                 {
                     targetUnits.AddRange(player.unitPool.units);
                 }
             }
             else
             {
-                var tmpE = controller.board.GetRivalTeamPlayers();
-                foreach (var player in tmpE)
+                var rivalTeamPlayers = controller.board.GetRivalTeamPlayers();
+                foreach (var player in rivalTeamPlayers)
                 {
                     targetUnits.AddRange(player.unitPool.units);
                 }
