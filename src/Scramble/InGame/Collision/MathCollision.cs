@@ -295,10 +295,10 @@ namespace Scramble.InGame.Collision
 			F32Vector2 nearestTarget = targets[0];
 
 			foreach (var target in targets) {
-				FFloat32 tmp = F32Vector2.SqrDistance(target, point);
+				FFloat32 sqrDistance = F32Vector2.SqrDistance(target, point);
 				// Strict < keeps the first of equally near targets.
-				if (tmp < length) {
-					length = tmp;
+				if (sqrDistance < length) {
+					length = sqrDistance;
 					nearestTarget = target;
 				}
 			}
@@ -322,10 +322,10 @@ namespace Scramble.InGame.Collision
 			F32Vector2 farthestTarget = targets[0];
 			
 			foreach (var target in targets) {
-				FFloat32 tmp = F32Vector2.SqrDistance(target, point);
+				FFloat32 sqrDistance = F32Vector2.SqrDistance(target, point);
 				// Strict > keeps the first of equally far targets.
-				if (tmp > length) {
-					length = tmp;
+				if (sqrDistance > length) {
+					length = sqrDistance;
 					farthestTarget = target;
 				}
 			}
