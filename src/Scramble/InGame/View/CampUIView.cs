@@ -59,16 +59,16 @@ namespace Scramble.InGame.View
         {
             base.SetHP(owner, viewManager);
             // Values of 10000 or more are shown as 9999 since only four digits exist.
-            int tmp = owner.unitHelth.hp;
-            if (tmp >= 10000) {
-                tmp = 9999;
+            int hp = owner.unitHelth.hp;
+            if (hp >= 10000) {
+                hp = 9999;
             }
 
             // Stays true while every higher digit has been zero, so those leading digits are
             // hidden.
             bool isAllZero = true;
 
-            int n = tmp / 1000;
+            int n = hp / 1000;
             if (n == 0 && isAllZero) {
                 m_hp1000.gameObject.SetActive(false);
             }
@@ -78,8 +78,8 @@ namespace Scramble.InGame.View
                 m_hp1000.sprite = viewManager.GetUnitHpNumFont(n);
             }
 
-            tmp %= 1000;
-            n = tmp / 100;
+            hp %= 1000;
+            n = hp / 100;
             if (n == 0 && isAllZero) {
                 m_hp0100.gameObject.SetActive(false);
             }
@@ -89,8 +89,8 @@ namespace Scramble.InGame.View
                 m_hp0100.sprite = viewManager.GetUnitHpNumFont(n);
             }
 
-            tmp %= 100;
-            n = tmp / 10;
+            hp %= 100;
+            n = hp / 10;
             if (n == 0 && isAllZero) {
                 m_hp0010.gameObject.SetActive(false);
             }
@@ -101,8 +101,8 @@ namespace Scramble.InGame.View
             }
 
             // The ones digit always shows, so zero HP still displays "0".
-            tmp %= 10;
-            n = tmp;
+            hp %= 10;
+            n = hp;
             isAllZero = false;
             m_hp0001.gameObject.SetActive(true);
             m_hp0001.sprite = viewManager.GetUnitHpNumFont(n);
