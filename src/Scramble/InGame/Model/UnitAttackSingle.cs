@@ -45,34 +45,34 @@ namespace Scramble.InGame.Model
                     // Debug log of each shot: time, id, name, side and position.
                     if (InGameDebugLog.enable && InGameDebugLog.isCreateUnitLog)
                     {
-                        string tmpstr = "弾発射\t\t\t";
-                        tmpstr = (tmpstr + controller.time.boardTime.milliSec.ToString()) + "\t";
-                        tmpstr = (tmpstr + owner.unitCreateInfo.createId) + "\t";
-                        tmpstr = (tmpstr + owner.unitViewInfo.name) + "\t";
+                        string logText = "弾発射\t\t\t";
+                        logText = (logText + controller.time.boardTime.milliSec.ToString()) + "\t";
+                        logText = (logText + owner.unitCreateInfo.createId) + "\t";
+                        logText = (logText + owner.unitViewInfo.name) + "\t";
                         if (owner.unitCreateInfo.ownerType == Player.ConnectionType.HOME)
                         {
-                            tmpstr = tmpstr + "HOME\t";
+                            logText = logText + "HOME\t";
                         }
                         else if (owner.unitCreateInfo.ownerType == Player.ConnectionType.VISITOR_1)
                         {
-                            tmpstr = tmpstr + "VISITOR_1\t";
+                            logText = logText + "VISITOR_1\t";
                         }
                         else if (owner.unitCreateInfo.ownerType == Player.ConnectionType.VISITOR_2)
                         {
-                            tmpstr = tmpstr + "VISITOR_2\t";
+                            logText = logText + "VISITOR_2\t";
                         }
                         else if (owner.unitCreateInfo.ownerType == Player.ConnectionType.VISITOR_3)
                         {
-                            tmpstr = tmpstr + "VISITOR_3\t";
+                            logText = logText + "VISITOR_3\t";
                         }
                         else
                         {
-                            tmpstr = tmpstr + "NEUTRAL\t";
+                            logText = logText + "NEUTRAL\t";
                         }
-                        tmpstr = (tmpstr + owner.unitBody.position.x.ToString()) + ",";
-                        tmpstr = (tmpstr + owner.unitBody.position.y.ToString()) + "\t";
-                        tmpstr = tmpstr + "\n";
-                        InGameDebugLog.PutLog(tmpstr);
+                        logText = (logText + owner.unitBody.position.x.ToString()) + ",";
+                        logText = (logText + owner.unitBody.position.y.ToString()) + "\t";
+                        logText = logText + "\n";
+                        InGameDebugLog.PutLog(logText);
                     }
                 }
                 UnitRecord record = UnitRecord.Create(spawnUnitId, owner.unitCreateInfo.rarity, owner.unitCreateInfo.nowlevel);
