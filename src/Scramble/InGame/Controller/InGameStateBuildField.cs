@@ -153,13 +153,13 @@ namespace Scramble.InGame.Controller
 			foreach(Player player in players)
 			{
 				// Every lord on both teams gets the same call before leaving field building.
-				player.BugFixLord();
+				player.EnableLordAnimator();
 			}
 			
 			Player[] players2	= igc.board.GetRivalTeamPlayers();
 			foreach (Player player in players2)
 			{
-				player.BugFixLord();
+				player.EnableLordAnimator();
 			}
 		}
 

@@ -703,7 +703,7 @@ namespace Scramble.InGame.Model
             m_myLordAnimator.SetTrigger("start");
         }
 
-        public void BugFixLord()
+        public void EnableLordAnimator()
         {
             if (m_myLordAnimator == null)
             {
