@@ -182,7 +182,7 @@ namespace Tests.Photon
 			return igc;
 		}
 
-		// What a player's game sends runs on its own client: InGameStateGameStart's ready, a card played (Card.Use2), and
+		// What a player's game sends runs on its own client: InGameStateGameStart's ready, a card played (Card.Use), and
 		// InGameStateGame's request for the board time.
 		static void Ready(int id, InGameController igc) { On(id, () => { igc.photonCommand.PhotonRequestStartReady(); return 0; }); }
 
@@ -190,7 +190,7 @@ namespace Tests.Photon
 		static void PlayCard(InGameController igc, int deckIndex)
 		{
 			var player = igc.board.GetMyPlayer();
-			On(1, () => { player.deck.GetDeckCard(deckIndex).Use2(igc, player, new F32Vector3(new FFloat32(1.5f), new FFloat32(0), new FFloat32(-0.5f))); return 0; });
+			On(1, () => { player.deck.GetDeckCard(deckIndex).Use(igc, player, new F32Vector3(new FFloat32(1.5f), new FFloat32(0), new FFloat32(-0.5f))); return 0; });
 		}
 
 		static void AskBoardTime(int id, InGameController igc) { On(id, () => { igc.photonCommand.PhotonRequestBoardTimeLimit(); return 0; }); }

@@ -417,7 +417,7 @@ namespace Scramble.InGame.Model
 		/// Mana is spent locally before the order is sent, in both the synced and the non-synced
 		/// path.
 		/// </summary>
-		public virtual void Use2(InGameController controller, Player player, F32Vector3 pos)
+		public virtual void Use(InGameController controller, Player player, F32Vector3 pos)
 		{
 			player.mana.UseMana(new FFloat32(m_master.GetCost()));
 

@@ -54,10 +54,10 @@ namespace Scramble.InGame.Model
 			// 選択した時はなにもしない
 		}
 
-		public override void Use2(InGameController controller, Player player, F32Vector3 pos)
+		public override void Use(InGameController controller, Player player, F32Vector3 pos)
 		{
 			// The movie plays only for the friendly side, after the base use has run.
-			base.Use2(controller, player, pos);
+			base.Use(controller, player, pos);
 
 			//自分の場合はムービーを再生
 			if(player.teamSide == Board.Side.PLAYER_TEAM)

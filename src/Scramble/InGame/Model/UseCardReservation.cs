@@ -63,7 +63,7 @@ namespace Scramble.InGame.Model {
 				var cost = param.m_card.GetCost();
 				if(cost <= player.mana.manaValue) {
 					var pos = param.m_spawnPos;
-					param.m_card.Use2(controller, player, pos);
+					param.m_card.Use(controller, player, pos);
 					m_autoDestroyManager.AddContainor(param.m_card.deckIndex, param.m_prevUnits, pos, param.m_destroyLifeTime);
 					var card = param.m_card;
 					// Lord-spell cards are never added to the used-card list.
