@@ -404,12 +404,12 @@ namespace Scramble.InGame.Model
 
 					if (effectBarrier)
 					{
-						bool b = (m_linkUnit.unitHelth.m_barrierHp <= 0);
+						bool wasBarrierEmpty = (m_linkUnit.unitHelth.m_barrierHp <= 0);
 						m_linkUnit.unitHelth.m_barrierHp -= damage.damage;
 						// Refilling an empty camp barrier resets its max to the new amount; any
 						// later overfill also raises the max, so the barrier is never above its
 						// max.
-						if(b && m_linkUnit.unitHelth.m_barrierHp > 0){
+						if(wasBarrierEmpty && m_linkUnit.unitHelth.m_barrierHp > 0){
 							m_linkUnit.unitHelth.m_maxBarrierHp = m_linkUnit.unitHelth.m_barrierHp;
 						}
 						if (m_linkUnit.unitHelth.m_barrierHp > m_linkUnit.unitHelth.m_maxBarrierHp)
@@ -857,9 +857,9 @@ namespace Scramble.InGame.Model
 				{
 					if(effectBarrier)
 					{
-						bool b = (linkBarrierHp <= 0);
+						bool wasBarrierEmpty = (linkBarrierHp <= 0);
 						linkBarrierHp -= damage.damage;
-						if(b && linkBarrierHp > 0){
+						if(wasBarrierEmpty && linkBarrierHp > 0){
 							linkMaxBarrierHpWithBuff = linkBarrierHp;
 						}
 
