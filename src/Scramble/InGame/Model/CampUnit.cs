@@ -138,20 +138,20 @@ namespace Scramble.InGame.Model
 			// ボイス 相手・自分　どちらかの兵 50%
 			Player[] players = controller.board.GetPlayers( Utility.GetBoardSide( unitCreateInfo.ownerType ) );
 			// A random player on the board side, then one of two voices with even odds.
-			Player player2 = players[ UnityEngine.Random.Range( 0, players.Length ) ];
+			Player voicePlayer = players[ UnityEngine.Random.Range( 0, players.Length ) ];
 			int rand = UnityEngine.Random.Range( 0, 2 );
 			if( rand == 0 ) 
 			{
-				if( player2.userData != null )
+				if( voicePlayer.userData != null )
 				{
-					Utility.PlayVoice( player2.userData.deck.lordMaster.camp_break_voice_1 );
+					Utility.PlayVoice( voicePlayer.userData.deck.lordMaster.camp_break_voice_1 );
 				}
 			}
 			else
 			{
-				if( player2.userData != null )
+				if( voicePlayer.userData != null )
 				{
-					Utility.PlayVoice( player2.userData.deck.lordMaster.camp_break_voice_2 );
+					Utility.PlayVoice( voicePlayer.userData.deck.lordMaster.camp_break_voice_2 );
 				}
 			}
 					
