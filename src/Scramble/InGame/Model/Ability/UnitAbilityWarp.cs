@@ -91,8 +91,8 @@ namespace Scramble.InGame.Model.Ability
 
 							if( missile != null )
 							{
-								var damageData2 = new DamageData( 99999, 0, null, 0, null );
-								missile.unitHelth.AddDamage( missile, controller, damageData2 );
+								var killDamage = new DamageData( 99999, 0, null, 0, null );
+								missile.unitHelth.AddDamage( missile, controller, killDamage );
 								missile.isDamageCancel = true;
 							}
 						}
