@@ -109,12 +109,12 @@ namespace Scramble.InGame.Model
 				}
 
 				//キャンプの前の城壁を配置
-				UnitArgBase arg2 = new UnitArgBase();
-				// Walls are flagged as boss units. Both walls share one arg2 and sit at x = -2 and
+				UnitArgBase wallArg = new UnitArgBase();
+				// Walls are flagged as boss units. Both walls share one wallArg and sit at x = -2 and
 				// x = +2 on the camp's z line.
-				arg2.isBoss = true;				//所属キャンプが破壊されたとき
-				spawner.Spawn(homePlayer.unitPool, new F32Vector3(-2, 0, viewManager.homeCampNode.position.z), Player.ConnectionType.HOME, 910005, new FFloat32(0), arg2, igc);
-				spawner.Spawn(homePlayer.unitPool, new F32Vector3(2, 0, viewManager.homeCampNode.position.z), Player.ConnectionType.HOME, 910005, new FFloat32(0), arg2, igc);
+				wallArg.isBoss = true;				//所属キャンプが破壊されたとき
+				spawner.Spawn(homePlayer.unitPool, new F32Vector3(-2, 0, viewManager.homeCampNode.position.z), Player.ConnectionType.HOME, 910005, new FFloat32(0), wallArg, igc);
+				spawner.Spawn(homePlayer.unitPool, new F32Vector3(2, 0, viewManager.homeCampNode.position.z), Player.ConnectionType.HOME, 910005, new FFloat32(0), wallArg, igc);
 			}
 
 			//#### ビジターキャンプの生成
@@ -186,10 +186,10 @@ namespace Scramble.InGame.Model
 					unit.unitViewInfo.uiView.DisableUI();
 				}
 				//キャンプの前の城壁を配置
-				UnitArgBase arg2 = new UnitArgBase();
-				arg2.isBoss = true;				//所属キャンプが破壊されたとき
-				spawner.Spawn(player.unitPool, new F32Vector3(-2, 0, viewManager.visitorCampNode.position.z), player.connectionType, 910005, new FFloat32(0), arg2, igc);
-				spawner.Spawn(player.unitPool, new F32Vector3(2, 0, viewManager.visitorCampNode.position.z), player.connectionType, 910005, new FFloat32(0), arg2, igc);
+				UnitArgBase wallArg = new UnitArgBase();
+				wallArg.isBoss = true;				//所属キャンプが破壊されたとき
+				spawner.Spawn(player.unitPool, new F32Vector3(-2, 0, viewManager.visitorCampNode.position.z), player.connectionType, 910005, new FFloat32(0), wallArg, igc);
+				spawner.Spawn(player.unitPool, new F32Vector3(2, 0, viewManager.visitorCampNode.position.z), player.connectionType, 910005, new FFloat32(0), wallArg, igc);
 			}
 		}
 
