@@ -231,14 +231,14 @@ namespace Scramble.InGame.View
 				}
 				break;
 			case State.Release:
-				AnimatorStateInfo info2 = m_animator.GetCurrentAnimatorStateInfo(0);
-				if (!info2.IsName("cursor_drag_on")) {
+				AnimatorStateInfo stateInfo = m_animator.GetCurrentAnimatorStateInfo(0);
+				if (!stateInfo.IsName("cursor_drag_on")) {
 					// Keeps drag cleared once the animator has left cursor_drag_on.
 					m_animator.SetBool("drag", false);
 				}
 
 				//アニメーションを待って終了
-				if (info2.IsName("cursor_drag_off") && info2.normalizedTime >= 1) {
+				if (stateInfo.IsName("cursor_drag_off") && stateInfo.normalizedTime >= 1) {
 					if(m_loop) {
 						// ループ設定してたらアニメーションを最初に戻す
 						if(m_loopWait > 0) {
