@@ -156,8 +156,8 @@ namespace Scramble.InGame.Controller
 				player.EnableLordAnimator();
 			}
 			
-			Player[] players2	= igc.board.GetRivalTeamPlayers();
-			foreach (Player player in players2)
+			Player[] rivalPlayers	= igc.board.GetRivalTeamPlayers();
+			foreach (Player player in rivalPlayers)
 			{
 				player.EnableLordAnimator();
 			}
