@@ -244,7 +244,7 @@ namespace Scramble.InGame.Model
 				{
 					// A fresh MULT calculator starts every slot at 1 and an ADD one at 0, so stats
 					// not targeted by this ability leave the result unchanged when merged.
-					var param2 = new CardParamCalc(type);
+					var paramCalc = new CardParamCalc(type);
 					
 					// Multiplicative master values are percentages: 150 becomes a factor of 1.5.
 					if (type == UnitAbilityMasterData.AbilityType.STATUS_UP_MULTIPLE)
@@ -253,16 +253,16 @@ namespace Scramble.InGame.Model
 					switch (target)
 					{
 						case UnitAbilityMasterData.StatusUpTarget.MAX_HP:
-							param2.m_statusTable[(int)CardParamBase.ParamStatus.HP] = (FFloat32)param;
+							paramCalc.m_statusTable[(int)CardParamBase.ParamStatus.HP] = (FFloat32)param;
 							break;
 						case UnitAbilityMasterData.StatusUpTarget.ATTACK_POWER:
-							param2.m_statusTable[(int)CardParamBase.ParamStatus.ATTACK] = (FFloat32)param;
+							paramCalc.m_statusTable[(int)CardParamBase.ParamStatus.ATTACK] = (FFloat32)param;
 							break;
 						case UnitAbilityMasterData.StatusUpTarget.BREAK_POWER:
-							param2.m_statusTable[(int)CardParamBase.ParamStatus.BREAK] = (FFloat32)param;
+							paramCalc.m_statusTable[(int)CardParamBase.ParamStatus.BREAK] = (FFloat32)param;
 							break;
 						case UnitAbilityMasterData.StatusUpTarget.ATTACK_SPEED:
-							param2.m_statusTable[(int)CardParamBase.ParamStatus.SPAWN_SPEED] = (FFloat32)param;
+							paramCalc.m_statusTable[(int)CardParamBase.ParamStatus.SPAWN_SPEED] = (FFloat32)param;
 							break;
 						// Unknown targets still reach AddParam, but with identity values only, so
 						// they have no effect.
@@ -270,7 +270,7 @@ namespace Scramble.InGame.Model
 							break;
 					}
 
-					AddParam((CardParamBase)param2, type);
+					AddParam((CardParamBase)paramCalc, type);
 				}
 			}
 		}
