@@ -30,7 +30,7 @@ namespace Scramble.InGame.View
 		
 		// タイムアップ文字1.5s表示後にリザルトを表示するためのフラグ
 		private float animationTime;
-		private float deltaTime;
+		private float elapsedTime;
 		private AnimationState animationState;
 
 		private void Awake()
@@ -46,8 +46,8 @@ namespace Scramble.InGame.View
 			// Time keeps adding up across states and is never reset, so after time-up at t = 0,
 			// result_in fires once the total passes 1.5 s.
 			if (this.animationState == AnimationState.None) return;
-			this.deltaTime += Time.deltaTime;
-			if (this.deltaTime > this.animationTime)
+			this.elapsedTime += Time.deltaTime;
+			if (this.elapsedTime > this.animationTime)
 			{
 				switch (this.animationState)
 				{
