@@ -202,7 +202,7 @@ namespace Scramble.InGame.Model
 				this.m_buffKind = buffRecord.GetBuffKind();
 				this.m_ownerType = ownerSide;
 				this.m_contents = new List<UnitBuff.BuffContentData>();
-				// The attack quantity and heal value come back as raw numbers and are wrapped here.
+				// The attack ratio and heal value come back as raw numbers and are wrapped here.
 				// The other ratios already come back as FFloat64.
 				FFloat64 quantity = new FFloat64(buffRecord.GetAttackRaito());
 				if (quantity != FFloat64.kOne)
