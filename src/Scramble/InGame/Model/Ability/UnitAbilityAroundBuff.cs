@@ -47,7 +47,7 @@ namespace Scramble.InGame.Model.Ability
         {
             // Counts down 60 per call. With interval 1000 it fires on the 17th call (1000 - 17*60
             // = -20), and adding the interval back keeps the -20 so timing does not drift.
-            if ((m_intervalCount -= 60) > 0)
+            if ((m_intervalCount -= TimeManager.RESOLUTION_MSEC) > 0)
             {
                 return;
             }
