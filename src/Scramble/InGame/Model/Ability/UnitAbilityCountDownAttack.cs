@@ -21,7 +21,7 @@ namespace Scramble.InGame.Model.Ability
         {
             // 60 per call. With attack time 1000, attack fires on the 17th call and the leftover
             // 20 carries over.
-            m_timeCount += 60;
+            m_timeCount += TimeManager.RESOLUTION_MSEC;
             if(m_timeCount >= m_attackTime)
             {
                 m_timeCount -= m_attackTime;
