@@ -73,7 +73,7 @@ namespace Scramble.InGame.Model.Ability
                     false
                     );
             // The attack-speed multiplier speeds the countdown: 1.5 subtracts 90 per call.
-            m_abilityTimeCount -= 60 * buffRate;
+            m_abilityTimeCount -= TimeManager.RESOLUTION_MSEC * buffRate;
             if (m_abilityTimeCount < 0)
             {
                 FFloat32 buffAdd = (FFloat32)owner.unitBuff.GetBuffQuantity(
