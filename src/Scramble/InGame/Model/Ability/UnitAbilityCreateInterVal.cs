@@ -86,7 +86,7 @@ namespace Scramble.InGame.Model.Ability
                     false
                     );
             // The attack-speed multiplier speeds the countdown: 1.5 subtracts 90 per call.
-            m_abilityTimeCount -= 60 * buffRate;
+            m_abilityTimeCount -= TimeManager.RESOLUTION_MSEC * buffRate;
             if (m_abilityTimeCount < 0)
             {
                 FFloat32 buffAdd = (FFloat32)owner.unitBuff.GetBuffQuantity(
@@ -130,7 +130,7 @@ namespace Scramble.InGame.Model.Ability
             // 隙間出現開始
             if (m_isCreateMode)
             {
-                m_createTimeCount -= 60;
+                m_createTimeCount -= TimeManager.RESOLUTION_MSEC;
                 // A counter of 0 means a spawn on this same call.
                 if (m_createTimeCount < 0)
                 {
