@@ -137,7 +137,7 @@ namespace Scramble.InGame.Model.Ability
 			// SolveAbility runs once per frame; each call subtracts 60 times the attack-speed
 			// multiplier, so a faster attack speed brings waves sooner.
 			F32 attackSpeedRate = (F32)owner.unitBuff.GetBuffQuantity(Stub.MasterDataModel.BuffTargetStatus.ATTACK_SPEED, Stub.MasterDataModel.BuffCalcOperator.INTEGRATION, false);//攻撃速度UPBuff取得
-			m_abilityTimeCount -= 60 * attackSpeedRate;
+			m_abilityTimeCount -= TimeManager.RESOLUTION_MSEC * attackSpeedRate;
 			if(m_abilityTimeCount < 0)//アビリティ間隔カウントがマイナス値に成ったら
 			{
 				F32 addAttackSpeedInterval = (F32)owner.unitBuff.GetBuffQuantity(Stub.MasterDataModel.BuffTargetStatus.ATTACK_SPEED, Stub.MasterDataModel.BuffCalcOperator.ADDITION, false);//攻撃速度UP割合を取得（追加入力）
@@ -159,7 +159,7 @@ namespace Scramble.InGame.Model.Ability
 			{
 				// Units inside a wave are released one per create interval, and the first one
 				// comes on the same frame the wave starts because this counter was reset to 0.
-				m_createTimeCount -= 60;
+				m_createTimeCount -= TimeManager.RESOLUTION_MSEC;
 				if (m_createTimeCount < 0)
 				{
 					// 近くの空いている場所を探す
