@@ -71,7 +71,7 @@ namespace Scramble.InGame.Model.Ability
 			}
 			
 			// 移動処理
-			m_intervalCount -= 60;
+			m_intervalCount -= TimeManager.RESOLUTION_MSEC;
 			
 			// Every unit in range is pushed on every call, and damage is dealt only when the
 			// interval has run out.
