@@ -48,7 +48,7 @@ namespace Scramble.InGame.Model.Ability
 			if (owner.currentState is UnitStateAttack)
 			{
 				// Time counts down only in frames spent in the attack state, at 60 per call.
-				m_activateTime -= 60;
+				m_activateTime -= TimeManager.RESOLUTION_MSEC;
 				if (m_activateTime <= 0)
 				{
 					// When the time runs out, the damage cut rate becomes 0 and the attack can no
