@@ -24,7 +24,7 @@ namespace Scramble.InGame.Model.Ability
         {
             // Takes 60 off the countdown on every call, so the interval is measured in these steps
             // rather than in real milliseconds.
-            m_timeCount -= 60; // frame
+            m_timeCount -= TimeManager.RESOLUTION_MSEC; // frame
 
             if (m_timeCount <= 0)
             {
