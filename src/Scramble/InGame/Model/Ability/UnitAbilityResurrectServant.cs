@@ -87,7 +87,7 @@ namespace Scramble.InGame.Model.Ability
                 }
             }
 
-            m_intervalCount -= 60;
+            m_intervalCount -= TimeManager.RESOLUTION_MSEC;
             if (m_intervalCount <= 0 && m_waitResurrectUnits.Count > 0)
             {
                 // The queue is first-in first-out, so the earliest death is revived first.
