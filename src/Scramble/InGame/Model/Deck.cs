@@ -116,7 +116,7 @@ namespace Scramble.InGame.Model
 
 			// usRecastCount goes down by 60 per step and may end below zero.
 			if (player.usRecastCount > 0)
-				player.usRecastCount -= 60;
+				player.usRecastCount -= TimeManager.RESOLUTION_MSEC;
 		}
 
 
