@@ -421,7 +421,7 @@ namespace Scramble.InGame.Model {
         /// <param name="controller"></param>
         public virtual void ThinkingUnit(InGameController controller) {
             // Each think advances the unit clock by 60, in the same units as spawnWaitTime.
-            m_timeCount += 60;
+            m_timeCount += TimeManager.RESOLUTION_MSEC;
 
 			if( m_isSpawnWait && m_timeCount >= GetSpawnWaitTime() ) {
                 m_isSpawnWait = false;
@@ -438,7 +438,7 @@ namespace Scramble.InGame.Model {
                 // The countdown stops at the first value of 0 or below, so it can end negative.
                 // Example: 100, then 40, then -20.
                 if(m_afterWakeUpWaitTime > 0) {
-                    m_afterWakeUpWaitTime -= 60;
+                    m_afterWakeUpWaitTime -= TimeManager.RESOLUTION_MSEC;
                 }
             }
 
@@ -448,7 +448,7 @@ namespace Scramble.InGame.Model {
             m_unitBody.UpDateIsOnBridge(controller, this);
 
             if (unitMove.moveCoolTimeCount > 0) {
-                unitMove.moveCoolTimeCount -= 60;
+                unitMove.moveCoolTimeCount -= TimeManager.RESOLUTION_MSEC;
             }
 
 
