@@ -273,7 +273,7 @@ namespace Scramble.InGame.Model
 				{
 					return;
 				}
-				this.m_healIntervalTimer -= 60;
+				this.m_healIntervalTimer -= TimeManager.RESOLUTION_MSEC;
 				if (this.m_healIntervalTimer < 0)
 				{
 					this.m_healIntervalTimer = GameDefines.BUFF_HEAL_INTERVAL_MSEC;
@@ -394,7 +394,7 @@ namespace Scramble.InGame.Model
 				UnitBuff.Buff buff = this.m_buffs[i];
 				// Each call is treated as 60 ms of board time, matching the heal timer step in
 				// UpdateHeal.
-				buff.remainingTime -= 60;
+				buff.remainingTime -= TimeManager.RESOLUTION_MSEC;
 				if (buff.remainingTime <= 0)
 				{
 					this.m_buffs.Remove(buff);
