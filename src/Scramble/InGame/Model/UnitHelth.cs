@@ -800,7 +800,7 @@ namespace Scramble.InGame.Model
 				// the ninth call after the last hit.
 				if (m_debugHealCount > 0)
 				{
-					m_debugHealCount -= 60;
+					m_debugHealCount -= TimeManager.RESOLUTION_MSEC;
 					if (m_debugHealCount <= 0)
 					{
 						m_hp = GetBaseMaxHp();
