@@ -273,7 +273,7 @@ namespace Scramble.InGame.Model
 			//更新処理の部分
 			if (m_detourTime > 0)
 			{
-				m_detourTime -= 60;
+				m_detourTime -= TimeManager.RESOLUTION_MSEC;
 				if(m_detourTime <= 0)
 				{
 					m_detourVector = PRIVAVO.Unity.FixedPoint.F32Vector2.kZero;
@@ -281,7 +281,7 @@ namespace Scramble.InGame.Model
 			}
 			if (m_suspendDetourTime > 0)
 			{
-				m_suspendDetourTime -= 60;
+				m_suspendDetourTime -= TimeManager.RESOLUTION_MSEC;
 				if(m_suspendDetourTime <= 0)
 				{
 					m_suspendDetourTime = 0;
