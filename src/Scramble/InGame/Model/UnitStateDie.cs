@@ -43,7 +43,7 @@ namespace Scramble.InGame.Model
                 return;
             }
 
-            m_dieCount += 60;
+            m_dieCount += TimeManager.RESOLUTION_MSEC;
 
             // A unit without a view is removed at once, with no delay.
             if(owner.unitViewInfo.view == null) {
