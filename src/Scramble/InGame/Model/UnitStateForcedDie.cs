@@ -42,7 +42,7 @@ namespace Scramble.InGame.Model
                 return;
             }
 
-            m_dieCount += 60;
+            m_dieCount += TimeManager.RESOLUTION_MSEC;
 
             // A unit without a view is removed at once, so DisableForceDeadEffect is only called
             // when a view exists.
