@@ -75,7 +75,7 @@ namespace Scramble.InGame.Model
 			}
 			MissileUnit missileUnit = owner as MissileUnit;
 
-			m_nowTime += 60;
+			m_nowTime += TimeManager.RESOLUTION_MSEC;
 
 			if(m_nowTime >= m_moveTime)
 				m_nowTime  = m_moveTime;
