@@ -56,7 +56,7 @@ namespace Scramble.InGame.Model.Ability
             if (IsCountUp(owner))
             {
                 // 60 per call, scaled by the move-speed multiplier; a multiplier of 1.5 adds 90.
-                FFloat32 addTimeMilliSec = new FFloat32(60);
+                FFloat32 addTimeMilliSec = new FFloat32(TimeManager.RESOLUTION_MSEC);
                 addTimeMilliSec *= owner.unitBuff.GetBuffQuantity(
                     BuffTargetStatus.MOVE_SPEED,
                     BuffCalcOperator.INTEGRATION,
