@@ -70,7 +70,7 @@ namespace Scramble.InGame.Model.Ability
             }
             else
             {
-                FFloat32 addTimeMilliSec = new FFloat32(60);
+                FFloat32 addTimeMilliSec = new FFloat32(TimeManager.RESOLUTION_MSEC);
                 addTimeMilliSec *= owner.unitBuff.GetBuffQuantity(
                     BuffTargetStatus.ATTACK_SPEED,
                     BuffCalcOperator.INTEGRATION,
