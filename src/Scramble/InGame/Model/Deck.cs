@@ -111,7 +111,7 @@ namespace Scramble.InGame.Model
 				}
 			}
 			else {
-				m_replaceWaitTime -= (60 / new FFloat32(1000f));
+				m_replaceWaitTime -= (TimeManager.RESOLUTION_MSEC / new FFloat32(1000f));
 			}
 
 			// usRecastCount goes down by 60 per step and may end below zero.
