@@ -44,7 +44,7 @@ namespace Scramble.InGame.Model
             // Progress comes from the buff's remaining time, not from a counter kept here, so
             // ticking the buff is what moves the curve along.
             FFloat32 currentTime = new FFloat32(m_buff.buffData.originTime - m_buff.remainingTime);
-            FFloat32 timeStep = new FFloat32(60);
+            FFloat32 timeStep = new FFloat32(TimeManager.RESOLUTION_MSEC);
 
             // This is clamped to the duration, so the total move is exactly m_distance and the
             // last step is shorter.
