@@ -47,7 +47,7 @@ namespace Scramble.InGame {
 			{
 				// The timer drops 60 ms per update, or 120 ms during mana bonus time, so spawns
 				// happen twice as often.
-				int time = 60;
+				int time = TimeManager.RESOLUTION_MSEC;
 				if( igc.rule.IsManaBonusTime() == true )
 				{
 					time *= 2;
