@@ -86,7 +86,7 @@ namespace Scramble.Game.Home.ArenaView
 			yield return Apis.Api_GetFriendData();
 
 			var sPool = ServerDataPool.Instance;
-			var arenaRankDatas = (ArenaRankData[])sPool.GetList(ServerDataPool.eDataType.ArenaRankData).GetDataAll<ArenaRankData>();
+			var arenaRankDatas = sPool.GetList(ServerDataPool.eDataType.ArenaRankData).GetDataAll<ArenaRankData>();
 			// Rows are reversed so the highest rank comes first. GetScrollHeight depends on this
 			// order matching m_arenaList.
 			var dat = arenaRankDatas.Reverse().ToArray();
