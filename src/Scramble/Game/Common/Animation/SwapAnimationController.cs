@@ -343,11 +343,11 @@ namespace Scramble.Game.Common.Animation
         return time;
       }
 
-      float maxTime = time - MAX_TIME;
+      float remainder = time - MAX_TIME;
       var loopTime = GetAniamtionTimeLength();
 
       // Resets only after a full cycle past MAX_TIME, e.g. a 5 s cycle resets at 10005 or later.
-      if(maxTime > loopTime)
+      if(remainder > loopTime)
       {
         var timer = SingletonTimer.Instance(m_timerKey);
         timer.TimerReset();
