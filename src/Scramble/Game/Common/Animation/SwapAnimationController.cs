@@ -69,7 +69,7 @@ namespace Scramble.Game.Common.Animation
     /// <summary>
     /// 再生アニメーションのキー(リスト番号)
     /// </summary>
-    private int m_isNowAnimationKey;
+    private int m_nowAnimationKey;
 
     /// <summary>
     /// 現在のループ回数
@@ -142,7 +142,7 @@ namespace Scramble.Game.Common.Animation
       }
 
       // -1 means nothing has played yet, so the first PlayProc step advances to index 0.
-      m_isNowAnimationKey = -1;
+      m_nowAnimationKey = -1;
       m_isPlaying = false;
     }
 
@@ -252,25 +252,25 @@ namespace Scramble.Game.Common.Animation
     /// </summary>
     private void PlayProc()
     {
-      if (m_isNowAnimationKey >= 0)
+      if (m_nowAnimationKey >= 0)
       {
         //再生中は終了待ち
-        if (m_animationDataList[m_isNowAnimationKey].curveAnimation.m_isPlaying)
+        if (m_animationDataList[m_nowAnimationKey].curveAnimation.m_isPlaying)
         {
           return;
         }
       }
 
       // Moves on only after the current entry finishes, wrapping to 0 after the last one.
-      ++m_isNowAnimationKey;
+      ++m_nowAnimationKey;
 
-      if (m_animationDataList.Count <= m_isNowAnimationKey)
+      if (m_animationDataList.Count <= m_nowAnimationKey)
       {
-        m_isNowAnimationKey = 0;
+        m_nowAnimationKey = 0;
       }
 
       //再生
-      m_animationDataList[m_isNowAnimationKey].curveAnimation.Play();
+      m_animationDataList[m_nowAnimationKey].curveAnimation.Play();
     }
 
     /// <summary>
