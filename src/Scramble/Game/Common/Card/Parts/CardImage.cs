@@ -149,11 +149,9 @@ namespace Scramble.Game.Common.Card.Parts
         /// <summary>
         /// ムービー再生
         /// </summary>
-        private IEnumerator PlayMovie(CardMasterData cardMasterData, SkinMasterData skinMasterData, bool playMovie)
+        private IEnumerator PlayMovie(CardMasterData cardMasterData, SkinMasterData skinMasterData, bool limitOver)
         {
-            // In this method the playMovie flag chooses the limit-break path rather than turning
-            // playback on or off.
-            string path = GetMoviePath(cardMasterData, skinMasterData, playMovie);
+            string path = GetMoviePath(cardMasterData, skinMasterData, limitOver);
 
             RawImage raw = m_movieAttacher.GetComponent<RawImage>();
             // Cost and frame are hidden, and the placeholder shown, until the movie is actually
@@ -272,12 +270,12 @@ namespace Scramble.Game.Common.Card.Parts
             }
         }
 
-        protected virtual void Setup(CardMasterData cardMasterData, bool playMovie, bool useSoulImage = false)
+        protected virtual void Setup(CardMasterData cardMasterData, bool limitOver, bool useSoulImage = false)
         {
-            Setup(cardMasterData, null, playMovie, useSoulImage);
+            Setup(cardMasterData, null, limitOver, useSoulImage);
         }
 
-        protected void Setup(CardMasterData cardMasterData, SkinMasterData skinData, bool playMovie, bool useSoulImage = false)
+        protected void Setup(CardMasterData cardMasterData, SkinMasterData skinData, bool limitOver, bool useSoulImage = false)
         {
             if (m_movieAttacher != null)
             {
@@ -292,7 +290,7 @@ namespace Scramble.Game.Common.Card.Parts
 
             if (m_isMovie)
             {
-                StartCoroutine(PlayMovie(cardMasterData, skinData, playMovie));
+                StartCoroutine(PlayMovie(cardMasterData, skinData, limitOver));
             }
             else
             {
