@@ -40,9 +40,9 @@ namespace Scramble.Game.Common.Card.Parts
 			// 限界突破していたら再生する
 			if (0 < userCardData.limit_break)
 			{
-				var colorlessData = Master.SkinMasterData.GetMaster(userCardData.skin_id);
+				var skinData = Master.SkinMasterData.GetMaster(userCardData.skin_id);
 				// A skin master with id 0 or null falls back to the card's own sound path.
-				var path = (colorlessData == null || colorlessData.id == 0) ? userCardData.GetCardMaster().se_file_path : colorlessData.se_file_path;
+				var path = (skinData == null || skinData.id == 0) ? userCardData.GetCardMaster().se_file_path : skinData.se_file_path;
 				
 				if (!string.IsNullOrEmpty(path))
 				{
