@@ -143,10 +143,10 @@ namespace Scramble.Game.Common.IconList
             IconListPage[] pages = pos.sort(m_pages);
 
             // スクロール処理
-            float exp = 0f;
+            float movedLength = 0f;
             while (true)
             {
-                float t = exp / moveLength;
+                float t = movedLength / moveLength;
 
                 for (int i = 0; i < pages.Length; i++)
                 {
@@ -161,7 +161,7 @@ namespace Scramble.Game.Common.IconList
                     break;
                 }
 
-                exp += pos.scrollMoveFrame;
+                movedLength += pos.scrollMoveFrame;
 
                 yield return null;
             }
