@@ -59,11 +59,11 @@ namespace Scramble.Game.Common.IconList
         /// </summary>
         public void ForceSetPositionX(float posX)
         {
-            Vector3 vector3 = GetComponent<RectTransform>().localPosition;
-            Vector2 vector2 = vector3;
-            vector2.x = posX;
+            Vector3 localPosition = GetComponent<RectTransform>().localPosition;
+            Vector2 position = localPosition;
+            position.x = posX;
 
-            GetComponent<RectTransform>().localPosition = vector2;
+            GetComponent<RectTransform>().localPosition = position;
         }
     }
 }
