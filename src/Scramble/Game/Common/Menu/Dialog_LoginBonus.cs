@@ -159,15 +159,15 @@ namespace Scramble.Game.Common.Menu
 			}
 
 			// 今日から特別ログイン日の差分を求める
-			int code = m_specialDay - m_todayCount;
+			int daysLeft = m_specialDay - m_todayCount;
 			// On the special day the "あとn日で" phrase is removed; otherwise every "n" in the text is
 			// replaced with the days left.
-			bool hideText = (code == 0);
+			bool hideText = (daysLeft == 0);
 			// メッセージを特別報酬までの日数で書き換える
 			if (hideText)
 				m_messageText.text = m_messageText.text.Replace("あとn日で", string.Empty);
 			else
-				m_messageText.text = m_messageText.text.Replace("n", code.ToString());
+				m_messageText.text = m_messageText.text.Replace("n", daysLeft.ToString());
 
 			// 特別ログインのボーナスノードに特別報酬日数(上書き)と特別報酬日数にたどり着いている場合、特別報酬の個数を表示又は非表示にして初期化する
 			m_specialBonusNode.Setup(m_specialDay, this.m_loginBonusTableMaster[this.SpecialDayIndex].reward_id2, hideText);
