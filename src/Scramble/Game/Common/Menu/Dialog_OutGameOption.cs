@@ -126,13 +126,13 @@ namespace Scramble.Game.Common.Menu
 			m_closeButton.onClick.AddListener(() => StartCoroutine(Close()));
 
 			// クオリティの初期化
-			var addition = 1;
+			var quality = 1;
 			// Quality is 1-based: the first toggle stands for 1, the second for 2, and so on.
 			foreach (var item in m_qualityList)
 			{
-				if (addition == OptionSettings.Data.m_imageQuality)
+				if (quality == OptionSettings.Data.m_imageQuality)
 					item.isOn = true;
-				addition++;
+				quality++;
 			}
 
 			// バトル演出の初期化のイベント登録
@@ -260,20 +260,20 @@ namespace Scramble.Game.Common.Menu
 		public void OnChangeQuality(bool isOn)
 		{
 			// クオリティ設定
-			var addition = 1;
-			// If no toggle is on, addition ends at the list length plus 1.
+			var quality = 1;
+			// If no toggle is on, quality ends at the list length plus 1.
 			foreach (var item in m_qualityList)
 			{
 				if (item.isOn)
 					break;
-				addition++;
+				quality++;
 			}
 
 			// An unchanged value returns early, so the quality setting is not reapplied.
-			if (OptionSettings.Data.m_imageQuality == addition)
+			if (OptionSettings.Data.m_imageQuality == quality)
 				return;
 
-			OptionSettings.Data.m_imageQuality = addition;
+			OptionSettings.Data.m_imageQuality = quality;
 
 			// クオリティの設定を更新する
 			QualitySettings.ChangeQualitySetting((QualitySettings.QualityList)OptionSettings.Data.m_imageQuality);
