@@ -51,11 +51,11 @@ namespace Scramble.Game.Common.Menu
 					text = m_lisenceTextAsset.text.Substring(currentIndex, index - currentIndex);
 				}
 
-				var o = GameObject.Instantiate(m_text.gameObject) as GameObject;
-				m_scrollRect.Add(o);
-				m_textObjList.Add(o);
-				var t = o.GetComponent<UnityEngine.UI.Text>();
-				t.text = text;
+				var textObj = GameObject.Instantiate(m_text.gameObject) as GameObject;
+				m_scrollRect.Add(textObj);
+				m_textObjList.Add(textObj);
+				var textLabel = textObj.GetComponent<UnityEngine.UI.Text>();
+				textLabel.text = text;
 			}
 
 			Init();
