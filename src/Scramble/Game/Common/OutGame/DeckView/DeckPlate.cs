@@ -413,13 +413,13 @@ namespace Scramble.Game.Common.OutGame.DeckView
         /// A negative lordLevel, the default, means the level is read from the player's lord data
         /// in ServerDataPool instead.
         /// </summary>
-        public void SetLord(int index, int lordLevel = -1)
+        public void SetLord(int lordId, int lordLevel = -1)
 
         {
 
             //idが0は主人不正
 
-            if (index == 0)
+            if (lordId == 0)
 
             {
 
@@ -429,7 +429,7 @@ namespace Scramble.Game.Common.OutGame.DeckView
 
 
 
-            this.lordId = index;
+            this.lordId = lordId;
 
             m_LordLevelParam = lordLevel;
 
@@ -443,7 +443,7 @@ namespace Scramble.Game.Common.OutGame.DeckView
 
                 UserLordsData userLordsData = ServerDataPool.Instance.GetList(Scramble.Lib.Api.ServerDataPool.eDataType.UserLordData).GetAtIdx(0) as UserLordsData;
 
-                LordSetData data = userLordsData.GetUserLoadData(index);
+                LordSetData data = userLordsData.GetUserLoadData(lordId);
 
 
 
