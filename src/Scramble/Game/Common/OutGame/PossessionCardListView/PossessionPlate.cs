@@ -113,14 +113,14 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
 		void SetupScroll(UserCardData[] cards)
 		{
 			// Height of one grid row: a cell plus the vertical gap below it.
-			float mSize = m_loopScrollGroup.cellSize.y + m_loopScrollGroup.spacing.y;
-			int loop = cards.Length / (int)m_loopScrollGroup.maxCount.x;
+			float lineHeight = m_loopScrollGroup.cellSize.y + m_loopScrollGroup.spacing.y;
+			int fullLines = cards.Length / (int)m_loopScrollGroup.maxCount.x;
 			// Round the row count up so a partly filled last row still gets space, e.g. 10 cards
 			// at 4 per row give 3 rows.
-			int totalLine = 0 < cards.Length % (int)m_loopScrollGroup.maxCount.x ? loop + 1 : loop;
+			int totalLine = 0 < cards.Length % (int)m_loopScrollGroup.maxCount.x ? fullLines + 1 : fullLines;
 			// The anchor height sets the scroll range, so it must be recomputed whenever the card
 			// array changes.
-			m_cardAnchor.sizeDelta = new Vector2(m_cardAnchor.sizeDelta.x, (mSize * totalLine) + m_margin);
+			m_cardAnchor.sizeDelta = new Vector2(m_cardAnchor.sizeDelta.x, (lineHeight * totalLine) + m_margin);
 		}
 
 		IEnumerator LoopScrollGroupInit(RectTransform target, UserCardData[] cards, bool isDetailOnly)
