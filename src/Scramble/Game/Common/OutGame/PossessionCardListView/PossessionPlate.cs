@@ -145,12 +145,12 @@ namespace Scramble.Game.Common.OutGame.PossessionCardListView
 
 			foreach (var child in m_loopScrollGroup.childs)
 			{
-				Button OrikasiButton = child.GetComponent<Button>();
+				Button cardButton = child.GetComponent<Button>();
 				var card = child.GetComponent<Card.CardView>();
 
 				// Each pooled cell keeps one listener for its lifetime and reads the CardView's
 				// current data at click time, so a recycled cell opens whatever card it shows now.
-				OrikasiButton.onClick.AddListener(() =>
+				cardButton.onClick.AddListener(() =>
 				{
 					// m_cardSelectWindow must be set by OnInstanceCardSelectWindow before any cell
 					// is clicked.
