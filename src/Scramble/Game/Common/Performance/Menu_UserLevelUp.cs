@@ -111,7 +111,7 @@ namespace Scramble.Game.Common.Performance
             SoundSystem sound = SoundSystem.instance;
             OptionSettings.StrageSaveDataOption optionData = OptionSettings.Data;
             // Restores music to the saved setting, e.g. m_volumeBgm 8 gives 8 * 100 / 10 = 80.
-            int volume = (int)(optionData.m_volumeBgm * 100 / 10.0f);
+            int volume = (int)(optionData.m_volumeBgm * 100 / (float)OptionSettings.StrageSaveDataOption.MAX_VOLUME_POINT);
             sound.SetGroupVolume("bgm", volume);
             // Sound effects are stopped so the looping count sound cannot outlive the screen.
             sound.StopGroup("se");
@@ -232,7 +232,7 @@ namespace Scramble.Game.Common.Performance
 	        float coefficient = 0.15f;
 	        // Lowers music to 15 percent of the saved level, e.g. m_volumeBgm 8 gives 8 * 100 *
 	        // 0.15 / 10 = 12.
-	        int volume = (int)(optionData.m_volumeBgm * 100 * coefficient / 10.0f);
+	        int volume = (int)(optionData.m_volumeBgm * 100 * coefficient / (float)OptionSettings.StrageSaveDataOption.MAX_VOLUME_POINT);
 
             SoundSystem sound = SoundSystem.instance;
             sound.SetGroupVolume("bgm", volume);
@@ -257,7 +257,7 @@ namespace Scramble.Game.Common.Performance
             // 最大まで戻す
             float nowCoefficient = 0.15f;
             float nowTime = 0.0f;
-	        int nowVolume = (int)(optionData.m_volumeBgm * 100 * nowCoefficient / 10.0f);
+	        int nowVolume = (int)(optionData.m_volumeBgm * 100 * nowCoefficient / (float)OptionSettings.StrageSaveDataOption.MAX_VOLUME_POINT);
             sound.SetGroupVolume("bgm", nowVolume);
 
             // Music returns from 15 percent to the full saved level over 4 seconds, e.g. setting 8
@@ -266,7 +266,7 @@ namespace Scramble.Game.Common.Performance
 	        {
                 nowTime += Time.deltaTime / time;
                 nowCoefficient = Mathf.Lerp(0.15f, 1.0f, nowTime);
-                nowVolume = (int)(optionData.m_volumeBgm * 100 * nowCoefficient / 10.0f);
+                nowVolume = (int)(optionData.m_volumeBgm * 100 * nowCoefficient / (float)OptionSettings.StrageSaveDataOption.MAX_VOLUME_POINT);
                 sound.SetGroupVolume("bgm", nowVolume);
                 yield return null;
 	        }
