@@ -66,28 +66,28 @@ namespace Scramble.Game.Common.Performance
 			UserCardData user = UserCardData.GetWithCardId(master.id);
 			int level = (user == null)? 1 : user.level;
 			int max = GetNeedSoul(level, master.rarity_enum);
-			int work = prev;
+			int shownSoul = prev;
 			string maxStr = (max == 0)? "MAX" : string.Format("{0:#,0}", max);
 
 			// Starts from prev so the gauge animates upward; the full marker is switched on at
 			// most once during the count.
-			bool isFull = max <= work;
+			bool isFull = max <= shownSoul;
 			{
-				m_gauge.fillAmount = (float)work / max;
-				m_perText.text = string.Format("{0:#,0}", work) + "/" + maxStr;
+				m_gauge.fillAmount = (float)shownSoul / max;
+				m_perText.text = string.Format("{0:#,0}", shownSoul) + "/" + maxStr;
 				fullActive = isFull;
 			}
 
 			float t = 0f;
-			while(work != now)
+			while(shownSoul != now)
 			{
 				// t grows by deltaTime / m_playTime, so the count takes about m_playTime seconds;
-				// Lerp clamps t at 1, so work ends exactly at now.
+				// Lerp clamps t at 1, so shownSoul ends exactly at now.
 				t += Time.deltaTime / m_playTime;
-				work = (int)Mathf.Lerp(prev, now, t);
-				m_gauge.fillAmount = (float)work / max;
-				m_perText.text = string.Format("{0:#,0}", work) + "/" + maxStr;
-				if(max <= work && !isFull)
+				shownSoul = (int)Mathf.Lerp(prev, now, t);
+				m_gauge.fillAmount = (float)shownSoul / max;
+				m_perText.text = string.Format("{0:#,0}", shownSoul) + "/" + maxStr;
+				if(max <= shownSoul && !isFull)
 				{
 					isFull = true;
 					fullActive = isFull;
