@@ -112,27 +112,27 @@ namespace Scramble.Game.Common
         /// <returns></returns>
         private IEnumerator PlayGauge(int now, int prev, CardMasterData.eRarity rarity)
         {
-            int work = prev;
-            int max = CardLimitbreakTablesMasterData.GetNextExp(work, rarity);
+            int exp = prev;
+            int max = CardLimitbreakTablesMasterData.GetNextExp(exp, rarity);
 
             // 現在数、総数を設定します。
-            m_perText.text = string.Format(m_perStr, max - work);
+            m_perText.text = string.Format(m_perStr, max - exp);
             yield return new WaitForSeconds(0.1f);
 
             canvasGroup = 0;
             // Counts up one step every 0.1 seconds; now must be at least prev or this loop never
             // ends.
-            while (work != now)
+            while (exp != now)
             {
-                work++;
+                exp++;
                 // On reaching a threshold the next one is fetched, so the shown count restarts for
                 // the next upgrade.
-                if (max <= work)
+                if (max <= exp)
                 {
                     // 限界突破させる
-                    max = CardLimitbreakTablesMasterData.GetNextExp(work, rarity);
+                    max = CardLimitbreakTablesMasterData.GetNextExp(exp, rarity);
                 }
-                m_perText.text = string.Format(m_perStr, max - work);
+                m_perText.text = string.Format(m_perStr, max - exp);
                 yield return new WaitForSeconds(0.1f);
             }
 
