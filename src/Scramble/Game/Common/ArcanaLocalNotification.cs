@@ -48,10 +48,10 @@ namespace Scramble.Game.Common {
 			if (userData == null) return;
 			
             // アルカナの回復時間を計算
-            int unixtime = (int)(userData.stamina_recovered_at - Scramble.Lib.Util.UnixTime.Now.Unix);
-			if(unixtime > 0)
+            int secondsLeft = (int)(userData.stamina_recovered_at - Scramble.Lib.Util.UnixTime.Now.Unix);
+			if(secondsLeft > 0)
 			{
-				ScrambleLocalNotification.AddLocalNotification(unixtime, "アルカナがすべて回復しました", ScrambleLocalNotification.NotificationCode.RECOVER_ARCANA);
+				ScrambleLocalNotification.AddLocalNotification(secondsLeft, "アルカナがすべて回復しました", ScrambleLocalNotification.NotificationCode.RECOVER_ARCANA);
 			}
 		}
 		private static void RemoveResumeArcanaNotice()
