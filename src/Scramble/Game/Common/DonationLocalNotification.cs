@@ -99,11 +99,11 @@ namespace Scramble.Game.Common
 
             // Truncated to whole seconds; a span under one second gives 0 and nothing is
             // scheduled.
-            int unixtime = (int)spanFromServer.TotalSeconds;
+            int secondsLeft = (int)spanFromServer.TotalSeconds;
             
-            if (unixtime > 0)
+            if (secondsLeft > 0)
             {
-                ScrambleLocalNotification.AddLocalNotification(unixtime, "寄付のリクエストが可能になりました", ScrambleLocalNotification.NotificationCode.GUILD_DONATION_INTERVAL);
+                ScrambleLocalNotification.AddLocalNotification(secondsLeft, "寄付のリクエストが可能になりました", ScrambleLocalNotification.NotificationCode.GUILD_DONATION_INTERVAL);
             }
         }
         private static void RemoveDonationNotice()
