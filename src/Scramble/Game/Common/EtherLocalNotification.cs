@@ -55,10 +55,10 @@ namespace Scramble.Game.Common {
 
             // Truncated to whole seconds; zero or less means the time has passed, so nothing is
             // scheduled.
-            int unixtime = (int)spanFromServer.TotalSeconds;
-			if (unixtime > 0)
+            int secondsLeft = (int)spanFromServer.TotalSeconds;
+			if (secondsLeft > 0)
 			{
-				ScrambleLocalNotification.AddLocalNotification(unixtime, "エーテルでの強化が可能になりました", ScrambleLocalNotification.NotificationCode.ETHER_LIMMIT_INTERVAL);
+				ScrambleLocalNotification.AddLocalNotification(secondsLeft, "エーテルでの強化が可能になりました", ScrambleLocalNotification.NotificationCode.ETHER_LIMMIT_INTERVAL);
 			}
 		}
         
