@@ -210,11 +210,11 @@ namespace Scramble.Game.Common
 
             m_switchPrefab.SetActive(false);
             // 初期化
-            foreach (var toDestroy in m_switchList)
+            foreach (var oldSwitch in m_switchList)
             {
                 // Hides old switches instead of destroying them; they are reused below and only
                 // new ones are created when more banners are needed.
-                toDestroy.Hidden();
+                oldSwitch.Hidden();
             }
 
 
