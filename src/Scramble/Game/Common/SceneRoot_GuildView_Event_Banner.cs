@@ -195,9 +195,9 @@ namespace Scramble.Game.Common
             // indicator row.
             m_switchPrefab.SetActive(false);
 
-            foreach (var data in m_switchList)
+            foreach (var oldSwitch in m_switchList)
             {
-                data.Hidden(); 
+                oldSwitch.Hidden(); 
             }
 
             // Indicators are only ever added, never removed, so the list grows to the largest
