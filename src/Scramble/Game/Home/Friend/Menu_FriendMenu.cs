@@ -15,9 +15,9 @@ namespace Scramble.Game.Home.Friend
 
         private float windowPosY {
             set {
-                var v2 = m_windowTr.anchoredPosition;
-                v2.y = value;
-                m_windowTr.anchoredPosition = v2;
+                var position = m_windowTr.anchoredPosition;
+                position.y = value;
+                m_windowTr.anchoredPosition = position;
             }
         }
 
