@@ -36,9 +36,9 @@ namespace Scramble.Game.Battle.Tournament {
 			var serverDataPool	= ServerDataPool.Instance;
 			var battleData		= serverDataPool.GetList(ServerDataPool.eDataType.EventBattleData).GetDataAll<EventBattleData>();
 
-			// Only event types 8 and 2 are shown; all others are dropped here.
-			var eventData		= battleData.Where(w => w.event_type == 8).ToArray();
-			var challengeData	= battleData.Where(w => w.event_type == 2).ToArray();
+			// Only event quest and coliseum battles are shown; all others are dropped here.
+			var eventData		= battleData.Where(w => w.event_type_enum == BattleMasterData.eEventType.EventQuest).ToArray();
+			var challengeData	= battleData.Where(w => w.event_type_enum == BattleMasterData.eEventType.Coliseum).ToArray();
 
 			m_eventPlate.Setup(eventData, this.OnClickEvent);
 			m_challengePlate.Setup(challengeData, this.OnClickChallenge);
