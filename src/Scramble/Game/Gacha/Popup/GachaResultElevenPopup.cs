@@ -158,7 +158,7 @@ namespace Scramble.Game.Gacha.Popup
 				m_cards.Add(icon);
 				// Rarity 4 marks the store-review prompt on close; with skip on, the icon also
 				// starts at alpha 0 and is revealed later by SkipPerformance.
-				if (item.cardMasterData.rarity == 4)
+				if (item.cardMasterData.rarity_enum == CardMasterData.eRarity.ULTIMATERARE)
 				{
 					m_isLegendary = true;
 					if (m_isSkip)
