@@ -120,7 +120,7 @@ namespace Scramble.Game.Gacha.Popup
 				m_cards.Add(icon);
 				// Rarity 4 arms the review prompt; with skip on the icon stays hidden until
 				// SkipPerformance.
-				if (item.cardMasterData.rarity == 4)
+				if (item.cardMasterData.rarity_enum == CardMasterData.eRarity.ULTIMATERARE)
 				{
 					m_isLegendary = true;
 					if (m_isSkip)
