@@ -134,11 +134,11 @@ namespace Scramble.Game.Gacha.Performance
 			CreateNewEffect(is_new);
 			
 			// Rarity 1 and values above 4 get only the common and new effects.
-			if(rarity == 2)
+			if(rarity == (int)CardMasterData.eRarity.RARE)
 				CreateRareEffect(cardType);
-			else if(rarity == 3)
+			else if(rarity == (int)CardMasterData.eRarity.SUPERRARE)
 				CreateSuperRareEffect(cardType);
-			else if(rarity == 4)
+			else if(rarity == (int)CardMasterData.eRarity.ULTIMATERARE)
 				CreateLegendRareEffect(cardType, is_hide);
 		}
 
