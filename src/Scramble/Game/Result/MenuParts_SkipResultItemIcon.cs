@@ -37,13 +37,13 @@ namespace Scramble.Game.Result
             m_nameText.text = data.typeName;
             m_item.SetupIconWithSkipTreasureBoxData(data);
 
-            // Type 11 shows the power-up gauge for the card named by master_id. Type 6 shows both
+            // A material shows the power-up gauge for the card named by master_id. A card shows both
             // the power-up and limit-break gauges.
-            if (data.type == 11)
+            if (data.type_enum == RewardMasterData.eRewardType.Material)
             {
                 this.SetMaterial(data.master_id);
             }
-            else if (data.type == 6)
+            else if (data.type_enum == RewardMasterData.eRewardType.Card)
             {
                 this.SetCard(data.master_id);
             }
