@@ -111,8 +111,8 @@ namespace Scramble.Game.World.Deck
             if (this.battleEntryType == MatchingManager.BattleType.guildEvent)
             {
                 Dictionary<string, object> sceneArg = new Dictionary<string, object>();
-                // A guild event entry returns to the guild scene with tab index 3 active.
-                sceneArg.Add(SceneRoot_Guild.SceneArgKey_ActiveTabIndex, 3);
+                // A guild event entry returns to the guild scene with its event tab active.
+                sceneArg.Add(SceneRoot_Guild.SceneArgKey_ActiveTabIndex, (int)SceneRoot_Guild.TabState.Event);
                 SceneChanger.Instance.Change("Guild", sceneArg);
             }
             else
