@@ -119,9 +119,9 @@ public class SceneRoot_QuestDeck : AbstractSceneRootDeck
 		sceneArg.Add("btlMode", "storyQuest");
 		ServerDataPool.Instance.AddData(battleData);
 		bool isClear = this.m_userQuestDetailData != null && this.m_userQuestDetailData.status != 1;
-		// Only normal difficulty (1) shows the story, so replays on other difficulties never ask
+		// Only normal difficulty shows the story, so replays on other difficulties never ask
 		// about skipping.
-		bool isNormal = this.m_lastSelectQuestDetailData.difficulty == 1;
+		bool isNormal = this.m_lastSelectQuestDetailData.difficulty_enum == QuestDetailMasterData.eDifficulty.Normal;
 		bool isExistScenario = !string.IsNullOrEmpty(this.m_lastSelectQuestData.scenario_name_reference) || !string.IsNullOrEmpty(this.m_lastSelectQuestData.epilogue_name_reference);
 		bool dispScenario = isExistScenario && isNormal;
 		if (isClear && dispScenario)
