@@ -219,9 +219,9 @@ namespace Scramble.Game.World.StoryQuest
 			// restarting the animation.
 			if( m_nowDifficulty == difficulty ) { return; }
 
-			// Difficulty numbers are 1 normal, 2 hard, 3 extra; when extra is locked the current
+			// When extra is locked the current
 			// tab and the saved selection stay unchanged.
-			if( difficulty == 3 && !m_isReleaseExpert)
+			if( difficulty == (int)QuestDetailMasterData.eDifficulty.Extra && !m_isReleaseExpert)
 			{
 				WorldPopup.Instance.Setup_ExtraUpdate();
 				return ;
@@ -231,14 +231,14 @@ namespace Scramble.Game.World.StoryQuest
 			m_nowDifficulty = difficulty;
 
 			// マップ変更
-			m_normalTab.gameObject.SetActive(difficulty == 1);
-			m_hardTab.gameObject.SetActive(difficulty == 2);
-			m_expertTab.gameObject.SetActive(difficulty == 3);
+			m_normalTab.gameObject.SetActive(difficulty == (int)QuestDetailMasterData.eDifficulty.Normal);
+			m_hardTab.gameObject.SetActive(difficulty == (int)QuestDetailMasterData.eDifficulty.Hard);
+			m_expertTab.gameObject.SetActive(difficulty == (int)QuestDetailMasterData.eDifficulty.Extra);
 
 			// ボタン変更
-			m_normalBtn.SwitchButton(!(difficulty == 1));
-			m_hardBtn.SwitchButton(!(difficulty == 2));
-			m_expertBtn.SwitchButton(!(difficulty == 3));
+			m_normalBtn.SwitchButton(!(difficulty == (int)QuestDetailMasterData.eDifficulty.Normal));
+			m_hardBtn.SwitchButton(!(difficulty == (int)QuestDetailMasterData.eDifficulty.Hard));
+			m_expertBtn.SwitchButton(!(difficulty == (int)QuestDetailMasterData.eDifficulty.Extra));
 
 			// ローカルに設定
 			WorldStrageData.SetLastSelectedStoryQuestDifficulty( nowChapterId, difficulty);
@@ -249,13 +249,13 @@ namespace Scramble.Game.World.StoryQuest
 			WorldMask.Instance.SetActive(true);
 			switch( difficulty )
 			{
-				case 1:
+				case (int)QuestDetailMasterData.eDifficulty.Normal:
 					StartCoroutine(m_normalTab.OpenAnim(m_resultDetailId));
 					break;
-				case 2:
+				case (int)QuestDetailMasterData.eDifficulty.Hard:
 					StartCoroutine(m_hardTab.OpenAnim(m_resultDetailId));
 					break;
-				case 3:
+				case (int)QuestDetailMasterData.eDifficulty.Extra:
 					StartCoroutine(m_expertTab.OpenAnim(m_resultDetailId));
 					break;
 			}
