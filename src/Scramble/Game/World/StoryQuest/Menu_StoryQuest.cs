@@ -58,10 +58,10 @@ namespace Scramble.Game.World.StoryQuest
 			m_resultDetailId = resultDetailId;
 
 			// 該当クエストを検索
-			ServerDataPool p = ServerDataPool.Instance;
+			ServerDataPool sPool = ServerDataPool.Instance;
 			// Every detail across all quests of the chapter is gathered per difficulty, so each
 			// tab lists difficulty-filtered details in quest order.
-			QuestMasterData[] datas = p.GetList(ServerDataPool.eDataType.QuestMasterData).SearchAll("chapter_id", chapterId) as QuestMasterData[];
+			QuestMasterData[] datas = sPool.GetList(ServerDataPool.eDataType.QuestMasterData).SearchAll("chapter_id", chapterId) as QuestMasterData[];
 
 			// 難易度ごとのデータを各変数に入れる
 			QuestDetailMasterData[] normalDatas = GetQuestDifficultyData(datas, QuestDetailMasterData.eDifficulty.Normal);
@@ -127,11 +127,11 @@ namespace Scramble.Game.World.StoryQuest
 		{
 			List<QuestDetailMasterData> dataList = new List<QuestDetailMasterData>();
 
-			ServerDataPool p = ServerDataPool.Instance;
+			ServerDataPool sPool = ServerDataPool.Instance;
 
 			for( int i = 0; i < datas.Length; i++ )
 			{
-				QuestDetailMasterData[] details = p.GetList(ServerDataPool.eDataType.QuestDetailMasterData).SearchAll("quest_id", datas[i].id) as QuestDetailMasterData[];
+				QuestDetailMasterData[] details = sPool.GetList(ServerDataPool.eDataType.QuestDetailMasterData).SearchAll("quest_id", datas[i].id) as QuestDetailMasterData[];
 
 				for( int j = 0; j < details.Length; j++ )
 				{
