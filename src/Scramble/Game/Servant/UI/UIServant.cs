@@ -187,7 +187,7 @@ namespace Scramble.Game.Servant.UI
 
 			m_notPossessionPlate.Sort((CardMasterData item) =>
 			{
-				return (int)item.id;
+				return item.id;
 			});
 
 			switch (type)
@@ -199,7 +199,7 @@ namespace Scramble.Game.Servant.UI
 					});
 					m_notPossessionPlate.Sort((CardMasterData item) =>
 					{
-						return (int)item.GetMaxLevel();
+						return item.GetMaxLevel();
 					});
 					break;
 				case SortButton.eSortType.Rarity:
@@ -209,18 +209,18 @@ namespace Scramble.Game.Servant.UI
 					});
 					m_notPossessionPlate.Sort((CardMasterData item) =>
 					{
-						return (int)item.rarity;
+						return item.rarity;
 					});
 					break;
 				// The extra true argument is passed only for mana cost, on both lists.
 				case SortButton.eSortType.ManaCost:
 					m_possessionPlate.Sort((UserCardData item) =>
 					{
-						return (int)item.GetCardMaster().cost;
+						return item.GetCardMaster().cost;
 					}, true);
 					m_notPossessionPlate.Sort((CardMasterData item) =>
 					{
-						return (int)item.cost;
+						return item.cost;
 					}, true);
 					break;
 				case SortButton.eSortType.Enhanceable:
