@@ -314,21 +314,21 @@ namespace Scramble.Game.Gacha.Performance
 		/// </summary>
 		public int GetTypeIndex(int index, GachaCardData[] datas)
 		{
-			var typeCount = new List<int>();
+			var typeIds = new List<int>();
 			var masterId = datas[index].master_id;
 			int typeIndex = 0;
 			foreach (var item in datas)
 			{
 				// Ids are recorded in the order they first appear, so the index of an id is where
 				// it first occurs among distinct ids. For ids [5, 7, 5], index 2 gives 0.
-				if (typeCount.Contains(item.master_id))
+				if (typeIds.Contains(item.master_id))
 				{
 					continue;
 				}
-				typeCount.Add(item.master_id);
+				typeIds.Add(item.master_id);
 				if(masterId == item.master_id)
 				{
-					typeIndex = typeCount.IndexOf(masterId);
+					typeIndex = typeIds.IndexOf(masterId);
 				}
 			}
 			return typeIndex;
