@@ -119,8 +119,8 @@ namespace Scramble.Game.Battle.Top
 			// The rank is zero-padded to two digits, so rank 3 loads "icon_arena_03" and rank 12
 			// loads "icon_arena_12".
 			string iconName = "icon_arena_" + string.Format("{0:D2}", userData.arena_rank);
-			var iconTex2D = assetMng.GetAsset("singleassets/" + iconName, typeof(Sprite)) as Sprite;
-			m_arenaIcon.SetSprite(iconTex2D);
+			var iconSprite = assetMng.GetAsset("singleassets/" + iconName, typeof(Sprite)) as Sprite;
+			m_arenaIcon.SetSprite(iconSprite);
 
 			m_arenaButton.onClick.AddListener(OpenArenaView);
 
