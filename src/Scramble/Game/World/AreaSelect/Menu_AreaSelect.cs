@@ -49,9 +49,9 @@ namespace Scramble.Game.World.AreaSelect
 			m_iconObj = new List<GameObject>();
 
 			//サーバーデータを所得
-			var s = Api.ServerDataPool.Instance;
-			var worldData	= s.GetList(Api.ServerDataPool.eDataType.WorldMasterData).Search(worldId.ToString()) as Master.WorldMasterData;
-			var menuData	= s.GetList(Api.ServerDataPool.eDataType.AreaMasterData).SearchAll("world_id", worldId) as Master.AreaMasterData[];
+			var sPool = Api.ServerDataPool.Instance;
+			var worldData	= sPool.GetList(Api.ServerDataPool.eDataType.WorldMasterData).Search(worldId.ToString()) as Master.WorldMasterData;
+			var menuData	= sPool.GetList(Api.ServerDataPool.eDataType.AreaMasterData).SearchAll("world_id", worldId) as Master.AreaMasterData[];
 
 			//表示位置を設定
 			SetupPosition(worldId);
