@@ -252,8 +252,8 @@ namespace Scramble.Game.World.AreaSelect
 		public void SetActiveParts(int id)
 		{
 			// The parameter is unused; the circle follows the last selected area stored locally.
-			int areaId = Common.WorldStrageData.GetLastSelectedArea();
-			m_blueCircleObj.SetActive(this.areaId == areaId);
+			int lastSelectedAreaId = Common.WorldStrageData.GetLastSelectedArea();
+			m_blueCircleObj.SetActive(this.areaId == lastSelectedAreaId);
 
 			m_campaignBtn.gameObject.SetActive(m_isCampaign);
 		}
@@ -287,8 +287,8 @@ namespace Scramble.Game.World.AreaSelect
 		{
 			m_nextObj.SetActive(isNext);
 
-			int areaId = Common.WorldStrageData.GetLastSelectedArea();
-			m_blueCircleObj.SetActive(this.areaId == areaId);
+			int lastSelectedAreaId = Common.WorldStrageData.GetLastSelectedArea();
+			m_blueCircleObj.SetActive(this.areaId == lastSelectedAreaId);
 		}
 
 		private void SetupMission()
