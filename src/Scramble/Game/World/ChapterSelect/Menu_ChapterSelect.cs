@@ -288,11 +288,11 @@ namespace Scramble.Game.World.ChapterSelect
             var sPool = ServerDataPool.Instance;
             // SearchAll is expected to return an array. If it returns null, the foreach throws.
             ChapterMasterData[] chapterData = sPool.GetList(ServerDataPool.eDataType.ChapterMasterData).SearchAll("area_id", areaID) as ChapterMasterData[];
-            foreach( ChapterMasterData chapterData2 in chapterData )
+            foreach( ChapterMasterData chapter in chapterData )
             {
                 // GetNewOpenIds keeps only the entries with dispPopup false, while GetNewOpenData
                 // keeps all of them. Both follow the area's master order, and duplicates are kept.
-                int[] dat = newOpenDatas.Where( item => item.id == chapterData2.id
+                int[] dat = newOpenDatas.Where( item => item.id == chapter.id
                                                         && item.dispPopup == false )
                                         .Select( item => item.id ).ToArray();
                 if( dat == null
@@ -323,9 +323,9 @@ namespace Scramble.Game.World.ChapterSelect
 
             var sPool = ServerDataPool.Instance;
             ChapterMasterData[] chapterData = sPool.GetList(ServerDataPool.eDataType.ChapterMasterData).SearchAll("area_id", areaID) as ChapterMasterData[];
-            foreach( ChapterMasterData chapterData2 in chapterData )
+            foreach( ChapterMasterData chapter in chapterData )
             {
-                WorldStrageData.NewOpenData[] dat = newOpenDatas.Where( item => item.id == chapterData2.id )
+                WorldStrageData.NewOpenData[] dat = newOpenDatas.Where( item => item.id == chapter.id )
                                                                 .ToArray();
                 if( dat == null
                     || dat.Length == 0 )
