@@ -166,9 +166,9 @@ namespace Scramble.Game.World.SubQuest
 				// 報酬要素生成
 				GameObject reward = GameObject.Instantiate(m_reward.gameObject);
 				// 要素取得
-				MenuParts_SubQuestDetailReward w = reward.GetComponent<MenuParts_SubQuestDetailReward>();
+				MenuParts_SubQuestDetailReward rewardParts = reward.GetComponent<MenuParts_SubQuestDetailReward>();
 				// 報酬設定
-				w.Setup(i, rewardId[i]);
+				rewardParts.Setup(i, rewardId[i]);
 
 				// アンカーに親子付け
 				Scramble.Lib.Util.UGUIUtil.BindTransform(anchor, reward.transform);
