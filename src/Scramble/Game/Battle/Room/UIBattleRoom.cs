@@ -452,8 +452,8 @@ namespace Scramble.Game.Battle.Room
         /// <param name="isMimicBattle">ミミックルーム対戦かどうか</param>
         public void ChangeOpponent(Scramble.Game.Master.BattleUserData opponent, bool isMimicBattle)
         {
-            PlayerPlate t = GetOpponent();
-            t.Setup(opponent, t.isOwner, t.isSelf, m_isLimitedRule);
+            PlayerPlate opponentPlate = GetOpponent();
+            opponentPlate.Setup(opponent, opponentPlate.isOwner, opponentPlate.isSelf, m_isLimitedRule);
 
             SetLockCancelButton(false);
 
