@@ -54,8 +54,8 @@ namespace Scramble.Game.SelectDeck
                 // Icons are added each call and never cleared, so calling Setup twice duplicates
                 // them.
                 GameObject go = Instantiate(m_iconPrefab);
-                var prefab = go.GetComponent<PromotionBattleIcon>();
-                prefab.Setup(i + 1, result[i] != Master.ArenaStatusDetailData.eResultStatus.NotYet, result[i] == Master.ArenaStatusDetailData.eResultStatus.Win);
+                var icon = go.GetComponent<PromotionBattleIcon>();
+                icon.Setup(i + 1, result[i] != Master.ArenaStatusDetailData.eResultStatus.NotYet, result[i] == Master.ArenaStatusDetailData.eResultStatus.Win);
                 UGUIUtil.BindTransform(this.m_anchor, go.transform);
             }
         }
