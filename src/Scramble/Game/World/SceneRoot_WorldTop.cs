@@ -897,11 +897,11 @@ namespace Scramble.Game.World
         private IEnumerator State_SkipChapterSelect()
         {
             // 直前に選択していたものを取得
-            int strageData = WorldStrageData.GetLastSelectedArea();
+            int lastSelectedAreaId = WorldStrageData.GetLastSelectedArea();
 
             // 0 from storage means no area was ever chosen, and the normal area selection is
             // shown.
-            if (strageData == 0)
+            if (lastSelectedAreaId == 0)
             {
                 SetState(eState.AreaSelect);
                 yield break;
@@ -909,7 +909,7 @@ namespace Scramble.Game.World
 
             // 戻し
             yield return State_AreaSelect();
-            m_selectAreaId = strageData;
+            m_selectAreaId = lastSelectedAreaId;
 
             SetState(eState.ChapterSelect);
 
@@ -947,14 +947,14 @@ namespace Scramble.Game.World
             SetState(eState.SubQuestSelect);
 
             yield return State_AreaSelect();
-            int strageData = WorldStrageData.GetLastSelectedArea();
+            int lastSelectedAreaId = WorldStrageData.GetLastSelectedArea();
             // Either an area from the scene args or one from storage is enough to rebuild the
             // chapter menu. With neither, only the area menu was set up.
-            if (m_selectAreaId != DEFAULT_NO || strageData != 0)
+            if (m_selectAreaId != DEFAULT_NO || lastSelectedAreaId != 0)
             {
                 if (m_selectAreaId == DEFAULT_NO)
                 {
-                    m_selectAreaId = strageData;
+                    m_selectAreaId = lastSelectedAreaId;
                 }
 
                 m_menuArea.gameObject.SetActive(false);
@@ -976,12 +976,12 @@ namespace Scramble.Game.World
             SetState(eState.SubQuestPage);
 
             yield return State_AreaSelect();
-            int strageData = WorldStrageData.GetLastSelectedArea();
-            if (m_selectAreaId != DEFAULT_NO || strageData != 0)
+            int lastSelectedAreaId = WorldStrageData.GetLastSelectedArea();
+            if (m_selectAreaId != DEFAULT_NO || lastSelectedAreaId != 0)
             {
                 if (m_selectAreaId == DEFAULT_NO)
                 {
-                    m_selectAreaId = strageData;
+                    m_selectAreaId = lastSelectedAreaId;
                 }
 
                 m_menuArea.gameObject.SetActive(false);
@@ -1007,12 +1007,12 @@ namespace Scramble.Game.World
             SetState(eState.EventQuestSelect);
 
             yield return State_AreaSelect();
-            int strageData = WorldStrageData.GetLastSelectedArea();
-            if (m_selectAreaId != DEFAULT_NO || strageData != 0)
+            int lastSelectedAreaId = WorldStrageData.GetLastSelectedArea();
+            if (m_selectAreaId != DEFAULT_NO || lastSelectedAreaId != 0)
             {
                 if (m_selectAreaId == DEFAULT_NO)
                 {
-                    m_selectAreaId = strageData;
+                    m_selectAreaId = lastSelectedAreaId;
                 }
 
                 m_menuArea.gameObject.SetActive(false);
@@ -1034,12 +1034,12 @@ namespace Scramble.Game.World
             SetState(eState.EventQuestPage);
 
             yield return State_AreaSelect();
-            int strageData = WorldStrageData.GetLastSelectedArea();
-            if (m_selectAreaId != DEFAULT_NO || strageData != 0)
+            int lastSelectedAreaId = WorldStrageData.GetLastSelectedArea();
+            if (m_selectAreaId != DEFAULT_NO || lastSelectedAreaId != 0)
             {
                 if (m_selectAreaId == DEFAULT_NO)
                 {
-                    m_selectAreaId = strageData;
+                    m_selectAreaId = lastSelectedAreaId;
                 }
 
                 m_menuArea.gameObject.SetActive(false);
