@@ -35,12 +35,12 @@ public class Menu_EventQuest : MonoBehaviour
 		this.m_selectIdCB = selectIdCB;
 		this.m_finishedCB = finishedCB;
 		ServerDataPool instance = ServerDataPool.Instance;
-		EventQuestClusterData[] array = instance.GetList(ServerDataPool.eDataType.EventQuestClusterData).GetDataAll<EventQuestClusterData>();
-        var items = from item in array
+		EventQuestClusterData[] clusterDatas = instance.GetList(ServerDataPool.eDataType.EventQuestClusterData).GetDataAll<EventQuestClusterData>();
+        var items = from item in clusterDatas
                     where item.is_finished == false
                     select item;
-        array = items.ToArray();
-        this.SetList(array);
+        clusterDatas = items.ToArray();
+        this.SetList(clusterDatas);
 		base.StartCoroutine(this.OpenAnim());
 	}
 
@@ -73,11 +73,11 @@ public class Menu_EventQuest : MonoBehaviour
 		this.m_objs = new List<GameObject>();
 		for (int i = 0; i < datas.Length; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_listPrefab);
-			MenuParts_EventQuest component = gameObject.GetComponent<MenuParts_EventQuest>();
-			component.Setup(datas[i], new Action<int>(this.OnClickBanner));
-			this.m_objs.Add(gameObject);
-			this.m_scroll.Add(gameObject);
+			GameObject obj = UnityEngine.Object.Instantiate<GameObject>(this.m_listPrefab);
+			MenuParts_EventQuest parts = obj.GetComponent<MenuParts_EventQuest>();
+			parts.Setup(datas[i], new Action<int>(this.OnClickBanner));
+			this.m_objs.Add(obj);
+			this.m_scroll.Add(obj);
 		}
 	}
 
