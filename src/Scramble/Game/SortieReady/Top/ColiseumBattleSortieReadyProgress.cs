@@ -30,9 +30,9 @@ namespace Scramble.Game.SortieReady.Top
 		{
 			for (int i = 0; i < limit - 1; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_scaleObj);
-				gameObject.SetActive(true);
-				UGUIUtil.BindTransform(this.m_scaleAnchor, gameObject.transform);
+				GameObject scale = UnityEngine.Object.Instantiate<GameObject>(this.m_scaleObj);
+				scale.SetActive(true);
+				UGUIUtil.BindTransform(this.m_scaleAnchor, scale.transform);
 			}
 		}
 
