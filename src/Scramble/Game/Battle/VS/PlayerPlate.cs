@@ -128,8 +128,8 @@ namespace Scramble.Game.Battle.VS
 			m_playerNameText.text = data.name;
 			m_lordIcon.Setup(data.iconId);
 
-			ServerDataPool api = ServerDataPool.Instance;
-			var lordMasterDataList = api.GetList(ServerDataPool.eDataType.LordMasterData).GetDataAll<LordMasterData>();
+			ServerDataPool sPool = ServerDataPool.Instance;
+			var lordMasterDataList = sPool.GetList(ServerDataPool.eDataType.LordMasterData).GetDataAll<LordMasterData>();
 
 			int[] preLordIds = {
 				1001,
