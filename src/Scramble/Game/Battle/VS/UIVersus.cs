@@ -104,9 +104,9 @@ namespace Scramble.Game.Battle.VS
 		/// </summary>
 		public bool Setup(string battleMode, StaticDeckData selectedStaticDeck)
 		{
-			ServerDataPool api = ServerDataPool.Instance;
+			ServerDataPool sPool = ServerDataPool.Instance;
 
-			BattleUserList bList = (api.GetList(ServerDataPool.eDataType.BattleUserData) as BattleUserList);
+			BattleUserList bList = (sPool.GetList(ServerDataPool.eDataType.BattleUserData) as BattleUserList);
 
 			BattleUserData player = bList.GetPlayer();
 			BattleUserData enemy = bList.GetEnemy();
