@@ -91,8 +91,8 @@ namespace Scramble.Game.Gacha.Top
             }
 
             //参照を持たないといらないバンドルがメモリに残ってクラッシュする
-            var assetBundle = AssetManager.Instance;
-            var prefab = assetBundle.GetAsset("singleassets/Gacha_Top_Banner_Node_" + moviePath, typeof(GameObject)) as GameObject;
+            var assetManager = AssetManager.Instance;
+            var prefab = assetManager.GetAsset("singleassets/Gacha_Top_Banner_Node_" + moviePath, typeof(GameObject)) as GameObject;
             var obj = Instantiate(prefab);
 
             UGUIUtil.BindTransform(m_anchor, obj.transform);
