@@ -24,10 +24,10 @@ namespace Scramble.Game.Gacha.Top
             var pageData = data as PageData;
             var gachaData = GachaMasterData.GetWithId(pageData.id);
 
-            var assetBundle = AssetManager.Instance;
+            var assetManager = AssetManager.Instance;
             // The sprite name is the fixed prefix directly followed by button_image_url, with no
             // separator.
-            var sprite = assetBundle.GetAsset("singleassets/banner_gacha_btn" + gachaData.button_image_url, typeof(Sprite)) as Sprite;
+            var sprite = assetManager.GetAsset("singleassets/banner_gacha_btn" + gachaData.button_image_url, typeof(Sprite)) as Sprite;
 
             m_image.SetSprite(sprite);
 
