@@ -72,8 +72,8 @@ namespace Scramble.Game.Gacha.Top
 
         private void SetTitle(string path)
         {
-            var assetBundle = AssetManager.Instance;
-            var sprite = assetBundle.GetAsset("singleassets/banner_gacha_header" + path, typeof(Sprite)) as Sprite;
+            var assetManager = AssetManager.Instance;
+            var sprite = assetManager.GetAsset("singleassets/banner_gacha_header" + path, typeof(Sprite)) as Sprite;
             m_titleImage.SetSprite(sprite);
         }
 
