@@ -57,12 +57,12 @@ namespace Scramble.Game.Gacha.Performance
 
 		void SetAnimator(GachaCardData[] datas, bool isHide)
 		{
-			ServerDataPool data = ServerDataPool.Instance;
+			ServerDataPool sPool = ServerDataPool.Instance;
 
 			for(int i = 0; i < datas.Length; i++)
 			{
 				var id = datas[i].master_id;
-				CardMasterData card = data.GetList(ServerDataPool.eDataType.CardMasterData).Search(id.ToString()) as CardMasterData;
+				CardMasterData card = sPool.GetList(ServerDataPool.eDataType.CardMasterData).Search(id.ToString()) as CardMasterData;
 				int rarity = GetRarity(card, isHide);
 				// The animator parameter names are numbered from 1, e.g. card_01_rarity for index
 				// 0, so the animator must define one per card slot.
