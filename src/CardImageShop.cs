@@ -21,7 +21,7 @@ public class CardImageShop : CardImage
     /// <summary>
     /// 貼る画像のタイプが画像の時はこっち。
     /// </summary>
-    protected override void Setup(CardMasterData cardMasterData, bool playMovie, bool useSoulImage = false)
+    protected override void Setup(CardMasterData cardMasterData, bool limitOver, bool useSoulImage = false)
     {
         // This always loads the soul image and ignores the configured image type, movie settings
         // and skin.
