@@ -21,7 +21,7 @@ namespace Scramble.Game.Master
 		{
 			get
 			{
-				return this.key;
+				return this.key.ToString();
 			}
 		}
 
