@@ -44,7 +44,7 @@ public class Dialog_GachaPassportShop : DialogBase
     private IEnumerator Load()
     {
         Menu_NowLoading.Instance.Setup_Connecting();
-        yield return Apis.Api_GetBirthday();
+        yield return Apis.Api_GetShopInformation();
         Menu_NowLoading.Instance.Deactive_Connecting();
 
         var passDataList = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.ShopPassData)

@@ -88,6 +88,15 @@ namespace Tests.Screens
 		}
 
 		[Fact]
+		public void PassShopLoadAsksForTheShop()
+		{
+			// ShopPassData is filled by the shop information reply (ShopReplyFillsThePassList).
+			var requests = RequestsOf(() => Add<Dialog_GachaPassportShop>("Dialog_GachaPassportShop").Open());
+
+			Assert.Equal("/api/shops/get_shop", requests.Single().Split(' ')[0]);
+		}
+
+		[Fact]
 		public void TradeTapActsOnTheProductAtItsOrderedPosition()
 		{
 			// AlertMessage is found under the Root scene by its path.
@@ -157,7 +166,26 @@ namespace Tests.Screens
 		[Fact]
 		public void AllReceiveClaimsThePagesMissions()
 		{
-			// The claim request goes to a server on this machine.
+			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.TrophyUserData);
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.TrophyUserData, new[] { new TrophyUserData { trophy_id = 3, title = "t3" }, new TrophyUserData { trophy_id = 5, title = "t5" } });
+			var daily = Add<MenuParts_TrophyDailyProgress>("Daily");
+			Set(daily, "m_receiveBtn", Switch());
+			var scroll = Add<ScrollRect>("Scroll").gameObject.AddComponent<MenuParts_TrophyScrollView>();
+			scroll.list_skip_Object.Add(daily.gameObject);
+			var trophy = Add<Menu_Trophy>("Menu_Trophy");
+			Set(trophy, "m_scrollView", scroll);
+			// The ids Reload keeps for the page: its missions whose count is reached.
+			Set(trophy, "m_nowPageIds", new List<int> { 3, 5 });
+
+			var requests = RequestsOf(() => Call(trophy, "OnClickBtn", MenuParts_GiftTrophy_Button.eButton.AllReceive));
+
+			Assert.Equal(new[] { "/api/user_trophies/receive_reward {\"trophy_ids\":[3,5]}" }, requests);
+		}
+
+		// Runs start against a server on this machine, with the loading overlay that a request puts under the dialog root,
+		// until the first request comes; gives the requests as path and body.
+		static List<string> RequestsOf(Action start)
+		{
 			var port = new TcpListener(IPAddress.Loopback, 0);
 			port.Start();
 			var url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
@@ -178,7 +206,6 @@ namespace Tests.Screens
 				http.SetHttpHeader(new ScrambleHttpHeader());
 				http.SetHttpErrorHandler(new ScrambleHttpErrorHandler());
 
-				// The loading overlay goes under the dialog root while the claim runs.
 				Add<DialogManager>("DialogManager");
 				var dialogRoot = GameObject.CreatePrefab("DialogUIRoot");
 				dialogRoot.AddComponent<RectTransform>();
@@ -192,21 +219,9 @@ namespace Tests.Screens
 				Set(loading, "m_connecting", new GameObject("Connecting"));
 				Set(loading, "m_connectingImage", Add<CanvasGroup>("ConnectingImage"));
 
-				ServerDataPool.Instance.Clear(ServerDataPool.eDataType.TrophyUserData);
-				ServerDataPool.Instance.AddData(ServerDataPool.eDataType.TrophyUserData, new[] { new TrophyUserData { trophy_id = 3, title = "t3" }, new TrophyUserData { trophy_id = 5, title = "t5" } });
-				var daily = Add<MenuParts_TrophyDailyProgress>("Daily");
-				Set(daily, "m_receiveBtn", Switch());
-				var scroll = Add<ScrollRect>("Scroll").gameObject.AddComponent<MenuParts_TrophyScrollView>();
-				scroll.list_skip_Object.Add(daily.gameObject);
-				var trophy = Add<Menu_Trophy>("Menu_Trophy");
-				Set(trophy, "m_scrollView", scroll);
-				// The ids Reload keeps for the page: its missions whose count is reached.
-				Set(trophy, "m_nowPageIds", new List<int> { 3, 5 });
-
-				Call(trophy, "OnClickBtn", MenuParts_GiftTrophy_Button.eButton.AllReceive);
+				start();
 				for (int i = 0; i < 600 && requests.Count == 0; i++) { FrameLoop.Step(); System.Threading.Thread.Sleep(16); }
-
-				lock (requests) Assert.Equal(new[] { "/api/user_trophies/receive_reward {\"trophy_ids\":[3,5]}" }, requests);
+				lock (requests) return new List<string>(requests);
 			}
 		}
 
