@@ -111,5 +111,16 @@ namespace Tests.Net
 			Assert.Contains("GET /masters/m1 ", Requests());
 			Assert.Equal("6", hour());
 		}
+
+		[Fact]
+		public void GuildEventMyGuildRankingIsAskedOfItsOwnPath()
+		{
+			m_replies["/api/rankings/get_guild_event_my_guild_ranking"] = "{\"message\":\"\",\"data\":{\"rankings\":[{\"guild_id\":7}]},\"error_code\":\"0\"}";
+
+			Run(Apis.Api_GetRankingGuildMy_Guild(3));
+
+			Assert.Equal(new[] { "POST /api/rankings/get_guild_event_my_guild_ranking {\"event_id\":3}" }, Requests());
+			Assert.Equal(7, ((RankingGuildData)ServerDataPool.Instance.GetList(ServerDataPool.eDataType.RankingGuildEventMyData).GetAtIdx(0)).guild_id);
+		}
 	}
 }

@@ -10,8 +10,7 @@ namespace Scramble.Game.Api
     public class RankingGuildEventIndividualTopRequestJob : AbstractApiRequestJob<RankingGuildEventIndividualTopResponse>
     {
         /// <summary>
-        /// Posts to get_guild_event_user_ranking, the same endpoint RankingGuildEventMyRequestJob
-        /// uses.
+        /// Posts to get_guild_event_user_ranking.
         /// </summary>
         public RankingGuildEventIndividualTopRequestJob(ReqParam param) : base(URL, eRequestType.JSON_POST, null, param)
         {

@@ -10,8 +10,7 @@ namespace Scramble.Game.Api
     public class RankingGuildEventMyRequestJob : AbstractApiRequestJob<RankingGuildEventMyResponse>
     {
         /// <summary>
-        /// Shares its URL with the individual-top job. The two differ only in which pool table
-        /// their response fills.
+        /// Posts to get_guild_event_my_guild_ranking; the response fills RankingGuildEventMyData.
         /// </summary>
         public RankingGuildEventMyRequestJob(ReqParam param) : base(URL, eRequestType.JSON_POST, null, param)
         {
@@ -29,7 +28,7 @@ namespace Scramble.Game.Api
 			}
 		}
 
-        private static string URL { get { return ServerURL.CreateApiURL("api/rankings/get_guild_event_user_ranking"); } }
+        private static string URL { get { return ServerURL.CreateApiURL("api/rankings/get_guild_event_my_guild_ranking"); } }
     }
 }
 //EOF
