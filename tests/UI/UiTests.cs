@@ -299,5 +299,27 @@ namespace Tests.UI
 			Assert.Same(se, pool.GetResource("same_name", "se").audioClip);
 			Assert.Same(voice, pool.GetResource("same_name", "voice").audioClip);
 		}
+
+		// A received chest's title row shows the chest's master name, not the record's description (the gift row's text).
+		[Fact]
+		public void TreasureTitleShowsTheChestsMasterName()
+		{
+			typeof(Norberex.BaseSystem.AB.AssetManager).GetField("m_table", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(new GameObject("Root").AddComponent<Norberex.BaseSystem.AB.AssetManager>(), new Norberex.BaseSystem.AB.ABTable());
+			var pool = Scramble.Lib.Api.ServerDataPool.Instance;
+			pool.Clear(Scramble.Lib.Api.ServerDataPool.eDataType.TreasureBoxMasterData);
+			pool.AddData(new Scramble.Game.Master.TreasureBoxMasterData { id = 7, name = "銀の宝箱", image_name = "7002" });
+			try
+			{
+				var go = new GameObject("title");
+				var title = go.AddComponent<Scramble.Game.Home.Gift.MenuParts_GiftTreasureTitle>();
+				var text = go.AddComponent<Text>();
+				Set(title, "m_image", go.AddComponent<Image>());
+				Set(title, "m_text", text);
+				title.Setup(new Scramble.Game.Master.TreasureBoxData { master_id = 7, description = "クエスト報酬" });
+				Assert.Equal("銀の宝箱", text.text);
+			}
+			finally { pool.Clear(Scramble.Lib.Api.ServerDataPool.eDataType.TreasureBoxMasterData); }
+		}
 	}
 }

@@ -34,9 +34,8 @@ namespace Scramble.Game.Home.Gift
       m_image.sprite = assetmanager.GetAsset(
         "singleassets/" + treasureBox.image_path, typeof(Sprite)) as Sprite;
 
-      // The caption comes from the received record's description, not from the master name, so two
-      // chests of one type can read differently.
-      m_text.text = data.description;
+      // The caption is the chest's master name, as the image is the master's.
+      m_text.text = treasureBox.name;
     }
     #endregion  // Public Method
   }
