@@ -14,6 +14,7 @@ using Scramble.Game.Common;
 using Scramble.Game.Gacha;
 using Scramble.Game.Gacha.Top;
 using Scramble.Game.Home;
+using Scramble.Game.Home.StoryView;
 using Scramble.Game.Home.Trophy;
 using Scramble.Game.ItemTrade;
 using Scramble.Game.World;
@@ -523,6 +524,56 @@ namespace Tests.Screens
 			FrameLoop.Step();
 
 			Assert.Single(slot.GetComponentsInChildren<Scramble.Game.Common.Card.CardView>(true));
+		}
+
+		static readonly ServerDataPool.eDataType[] StoryTypes = {
+			ServerDataPool.eDataType.WorldMasterData, ServerDataPool.eDataType.AreaMasterData, ServerDataPool.eDataType.ChapterMasterData,
+			ServerDataPool.eDataType.QuestMasterData, ServerDataPool.eDataType.QuestDetailMasterData, ServerDataPool.eDataType.UserQuestDetailData,
+			ServerDataPool.eDataType.EventQuestClusterData, ServerDataPool.eDataType.EventQuestMasterData,
+			ServerDataPool.eDataType.EventQuestDetailMasterData, ServerDataPool.eDataType.UserEventQuestDetailData,
+		};
+
+		// The story view's model over world 1 and its area 1: the chapters (in area 1), the cleared quests {id, chapter} and
+		// the cleared event quests {id, cluster}, each with a scenario and an epilogue.
+		static StoryViewModel StoryModel(int[] chapters, int[][] quests, int[][] eventQuests)
+		{
+			var pool = ServerDataPool.Instance;
+			foreach (var type in StoryTypes) pool.Clear(type);
+			pool.AddData(ServerDataPool.eDataType.WorldMasterData, new WorldMasterData { id = 1 });
+			pool.AddData(ServerDataPool.eDataType.AreaMasterData, new AreaMasterData { id = 1, world_id = 1, order_text = "1" });
+			foreach (var c in chapters) pool.AddData(ServerDataPool.eDataType.ChapterMasterData, new ChapterMasterData { id = c, area_id = 1 });
+			foreach (var q in quests)
+			{
+				pool.AddData(ServerDataPool.eDataType.QuestMasterData, new QuestMasterData { id = q[0], chapter_id = q[1], order_text = "1", scenario_name = "q" + q[0], epilogue_name = "qe" + q[0] });
+				pool.AddData(ServerDataPool.eDataType.QuestDetailMasterData, new QuestDetailMasterData { id = q[0], quest_id = q[0] });
+				pool.AddData(ServerDataPool.eDataType.UserQuestDetailData, new UserQuestDetailData { id = q[0], quest_detail_id = q[0] });
+			}
+			foreach (var e in eventQuests)
+			{
+				pool.AddData(ServerDataPool.eDataType.EventQuestClusterData, new EventQuestClusterData { id = e[1] });
+				pool.AddData(ServerDataPool.eDataType.EventQuestMasterData, new EventQuestMasterData { id = e[0], event_quest_cluster_id = e[1], event_quest_detail_id = e[0], scenario_name = "e" + e[0], epilogue_name = "ee" + e[0] });
+				pool.AddData(ServerDataPool.eDataType.EventQuestDetailMasterData, new EventQuestDetailMasterData { id = e[0] });
+				pool.AddData(ServerDataPool.eDataType.UserEventQuestDetailData, new UserEventQuestDetailData { id = e[0], event_quest_id = e[0] });
+			}
+			return new StoryViewModel();
+		}
+
+		static int[] Ids(List<StoryViewModel.Data> list) { return list.Select(d => d.id).Distinct().ToArray(); }
+
+		// Back on Home from quest 21's scenario (the shortcut to its chapter 10, whose id quest 10 of chapter 20 shares), the
+		// back button leads to area 1's chapters.
+		[Fact]
+		public void TheStoryShortcutEntersTheQuestsChapterEvenIfAQuestSharesItsId()
+		{
+			try
+			{
+				var model = StoryModel(new[] { 10, 20 }, new[] { new[] { 10, 20 }, new[] { 21, 10 } }, new int[0][]);
+				model.SetCurrent(10);
+				Assert.Equal(new[] { 21 }, Ids(model.GetList(StoryViewModel.StoryHierarchy.Quest)));
+				model.BackCurrent();
+				Assert.Equal(new[] { 10, 20 }, Ids(model.GetList(StoryViewModel.StoryHierarchy.Chapter)));
+			}
+			finally { foreach (var type in StoryTypes) ServerDataPool.Instance.Clear(type); }
 		}
 	}
 }

@@ -136,13 +136,13 @@ namespace Scramble.Game.Home.StoryView {
 		}
 
 		/// <summary>
-		/// Throws if no item has the id. Ids are matched across all levels, so a chapter sharing a
-		/// quest's id returns whichever sorts first.
+		/// Throws if no chapter-level item has the id. The id is the shortcut's, a quest's parent, so
+		/// only chapters and event clusters are matched; one of each sharing the id gives the chapter.
 		/// </summary>
 		private Data GetData(int id){
 			
 			return datas
-				.Where (item => item.id == id)
+				.Where (item => item.id == id && item.hierarchy == StoryHierarchy.Chapter)
 				.First ();
 		}
 
