@@ -575,5 +575,22 @@ namespace Tests.Screens
 			}
 			finally { foreach (var type in StoryTypes) ServerDataPool.Instance.Clear(type); }
 		}
+
+		// Chapter 5 lists its own quest and event cluster 5 its own event quest, not each other's.
+		[Fact]
+		public void AChapterAndAnEventClusterOfOneIdListOnlyTheirOwnQuests()
+		{
+			try
+			{
+				var model = StoryModel(new[] { 5 }, new[] { new[] { 50, 5 } }, new[] { new[] { 60, 5 } });
+				model.SetCurrent(5);
+				Assert.Equal(new[] { 50 }, Ids(model.GetList(StoryViewModel.StoryHierarchy.Quest)));
+				model.UpdateData();
+				model.SetCurrent(model.GetList(StoryViewModel.StoryHierarchy.Area).Single(d => d.id == StoryViewModel.dummyEventAreaId));
+				model.SetCurrent(model.GetList(StoryViewModel.StoryHierarchy.Chapter).Single());
+				Assert.Equal(new[] { 60 }, Ids(model.GetList(StoryViewModel.StoryHierarchy.Quest)));
+			}
+			finally { foreach (var type in StoryTypes) ServerDataPool.Instance.Clear(type); }
+		}
 	}
 }

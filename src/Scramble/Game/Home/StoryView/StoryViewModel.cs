@@ -194,12 +194,15 @@ namespace Scramble.Game.Home.StoryView {
 		}
 
 		/// <summary>
-		/// A currentId of -1 lists every item of the level regardless of parent.
+		/// A currentId of -1 lists every item of the level regardless of parent. Quests are listed
+		/// only under a chapter and event quests only under an event cluster, which may share an id.
 		/// </summary>
 		public List<Data> GetList(StoryHierarchy hierarchy){
 			return datas
 				.Where (item => item.hierarchy == hierarchy)
 				.Where (item => currentId == -1 ? true : item.parentId == currentId)
+				.Where (item => item.type != Data.Type.Quest || current.type == Data.Type.Chapter)
+				.Where (item => item.type != Data.Type.EventQuest || current.type == Data.Type.EventCluster)
 				.ToList ();
 		}
 
