@@ -592,5 +592,19 @@ namespace Tests.Screens
 			}
 			finally { foreach (var type in StoryTypes) ServerDataPool.Instance.Clear(type); }
 		}
+
+		// Back from event cluster 1, whose id is the world's, leads to the event area's clusters.
+		[Fact]
+		public void BackFromAnItemWithTheWorldsIdGoesUpToItsParent()
+		{
+			try
+			{
+				var model = StoryModel(new[] { 5 }, new[] { new[] { 50, 5 } }, new[] { new[] { 60, 1 } });
+				model.SetCurrent(1);
+				model.BackCurrent();
+				Assert.Equal(new[] { 1 }, Ids(model.GetList(StoryViewModel.StoryHierarchy.Chapter)));
+			}
+			finally { foreach (var type in StoryTypes) ServerDataPool.Instance.Clear(type); }
+		}
 	}
 }

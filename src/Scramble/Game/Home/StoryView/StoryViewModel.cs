@@ -212,7 +212,7 @@ namespace Scramble.Game.Home.StoryView {
 				return;
 			}
 			// At the world root there is no parent to move to.
-			if (currentId == firstId) {
+			if (current.hierarchy == StoryHierarchy.World) {
 				return;
 			}
 
