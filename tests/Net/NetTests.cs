@@ -122,5 +122,16 @@ namespace Tests.Net
 			Assert.Equal(new[] { "POST /api/rankings/get_guild_event_my_guild_ranking {\"event_id\":3}" }, Requests());
 			Assert.Equal(7, ((RankingGuildData)ServerDataPool.Instance.GetList(ServerDataPool.eDataType.RankingGuildEventMyData).GetAtIdx(0)).guild_id);
 		}
+
+		// Master lists: Sort reorders the list itself, and a search by a field compares that field.
+		[Fact]
+		public void QuestStartListSortReordersItsRecords()
+		{
+			var list = new QuestStartList();
+			list.SetData(new AbstractData[] { new QuestStartData { user_quest_detail_history_id = 9 }, new QuestStartData { user_quest_detail_history_id = 3 } });
+			list.Sort(ServerDataPool.eSortType.AscendingOrder, "user_quest_detail_history_id");
+			Assert.Equal(3, ((QuestStartData)list.GetAtIdx(0)).user_quest_detail_history_id);
+			Assert.Equal(9, list.GetDataAll<QuestStartData>()[1].user_quest_detail_history_id);
+		}
 	}
 }

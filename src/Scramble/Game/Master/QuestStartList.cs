@@ -60,8 +60,8 @@ namespace Scramble.Game.Master
 		}
 
 		/// <summary>
-		/// Sorting happens on a copy of the dictionary entries, so the stored order is left
-		/// unchanged.
+		/// Sorting happens on a copy of the dictionary entries, and the dictionary is then rebuilt
+		/// in that order.
 		/// </summary>
 		public override void 	Sort( ServerDataPool.eSortType sortType, string sortOption )
 		{
@@ -79,7 +79,11 @@ namespace Scramble.Game.Master
 				default:
 					break;
 			}
-
+			dictionary.Clear();
+			foreach(KeyValuePair<string, AbstractData> item in sortList)
+			{
+				dictionary.Add(item.Key, item.Value);
+			}
 		}
 
 		private QuestStartData GetDataAtKey(int key)
