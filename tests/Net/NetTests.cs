@@ -133,5 +133,13 @@ namespace Tests.Net
 			Assert.Equal(3, ((QuestStartData)list.GetAtIdx(0)).user_quest_detail_history_id);
 			Assert.Equal(9, list.GetDataAll<QuestStartData>()[1].user_quest_detail_history_id);
 		}
+
+		[Fact]
+		public void LordMaterialMatchesByLordIdNotItsOwnId()
+		{
+			var material = new LordPowerUpMaterialsMasterData { id = 1, lord_id = 7 };
+			Assert.True(material.IsMatch("lord_id", "7"));
+			Assert.False(material.IsMatch("lord_id", "1"));
+		}
 	}
 }

@@ -42,9 +42,12 @@ namespace Scramble.Game.Master
             switch (searchObject)
             {
                 case "id":
-                case "lord_id":
                     {
                             return (string)obj == PrimaryKey;
+                    }
+                case "lord_id":
+                    {
+                            return (string)obj == lord_id.ToString();
                     }
                 default:
                     break;
