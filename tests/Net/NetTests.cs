@@ -141,5 +141,14 @@ namespace Tests.Net
 			Assert.True(material.IsMatch("lord_id", "7"));
 			Assert.False(material.IsMatch("lord_id", "1"));
 		}
+
+		[Fact]
+		public void LoginBonusRewardTableSearchAllFindsTheRowsOfOneBonusTable()
+		{
+			var list = new LoginBonusRewardTableMasterList();
+			list.SetData(new AbstractData[] { new LoginBonusRewardTableMasterData { id = 1, login_bonus_id = 5 }, new LoginBonusRewardTableMasterData { id = 2, login_bonus_id = 6 }, new LoginBonusRewardTableMasterData { id = 3, login_bonus_id = 5 } });
+			var rows = (LoginBonusRewardTableMasterData[])list.SearchAll("bonus_table_id", 5);
+			Assert.Equal(new[] { 1, 3 }, Array.ConvertAll(rows, row => row.id));
+		}
 	}
 }

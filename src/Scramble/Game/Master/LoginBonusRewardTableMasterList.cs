@@ -50,8 +50,8 @@ namespace Scramble.Game.Master
 			switch (searchOption)
 			{
 				case "bonus_table_id":
-                    // "bonus_table_id" has no case in LoginBonusRewardTableMasterData.IsMatch, so
-                    // nothing matches. The result is then an empty array.
+                    // Rows of the bonus table are those whose login_bonus_id is the boxed int
+                    // given. With no match the result is an empty array.
                     rt = GetLoginBonusRewardTableMasterDataTableAtTableId(searchObject);
 					break;
 				default:
@@ -100,7 +100,7 @@ namespace Scramble.Game.Master
 
 			foreach(KeyValuePair<string, AbstractData> item in dictionary)
 			{
-                if (((LoginBonusRewardTableMasterData)item.Value).IsMatch("bonus_table_id", tableId))
+                if (((LoginBonusRewardTableMasterData)item.Value).IsMatch("login_bonus_id", tableId))
 				{
 					if((rt.Length) <= (idx + 1))
 					{
