@@ -345,6 +345,16 @@ namespace Tests.Screens
 		}
 
 		[Fact]
+		public void AFadeOutWaitIsReadInMilliseconds()
+		{
+			// FadeOut(duration ms, colour, wait ms), as FadeIn reads them.
+			var fadeOut = new Scramble.Game.TalkEngine.Command.FadeOutCommand();
+			fadeOut.SetData(new ScriptData("FadeOut(500,#000000,800)"));
+
+			Assert.Equal(0.8f, (float)typeof(Scramble.Game.TalkEngine.Command.FadeOutCommand).GetField("m_waitTimeSec", Any).GetValue(fadeOut));
+		}
+
+		[Fact]
 		public void AQuestNodeWithNoCampaignPriceShowsTheBoxCosts()
 		{
 			var node = Add<MenuParts_QuestNode>("QuestNode");

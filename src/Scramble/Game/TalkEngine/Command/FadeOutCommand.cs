@@ -24,9 +24,8 @@ namespace Scramble.Game.TalkEngine.Command
 			// Duration is given in milliseconds; missing means 0.
 			m_durationSec = TalkEngineUtility.ToFloat(data.param1, 0f) / 1000f;
 			m_color = TalkEngineUtility.ToColor(data.param2, Color.black);
-			// Unlike FadeIn, the wait is not divided by 1000: a given 800 waits 800 seconds, and
-			// the default is the duration already in seconds.
-			m_waitTimeSec = TalkEngineUtility.ToFloat(data.param3, m_durationSec);
+			// As in FadeIn, the wait is given in milliseconds and defaults to the duration.
+			m_waitTimeSec = TalkEngineUtility.ToFloat(data.param3, m_durationSec * 1000f) / 1000f;
 
 			base.SetData(data);
 		}
