@@ -398,6 +398,25 @@ namespace Tests.Screens
 		}
 
 		[Fact]
+		public void AChapterOrQuestUnlockNamesItsOrderAndName()
+		{
+			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.ChapterMasterData);
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.ChapterMasterData, new[] { new ChapterMasterData { id = 4, order_text = "第4章", name = "旅立ち" } });
+			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.QuestMasterData);
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.QuestMasterData, new[] { new QuestMasterData { id = 7, order_text = "4-1", name = "森へ" } });
+			var popup = Add<WorldPopup>("WorldPopup");
+			Set(popup, "m_popupAnim", Add<PopupAnim>("Anim", popup.transform));
+			Set(popup, "m_closeBtn", Switch());
+			var text = Add<Text>("Text", popup.transform);
+			Set(popup, "m_text", text);
+
+			popup.Setup_Chapter(4);
+			Assert.Equal("このエリアに新章が追加されました。\n\n第4章「旅立ち」", text.text);
+			popup.Setup_StoryQuest(7);
+			Assert.Equal("この章に新たなクエストが追加されました。\n\n4-1「森へ」", text.text);
+		}
+
+		[Fact]
 		public void ASecondSkipResultThatFitsInTheViewPlaysItsOpening()
 		{
 			// What the opening and the list reach: the asset table, the loading overlay with its

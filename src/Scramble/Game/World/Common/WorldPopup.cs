@@ -119,9 +119,8 @@ namespace Scramble.Game.World.Common
 		{
 			var gameDB = ServerDataPool.Instance;
 			var chapterData = gameDB.GetList(ServerDataPool.eDataType.ChapterMasterData).Search(chapterId.ToString()) as ChapterMasterData;
-			// m_chapterStr expects {0} and {1} but gets one argument; string.Format throws
-			// FormatException when a placeholder has no argument.
-			string text = string.Format(m_chapterStr, chapterData.name);
+			// m_chapterStr takes the chapter's order text in {0} and its name in {1}.
+			string text = string.Format(m_chapterStr, chapterData.order_text_disp, chapterData.name);
 
 			Setup(text, closeCB);
 		}
@@ -136,8 +135,8 @@ namespace Scramble.Game.World.Common
 		{
 			var gameDB = ServerDataPool.Instance;
 			var questData = gameDB.GetList(ServerDataPool.eDataType.QuestMasterData).Search(questId.ToString()) as QuestMasterData;
-			// m_questStr also contains {1}, so this format call needs two arguments as well.
-			string text = string.Format(m_questStr, questData.name);
+			// m_questStr likewise takes the quest's order text in {0} and its name in {1}.
+			string text = string.Format(m_questStr, questData.order_text_disp, questData.name);
 
 			Setup(text, closeCB);
 		}
