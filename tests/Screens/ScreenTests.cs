@@ -355,6 +355,26 @@ namespace Tests.Screens
 		}
 
 		[Fact]
+		public void AChallengeOpenAtAllTimesShowsTheOpenText()
+		{
+			var plate = Add<Scramble.Game.Battle.Tournament.TournamentChallengePlate>("ChallengePlate");
+			var opened = new GameObject("Opened");
+			var closed = new GameObject("Closed");
+			Set(plate, "m_openedTextObject", opened);
+			Set(plate, "m_closedTextObject", closed);
+			var openTime = Add<Text>("OpenTime", plate.transform);
+			Set(plate, "m_openTimeText", openTime);
+			Set(plate, "m_closeTimeText", Add<Text>("CloseTime", plate.transform));
+
+			// The first battle has no schedules, so its banner reports none to the plate.
+			Call(plate, "UpdateScheduleUI");
+
+			Assert.True(opened.activeSelf);
+			Assert.False(closed.activeSelf);
+			Assert.Equal("", openTime.text);
+		}
+
+		[Fact]
 		public void AQuestNodeWithNoCampaignPriceShowsTheBoxCosts()
 		{
 			var node = Add<MenuParts_QuestNode>("QuestNode");

@@ -103,8 +103,8 @@ namespace Scramble.Game.Battle.Tournament {
 		}
 
 		/// <summary>
-		/// m_openTime and m_closeTime start at zero until the first banner reports a schedule,
-		/// which shows the closed state.
+		/// m_openTime and m_closeTime stay zero when the first banner reports no schedule: it has
+		/// none and is open at all times, which shows the open state without hours.
 		/// </summary>
 		private void UpdateScheduleUI() {
 			var nowServerUTCTime= RealTimeManager.NowServerUtcTime;
@@ -113,7 +113,8 @@ namespace Scramble.Game.Battle.Tournament {
 				return;
 			}
 
-			if(m_openTime <= nowServerUTCTime && nowServerUTCTime < m_closeTime) {
+			bool isAnyTime = m_closeTime == 0;
+			if(isAnyTime || (m_openTime <= nowServerUTCTime && nowServerUTCTime < m_closeTime)) {
 				// 開催中のUI
 				m_openedTextObject.SetActive(true);
 				m_closedTextObject.SetActive(false);
@@ -123,7 +124,7 @@ namespace Scramble.Game.Battle.Tournament {
 				openTimeToLocal		= openTimeToLocal.ToLocalTime();
 				closeTimeToLocal	= closeTimeToLocal.ToLocalTime();
 
-				m_openTimeText.text	=  string.Format("{0}:{1:D2}～{2}:{3:D2}", openTimeToLocal.Hour, openTimeToLocal.Minute, closeTimeToLocal.Hour, closeTimeToLocal.Minute);
+				m_openTimeText.text	=  isAnyTime ? string.Empty : string.Format("{0}:{1:D2}～{2}:{3:D2}", openTimeToLocal.Hour, openTimeToLocal.Minute, closeTimeToLocal.Hour, closeTimeToLocal.Minute);
 
 				// While open, the text is fixed until the close time.
 				m_nextUpdateTime	= m_closeTime;
