@@ -123,6 +123,37 @@ namespace Tests.Screens
 		}
 
 		[Fact]
+		public void TheTradePopupOpenedAgainSwitchesTabsAndGoesBackFromABanner()
+		{
+			var trade = Add<ItemTradeViewController>("ItemTrade");
+			Set(trade, "m_canvas", Add<Canvas>("Canvas", trade.transform));
+			var anim = Add<PopupAnim>("Anim", trade.transform);
+			anim.animType = PopupAnim.AnimType.scale_normal;
+			Set(trade, "m_popupAnime", anim);
+			Set(trade, "m_bg", Add<Image>("Bg", trade.transform));
+			Set(trade, "m_bgImages", new Sprite[2]);
+			var back = Add<Button>("Back", trade.transform);
+			Set(trade, "m_backButton", back);
+			Set(trade, "m_helpButton", Add<Button>("Help", trade.transform));
+			var tabs = new[] { Add<ItemTradeTabView>("Tab0"), Add<ItemTradeTabView>("Tab1") };
+			foreach (var tab in tabs) Set(tab, "m_button", Switch());
+			Set(trade, "m_tabObjects", tabs);
+			int closing = 0;
+			Func<bool> opened = () => { var open = trade.Setup(new ShopExchangeData[0], null, eTabType.Normal, () => closing++); return FrameLoop.RunUntil(() => !open.MoveNext(), 120); };
+			Assert.True(opened());
+			back.onClick.Invoke();
+			Assert.True(FrameLoop.RunUntil(() => trade.isColsed, 120));
+			Assert.True(opened());
+
+			Call(trade, "OnChangeTab", 1);
+			Call(trade, "OpenBannerItem", 0);
+			back.onClick.Invoke();
+
+			// Back from a banner closes the banner only, not the popup a second time.
+			Assert.Equal(1, closing);
+		}
+
+		[Fact]
 		public void EventGachaIdOpensTheEventTab()
 		{
 			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.GachaData);

@@ -40,8 +40,7 @@ namespace Scramble.Game.ItemTrade
         private Canvas m_canvas;
 
         /// <summary>
-        /// Two containers are appended on every Setup call, so calling Setup a second time leaves
-        /// stale entries at index 2 and later.
+        /// The two containers are made on the first Setup call; a later call sets them up again.
         /// </summary>
         private List<ItemTradeTabContantsContainer> m_tabList = new List<ItemTradeTabContantsContainer>(2);
 
@@ -92,7 +91,7 @@ namespace Scramble.Game.ItemTrade
 
             m_dataModel = model;
 
-            for(int i = 0; i < 2; ++i)
+            for(int i = m_tabList.Count; i < 2; ++i)
             {
                 m_tabList.Add(new ItemTradeTabContantsContainer());
             }
@@ -160,11 +159,13 @@ namespace Scramble.Game.ItemTrade
                 StartCoroutine(OnTradeAction(masterId, itemType, itemName));
             };
 
+            m_backButton.onClick.RemoveAllListeners();
             m_backButton.onClick.AddListener(() =>
             {
                 OnClickBackButton(m_state);
             });
 
+            m_helpButton.onClick.RemoveAllListeners();
             m_helpButton.onClick.AddListener(() =>
             {
                 ScrambleDialogUtil.ShowDialog_ItemTradeHelp();
