@@ -319,6 +319,47 @@ namespace Tests.Battle
 		}
 
 		[Fact]
+		public void AShotDestroyedInFlightCancelsTheDamageItStandsFor()
+		{
+			Put(ServerDataPool.eDataType.CardMasterData, new CardMasterData { id = 10160, cost = 3, sortie_count = 1 });
+			Put(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 10160 });
+			// An archer whose shot (unit 12) is only shown: its damage is queued on the target at once.
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 11, base_hp = 100, attack_base = 50,
+				attack_type = (int)UnitMasterData.AttackKind.DIRECT, target_pattern = (int)UnitMasterData.UnitAttackTargetPuttern.SINGLE, generate_unit_id = 12 });
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 12, unit_type = (int)UnitMasterData.UnitType.SHOT, move_speed = 1 });
+			typeof(AssetManager).GetField("m_table", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(new GameObject("Root").AddComponent<AssetManager>(), new ABTable());
+			OptionSettings.LoadOrCreateDefault();
+			// A direct start of the InGame scene, as in ForcedMovementBlowsAwayAndHitsEveryEnemyInRange.
+			var scene = new GameObject("InGameScene").AddComponent<SceneRoot_InGame>();
+			var go = new GameObject("InGameController");
+			go.SetActive(false);
+			var igc = go.AddComponent<InGameController>();
+			Set(igc, "m_scene", scene);
+			Set(igc, "m_viewManager", go.AddComponent<ViewManager>());
+			Utility.SetupMyDeviceConnectionTypeSingle();
+			igc.CreateMembers();
+			igc.SetupQuestRecord(scene.GetQuestDetailRecord());
+			igc.SetupBgSoundSet();
+			igc.board.InitializePlayer(igc, null, null, null, null);
+
+			UnitRecord record = UnitRecord.Create(11, CardMasterData.eRarity.NORMAL, 1);
+			var archer = new NormalUnit(Player.ConnectionType.HOME, new F32Vector3(), record, new UnitArgBase(), igc);
+			typeof(Unit).GetField("m_unitViewInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(archer,
+				new UnitViewInfo(record, go.AddComponent<UnitView>(), null, archer, Player.ConnectionType.HOME, igc.viewManager, new UnitArgBase { initWithUI = false }));
+			var target = new NormalUnit(Player.ConnectionType.VISITOR_1, new F32Vector3(2f, 0f, 0f), record, new UnitArgBase(), igc);
+			archer.unitAttack.targetUnit = target;
+			archer.unitAttack.Attack(archer, igc);
+
+			// The shot as the spawner makes it; a warp of its target destroys it with its damage cancelled.
+			var pool = (UnitSpawnPool)typeof(UnitSpawner).GetField("m_pool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(igc.spawner);
+			UnitSpawnRequest request = pool.GetNextRequest(igc.time.boardTime);
+			var shot = new MissileUnit(Player.ConnectionType.HOME, request.position, UnitRecord.Create(12, CardMasterData.eRarity.NORMAL, 1), request.unitArg, igc);
+			shot.isDamageCancel = true;
+			shot.Die(igc, null);
+			Assert.True(Assert.Single(target.unitHelth.damagePool.damageSortedList).isCancel);
+		}
+
+		[Fact]
 		public void WarpPutsTheFirstRingAQuarterUnitAroundTheOwner()
 		{
 			var warp = new UnitAbilityWarp(AbilityRecord.TestCreate(UnitAbilityMasterData.AbilityTimming.SPAWN,

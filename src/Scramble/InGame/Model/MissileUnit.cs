@@ -63,6 +63,7 @@ namespace Scramble.InGame.Model
 				m_targetPosition = args.targetPosition;
 				unitAttack.targetUnit = args.targetUnit;
 				m_targetOffset = args.offset;
+				m_damageData = args.damageData;
 				// 建物内にはいらないよう補正をかけておく
 				F32Vector2 offset = new F32Vector2( m_targetOffset );
 				// For example, an offset of (1,0) becomes (0.875,0) after the correction.

@@ -3,7 +3,7 @@ using PRIVAVO.Unity.FixedPoint;
 namespace Scramble.InGame.Model
 {
 	/// <summary>
-	/// 射出物の生成引数: 狙う位置と対象, 着弾位置のずらし, 撃ったユニット
+	/// 射出物の生成引数: 狙う位置と対象, 着弾位置のずらし, 撃ったユニット, 着弾時のダメージ
 	/// </summary>
 	public class UnitArgMissile : UnitArgBase
 	{
@@ -11,6 +11,7 @@ namespace Scramble.InGame.Model
 		public Unit targetUnit;
 		public F32Vector2 offset;
 		public Unit owner;
+		public DamageData damageData;
 
 		public UnitArgMissile(F32Vector2 targetPosition)
 		{

@@ -96,11 +96,12 @@ namespace Scramble.InGame.Model
         public override void Attack(Unit owner, InGameController controller)
         {
             int waitTime = 0;
+            UnitArgMissile arg = null;
             // A spawn unit id of 0 means no visual projectile and no travel delay, so the damage
             // lands this tick.
             if (m_spawnUnitId != 0)
             {
-                UnitArgMissile arg = new UnitArgMissile(targetUnit.unitBody.position);
+                arg = new UnitArgMissile(targetUnit.unitBody.position);
                 arg.targetUnit = targetUnit;
                 // The spawned projectile carries zero power. The real damage is queued below, so
                 // it is never dealt twice.
@@ -152,6 +153,12 @@ namespace Scramble.InGame.Model
             // arrive.
             DamageData damageData = new DamageData(damage, damageTime, addBuffData, controller.time.boardTime.milliSec, owner);
             targetUnit.unitHelth.AddDamage(targetUnit, controller, damageData);
+            // The projectile holds the damage it stands for, so a projectile destroyed in flight
+            // can cancel it.
+            if (arg != null)
+            {
+                arg.damageData = damageData;
+            }
             if (isNotAttackSameTarget)
             {
                 attackedUnitCreateId.Add(targetUnit.unitCreateInfo.createId);

@@ -22,10 +22,11 @@ namespace Scramble.InGame.Model
         public override void Attack(Unit owner, InGameController controller)
         {
             int waitTime = 0;
+            UnitArgMissile arg = null;
             // 0 means melee or no visual, so the damage lands at once.
             if (spawnUnitId != 0)
             {
-                UnitArgMissile arg = new UnitArgMissile(targetUnit.unitBody.position);
+                arg = new UnitArgMissile(targetUnit.unitBody.position);
                 // Zero power keeps the projectile from dealing damage. The damage is queued below
                 // instead.
                 arg.SetAttackPower(0);
@@ -98,6 +99,12 @@ namespace Scramble.InGame.Model
             int damageTime = controller.time.boardTime.milliSec + waitTime;
             DamageData damageData = new DamageData(damage, damageTime, addBuffData, controller.time.boardTime.milliSec, owner);
             targetUnit.unitHelth.AddDamage(targetUnit, controller, damageData);
+            // The projectile holds the damage it stands for, so a projectile destroyed in flight
+            // can cancel it.
+            if (arg != null)
+            {
+                arg.damageData = damageData;
+            }
             if (isNotAttackSameTarget)
             {
                 attackedUnitCreateId.Add(targetUnit.unitCreateInfo.createId);
