@@ -26,6 +26,18 @@ namespace Tests.Net
         }
 
         [Fact]
+        public void AMinusAfterAnOperatorIsTheSignOfTheNextOperand()
+        {
+            var vars = new VariableList();
+            vars.SetValue("x", 4);
+            Assert.Equal(-6, new Expression("2*-3").Execute());
+            Assert.Equal(-2, new Expression("6/-3").Execute());
+            Assert.Equal(3, new Expression("1--2").Execute());
+            Assert.Equal(-8, new Expression("2*-x", vars).Execute());
+            Assert.Equal(-9, new Expression("3*-(1+2)").Execute());
+        }
+
+        [Fact]
         public void ASpaceBeforeABracketKeepsItsResult()
         {
             Assert.Equal(3, new Expression("1 + (2)").Execute());

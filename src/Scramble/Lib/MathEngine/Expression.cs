@@ -149,6 +149,13 @@ namespace Scramble.Lib.MathEngine
                         Logger.LogDebugResult("sub: " + sub);
                     }
                 }
+                else if (op == "-" && 0 < exQueue.Count)
+                {
+                    // A minus right after another operator is the sign of the next operand, so
+                    // "2*-3" multiplies by "-3".
+                    index += op.Length;
+                    continue;
+                }
                 else
                 {
                     // An operator with no text before it gets a left operand of "0". This makes
@@ -218,6 +225,11 @@ namespace Scramble.Lib.MathEngine
             if (expression[0] == '#')
             {
                 return m_subResultList[int.Parse(expression.Substring(1))].ToString();
+            }
+            // A signed operand such as "-x" or "-#0" is the negated value of the rest.
+            if (expression[0] == '-')
+            {
+                return (-m_vList.ParseValue(ParseSub(expression.Substring(1)))).ToString();
             }
             return expression;
         }
