@@ -168,16 +168,14 @@ public class ButtonFlashEffectMove : Button
         }
         else
         {
-            isAnim = false;
-            
             alphaTime -= Time.deltaTime;
             if ( alphaTime < 0 ){
                 alphaTime = 0;
             }
         }
         
-        // isAnim mirrors animFlg from the branch above, so this block runs only while animFlg is
-        // true.
+        // isAnim stays true after a release until the block below finds alphaTime back at 0, so the
+        // release and click steps play and the flash fades before it hides.
         if ( isAnim ==true)
         {
             float alpha = alphaTime / alphaTimeMax;
@@ -282,10 +280,9 @@ public class ButtonFlashEffectMove : Button
 	/// <param name="eventData">Event data.</param>
     public override void OnPointerDown(PointerEventData eventData)
     {
-        // Presses are ignored here until animFlg is already true, set by setAnimFlg or by an
-        // earlier release with alphaAnimeStop. base.OnPointerDown is skipped too, while a click
-        // still reaches OnPointerClick.
-        if ( !isAnim ){
+        // Presses are ignored here while isPlayAnim is off. base.OnPointerDown is skipped too,
+        // while a click still reaches OnPointerClick.
+        if ( !isPlayAnim ){
             return;
         }
         
@@ -341,7 +338,7 @@ public class ButtonFlashEffectMove : Button
 
     public override void OnPointerUp(PointerEventData eventData)
     {
-        if ( !isAnim ){
+        if ( !isPlayAnim ){
             return;
         }
         

@@ -58,6 +58,31 @@ namespace Tests.UI
 			Assert.False(animator.GetBool(""));
 		}
 
+		// A plain press enlarges the flash button and lights its flash; a click then fades the flash out, hides it and
+		// brings the button back to its own scale.
+		[Fact]
+		public void FlashButtonClickedComesBackToItsScaleAndHidesTheFlash()
+		{
+			var go = new GameObject("flash");
+			var art = new GameObject("art").AddComponent<RectTransform>();
+			var glow = new GameObject("glow").AddComponent<Image>();
+			art.SetParent(go.transform);
+			var button = go.AddComponent<ButtonFlashEffectMove>();
+			button.flashImages = new[] { glow };
+			button.scaleObjects = new[] { art };
+			FrameLoop.Step();
+
+			button.OnPointerDown(Left());
+			for (int i = 0; i < 10; i++) FrameLoop.Step();
+			Assert.Equal(1.2f, art.localScale.x, 3);
+			Assert.True(glow.gameObject.activeSelf);
+			button.OnPointerUp(Left());
+			button.OnPointerClick(Left());
+			for (int i = 0; i < 60; i++) FrameLoop.Step();
+			Assert.Equal(Vector3.one, art.localScale);
+			Assert.False(glow.gameObject.activeSelf);
+		}
+
 		[Fact]
 		public void CurveAnimationFadesTheImageAlongItsCurveOverFrames()
 		{
