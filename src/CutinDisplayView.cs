@@ -118,6 +118,11 @@ public class CutinDisplayView : MonoBehaviour
     /// </summary>
     public void ClearWithoutFortCutin()
     {
+        //フォートの時はクリアしない
+        if (m_currentCutinType == CutinRequest.CutinType.FORT_BROKEN)
+        {
+            return;
+        }
         m_cutinTop.StopMovie();
         m_cutinCenter.StopMovie();
         m_cutinBottom.StopMovie();

@@ -83,6 +83,27 @@ namespace Tests.UI
 			Assert.False(glow.gameObject.activeSelf);
 		}
 
+		// The clear that keeps the fort cut-in leaves a playing fort cut-in on screen, and clears any other cut-in.
+		[Fact]
+		public void ClearWithoutFortCutinKeepsOnlyAPlayingFortCutin()
+		{
+			var view = new GameObject("cutins").AddComponent<CutinDisplayView>();
+			var center = new GameObject("center").AddComponent<Scramble.Lib.CRIWrapper.MovieAttacher>();
+			Set(view, "m_cutinTop", new GameObject("top").AddComponent<Scramble.Lib.CRIWrapper.MovieAttacher>());
+			Set(view, "m_cutinCenter", center);
+			Set(view, "m_cutinBottom", new GameObject("bottom").AddComponent<Scramble.Lib.CRIWrapper.MovieAttacher>());
+			center.PlayMovie("fort.usm");
+			view.m_currentCutinType = Scramble.InGame.Model.CutinRequest.CutinType.FORT_BROKEN;
+			view.ClearWithoutFortCutin();
+			Assert.True(center.playing);
+			Assert.True(center.gameObject.activeSelf);
+
+			view.m_currentCutinType = Scramble.InGame.Model.CutinRequest.CutinType.OTHER;
+			view.ClearWithoutFortCutin();
+			Assert.False(center.playing);
+			Assert.False(center.gameObject.activeSelf);
+		}
+
 		[Fact]
 		public void CurveAnimationFadesTheImageAlongItsCurveOverFrames()
 		{
