@@ -208,13 +208,13 @@ public class TweenCurveData
             _hasOrgMinMax = true;
         }
 
-        // A factor of (1,1) has magnitude about 1.414, not 1, so the default Vector2.one still
-        // draws a random value, and the draw always lands at 1.
-        if (randomMinFactor.magnitude != 1)
+        // The default factor (1,1) leaves the value as authored; any other range, such as 0 to 1,
+        // draws a random factor from it.
+        if (randomMinFactor != Vector2.one)
         {
             min = orgMin * UnityEngine.Random.Range(randomMinFactor.x, randomMinFactor.y);
         }
-        if (randomMaxFactor.magnitude != 1)
+        if (randomMaxFactor != Vector2.one)
         {
             max = orgMax * UnityEngine.Random.Range(randomMaxFactor.x, randomMaxFactor.y);
         }

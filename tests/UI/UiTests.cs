@@ -167,6 +167,17 @@ namespace Tests.UI
 			Assert.Null(tweener.GetCloseCurveData());
 		}
 
+		// A random factor from 0 to 1 scales the authored min by a draw from that range; the default factor keeps max.
+		[Fact]
+		public void ARandomFactorFromZeroToOneScalesTheCurvesMin()
+		{
+			UnityEngine.Random.InitState(7);
+			var data = new TweenCurveData { min = 10f, max = 20f, randomMinFactor = new Vector2(0f, 1f) };
+			data.RefreshRandomMinMaxData();
+			Assert.InRange(data.min, 0f, 9.99f);
+			Assert.Equal(20f, data.max);
+		}
+
 		[Fact]
 		public void StateEnterSetsTheParameterItNamesByItsHash()
 		{
