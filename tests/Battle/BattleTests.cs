@@ -279,17 +279,14 @@ namespace Tests.Battle
 			Assert.Equal(300 + 50, unit.unitAttack.addBuffData.originTime);
 		}
 
-		[Fact]
-		public void ForcedMovementBlowsAwayAndHitsEveryEnemyInRange()
+		// A direct start of the InGame scene on the masters the test puts, as in
+		// BoardTicksFillManaWhileAUseCardOrderWaitsForItsTick, with no views.
+		static InGameController StartInGame(out GameObject go)
 		{
-			Put(ServerDataPool.eDataType.CardMasterData, new CardMasterData { id = 10160, cost = 3, sortie_count = 1 });
-			Put(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 10160 });
-			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 11, base_hp = 1000, target_team = (int)UnitMasterData.AttackTargetTeam.ENEMY, is_attack_ground = true, attack_priority_servant = 1 });
 			typeof(AssetManager).GetField("m_table", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(new GameObject("Root").AddComponent<AssetManager>(), new ABTable());
 			OptionSettings.LoadOrCreateDefault();
-			// A direct start of the InGame scene, as in BoardTicksFillManaWhileAUseCardOrderWaitsForItsTick, with no views.
 			var scene = new GameObject("InGameScene").AddComponent<SceneRoot_InGame>();
-			var go = new GameObject("InGameController");
+			go = new GameObject("InGameController");
 			go.SetActive(false);
 			var igc = go.AddComponent<InGameController>();
 			Set(igc, "m_scene", scene);
@@ -299,6 +296,16 @@ namespace Tests.Battle
 			igc.SetupQuestRecord(scene.GetQuestDetailRecord());
 			igc.SetupBgSoundSet();
 			igc.board.InitializePlayer(igc, null, null, null, null);
+			return igc;
+		}
+
+		[Fact]
+		public void ForcedMovementBlowsAwayAndHitsEveryEnemyInRange()
+		{
+			Put(ServerDataPool.eDataType.CardMasterData, new CardMasterData { id = 10160, cost = 3, sortie_count = 1 });
+			Put(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 10160 });
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 11, base_hp = 1000, target_team = (int)UnitMasterData.AttackTargetTeam.ENEMY, is_attack_ground = true, attack_priority_servant = 1 });
+			InGameController igc = StartInGame(out _);
 
 			UnitRecord record = UnitRecord.Create(11, CardMasterData.eRarity.NORMAL, 1);
 			Unit owner = new NormalUnit(Player.ConnectionType.HOME, new F32Vector3(0f, 0f, 0f), record, new UnitArgBase(), igc);
@@ -327,20 +334,7 @@ namespace Tests.Battle
 			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 11, base_hp = 100, attack_base = 50,
 				attack_type = (int)UnitMasterData.AttackKind.DIRECT, target_pattern = (int)UnitMasterData.UnitAttackTargetPuttern.SINGLE, generate_unit_id = 12 });
 			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.UnitMasterData, new UnitMasterData { id = 12, unit_type = (int)UnitMasterData.UnitType.SHOT, move_speed = 1 });
-			typeof(AssetManager).GetField("m_table", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(new GameObject("Root").AddComponent<AssetManager>(), new ABTable());
-			OptionSettings.LoadOrCreateDefault();
-			// A direct start of the InGame scene, as in ForcedMovementBlowsAwayAndHitsEveryEnemyInRange.
-			var scene = new GameObject("InGameScene").AddComponent<SceneRoot_InGame>();
-			var go = new GameObject("InGameController");
-			go.SetActive(false);
-			var igc = go.AddComponent<InGameController>();
-			Set(igc, "m_scene", scene);
-			Set(igc, "m_viewManager", go.AddComponent<ViewManager>());
-			Utility.SetupMyDeviceConnectionTypeSingle();
-			igc.CreateMembers();
-			igc.SetupQuestRecord(scene.GetQuestDetailRecord());
-			igc.SetupBgSoundSet();
-			igc.board.InitializePlayer(igc, null, null, null, null);
+			InGameController igc = StartInGame(out GameObject go);
 
 			UnitRecord record = UnitRecord.Create(11, CardMasterData.eRarity.NORMAL, 1);
 			var archer = new NormalUnit(Player.ConnectionType.HOME, new F32Vector3(), record, new UnitArgBase(), igc);
