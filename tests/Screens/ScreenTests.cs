@@ -273,6 +273,18 @@ namespace Tests.Screens
 			Assert.NotNull(pool.GetList(ServerDataPool.eDataType.TrophyUserData).Search("trophyId", 9));
 		}
 
+		[Fact]
+		public void ATrophyRowIsFoundByItsId()
+		{
+			var pool = ServerDataPool.Instance;
+			pool.Clear(ServerDataPool.eDataType.TrophyUserData);
+			pool.AddData(ServerDataPool.eDataType.TrophyUserData, new[] { new TrophyUserData { trophy_id = 3 }, new TrophyUserData { trophy_id = 5 } });
+
+			var row = pool.GetList(ServerDataPool.eDataType.TrophyUserData).Search("id", 1) as TrophyUserData;
+
+			Assert.Equal(5, row?.trophy_id);
+		}
+
 		static LoginBonusIconNode DayNode()
 		{
 			var node = Add<LoginBonusIconNode>("Day");

@@ -277,6 +277,9 @@ namespace Scramble.Game.Master
                     // any other boxed type throws.
                     return ((int)obj == this.trophy_id);
 
+                case "id":
+                    return ((int)obj == this.Index);
+
                 case "isClear":
                     return ((bool)obj == this.isClear);
 

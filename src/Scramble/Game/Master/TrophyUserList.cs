@@ -99,8 +99,7 @@ namespace Scramble.Game.Master
             foreach (var pair in this.dictionary)
 			{
                 data = (TrophyUserData)pair.Value;
-				// TrophyUserData.IsMatch has no "id" case, so this never matches; the loop returns
-				// null.
+				// "id" matches the row's Index; the loop returns null when no row has it.
 				if (data.IsMatch("id", id)) { return data; }
 			}
 			return null;
