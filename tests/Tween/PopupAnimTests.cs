@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CommonLib.UI.UGUILibrary;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,33 @@ namespace Tests.Tween
             Assert.True(opened);
             Assert.Equal(Vector3.one, go.transform.localScale);
             Assert.True(max > 1.01f, "easeOutBack overshoots on the way");
+        }
+
+        // A close curve of its own runs forward: x starts at its 0 and ends at its 100.
+        [Fact]
+        public void PopupAnimPlaysItsCloseCurveFromStartToEnd()
+        {
+            var go = new GameObject("popup");
+            go.AddComponent<RectTransform>();
+            var tweener = go.AddComponent<AnimationCurveTweener>();
+            var curve = new AnimationCurve();
+            curve.AddKey(0f, 0f);
+            curve.AddKey(1f, 1f);
+            tweener.tweenCurveGroups.Add(new AnimationCurveGroupData());
+            tweener.tweenCurveGroups.Add(new AnimationCurveGroupData
+            {
+                showType = AnimationCurveGroupData.AnimType.close,
+                tweenCurves = new List<TweenCurveData> { new TweenCurveData { curve = curve, max = 100f, noUseRangeFactor = true } },
+            });
+            var popup = go.AddComponent<PopupAnim>();
+            bool opened = false, closed = false;
+
+            popup.Open(() => opened = true);
+            Assert.True(FrameLoop.RunUntil(() => opened, 60));
+            popup.Close(() => closed = true);
+            Assert.Equal(0f, go.transform.localPosition.x);
+            Assert.True(FrameLoop.RunUntil(() => closed, 60));
+            Assert.Equal(100f, go.transform.localPosition.x);
         }
 
         [Fact]

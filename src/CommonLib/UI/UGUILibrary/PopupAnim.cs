@@ -362,7 +362,7 @@ namespace CommonLib.UI.UGUILibrary
 				{
 					if(animType == AnimType.animation_Curve)
 					{
-						//開閉で同じカーブを使う
+						//開閉で同じカーブを使う (reversed for the open curve; a close curve of its own is turned forward again in OnTweenUpdate)
 						OnTweenUpdate(1 - rate, false);
 					}
 					else
@@ -415,7 +415,7 @@ namespace CommonLib.UI.UGUILibrary
                 }
                 else
                 {
-                    resultValue = pTweenValue;
+                    resultValue = 1 - pTweenValue;
 
 					currentAnimGroupData = animationCurveTweener.GetCloseCurveData();
 					if(currentAnimGroupData == null)
@@ -555,7 +555,7 @@ namespace CommonLib.UI.UGUILibrary
           
 				else
                 {
-                    resultValue = pTweenValue;
+                    resultValue = 1 - pTweenValue;
 
 					currentAnimGroupData = animationCurveTweener.GetCloseCurveData();
 					if (currentAnimGroupData == null)
