@@ -150,5 +150,13 @@ namespace Tests.Net
 			var rows = (LoginBonusRewardTableMasterData[])list.SearchAll("bonus_table_id", 5);
 			Assert.Equal(new[] { 1, 3 }, Array.ConvertAll(rows, row => row.id));
 		}
+
+		[Fact]
+		public void EventBattlePageIsFoundByEventIdNotBattleId()
+		{
+			ServerDataPool.Instance.Clear(ServerDataPool.eDataType.EventBattleData);
+			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.EventBattleData, new AbstractData[] { new EventBattleData { id = 1, event_id = 7, event_page_id = 70 }, new EventBattleData { id = 7, event_id = 9, event_page_id = 90 } });
+			Assert.Equal(70, EventBattleData.GetEventPageId(7));
+		}
 	}
 }

@@ -197,9 +197,8 @@ namespace Scramble.Game.Master
 		/// <param name="event_id">Event identifier.</param>
 		public static int GetEventPageId(int event_id)
 		{
-			// Looks up the battle table with an event id, so it returns a page only when a battle
-			// shares that id.
-			EventBattleData ret = GetWithId(event_id);
+			// The page of the first battle in the pool whose event_id is the given event id.
+			EventBattleData ret = ServerDataPool.Instance.GetList(ServerDataPool.eDataType.EventBattleData).GetData<EventBattleData>(obj => ((EventBattleData)obj).event_id == event_id);
 
 			if (ret == null)
 			{
