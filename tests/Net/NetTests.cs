@@ -158,5 +158,13 @@ namespace Tests.Net
 			ServerDataPool.Instance.AddData(ServerDataPool.eDataType.EventBattleData, new AbstractData[] { new EventBattleData { id = 1, event_id = 7, event_page_id = 70 }, new EventBattleData { id = 7, event_id = 9, event_page_id = 90 } });
 			Assert.Equal(70, EventBattleData.GetEventPageId(7));
 		}
+
+		[Fact]
+		public void EventQuestDetailSearchAllOfAQuestWithNoDetailsIsEmpty()
+		{
+			var list = new EventQuestDetailMasterList();
+			list.SetData(new AbstractData[] { new EventQuestDetailMasterData { id = 1, quest_id = 5 } });
+			Assert.Empty(list.SearchAll("quest_id", 6));
+		}
 	}
 }
